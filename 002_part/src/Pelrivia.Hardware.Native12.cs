@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares no members, so instances differ only by reference.
+/// </summary>
+public unsafe class ReservedSlot {
+
+}

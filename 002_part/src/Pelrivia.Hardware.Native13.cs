@@ -1,0 +1,102 @@
+public unsafe partial class ByteStreamReader : System.IDisposable {
+
+	internal cr6 *Handle;
+	
+	private  void OnDispose() {
+		this.gx();
+	}
+	private  void OnFinalize() {
+		this.gx();
+	}
+	
+	public System.UInt32 NativeValue {
+		get {
+				System.UInt32 value=default;
+
+				value	=Module1.gl(this.Handle);
+
+				
+				return value;
+			
+		}
+		
+	}
+	
+
+	public System.Int32 BufferedLength {
+		get {
+				ci6 *ptr=default;
+				System.Int32 sumOfBufferSizes=default;
+
+				ptr	=(ci6 *) Module1.gj(this.Handle);
+
+				
+				// A null start pointer counts as nothing buffered.
+				if (ptr->d==null)
+					sumOfBufferSizes	=0;
+				else
+					sumOfBufferSizes	=(System.Int32) (ptr->e-ptr->d);
+		
+				
+				return sumOfBufferSizes;
+			
+		}
+		
+	}
+	
+
+	public System.Byte[] ReadBytes(System.Int32 offset, System.Int32 count) {
+		ci6 *ptr=default;
+		System.Int32 totalBuffered=default;
+		System.Byte[] buf=default;
+
+		ptr	=(ci6 *) Module1.gj(this.Handle);
+
+		
+		if (ptr->d==null)
+			totalBuffered	=0;
+		else
+			totalBuffered	=(System.Int32) (ptr->e-ptr->d);
+		
+		
+		// Clamps count to the bytes past offset. Example: 100 buffered, offset 90, count 65536
+		// reads 10 bytes. When offset equals the total, count becomes 0.
+		if (count + offset>totalBuffered)
+		{
+			if (ptr->d==null)
+				totalBuffered	=0;
+			else
+				totalBuffered	=(System.Int32) (ptr->e-ptr->d);
+			count	=totalBuffered - offset;
+		
+		}
+		
+		buf	=ByteSegmentReader.a(ptr->d + offset, count);
+
+		
+		return buf;
+	
+	}
+	
+
+	protected virtual  void Dispose4(System.Boolean disposing) {
+		if (disposing)
+		{
+			this.OnDispose();
+		
+		}
+		else {
+		
+			this.OnFinalize();
+			
+		}
+	
+	} // Dispose(System.Boolean)
+	
+
+	public  void Dispose() {
+		this.Dispose4(true);
+		System.GC.SuppressFinalize((object) (this));
+	
+	} // Dispose()
+}

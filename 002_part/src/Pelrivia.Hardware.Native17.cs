@@ -1,0 +1,173 @@
+internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDisposable {
+	private  void OnDispose() {
+		this.ReleaseNative();
+	}
+	private  void OnFinalize() {
+		this.ReleaseNative();
+	}
+
+	public  void Release() {
+		this.ReleaseNative();
+	
+	}
+	
+
+	/// <summary>
+	/// Asks the device to cancel before freeing native state. Release frees it without cancelling.
+	/// </summary>
+	public   void Cancel() {
+		if (this.dk!=null)
+			Module1.ge(this.dk);
+
+		
+		this.ReleaseNative();
+	
+	}
+	
+
+	protected virtual   void ReleaseNative() {
+		if (this.dl!=null)
+		{
+			// The value at byte 16 is the one WaitFor waits on. It is zeroed after release.
+			Module1.er(*(System.Int32 *) ((System.Byte *) this.dl + 16));
+			*(System.Int32 *) ((System.Byte *) this.dl + 16)	=0;
+			Module1.eq((void *) (this.dl));
+			// Nulling the block makes a repeated release do nothing.
+			this.dl	=null;
+		
+		}
+		
+		this.dk	=null;
+	
+	}
+	
+
+	public virtual object AsyncState {
+		get {
+				System.Object asyncState=default;
+
+				asyncState	=null;
+
+				
+				return asyncState;
+			
+		}
+		
+	}
+	
+
+	public virtual System.Threading.WaitHandle AsyncWaitHandle {
+		get {
+				System.Threading.WaitHandle asyncWaitHandle=default;
+
+				// A new wrapper is made on every access. It holds no OS handle, and each wait goes
+				// back to WaitFor.
+				asyncWaitHandle	=new OperationWaitHandle(this);
+
+				
+				return asyncWaitHandle;
+			
+		}
+		
+	}
+	
+
+	public virtual System.Boolean CompletedSynchronously {
+		get {
+				System.Boolean completedSynchronously=default;
+
+				completedSynchronously	=false;
+
+				
+				return completedSynchronously;
+			
+		}
+		
+	}
+	
+
+	public virtual System.Boolean IsCompleted {
+		get {
+				System.Boolean isCompleted=default;
+
+				// A zero timeout polls once without blocking.
+				isCompleted	=this.WaitFor(0);
+
+				
+				return isCompleted;
+			
+		}
+		
+	}
+	
+
+	public System.Boolean WaitFor(System.Int32 timeout) {
+		System.UInt32 waitResult=default;
+		System.Boolean result=default;
+
+		// Once a wait has ended, later calls return true at once without touching native state.
+		if (this.dm)
+			result	=true;
+		else {
+		
+			
+			// The cast turns -1 into 0xFFFFFFFF, the Win32 infinite wait.
+			waitResult	=Module1.a(*(System.Int32 *) ((System.Byte *) this.dl + 16), (System.UInt32) timeout);
+
+			
+			switch (waitResult)
+			{
+				case unchecked((System.UInt32) 0):
+				
+					this.dm	=true;
+					this.dn	=unchecked((System.UInt32) 0);
+					
+					break;
+				
+				// 258 is WAIT_TIMEOUT, so the operation stays pending.
+				case unchecked((System.UInt32) 258):
+					
+					break;
+				
+				// Any other result also ends the operation and records an error code.
+				default:
+				
+					this.dm	=true;
+					this.dn	=Module1.fj();
+					
+					break;
+			
+			}
+		
+			result	=this.dm;
+		
+		}
+		
+
+		
+		return result;
+	
+	}
+	
+
+	protected virtual   void Dispose3(System.Boolean disposing) {
+		if (disposing)
+		{
+			this.OnDispose();
+		
+		}
+		else {
+		
+			this.OnFinalize();
+			
+		}
+	
+	} // Dispose(System.Boolean)
+	
+
+	public  void Dispose() {
+		this.Dispose3(true);
+		System.GC.SuppressFinalize((object) (this));
+	
+	} // Dispose()
+}

@@ -1,0 +1,22 @@
+internal unsafe partial class ControlTransfer : PendingOperation {
+
+	public   ControlTransfer(dmn *device) : base(device) {
+	
+	}
+	
+	/// <summary>
+	/// A second release finds the extra block null and frees nothing.
+	/// </summary>
+	protected override   void ReleaseNative() {
+		base.ReleaseNative();
+		
+
+		if (this.ds!=null)
+		{
+			Module1.ef((void *) (this.ds));
+			this.ds	=null;
+		
+		}
+	
+	}
+}

@@ -1,0 +1,50 @@
+public unsafe partial class NativeHandleHolder : System.IDisposable {
+
+	internal v7 * Handle;
+	
+	/// <summary>
+	/// Dispose and the finalizer run the same routine. Dispose then suppresses the finalizer, so it
+	/// does not run a second time.
+	/// </summary>
+	private  void OnDispose() {
+		this.gn();
+	}
+	private  void OnFinalize() {
+		this.gn();
+	}
+	
+	public System.UInt32 NativeValue {
+		get {
+				System.UInt32 value=default;
+
+				value	=Module1.fx(this.Handle);
+
+				
+				return value;
+			
+		}
+		
+	}
+	
+
+	protected virtual  void Dispose6(System.Boolean disposing) {
+		if (disposing)
+		{
+			this.OnDispose();
+		
+		}
+		else {
+		
+			this.OnFinalize();
+			
+		}
+	
+	} // Dispose(System.Boolean)
+	
+
+	public  void Dispose() {
+		this.Dispose6(true);
+		System.GC.SuppressFinalize((object) (this));
+	
+	} // Dispose()
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Declares no members, so instances differ only by reference.
+/// </summary>
+public unsafe class UnusedRecord {
+}

@@ -1,0 +1,274 @@
+public unsafe partial class DeviceChannel : System.IDisposable {
+
+	/// <summary>
+	/// Close, Cancel and Flush do nothing on a null handle. GetNativeHandle and IsAttached do not
+	/// check for null.
+	/// </summary>
+	internal dmn *Handle;
+	
+	private  void OnDispose() {
+		this.a();
+	}
+	private  void OnFinalize() {
+		this.a();
+	}
+	
+	public  void Close() {
+		if (this.Handle!=null)
+			Module1.gc(this.Handle);
+	
+	}
+	
+
+	public System.Boolean IsHandleValid() {
+		System.Boolean result=default;
+
+		// -1 is the Win32 invalid-handle value, the same value GetNativeHandle returns.
+		if (this.Handle!=null
+         && (System.Int32) this.Handle->aw!=-1)
+		{
+			result	=true;
+		
+			return result;
+		
+		}
+		
+		result	=false;
+
+		
+		return result;
+	
+	}
+	
+
+	public System.Boolean IsReady() {
+		System.Boolean result=default;
+		System.Boolean source=default;
+
+		if (this.Handle!=null)
+			source	=Module1.gb(this.Handle);
+		else
+			source	=false;
+		result	=source;
+
+		
+		return result;
+	
+	}
+	
+
+	public System.Boolean IsAttached() {
+		System.Boolean result=default;
+
+		result	=Module1.ga(this.Handle);
+
+		
+		return result;
+	
+	}
+	
+
+	public System.IntPtr GetNativeHandle() {
+		System.IntPtr deviceHandle=default;
+
+		deviceHandle	=(System.IntPtr) (System.Int32) this.Handle->aw;
+
+		
+		return deviceHandle;
+	
+	}
+	
+
+	public System.UInt64 GetLength() {
+		System.UInt64 length=default;
+
+		length	=Module1.a(this.Handle);
+
+		
+		return length;
+	
+	}
+	
+
+	public System.IAsyncResult BeginRead(System.Byte[] buffer) {
+		System.IAsyncResult asyncResult=default;
+
+		// Always covers the whole array from offset 0. A null array throws at buffer.Length before
+		// any native call.
+		asyncResult	=this.a(buffer, (System.Int32) 0, buffer.Length);
+
+		
+		return asyncResult;
+	
+	} // BeginRead(System.Byte[])
+	
+
+	public System.Int32 EndRead(System.IAsyncResult result) {
+		System.Int32 transferredBytes=default;
+		System.UInt32 errorCode=default;
+		PendingOperation int_asyncResult=default;
+		System.Int32 windowsError=default;
+		System.Int32 native_transferred=default;
+
+		int_asyncResult	=((PendingOperation) result);
+		int_asyncResult.wf(out errorCode, out native_transferred);
+		// Native state is released before the error check, so it is freed even when the read
+		// throws.
+		int_asyncResult.Release();
+		
+
+		if (errorCode!=unchecked((System.UInt32) 0))
+		{
+			// Values that are zero or negative as Int32 already have the severity bit set and pass
+			// through. Positive Win32 codes become an HRESULT with facility 7. Example: 31 becomes
+			// 0x8007001F.
+			if ((System.Int32) errorCode<=0)
+				windowsError	=((System.Int32) errorCode);
+			else
+				windowsError	=((System.Int32) ((errorCode & 65535u)
+         | (7u << 16) | 0x80000000u));
+			
+			throw new DetailedApplicationException("Unable to read the device." +
+        "\nPlease disconnect and reconnect your unit and try again.", windowsError);
+		
+		}
+		
+		transferredBytes	=native_transferred;
+
+		
+		return transferredBytes;
+	
+	} // EndRead(System.IAsyncResult)
+	
+
+	/// <summary>
+	/// Cancels the transfer on the device, then frees its native state. No byte count or error is
+	/// reported.
+	/// </summary>
+	public  void ReleaseReadResult(System.IAsyncResult result) {
+		PendingOperation int_asyncResult=default;
+
+		int_asyncResult	=((PendingOperation) result);
+		int_asyncResult.Cancel();
+	
+	
+	}
+	
+
+	public  void Write(System.Byte[] buffer, out System.Int32 transferred, System.UInt32 timeout, out System.Boolean timedOut) {
+		this.b(buffer, (System.Int32) 0, buffer.Length, out transferred, timeout, out timedOut);
+	
+	}
+	
+
+	public  void Write(System.Byte[] buffer, out System.Int32 transferred) {
+		this.b(buffer, (System.Int32) 0, buffer.Length, out transferred);
+	
+	}
+	
+
+	public System.IAsyncResult BeginWrite(System.Byte[] buffer) {
+		System.IAsyncResult asyncResult=default;
+
+		asyncResult	=this.b(buffer, (System.Int32) 0, buffer.Length);
+
+		
+		return asyncResult;
+	
+	} // BeginWrite(System.Byte[])
+	
+
+	public System.Int32 EndWrite(System.IAsyncResult result) {
+		System.Int32 transferredBytes=default;
+		System.UInt32 errorCode=default;
+		PendingOperation int_asyncResult=default;
+		System.Int32 windowsError=default;
+		System.Int32 native_transferred=default;
+
+		int_asyncResult	=((PendingOperation) result);
+		int_asyncResult.wf(out errorCode, out native_transferred);
+		// Native state is released before the error check, so it is freed even when the write
+		// throws.
+		int_asyncResult.Release();
+		
+
+		if (errorCode!=unchecked((System.UInt32) 0))
+		{
+			// Same mapping as EndRead: 5 becomes 0x80070005.
+			if ((System.Int32) errorCode<=0)
+				windowsError	=((System.Int32) errorCode);
+			else
+				windowsError	=((System.Int32) ((errorCode & 65535u)
+         | (7u << 16) | 0x80000000u));
+			
+			throw new DetailedApplicationException("Unable to write" +
+        " the device.\nPlease disconnect and reconnect your unit and try again.",
+        windowsError);
+		
+		}
+		
+		transferredBytes	=native_transferred;
+
+		
+		return transferredBytes;
+	
+	} // EndWrite(System.IAsyncResult)
+	
+
+	public  void ReleaseWriteResult(System.IAsyncResult result) {
+		PendingOperation int_asyncResult=default;
+
+		int_asyncResult	=((PendingOperation) result);
+		int_asyncResult.Cancel();
+	
+	
+	}
+	
+
+	public  void Read(System.Byte[] buffer, out System.Int32 transferred, System.UInt32 timeout, out System.Boolean timedOut) {
+		this.a(buffer, (System.Int32) 0, buffer.Length, out transferred, timeout, out timedOut);
+	
+	}
+	
+
+	public  void Read(System.Byte[] buffer, out System.Int32 transferred) {
+		this.a(buffer, (System.Int32) 0, buffer.Length, out transferred);
+	
+	}
+	
+
+	public  void Cancel() {
+		if (this.Handle!=null)
+			Module1.ge(this.Handle);
+	
+	}
+	
+
+	public  void Flush() {
+		if (this.Handle!=null)
+			Module1.b(this.Handle);
+	
+	}
+	
+
+	protected virtual  void Dispose2(System.Boolean disposing) {
+		if (disposing)
+		{
+			this.OnDispose();
+		
+		}
+		else {
+		
+			this.OnFinalize();
+			
+		}
+	
+	} // Dispose(System.Boolean)
+	
+
+	public  void Dispose() {
+		this.Dispose2(true);
+		System.GC.SuppressFinalize((object) (this));
+	
+	} // Dispose()
+}

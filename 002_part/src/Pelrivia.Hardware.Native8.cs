@@ -1,0 +1,46 @@
+internal unsafe partial class OperationWaitHandle : System.Threading.WaitHandle {
+
+	public OperationWaitHandle(PendingOperation operation) {
+		this.a	=operation;
+	
+	}
+	
+
+	/// <summary>
+	/// exitContext is ignored. Waiting goes through the pending operation, not an OS handle owned
+	/// by this object.
+	/// </summary>
+	public override System.Boolean WaitOne(System.TimeSpan timeout,
+    System.Boolean exitContext) {
+		System.Boolean waiting=default;
+
+		waiting	=this.a.WaitFor((System.Int32) (System.UInt32) timeout.TotalMilliseconds);
+
+		
+		return waiting;
+	
+	} // WaitOne(TimeSpan, Boolean)
+	
+
+	public override System.Boolean WaitOne(System.Int32 timeout, System.Boolean exitContext) {
+		System.Boolean waiting=default;
+
+		waiting	=this.a.WaitFor(timeout);
+
+		
+		return waiting;
+	
+	} // WaitOne(Int32, Boolean)
+	
+
+	public override System.Boolean WaitOne() {
+		System.Boolean waiting=default;
+
+		// -1 becomes 0xFFFFFFFF when WaitFor casts it to UInt32, which is the Win32 infinite wait.
+		waiting	=this.a.WaitFor((System.Int32) (-1));
+
+		
+		return waiting;
+	
+	} // WaitOne()
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Declares no members and carries no state.
+/// </summary>
+public unsafe class EmptyContext {
+}
