@@ -1,0 +1,15 @@
+public unsafe partial class ByteStreamReader {
+
+	/// <summary>
+	/// Frees the native stream once; a second call finds the handle null and does nothing.
+	/// </summary>
+	private  void gx() {
+		if (this.Handle!=null)
+		{
+			Module1.a(this.Handle);
+			this.Handle	=null;
+		
+		}
+	
+	}
+}

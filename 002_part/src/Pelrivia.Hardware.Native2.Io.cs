@@ -1,0 +1,15 @@
+public unsafe partial class NativeHandleHolder {
+
+	/// <summary>
+	/// Frees the native handle once; a second call finds it null and does nothing.
+	/// </summary>
+	private  void gn() {
+		if (this.Handle!=null)
+		{
+			Module1.ef((void *) (this.Handle));
+			this.Handle	=null;
+		
+		}
+	
+	}
+}

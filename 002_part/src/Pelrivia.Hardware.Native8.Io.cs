@@ -1,0 +1,7 @@
+internal unsafe partial class OperationWaitHandle {
+
+	/// <summary>
+	/// The operation every wait goes to.
+	/// </summary>
+	private PendingOperation a;
+}
