@@ -28,6 +28,19 @@ public class DeviceTests
     }
 
     [Fact]
+    public void ResetClearsTheEntryAndTheVersion()
+    {
+        var a = new DescriptorEntry("A", "One", "x", "key");
+        a.Reset();
+        Assert.Equal("", a.ToString());
+        Assert.Equal(0, a.GetHashCode());
+        Assert.True(DescriptorEntry.AreEqual(a, new DescriptorEntry(null, null, null, null)));
+        var v = new VersionedDescriptor("A", "One", null, "key", 1, 2, 3);
+        v.Reset();
+        Assert.Equal(0, v.Major + v.Minor + v.Build);
+    }
+
+    [Fact]
     public void WrittenBytesComeBackSyncAndAsync()
     {
         string path = @"\\.\loop-" + Guid.NewGuid().ToString("N");
