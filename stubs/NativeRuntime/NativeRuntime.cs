@@ -1,5 +1,6 @@
 // Stand-in for the C/C++ runtime that the mixed-mode parts 004 and 006 linked: allocation
-// (new, delete, malloc, free), memory copies and fills. It is compiled into 004 and reached by 006
+// (new, delete, malloc, free), memory copies and fills, and the container and string helpers
+// (std::vector, std::map, std::string, std::shared_ptr) in the 32-bit layouts the callers read. It is compiled into 004 and reached by 006
 // through InternalsVisibleTo, so both assemblies' thunks call this one place.
 // The decompiled code keeps native addresses in 32-bit ints, so every block comes from a low heap:
 // arenas mapped below 2 GiB (mmap with MAP_32BIT), split by a plain bump allocator with free lists.
@@ -101,6 +102,135 @@ internal static unsafe class NativeRuntime
             if (a[i] != b[i]) return a[i] < b[i] ? -1 : 1;
         }
         return 0;
+    }
+
+    // std::vector: 16 bytes, the first element's address at offset 4, the end of the elements at 8,
+    // the end of the storage at 12.
+
+    /// <summary>push_back: appends size bytes from element, doubling the storage when it is full.</summary>
+    public static void* VectorPush(void* vector, void* element, uint size)
+    {
+        int* v = (int*)vector;
+        if (v[2] + (int)size > v[3])
+        {
+            uint used = (uint)(v[2] - v[1]), capacity = Math.Max(2 * (uint)(v[3] - v[1]), 4 * size);
+            byte* storage = (byte*)Realloc(v[1] == 0 ? null : (void*)v[1], capacity);
+            v[1] = (int)storage;
+            v[2] = (int)(storage + used);
+            v[3] = (int)(storage + capacity);
+        }
+        void* slot = (void*)v[2];
+        Copy(slot, element, size);
+        v[2] += (int)size;
+        return slot;
+    }
+
+    /// <summary>The vector's destructor: frees the storage and leaves the vector empty.</summary>
+    public static void VectorFree(void* vector)
+    {
+        int* v = (int*)vector;
+        if (v[1] != 0) Free((void*)v[1]);
+        v[1] = v[2] = v[3] = 0;
+    }
+
+    /// <summary>The copy constructor: target gets its own storage holding source's bytes.</summary>
+    public static void VectorCopy(void* target, void* source)
+    {
+        int* t = (int*)target, s = (int*)source;
+        uint length = (uint)(s[2] - s[1]);
+        t[1] = t[2] = t[3] = 0;
+        if (length == 0) return;
+        t[1] = (int)Copy(Alloc(length), (void*)s[1], length);
+        t[2] = t[3] = t[1] + (int)length;
+    }
+
+    // std::map: 12 bytes, the first node's address at offset 4 and the node count at 8. Nodes are
+    // chained in key order through the word at offset 0; the value, key first, starts at offset 12.
+
+    /// <summary>find: the node whose key matches, or null.</summary>
+    public static void* MapFind(void* map, void* key, uint keySize)
+    {
+        for (int node = ((int*)map)[1]; node != 0; node = *(int*)node)
+        {
+            if (Compare((byte*)node + 12, key, keySize) == 0) return (void*)node;
+        }
+        return null;
+    }
+
+    /// <summary>The node for key: the one found, or a new one with a zeroed value placed in key order.</summary>
+    public static void* MapInsert(void* map, void* key, uint keySize, uint valueSize)
+    {
+        int* link = (int*)map + 1;
+        while (*link != 0 && Compare((byte*)*link + 12, key, keySize) < 0) link = (int*)*link;
+        if (*link != 0 && Compare((byte*)*link + 12, key, keySize) == 0) return (void*)*link;
+        byte* node = (byte*)Alloc(12 + valueSize);
+        Copy(node + 12, key, keySize);
+        *(int*)node = *link;
+        *link = (int)node;
+        ((int*)map)[2]++;
+        return node;
+    }
+
+    /// <summary>The map's destructor: destroys each value, frees each node and leaves the map empty.</summary>
+    public static void MapClear(void* map, delegate*<void*, void> destroyValue)
+    {
+        int node = ((int*)map)[1];
+        while (node != 0)
+        {
+            int next = *(int*)node;
+            destroyValue((byte*)node + 12);
+            Free((void*)node);
+            node = next;
+        }
+        ((int*)map)[1] = ((int*)map)[2] = 0;
+    }
+
+    // std::string: 28 bytes, 16 bytes at offset 4 holding the text itself while the capacity at
+    // offset 24 is below 16, or else the address of the text; the length at offset 20.
+
+    /// <summary>c_str.</summary>
+    public static sbyte* StringText(void* text)
+    {
+        byte* s = (byte*)text;
+        return *(uint*)(s + 24) < 16 ? (sbyte*)(s + 4) : (sbyte*)*(int*)(s + 4);
+    }
+
+    /// <summary>The copy constructor.</summary>
+    public static void StringCopy(void* target, void* source)
+    {
+        byte* t = (byte*)target;
+        uint length = *(uint*)((byte*)source + 20);
+        sbyte* text = StringText(source);
+        *(uint*)(t + 20) = length;
+        *(uint*)(t + 24) = Math.Max(length, 15);
+        Copy(length < 16 ? t + 4 : (byte*)(*(int*)(t + 4) = (int)Alloc(length + 1)), text, length + 1);
+    }
+
+    /// <summary>The destructor: frees the text when it is not held inline, and empties the string.</summary>
+    public static void StringFree(void* text)
+    {
+        byte* s = (byte*)text;
+        if (*(uint*)(s + 24) >= 16) Free((void*)*(int*)(s + 4));
+        Set(s + 4, 0, 16);
+        *(uint*)(s + 20) = 0;
+        *(uint*)(s + 24) = 15;
+    }
+
+    // std::shared_ptr: 8 bytes, the object's address at offset 0 and the control block's at 4. The
+    // control block holds the use count at offset 0 and the object's address at 4.
+
+    /// <summary>Takes one more use of the object.</summary>
+    public static void RetainShared(int control)
+    {
+        if (control != 0) System.Threading.Interlocked.Increment(ref *(int*)control);
+    }
+
+    /// <summary>Drops one use; the last one frees the object and the control block.</summary>
+    public static void ReleaseShared(int control)
+    {
+        if (System.Threading.Interlocked.Decrement(ref *(int*)control) != 0) return;
+        Free((void*)((int*)control)[1]);
+        Free((void*)control);
     }
 
     private static void MapArena(long size)

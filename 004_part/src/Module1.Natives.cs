@@ -1,0 +1,282 @@
+using System;
+using System.Runtime.InteropServices;
+
+// The natives that this assembly's code calls: the C/C++ runtime's (new and delete, copies, the
+// container and string helpers) go to the runtime stand-in; the module start-up keeps its plain
+// state here, and nothing starts it.
+internal partial class Module1
+{
+	// Module start-up state: the reasons are unset (uint.MaxValue) until the start-up records them.
+	internal static uint nax = uint.MaxValue;
+	internal static uint nar = uint.MaxValue;
+	internal static bool ams, amu, amt, amd, anf;
+	internal static int amj, aly, amv;
+	internal static AegStateHolder.AegStateValue amm, amg, amp, amb;
+	internal static StateFlagEnum nau;
+	// Two tables of exit functions, each with its start, its next free slot (both encoded) and its capacity.
+	internal unsafe static delegate*<void>* anw, any, anp, ant;
+	internal static uint ans, anm;
+	private static readonly nint pointerCookie = Environment.TickCount | 1;
+
+	/// <summary>EncodePointer: the same function decodes.</summary>
+	internal unsafe static void* ncc(void* pointer) => (void*)((nint)pointer ^ pointerCookie);
+
+	internal static bool d() => amd;
+
+	internal static void av() => amd = true;
+
+	/// <summary>Initializes the default domain.</summary>
+	internal static void ay()
+	{
+		av();
+		ams = true;
+	}
+
+	internal unsafe static void c(ModuleHandleNative* module)
+	{
+		ay();
+		amj = 1;
+		a(new EventHandler(OnProcessExit));
+	}
+
+	internal static bool h() => amj != 0;
+
+	internal static bool g() => AppDomain.CurrentDomain.IsDefaultAppDomain();
+
+	internal static void a(EventHandler handler) => AppDomain.CurrentDomain.ProcessExit += handler;
+
+	internal static void aj4() => amt = true;
+
+	/// <summary>Adds an exit function to the domain table (anp), making the table first if needed.</summary>
+	internal unsafe static void a(delegate*<void> function)
+	{
+		if (anp == null) InitSlotsB();
+		delegate*<void>* next = (delegate*<void>*)ncc(ant);
+		if (next - (delegate*<void>*)ncc(anp) >= anm) throw new OutOfMemoryException("The exit table is full.");
+		*next = function;
+		ant = (delegate*<void>*)ncc(next + 1);
+	}
+
+	/// <summary>Runs the process exit functions, last added first.</summary>
+	internal unsafe static void aj2() => RunExitTable(anw, ref any);
+
+	/// <summary>Runs the domain exit functions, last added first.</summary>
+	internal unsafe static void aj3() => RunExitTable(anp, ref ant);
+
+	private unsafe static void RunExitTable(delegate*<void>* start, ref delegate*<void>* next)
+	{
+		if (start == null) return;
+		delegate*<void>* first = (delegate*<void>*)ncc(start);
+		for (delegate*<void>* slot = (delegate*<void>*)ncc(next); slot > first; next = (delegate*<void>*)ncc(--slot))
+		{
+			(*(slot - 1))();
+		}
+	}
+
+	/// <summary>Frees the process exit table.</summary>
+	internal unsafe static void aw()
+	{
+		if (anw != null) Marshal.FreeHGlobal((IntPtr)ncc(anw));
+		anw = any = null;
+		ans = 0;
+	}
+
+	/// <summary>Frees the domain exit table.</summary>
+	internal unsafe static void ndh()
+	{
+		if (anp != null) Marshal.FreeHGlobal((IntPtr)ncc(anp));
+		anp = ant = null;
+		anm = 0;
+	}
+
+	internal static void a(Exception failure, Exception cleanupFailure)
+	{
+		throw cleanupFailure == null ? failure : new AggregateException(failure, cleanupFailure);
+	}
+
+	internal static void a(string message, Exception inner) => throw new TypeLoadException(message, inner);
+
+	// new, delete and the C/C++ runtime's containers.
+
+	internal unsafe static void ncp(void* pointer) => NativeRuntime.Free(pointer);
+
+	/// <summary>allocator::allocate for 8-byte elements.</summary>
+	internal unsafe static void* a(uint count, int hint) => NativeRuntime.Alloc(count * 8u);
+
+	/// <summary>The vector's length error.</summary>
+	internal static void @as() => throw new InvalidOperationException("vector<T> too long");
+
+	internal unsafe static void c(int control) => NativeRuntime.ReleaseShared(control);
+
+	internal unsafe static void c(Handle* control) => NativeRuntime.ReleaseShared((int)control);
+
+	/// <summary>shared_ptr assignment.</summary>
+	internal unsafe static void nif(TokenHandle* target, TokenHandle* source)
+	{
+		NativeRuntime.RetainShared(*(int*)((byte*)source + 4));
+		if (*(int*)((byte*)target + 4) != 0) c(*(int*)((byte*)target + 4));
+		*(long*)target = *(long*)source;
+	}
+
+	internal unsafe static sbyte* ojq(NativeRefHandle* text) => NativeRuntime.StringText(text);
+
+	internal unsafe static void a(NativeRefHandle* target, NativeRefHandle* source) => NativeRuntime.StringCopy(target, source);
+
+	internal unsafe static void a(NativeRefHandle* text) => NativeRuntime.StringFree(text);
+
+	internal unsafe static void a(NativePairCopy* target, NativePairCopy* source) => NativeRuntime.Copy(target, source, (uint)sizeof(NativePairCopy));
+
+	internal unsafe static void a(NativeValueCopy* target, NativeValueCopy* source) => NativeRuntime.Copy(target, source, (uint)sizeof(NativeValueCopy));
+
+	internal unsafe static void a(NativeRecord124* target, NativeRecord124* source) => NativeRuntime.Copy(target, source, 124);
+
+	/// <summary>A 124-byte record owns nothing; destroying it clears it.</summary>
+	internal unsafe static void nml(NativeRecord124* record) => NativeRuntime.Set(record, 0, 124);
+
+	internal unsafe static void nhx(Item48* item) => NativeRuntime.Set(item, 0, 48);
+
+	internal unsafe static void nhz(Item60* item) => NativeRuntime.Set(item, 0, 60);
+
+	internal unsafe static void a(NativeRecord92* target, NativeRecord92* source)
+	{
+		NativeRuntime.Copy(target, source, 92);
+		oad((ErrorSink*)((byte*)target + 8), (ErrorSink*)((byte*)source + 8));
+		oad((ErrorSink*)((byte*)target + 64), (ErrorSink*)((byte*)source + 64));
+	}
+
+	internal unsafe static void nys(NativeRecord92* record)
+	{
+		nwu((ErrorSink*)((byte*)record + 8));
+		nwu((ErrorSink*)((byte*)record + 64));
+	}
+
+	/// <summary>A vector of shared pointers: the copy takes one more use of each.</summary>
+	internal unsafe static void a(NativeBlock16* target, NativeBlock16* source)
+	{
+		NativeRuntime.VectorCopy(target, source);
+		for (uint i = 0; i < GetBqeCount(target); i++) NativeRuntime.RetainShared(*(int*)((byte*)GetBqeItem(target, i) + 4));
+	}
+
+	internal unsafe static void b(NativeBlock16* block)
+	{
+		DestroyHandles((TokenHandle*)*(int*)((byte*)block + 4), (TokenHandle*)*(int*)((byte*)block + 8), null, default(DestroyResult));
+		NativeRuntime.VectorFree(block);
+	}
+
+	internal unsafe static void b(bed* list)
+	{
+		for (uint i = 0; i < GetBedCount(list); i++) nhz(GetBedItem(list, i));
+		NativeRuntime.VectorFree(list);
+	}
+
+	internal unsafe static void njd(NativeIndexHandle* index)
+	{
+		DestroyElements((NativeRecord124*)*(int*)((byte*)index + 4), (NativeRecord124*)*(int*)((byte*)index + 8), null);
+		NativeRuntime.VectorFree(index);
+	}
+
+	internal unsafe static void b(Block* block) => NativeRuntime.VectorFree(block);
+
+	internal unsafe static void b(NativeSpan* span) => NativeRuntime.VectorFree(span);
+
+	internal unsafe static void niq(NativeArrayView* view) => NativeRuntime.VectorFree(view);
+
+	internal unsafe static void a(AutBase* list) => NativeRuntime.VectorFree(list);
+
+	internal unsafe static void a(jg* list) => NativeRuntime.VectorFree(list);
+
+	internal unsafe static void c(bq8* list) => NativeRuntime.VectorFree(list);
+
+	/// <summary>uninitialized_copy of the bytes [first, last) to destination; returns the end of the copy.</summary>
+	internal unsafe static byte* a(BytePosition first, BytePosition last, byte* destination, NativeSwapHandle* allocator)
+	{
+		uint length = (uint)(*(byte**)&last - *(byte**)&first);
+		return (byte*)NativeRuntime.Copy(destination, *(byte**)&first, length) + length;
+	}
+
+	/// <summary>A map of shared-pointer values keyed by 16 bytes, its nodes at7.HandleHolder.</summary>
+	internal unsafe static at7.HandleHolder* a(AxuBase* map, a5s* key) => (at7.HandleHolder*)NativeRuntime.MapFind(map, key, 16);
+
+	internal unsafe static void c(AxuBase* map) => NativeRuntime.MapClear(map, (delegate*<void*, void>)(delegate*<HandlePart*, void>)&ReleaseCrwBuffer);
+
+	/// <summary>A map of tables keyed by a byte, its nodes k1.StateHolder.</summary>
+	internal unsafe static void nkd(b2m* map) => NativeRuntime.MapClear(map, (delegate*<void*, void>)(delegate*<StateBody*, void>)&ReleaseInner);
+
+	/// <summary>Clears a 76-byte set.</summary>
+	internal unsafe static void ngp(aa5* set) => NativeRuntime.Set(set, 0, 76);
+
+	// The error sink: a vector of 4-byte codes, each the value that failed its check.
+
+	internal unsafe static void oad(ErrorSink* target, ErrorSink* source) => NativeRuntime.VectorCopy(target, source);
+
+	internal unsafe static void nwu(ErrorSink* sink) => NativeRuntime.VectorFree(sink);
+
+	internal unsafe static void oac(ErrorSink* target, ErrorSink* source)
+	{
+		for (int code = *(int*)((byte*)source + 4); code < *(int*)((byte*)source + 8); code += 4) NativeRuntime.VectorPush(target, (void*)code, 4);
+	}
+
+	private unsafe static void Report(ErrorSink* errors, ulong value)
+	{
+		uint code = (uint)value;
+		NativeRuntime.VectorPush(errors, &code, 4);
+	}
+
+	internal unsafe static void npj(RangeSpan32* range, uint value, ErrorSink* errors) => Report(errors, value);
+	internal unsafe static void npk(ByteRange* range, byte value, ErrorSink* errors) => Report(errors, value);
+	internal unsafe static void npl(UShortRange* range, ushort value, ErrorSink* errors) => Report(errors, value);
+	internal unsafe static void npm(UShortRange2* range, ushort value, ErrorSink* errors) => Report(errors, value);
+	internal unsafe static void npn(ULongRange* range, ulong value, ErrorSink* errors) => Report(errors, value);
+	internal unsafe static void npo(ByteRange5* range, byte value, ErrorSink* errors) => Report(errors, value);
+	internal unsafe static void npp(ByteRange6* range, byte value, ErrorSink* errors) => Report(errors, value);
+	internal unsafe static void npq(ULongRange3* range, ulong value, ErrorSink* errors) => Report(errors, value);
+
+	// The bit reader: bits at offset 0, width at 4, the order kinds at 12, 16 and 20.
+
+	/// <summary>The bit at bitIndex.</summary>
+	internal unsafe static bool a(BitReader* reader, uint bitIndex)
+	{
+		byte bits = (*(byte**)reader)[GetBitmapByteIndex(reader, bitIndex)];
+		return ((bits >> GetBitmapBitMask(reader, bitIndex)) & 1) != 0;
+	}
+
+	/// <summary>The field's low 8 bits.</summary>
+	internal unsafe static byte neh(BitReader* reader) => ReadBitmapRange(reader, 0, Math.Min(8u, GetBitmapWidth(reader)));
+
+	/// <summary>The field, up to 64 bits, read in chunks of 8 in the order ReadBits32 uses.</summary>
+	internal unsafe static ulong ndw(BitReader* reader)
+	{
+		uint total = Math.Min(64u, GetBitmapWidth(reader)), remaining = total;
+		ulong value = 0;
+		while (remaining != 0)
+		{
+			uint chunk = Math.Min(8u, remaining);
+			uint start = *(int*)((byte*)reader + 16) == 1 ? remaining - chunk : total - remaining;
+			value |= (ulong)ReadBitmapRange(reader, start, start + chunk) << (int)(total - remaining);
+			remaining -= chunk;
+		}
+		return value;
+	}
+
+	/// <summary>True when every one of the count bytes has all its bits set.</summary>
+	internal unsafe static bool d(byte* bytes, uint count)
+	{
+		for (uint i = 0; i < count; i++) if (bytes[i] != 0xFF) return false;
+		return true;
+	}
+
+	internal unsafe static void a(ObjectHandleNative* handle, object value)
+	{
+		*(int*)handle = (int)GCHandle.ToIntPtr(GCHandle.Alloc(value));
+	}
+}
+
+internal partial class ByteRangeReader
+{
+	internal unsafe static byte[] a(byte* bytes, int length)
+	{
+		byte[] result = new byte[length];
+		if (length != 0) Marshal.Copy((IntPtr)bytes, result, 0, length);
+		return result;
+	}
+}
