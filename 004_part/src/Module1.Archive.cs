@@ -141,10 +141,11 @@ public partial class BinaryArchive
 	private unsafe IDictionary<byte, SymbolTable> a(b2m* map)
 	{
 		IDictionary<byte, SymbolTable> tables = new Dictionary<byte, SymbolTable>();
-		b2m.a node, end = default(b2m.a);
-		for (Module1.GetB2mFirst(map, &node); Module1.AreB2maEqual(&node, &end); *(int*)&node = **(int**)&node)
+		// The iterator is the node's address; the nodes end with a null link.
+		int node, end = 0;
+		for (Module1.GetB2mFirst(map, (b2m.a*)&node); Module1.AreB2maEqual((b2m.a*)&node, (b2m.a*)&end); node = *(int*)node)
 		{
-			StateBody* body = Module1.GetB2maStateBody(&node);
+			StateBody* body = Module1.GetB2maStateBody((b2m.a*)&node);
 			tables[*(byte*)body] = SymbolTable.Wrap((NativeTableHandle*)((byte*)body + 4));
 		}
 		return tables;

@@ -190,8 +190,8 @@ internal partial class Module1
 	/// <summary>uninitialized_copy of the bytes [first, last) to destination; returns the end of the copy.</summary>
 	internal unsafe static byte* a(BytePosition first, BytePosition last, byte* destination, NativeSwapHandle* allocator)
 	{
-		uint length = (uint)(*(byte**)&last - *(byte**)&first);
-		return (byte*)NativeRuntime.Copy(destination, *(byte**)&first, length) + length;
+		uint length = (uint)(last.Pointer - first.Pointer);
+		return (byte*)NativeRuntime.Copy(destination, first.Pointer, length) + length;
 	}
 
 	/// <summary>A map of shared-pointer values keyed by 16 bytes, its nodes at7.HandleHolder.</summary>

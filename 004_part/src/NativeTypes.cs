@@ -10,7 +10,7 @@ internal struct BitSpan { }
 internal struct BitWriter { }
 internal struct Block { }
 internal struct BufferContext { }
-internal struct BytePosition { }
+internal unsafe struct BytePosition { internal byte* Pointer; }
 internal struct ByteRange { }
 internal struct ByteRange2 { }
 internal struct ByteRange3 { }
@@ -106,6 +106,7 @@ internal struct k7 { }
 internal struct t0 { }
 internal struct uk { }
 internal struct vg { }
+// Public: NativeHandleOwner's public constructor takes it.
 public struct NativeBuffer { }
 internal enum NativeKind { }
 internal enum StateFlagEnum { }
