@@ -23,7 +23,7 @@ internal partial class Module1
 				while (position < length)
 				{
 					byte* table = bytes + Take(ref position, 4, length);
-					b2m* map = a(context, (NativeKind)table[0]);
+					b2m* map = SectionMap(context, (NativeKind)table[0]);
 					byte* node = (byte*)NativeRuntime.MapInsert(map, table + 1, 1, 20);
 					odf((NativeTableHandle*)(node + 16));
 					for (int row = *(ushort*)(table + 2); row > 0; row--)
@@ -65,7 +65,7 @@ internal partial class Module1
 		return position - count;
 	}
 
-	private unsafe static b2m* a(NativeContext* context, NativeKind kind)
+	private unsafe static b2m* SectionMap(NativeContext* context, NativeKind kind)
 	{
 		return kind == (NativeKind)2 ? nil(context) : kind == (NativeKind)3 ? ofj(context) : c(context);
 	}
@@ -81,7 +81,7 @@ internal partial class Module1
 	/// <summary>The table of that kind and entry, or the context's empty table.</summary>
 	internal unsafe static NativeTableHandle* a(NativeContext* context, NativeKind kind, byte entry)
 	{
-		byte* node = (byte*)NativeRuntime.MapFind(a(context, kind), &entry, 1);
+		byte* node = (byte*)NativeRuntime.MapFind(SectionMap(context, kind), &entry, 1);
 		return (NativeTableHandle*)(node == null ? (byte*)context + 40 : node + 16);
 	}
 

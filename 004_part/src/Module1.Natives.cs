@@ -108,7 +108,8 @@ internal partial class Module1
 
 	internal unsafe static void c(int control) => NativeRuntime.ReleaseShared(control);
 
-	internal unsafe static void c(Handle* control) => NativeRuntime.ReleaseShared((int)control);
+	/// <summary>The control block's destructor; its storage goes with delete (ncp).</summary>
+	internal unsafe static void c(Handle* control) => NativeRuntime.DropUse((int)control);
 
 	/// <summary>shared_ptr assignment.</summary>
 	internal unsafe static void nif(TokenHandle* target, TokenHandle* source)

@@ -113,7 +113,7 @@ internal static unsafe class NativeRuntime
         int* v = (int*)vector;
         if (v[2] + (int)size > v[3])
         {
-            uint used = (uint)(v[2] - v[1]), capacity = Math.Max(2 * (uint)(v[3] - v[1]), 4 * size);
+            uint used = (uint)(v[2] - v[1]), capacity = Math.Max(Math.Max(2 * (uint)(v[3] - v[1]), 4 * size), used + size);
             byte* storage = (byte*)Realloc(v[1] == 0 ? null : (void*)v[1], capacity);
             v[1] = (int)storage;
             v[2] = (int)(storage + used);
@@ -228,9 +228,16 @@ internal static unsafe class NativeRuntime
     /// <summary>Drops one use; the last one frees the object and the control block.</summary>
     public static void ReleaseShared(int control)
     {
-        if (System.Threading.Interlocked.Decrement(ref *(int*)control) != 0) return;
+        if (DropUse(control)) Free((void*)control);
+    }
+
+    /// <summary>The control block's destructor: drops one use, and the last one frees the object;
+    /// true when it was the last. The block itself is left to its owner.</summary>
+    public static bool DropUse(int control)
+    {
+        if (System.Threading.Interlocked.Decrement(ref *(int*)control) != 0) return false;
         Free((void*)((int*)control)[1]);
-        Free((void*)control);
+        return true;
     }
 
     private static void MapArena(long size)
