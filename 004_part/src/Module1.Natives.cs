@@ -13,8 +13,9 @@ internal partial class Module1
 	internal static int amj, aly, amv;
 	internal static AegStateHolder.AegStateValue amm, amg, amp, amb;
 	internal static StateFlagEnum nau;
-	// Two tables of exit functions, each with its start, its next free slot (both encoded) and its capacity.
-	internal unsafe static delegate*<void>* anw, any, anp, ant;
+	// Two tables of exit functions, each with its start, its next free slot (both encoded) and its
+	// capacity. Typed void*: Mono cannot load a field whose type points to a function pointer.
+	internal unsafe static void* anw, any, anp, ant;
 	internal static uint ans, anm;
 	private static readonly nint pointerCookie = Environment.TickCount | 1;
 
@@ -51,10 +52,11 @@ internal partial class Module1
 	internal unsafe static void a(delegate*<void> function)
 	{
 		if (anp == null) InitSlotsB();
-		delegate*<void>* next = (delegate*<void>*)ncc(ant);
-		if (next - (delegate*<void>*)ncc(anp) >= anm) throw new OutOfMemoryException("The exit table is full.");
+		void** next = (void**)ncc(ant);
+		// The table holds anm four-byte slots (InitSlotsB allocates 128 bytes), fewer pointers on 64-bit.
+		if ((byte*)(next + 1) - (byte*)ncc(anp) > anm * 4) throw new OutOfMemoryException("The exit table is full.");
 		*next = function;
-		ant = (delegate*<void>*)ncc(next + 1);
+		ant = ncc(next + 1);
 	}
 
 	/// <summary>Runs the process exit functions, last added first.</summary>
@@ -63,13 +65,13 @@ internal partial class Module1
 	/// <summary>Runs the domain exit functions, last added first.</summary>
 	internal unsafe static void aj3() => RunExitTable(anp, ref ant);
 
-	private unsafe static void RunExitTable(delegate*<void>* start, ref delegate*<void>* next)
+	private unsafe static void RunExitTable(void* start, ref void* next)
 	{
 		if (start == null) return;
-		delegate*<void>* first = (delegate*<void>*)ncc(start);
-		for (delegate*<void>* slot = (delegate*<void>*)ncc(next); slot > first; next = (delegate*<void>*)ncc(--slot))
+		void** first = (void**)ncc(start);
+		for (void** slot = (void**)ncc(next); slot > first; next = ncc(--slot))
 		{
-			(*(slot - 1))();
+			((delegate*<void>)slot[-1])();
 		}
 	}
 
