@@ -791,10 +791,6 @@ internal partial class Module1
     	return (Kind)(*(int*)thisArg);
     }
 
-    internal static void DoNothing()
-    {
-    }
-
     /// <summary>
     /// Bit 2 without bit 1 gives 256, or 543 when parameters is 1. Both bits give 64, or 128 when
     /// parameters is 1. When bit 2 is clear the result is always 32, whatever bit 1 and parameters

@@ -1,0 +1,317 @@
+using System;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// The fields and functions of the C++ module start-up that Module1 calls. Nothing starts them:
+/// Initialize (Pelrivia.UsbCore.Legacy.cs) is the entry a host would call. Two exit tables hold
+/// function pointers: the first (start rru, next free rrv, capacity rrs) runs when this domain
+/// goes, the second (rrr, rrt, rro) when the last domain goes.
+/// </summary>
+internal partial class Module1
+{
+    internal static uint ssj = uint.MaxValue;
+    internal static uint ssd = uint.MaxValue;
+    internal static bool rqz;
+    internal static bool rrb;
+    internal static bool rrk;
+    internal static bool rqm;
+    internal static bool rra;
+    internal static int rqr;
+    internal static int rqh;
+    internal static int rrc;
+    internal static Registry.RegistryMode rqu;
+    internal static Registry.RegistryMode rqp;
+    internal static Registry.RegistryMode rqx;
+    internal static Registry.RegistryMode rqk;
+    internal static Phase ssg;
+    internal static unsafe delegate*<void>* rru;
+    internal static unsafe delegate*<void>* rrv;
+    internal static uint rrs;
+    internal static unsafe delegate*<void>* rrr;
+    internal static unsafe delegate*<void>* rrt;
+    internal static uint rro;
+    internal static byte oqq;
+    internal static int oqp;
+    internal static int oqr;
+    internal static bool oqm;
+    internal static bool oql;
+
+    /// <summary>The first check: this is the process's default domain.</summary>
+    internal static bool h()
+    {
+        return AppDomain.CurrentDomain.IsDefaultAppDomain();
+    }
+
+    /// <summary>The second check: this is another domain.</summary>
+    internal static bool g()
+    {
+        return !AppDomain.CurrentDomain.IsDefaultAppDomain();
+    }
+
+    /// <summary>Loads the module in this domain: initializes it when due, then registers for unload.</summary>
+    internal static unsafe void c(Host* host)
+    {
+        if (ShouldInitialize())
+        {
+            if (h())
+            {
+                InitializeDefaultDomain(host);
+            }
+            else
+            {
+                aj();
+                rrb = true;
+            }
+        }
+        RegisterUnloadEvents(host);
+        rqr = 1;
+    }
+
+    /// <summary>Initializes the default domain.</summary>
+    internal static void o()
+    {
+        aj();
+        rqz = true;
+    }
+
+    /// <summary>Runs the module's initializers once; GetInitFlag tells whether they ran.</summary>
+    internal static void aj()
+    {
+        if (!rra)
+        {
+            RunInitializers();
+            rra = true;
+        }
+    }
+
+    internal static void a(EventHandler handler)
+    {
+        AppDomain.CurrentDomain.DomainUnload += handler;
+        AppDomain.CurrentDomain.ProcessExit += handler;
+    }
+
+    /// <summary>The cleanup after a failed load failed too: both causes are raised together.</summary>
+    internal static void a(Exception failure, Exception cleanupFailure)
+    {
+        throw new AggregateException(failure, cleanupFailure);
+    }
+
+    /// <summary>The module failed to load: the message of the failed stage with its cause.</summary>
+    internal static void a(string message, Exception cause)
+    {
+        throw new InvalidOperationException(message, cause);
+    }
+
+    private static unsafe void RunExitTable(delegate*<void>* start, delegate*<void>** next)
+    {
+        if (start == null)
+        {
+            return;
+        }
+        while (*next != start)
+        {
+            *next = *next - 1;
+            delegate*<void> function = **next;
+            **next = null;
+            if (function != null)
+            {
+                function();
+            }
+        }
+    }
+
+    private static unsafe void AddExit(delegate*<void>** start, delegate*<void>** next, uint* capacity, delegate*<void> function)
+    {
+        uint used = (uint)(*next - *start);
+        if (used == *capacity)
+        {
+            uint grown = *capacity == 0 ? 32u : *capacity * 2;
+            IntPtr block = Marshal.ReAllocHGlobal((IntPtr)(*start), (IntPtr)(grown * sizeof(delegate*<void>)));
+            *start = (delegate*<void>*)uca(block.ToPointer());
+            *next = *start + used;
+            *capacity = grown;
+        }
+        **next = function;
+        *next = *next + 1;
+    }
+
+    /// <summary>Registers a function to run when this domain goes.</summary>
+    internal static unsafe void a(delegate*<void> function)
+    {
+        if (rru == null)
+        {
+            InitFirstExitTable();
+        }
+        delegate*<void>* start = rru, next = rrv;
+        uint capacity = rrs;
+        AddExit(&start, &next, &capacity, function);
+        rru = start;
+        rrv = next;
+        rrs = capacity;
+    }
+
+    /// <summary>Registers a function to run when the last domain goes.</summary>
+    internal static unsafe void b(delegate*<void> function)
+    {
+        if (rrr == null)
+        {
+            InitSecondExitTable();
+        }
+        delegate*<void>* start = rrr, next = rrt;
+        uint capacity = rro;
+        AddExit(&start, &next, &capacity, function);
+        rrr = start;
+        rrt = next;
+        rro = capacity;
+    }
+
+    /// <summary>The domain cleanup: the first table, last registered first.</summary>
+    internal static unsafe void da()
+    {
+        delegate*<void>* next = rrv;
+        RunExitTable(rru, &next);
+        rrv = next;
+    }
+
+    /// <summary>The default domain's cleanup: the second table, last registered first.</summary>
+    internal static unsafe void db()
+    {
+        delegate*<void>* next = rrt;
+        RunExitTable(rrr, &next);
+        rrt = next;
+    }
+
+    /// <summary>The exit handler: runs what waits for the last domain.</summary>
+    internal static void dc()
+    {
+        db();
+    }
+
+    /// <summary>The process-wide step of the last domain to go.</summary>
+    internal static unsafe void ubp()
+    {
+        UninitializeDefaultDomain(null);
+    }
+
+    /// <summary>Whether the native part is started.</summary>
+    internal static bool d()
+    {
+        return rrk;
+    }
+
+    /// <summary>Starts the native part.</summary>
+    internal static void ubr()
+    {
+        rrk = true;
+    }
+
+    /// <summary>Stops the native part: both exit tables are freed.</summary>
+    internal static unsafe void ucz()
+    {
+        Marshal.FreeHGlobal((IntPtr)rru);
+        Marshal.FreeHGlobal((IntPtr)rrr);
+        rru = rrv = rrr = rrt = null;
+        rrs = rro = 0;
+    }
+
+    // ---- the module's global holders, built by the initializers, released by the cleanups ----
+
+    private static unsafe r5* globalR5;
+    private static unsafe doa* globalDoa;
+    private static unsafe bpz* globalBpz;
+    private static unsafe bae* globalBae;
+    private static unsafe djb* globalDjb;
+    private static unsafe bg7* globalBg7;
+    private static unsafe czi* globalCzi;
+
+    /// <summary>A holder is a word and an empty slot at 4.</summary>
+    private static unsafe void* NewHolder()
+    {
+        return NativeRuntime.Alloc(12);
+    }
+
+    internal static unsafe void uci()
+    {
+        globalR5 = (r5*)NewHolder();
+        RegisterCleanup1();
+        globalDoa = (doa*)NewHolder();
+        RegisterCleanup2();
+    }
+
+    internal static unsafe void p()
+    {
+        globalBpz = (bpz*)NewHolder();
+        RegisterCleanup3();
+        globalBae = (bae*)NewHolder();
+        RegisterCleanup4();
+    }
+
+    internal static unsafe void u()
+    {
+        globalDjb = (djb*)NewHolder();
+        RegisterCleanup5();
+        globalBg7 = (bg7*)NewHolder();
+        RegisterCleanup6();
+    }
+
+    internal static unsafe void v()
+    {
+        globalCzi = (czi*)NewHolder();
+        RegisterCleanup7();
+    }
+
+    internal static unsafe void bb7()
+    {
+        ReleaseHolder(globalR5);
+        NativeRuntime.Free(globalR5);
+        globalR5 = null;
+    }
+
+    internal static unsafe void a29()
+    {
+        ReleaseHolder(globalDoa);
+        NativeRuntime.Free(globalDoa);
+        globalDoa = null;
+    }
+
+    internal static unsafe void auk()
+    {
+        ReleaseHolder(globalBpz);
+        NativeRuntime.Free(globalBpz);
+        globalBpz = null;
+    }
+
+    internal static unsafe void alw()
+    {
+        ReleaseHolder(globalBae);
+        NativeRuntime.Free(globalBae);
+        globalBae = null;
+    }
+
+    internal static unsafe void ac8()
+    {
+        ReleaseHolder(globalDjb);
+        NativeRuntime.Free(globalDjb);
+        globalDjb = null;
+    }
+
+    internal static unsafe void uk()
+    {
+        ReleaseHolder(globalBg7);
+        NativeRuntime.Free(globalBg7);
+        globalBg7 = null;
+    }
+
+    internal static unsafe void lw()
+    {
+        ReleaseHolder(globalCzi);
+        NativeRuntime.Free(globalCzi);
+        globalCzi = null;
+    }
+
+    /// <summary>Keeps a handle to the object in the box's word.</summary>
+    internal static unsafe void a(Box* box, object value)
+    {
+        *(int*)box = (int)GCHandle.ToIntPtr(GCHandle.Alloc(value));
+    }
+}
