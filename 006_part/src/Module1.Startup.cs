@@ -126,7 +126,8 @@ internal partial class Module1
         if (used == *capacity)
         {
             uint grown = *capacity == 0 ? 32u : *capacity * 2;
-            IntPtr block = Marshal.ReAllocHGlobal((IntPtr)(*start), (IntPtr)(grown * sizeof(delegate*<void>)));
+            IntPtr size = (IntPtr)(grown * sizeof(delegate*<void>));
+            IntPtr block = *start == null ? Marshal.AllocHGlobal(size) : Marshal.ReAllocHGlobal((IntPtr)(*start), size);
             *start = (delegate*<void>*)uca(block.ToPointer());
             *next = *start + used;
             *capacity = grown;
