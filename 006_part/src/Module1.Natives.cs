@@ -795,7 +795,7 @@ internal partial class Module1
         byte* text = (byte*)NativeRuntime.Alloc(length + (uint)added.Length + 1);
         NativeRuntime.Copy(text, StringData(errors), length);
         Marshal.Copy(added, 0, (IntPtr)(text + length), added.Length);
-        StringSet(errors, text, length + (uint)added.Length);
+        NativeRuntime.StringAssign(errors, text, length + (uint)added.Length);
         NativeRuntime.Free(text);
     }
 

@@ -29,7 +29,6 @@ internal struct BitStream
     internal enum Direction { }
 }
 
-internal struct Block { }
 internal struct BlockAllocator { }
 internal struct BlockList { }
 internal struct BlockPrefix { }
@@ -90,7 +89,6 @@ internal struct Counter { }
 internal struct Counter2 { }
 internal struct CqfQueue { }
 internal struct CrjNode { }
-internal struct Cursor { }
 internal struct CursorCopier { }
 internal struct Cx4Cursor { }
 internal struct Cx5Cursor { }
@@ -120,9 +118,7 @@ internal enum FlagEnum { }
 internal struct Flags { }
 internal struct Group { }
 internal struct GuidCopier { }
-internal struct Handle { }
 internal struct Handle2 { }
-internal struct HandleCell { }
 internal struct HashTable
 {
     internal struct HashTableIterator { }

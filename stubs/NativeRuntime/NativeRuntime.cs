@@ -244,4 +244,44 @@ internal static unsafe class NativeRuntime
         arenaNext = (byte*)arena;
         arenaEnd = arenaNext + size;
     }
+
+    // The checked copies, vector reserve and string assignment that 006 calls.
+
+    /// <summary>memcpy_s and memmove_s: a count past the target's size copies nothing and gives ERANGE (34).</summary>
+    public static int CopyChecked(void* target, uint targetSize, void* source, uint count)
+    {
+        if (count > targetSize) return 34;
+        Copy(target, source, count);
+        return 0;
+    }
+
+    /// <summary>std::vector::reserve: storage for at least bytes bytes, the elements moved bitwise.</summary>
+    public static void VectorReserve(void* vector, uint bytes)
+    {
+        int* v = (int*)vector;
+        if (bytes == 0 || (v[1] != 0 && (uint)(v[3] - v[1]) >= bytes)) return;
+        uint used = (uint)(v[2] - v[1]);
+        byte* storage = (byte*)Realloc(v[1] == 0 ? null : (void*)v[1], bytes);
+        v[1] = (int)storage;
+        v[2] = (int)(storage + used);
+        v[3] = (int)(storage + bytes);
+    }
+
+    /// <summary>std::string::assign(chars, length): the text is copied before the old one is freed.</summary>
+    public static void StringAssign(void* text, void* chars, uint length)
+    {
+        byte* copy = (byte*)Alloc(length + 1);
+        Copy(copy, chars, length);
+        StringFree(text);
+        byte* s = (byte*)text;
+        *(uint*)(s + 20) = length;
+        if (length < 16)
+        {
+            Copy(s + 4, copy, length + 1);
+            Free(copy);
+            return;
+        }
+        *(int*)(s + 4) = (int)copy;
+        *(uint*)(s + 24) = length;
+    }
 }
