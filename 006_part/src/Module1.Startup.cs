@@ -24,11 +24,11 @@ internal partial class Module1
     internal static Registry.RegistryMode rqx;
     internal static Registry.RegistryMode rqk;
     internal static Phase ssg;
-    internal static unsafe delegate*<void>* rru;
-    internal static unsafe delegate*<void>* rrv;
+    internal static unsafe void* rru;
+    internal static unsafe void* rrv;
     internal static uint rrs;
-    internal static unsafe delegate*<void>* rrr;
-    internal static unsafe delegate*<void>* rrt;
+    internal static unsafe void* rrr;
+    internal static unsafe void* rrt;
     internal static uint rro;
     internal static byte oqq;
     internal static int oqp;
@@ -102,7 +102,7 @@ internal partial class Module1
         throw new InvalidOperationException(message, cause);
     }
 
-    private static unsafe void RunExitTable(delegate*<void>* start, delegate*<void>** next)
+    private static unsafe void RunExitTable(void* start, void** next)
     {
         if (start == null)
         {
@@ -110,40 +110,40 @@ internal partial class Module1
         }
         while (*next != start)
         {
-            *next = *next - 1;
-            delegate*<void> function = **next;
-            **next = null;
+            *next = (void**)*next - 1;
+            void* function = *(void**)*next;
+            *(void**)*next = null;
             if (function != null)
             {
-                function();
+                ((delegate*<void>)function)();
             }
         }
     }
 
-    private static unsafe void AddExit(delegate*<void>** start, delegate*<void>** next, uint* capacity, delegate*<void> function)
+    private static unsafe void AddExit(void** start, void** next, uint* capacity, void* function)
     {
-        uint used = (uint)(*next - *start);
+        uint used = (uint)((void**)*next - (void**)*start);
         if (used == *capacity)
         {
             uint grown = *capacity == 0 ? 32u : *capacity * 2;
-            IntPtr size = (IntPtr)(grown * sizeof(delegate*<void>));
+            IntPtr size = (IntPtr)(grown * sizeof(void*));
             IntPtr block = *start == null ? Marshal.AllocHGlobal(size) : Marshal.ReAllocHGlobal((IntPtr)(*start), size);
-            *start = (delegate*<void>*)uca(block.ToPointer());
-            *next = *start + used;
+            *start = uca(block.ToPointer());
+            *next = (void**)*start + used;
             *capacity = grown;
         }
-        **next = function;
-        *next = *next + 1;
+        *(void**)*next = function;
+        *next = (void**)*next + 1;
     }
 
     /// <summary>Registers a function to run when this domain goes.</summary>
-    internal static unsafe void a(delegate*<void> function)
+    internal static unsafe void a(void* function)
     {
         if (rru == null)
         {
             InitFirstExitTable();
         }
-        delegate*<void>* start = rru, next = rrv;
+        void* start = rru, next = rrv;
         uint capacity = rrs;
         AddExit(&start, &next, &capacity, function);
         rru = start;
@@ -152,13 +152,13 @@ internal partial class Module1
     }
 
     /// <summary>Registers a function to run when the last domain goes.</summary>
-    internal static unsafe void b(delegate*<void> function)
+    internal static unsafe void b(void* function)
     {
         if (rrr == null)
         {
             InitSecondExitTable();
         }
-        delegate*<void>* start = rrr, next = rrt;
+        void* start = rrr, next = rrt;
         uint capacity = rro;
         AddExit(&start, &next, &capacity, function);
         rrr = start;
@@ -169,7 +169,7 @@ internal partial class Module1
     /// <summary>The domain cleanup: the first table, last registered first.</summary>
     internal static unsafe void da()
     {
-        delegate*<void>* next = rrv;
+        void* next = rrv;
         RunExitTable(rru, &next);
         rrv = next;
     }
@@ -177,7 +177,7 @@ internal partial class Module1
     /// <summary>The default domain's cleanup: the second table, last registered first.</summary>
     internal static unsafe void db()
     {
-        delegate*<void>* next = rrt;
+        void* next = rrt;
         RunExitTable(rrr, &next);
         rrt = next;
     }
