@@ -485,11 +485,11 @@ internal partial class Module1
         NativeRuntime.Copy(item, block, 108);
     }
 
-    /// <summary>The header's anchor part starts as the block's uint vector at offset 0.</summary>
+    /// <summary>Constructs the header's anchor part empty, its owner word naming the block.</summary>
     internal static unsafe void a(Header* header, ScratchBlock* block)
     {
-        NativeRuntime.Set(header, 0, 16);
-        VectorAssignBytes(header, block);
+        *(int*)header = (int)block;
+        NativeRuntime.Set((byte*)header + 4, 0, 12);
     }
 
     internal static unsafe void a(ScratchBlock* target, ScratchBlock* source)
