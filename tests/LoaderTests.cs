@@ -25,6 +25,21 @@ public class LoaderTests
     }
 
     [Fact]
+    public void ExtractBootFilesWritesTheAssembliesBesideTheLoader()
+    {
+        string loader = CopyLoader();
+        using (Process process = Start("mono", "\"" + loader + "\" extract_boot_files"))
+        {
+            Assert.True(process.WaitForExit(60000));
+            Assert.Equal(0, process.ExitCode);
+        }
+        foreach (string name in new[] { "Pelrivia.Hardware.Native.dll", "Pelrivia.Usb.Classes.dll", "Pelrivia.UsbCore.dll" })
+        {
+            Assert.True(new FileInfo(Path.Combine(Path.GetDirectoryName(loader), name)).Length > 0, name);
+        }
+    }
+
+    [Fact]
     public void LoaderStartsThePackedEditorWithTheScript()
     {
         string loader = CopyLoader();
