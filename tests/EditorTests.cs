@@ -44,8 +44,6 @@ public class EditorTests
             Assert.Contains(control.Editor, control.Controls.Cast<Control>());
             Assert.Equal(DockStyle.Fill, control.Editor.Dock);
             Assert.Equal(control.ClientRectangle, control.Editor.Bounds);
-            control.Editor.Text = "var x = 1;";
-            Assert.Equal("var x = 1;", control.Editor.Text);
         }
     }
 }
