@@ -3,7 +3,7 @@
 // (std::vector, std::map, std::string, std::shared_ptr) in the 32-bit layouts the callers read. It is compiled into 004 and reached by 006
 // through InternalsVisibleTo, so both assemblies' thunks call this one place.
 // The decompiled code keeps native addresses in 32-bit ints, so every block comes from a low heap:
-// arenas mapped below 2 GiB (mmap with MAP_32BIT), split by a plain bump allocator with free lists.
+// arenas mapped below 2 GiB (mmap with a low address hint, and MAP_32BIT on x86-64), split by a plain bump allocator with free lists.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -19,6 +19,9 @@ internal static unsafe class NativeRuntime
 
     [DllImport("libc", SetLastError = true)]
     private static extern IntPtr mmap(IntPtr address, UIntPtr length, int protection, int flags, int fd, IntPtr offset);
+
+    [DllImport("libc", SetLastError = true)]
+    private static extern int munmap(IntPtr address, UIntPtr length);
 
     /// <summary>operator new / malloc: a zeroed block whose address fits in an int.</summary>
     public static void* Alloc(uint size)
@@ -243,13 +246,21 @@ internal static unsafe class NativeRuntime
     private static void MapArena(long size)
     {
         const int ReadWrite = 3, Private = 0x02, Anonymous = 0x20, Low32 = 0x40, NoReserve = 0x4000;
-        IntPtr arena = mmap(IntPtr.Zero, (UIntPtr)(ulong)size, ReadWrite, Private | Anonymous | Low32 | NoReserve, -1, IntPtr.Zero);
-        if (arena == new IntPtr(-1) || (ulong)arena + (ulong)size > int.MaxValue)
+        // MAP_32BIT exists on x86-64 alone; elsewhere the hint places the arena, and an arena the
+        // kernel puts higher anyway is unmapped before the next hint up is tried.
+        for (long hint = 1L << 28; hint + size <= int.MaxValue; hint += size)
         {
-            throw new OutOfMemoryException("No low memory for the native heap.");
+            IntPtr arena = mmap((IntPtr)hint, (UIntPtr)(ulong)size, ReadWrite, Private | Anonymous | Low32 | NoReserve, -1, IntPtr.Zero);
+            if (arena == new IntPtr(-1)) continue;
+            if ((ulong)arena + (ulong)size <= int.MaxValue)
+            {
+                arenaNext = (byte*)arena;
+                arenaEnd = arenaNext + size;
+                return;
+            }
+            munmap(arena, (UIntPtr)(ulong)size);
         }
-        arenaNext = (byte*)arena;
-        arenaEnd = arenaNext + size;
+        throw new OutOfMemoryException("No low memory for the native heap.");
     }
 
     // The checked copies, vector reserve and string assignment that 006 calls.
