@@ -59,6 +59,7 @@ public class DeviceTests
             IAsyncResult read = reader.BeginRead(buffer);
             Assert.False(read.IsCompleted);
             Assert.Equal(2, writer.EndWrite(writer.BeginWrite(new byte[] { 7, 9 })));
+            Assert.True(read.AsyncWaitHandle.WaitOne(System.Threading.Timeout.InfiniteTimeSpan, false));
             Assert.True(read.AsyncWaitHandle.WaitOne(5000, false));
             Assert.True(read.IsCompleted);
             Assert.Equal(2, reader.EndRead(read));
@@ -95,6 +96,10 @@ public class DeviceTests
             channel.Cancel();
             var e = Assert.Throws<DetailedApplicationException>(() => channel.EndRead(read));
             Assert.Equal(unchecked((int)0x800703E3), e.HResult);
+            // A released read reports itself ended, without touching its freed native state.
+            IAsyncResult released = channel.BeginRead(new byte[4]);
+            channel.ReleaseReadResult(released);
+            Assert.True(released.IsCompleted);
         }
     }
 

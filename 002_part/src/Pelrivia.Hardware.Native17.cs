@@ -105,8 +105,9 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 		System.UInt32 waitResult=default;
 		System.Boolean result=default;
 
-		// Once a wait has ended, later calls return true at once without touching native state.
-		if (this.dm)
+		// Once a wait has ended, or the native block has been released, later calls return true at
+		// once without touching native state.
+		if (this.dm || this.dl==null)
 			result	=true;
 		else {
 		

@@ -14,7 +14,7 @@ internal unsafe partial class OperationWaitHandle : System.Threading.WaitHandle 
     System.Boolean exitContext) {
 		System.Boolean waiting=default;
 
-		waiting	=this.a.WaitFor((System.Int32) (System.UInt32) timeout.TotalMilliseconds);
+		waiting	=this.a.WaitFor((System.Int32) (System.Int64) timeout.TotalMilliseconds);
 
 		
 		return waiting;
