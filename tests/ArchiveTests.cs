@@ -125,4 +125,12 @@ public class ArchiveTests
             Assert.Equal(new[] { 4UL, 0x80000000UL, 6UL }, third.GetOffsets());
         }
     }
+
+    [Fact]
+    public unsafe void AStoredValueHandleLoadsBackTheValue()
+    {
+        int cell;
+        Module1.StoreObjectHandle((ObjectHandleNative*)&cell, 42);
+        Assert.Equal(42, Module1.LoadValueHandle((ObjectHandleNative*)&cell));
+    }
 }

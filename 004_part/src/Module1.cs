@@ -345,7 +345,7 @@ internal partial class Module1
 		if (handleValue != 0u)
 		{
 			IntPtr ptr = new IntPtr(handleValue);
-			return (ValueType)GCHandle.FromIntPtr(ptr);
+			return (ValueType)GCHandle.FromIntPtr(ptr).Target;
 		}
 		return null;
 	}

@@ -1309,7 +1309,7 @@ internal partial class Module1
     	if (num != 0)
     	{
     		System.IntPtr value = (nint)num;
-    		return (System.ValueType)System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
+    		return (System.ValueType)System.Runtime.InteropServices.GCHandle.FromIntPtr(value).Target;
     	}
     	return null;
     }
