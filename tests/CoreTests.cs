@@ -40,4 +40,23 @@ public class CoreTests
         Assert.Equal(0x0F, Core.ReadBits(s, 0, 4));
         NativeRuntime.Free(data);
     }
+
+    [Fact]
+    public unsafe void AFreshBufferCountsNoRecordsAndHoldsItsCapacity()
+    {
+        int* words = stackalloc int[4];
+        core::Buffer3* buffer = (core::Buffer3*)words;
+        Assert.True(Core.AllocateBuffer(buffer, 3));
+        Assert.Equal(0u, Core.BufferCount(buffer));
+        Assert.Equal(3u, Core.BufferCapacity(buffer));
+        Core.FreeBuffer(buffer);
+    }
+
+    [Fact]
+    public unsafe void ABoxedHandleGivesBackTheValue()
+    {
+        int cell;
+        Core.InitBox((core::Box*)&cell, 42);
+        Assert.Equal(42, Core.GetBoxHandle((core::Box*)&cell));
+    }
 }

@@ -1113,7 +1113,7 @@ internal partial class Module1
 		}
 		else
 		{
-			count = (*(int*)((byte*)buffer + 12) - (int)first) / 88;
+			count = (*(int*)((byte*)buffer + 8) - (int)first) / 88;
 		}
 		return (uint)count;
 	}
@@ -1140,7 +1140,7 @@ internal partial class Module1
 		}
 		else
 		{
-			count = (*(int*)((byte*)buffer + 8) - (int)first) / 88;
+			count = (*(int*)((byte*)buffer + 12) - (int)first) / 88;
 		}
 		return (uint)count;
 	}
