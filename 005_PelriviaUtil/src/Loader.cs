@@ -13,8 +13,8 @@ namespace Pelrivia.Util
     /// </summary>
     public static class Loader
     {
-        public const int FailCode = 0;
-        public const int SuccessCode = 1;
+        public const int FailCode = 1;
+        public const int SuccessCode = 0;
 
         private static string GetEntryPointAssemblyName()
         {
