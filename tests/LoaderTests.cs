@@ -10,7 +10,7 @@ public class LoaderTests
     private static string CopyLoader()
     {
         string built = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
-            "../../../../005_PelriviaUtil/bin/Debug/net48/PelriviaUtil.exe"));
+            "../../../../PelriviaUtil/bin/Debug/net48/PelriviaUtil.exe"));
         string folder = Path.Combine(Path.GetTempPath(), "loader-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
         string loader = Path.Combine(folder, "PelriviaUtil.exe");
