@@ -9,7 +9,7 @@ namespace Pelrivia.Generation.Platform.Editor
     {
         // Methods
         public ArrowIndicator(bool paused)
-            : base(ArrowIndicator.DefaultName, 2147483647)
+            : base(ArrowIndicator.DefaultName, int.MaxValue)
         {
             this.m_paused = paused;
         }

@@ -27,8 +27,7 @@ namespace Pelrivia.Util
                     // name as UTF-8 text; the first match wins and an empty string means none was
                     // found.
                     byte[] resourceBytes = ReadResourceBytes(resourceName, false);
-                    string name = Encoding.UTF8.GetString(resourceBytes);
-                    return name;
+                    return Encoding.UTF8.GetString(resourceBytes);
                 }
             }
             return string.Empty;
@@ -261,7 +260,7 @@ namespace Pelrivia.Util
                     if (arg.Contains("extract_boot_files"))
                     {
                         ExtractBootFiles();
-                        return 0;
+                        return SuccessCode;
                     }
                 }
                 // Makes relative paths, including the LoadFrom fallback, resolve against the
