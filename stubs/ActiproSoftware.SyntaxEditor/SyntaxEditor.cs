@@ -1,8 +1,9 @@
 // Stand-in for the Actipro SyntaxEditor 4 component (a commercial WinForms code editor) that the
-// editor part 001 builds on. It holds only the namespaces, types and members 001 uses, written
-// from those callers. SyntaxEditor is a plain multi-line text box: a person can type in it and a
+// editor control (PelriviaGenerationPlatformEditor) builds on. It holds only the namespaces, types
+// and members the editor control uses, written from those callers. SyntaxEditor is a plain
+// multi-line text box: a person can type in it and a
 // caller can set and get its Text; the other settings the designer makes are kept as given.
-// It has no lexer: 001's semantic parser only builds against RecursiveDescentSemanticParser and
+// It has no lexer: the editor's semantic parser only builds against RecursiveDescentSemanticParser and
 // stays off, as its designer sets it.
 using System;
 using System.Drawing;
@@ -10,7 +11,7 @@ using System.Windows.Forms;
 
 namespace ActiproSoftware.ComponentModel
 {
-    // 001 only names this namespace in its using directives.
+    // The editor control only names this namespace in its using directives.
     internal static class NamespaceHolder
     {
     }

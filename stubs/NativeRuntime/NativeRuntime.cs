@@ -1,7 +1,8 @@
-// Stand-in for the C/C++ runtime that the mixed-mode parts 004 and 006 linked: allocation
-// (new, delete, malloc, free), memory copies and fills, and the container and string helpers
-// (std::vector, std::map, std::string, std::shared_ptr) in the 32-bit layouts the callers read. It is compiled into 004 and reached by 006
-// through InternalsVisibleTo, so both assemblies' thunks call this one place.
+// Stand-in for the C/C++ runtime that the mixed-mode Pelrivia.Usb.Classes and Pelrivia.UsbCore
+// linked: allocation (new, delete, malloc, free), memory copies and fills, and the container and
+// string helpers (std::vector, std::map, std::string, std::shared_ptr) in the 32-bit layouts the
+// callers read. It is compiled into Pelrivia.Usb.Classes and reached by Pelrivia.UsbCore through
+// InternalsVisibleTo, so both assemblies' thunks call this one place.
 // The decompiled code keeps native addresses in 32-bit ints, so every block comes from a low heap:
 // arenas mapped below 2 GiB (mmap with a low address hint, and MAP_32BIT on x86-64), split by a plain bump allocator with free lists.
 using System;
@@ -263,7 +264,7 @@ internal static unsafe class NativeRuntime
         throw new OutOfMemoryException("No low memory for the native heap.");
     }
 
-    // The checked copies, vector reserve and string assignment that 006 calls.
+    // The checked copies, vector reserve and string assignment that Pelrivia.UsbCore calls.
 
     /// <summary>memcpy_s and memmove_s: a count past the target's size copies nothing and gives ERANGE (34).</summary>
     public static int CopyChecked(void* target, uint targetSize, void* source, uint count)
