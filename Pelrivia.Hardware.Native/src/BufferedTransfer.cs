@@ -1,6 +1,6 @@
 internal unsafe partial class BufferedTransfer : PendingOperation {
 
-	public   BufferedTransfer(dmn *device) : base(device) {
+	public   BufferedTransfer(NativeDevice *device) : base(device) {
 	
 	}
 	

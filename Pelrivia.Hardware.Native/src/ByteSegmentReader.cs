@@ -1,17 +1,17 @@
 internal unsafe partial class ByteSegmentReader {
-	public static System.Byte[] ToByteArray(ci6 * buffer) {
+	public static System.Byte[] ToByteArray(NativeByteVector * buffer) {
 		System.Byte[] bytes=default;
 		System.Int32 count=default;
 
-		// A null start pointer means an empty buffer. Otherwise the length is e minus d, so 0x40
+		// A null start pointer means an empty buffer. Otherwise the length is End minus Begin, so 0x40
 		// bytes apart gives 64.
-		if (buffer->d==null)
+		if (buffer->Begin==null)
 			count	=0;
 		else
-			count	=(System.Int32) (buffer->e-buffer->d);
+			count	=(System.Int32) (buffer->End-buffer->Begin);
 	
 		
-		bytes	=ByteSegmentReader.a(buffer->d + 0, count);
+		bytes	=ByteSegmentReader.a(buffer->Begin + 0, count);
 
 		
 		return bytes;

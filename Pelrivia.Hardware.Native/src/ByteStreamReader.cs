@@ -1,6 +1,6 @@
 public unsafe partial class ByteStreamReader : System.IDisposable {
 
-	internal cr6 *Handle;
+	internal NativeByteStream *Handle;
 	
 	private  void OnDispose() {
 		this.gx();
@@ -25,17 +25,17 @@ public unsafe partial class ByteStreamReader : System.IDisposable {
 
 	public System.Int32 BufferedLength {
 		get {
-				ci6 *ptr=default;
+				NativeByteVector *ptr=default;
 				System.Int32 sumOfBufferSizes=default;
 
-				ptr	=(ci6 *) Module1.gj(this.Handle);
+				ptr	=(NativeByteVector *) Module1.gj(this.Handle);
 
 				
 				// A null start pointer counts as nothing buffered.
-				if (ptr->d==null)
+				if (ptr->Begin==null)
 					sumOfBufferSizes	=0;
 				else
-					sumOfBufferSizes	=(System.Int32) (ptr->e-ptr->d);
+					sumOfBufferSizes	=(System.Int32) (ptr->End-ptr->Begin);
 		
 				
 				return sumOfBufferSizes;
@@ -46,32 +46,32 @@ public unsafe partial class ByteStreamReader : System.IDisposable {
 	
 
 	public System.Byte[] ReadBytes(System.Int32 offset, System.Int32 count) {
-		ci6 *ptr=default;
+		NativeByteVector *ptr=default;
 		System.Int32 totalBuffered=default;
 		System.Byte[] buf=default;
 
-		ptr	=(ci6 *) Module1.gj(this.Handle);
+		ptr	=(NativeByteVector *) Module1.gj(this.Handle);
 
 		
-		if (ptr->d==null)
+		if (ptr->Begin==null)
 			totalBuffered	=0;
 		else
-			totalBuffered	=(System.Int32) (ptr->e-ptr->d);
+			totalBuffered	=(System.Int32) (ptr->End-ptr->Begin);
 		
 		
 		// Clamps count to the bytes past offset. Example: 100 buffered, offset 90, count 65536
 		// reads 10 bytes. When offset equals the total, count becomes 0.
 		if (count + offset>totalBuffered)
 		{
-			if (ptr->d==null)
+			if (ptr->Begin==null)
 				totalBuffered	=0;
 			else
-				totalBuffered	=(System.Int32) (ptr->e-ptr->d);
+				totalBuffered	=(System.Int32) (ptr->End-ptr->Begin);
 			count	=totalBuffered - offset;
 		
 		}
 		
-		buf	=ByteSegmentReader.a(ptr->d + offset, count);
+		buf	=ByteSegmentReader.a(ptr->Begin + offset, count);
 
 		
 		return buf;

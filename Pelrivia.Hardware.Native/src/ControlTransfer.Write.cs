@@ -15,7 +15,7 @@ internal unsafe partial class ControlTransfer {
 		if (count>0)
 			System.Runtime.InteropServices.Marshal.Copy(buffer, offset, (System.IntPtr) this.ds, count);
 		
-		Module1.WriteFile(this.dk->aw, (void *) (this.ds), (System.UInt32) count, this.dl);
+		Module1.WriteFile(this.dk->Win32Handle, (void *) (this.ds), (System.UInt32) count, this.dl);
 	
 	}
 }

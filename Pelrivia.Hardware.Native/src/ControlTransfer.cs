@@ -1,6 +1,6 @@
 internal unsafe partial class ControlTransfer : PendingOperation {
 
-	public   ControlTransfer(dmn *device) : base(device) {
+	public   ControlTransfer(NativeDevice *device) : base(device) {
 	
 	}
 	

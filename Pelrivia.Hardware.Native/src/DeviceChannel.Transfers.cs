@@ -35,8 +35,8 @@ public unsafe partial class DeviceChannel {
 		
 		}
 		
-		this.Handle	=(dmn *) Module1.fp((System.UInt32) sizeof(dmn));
-		this.Handle->aw	=deviceHandle;
+		this.Handle	=(NativeDevice *) Module1.fp((System.UInt32) sizeof(NativeDevice));
+		this.Handle->Win32Handle	=deviceHandle;
 	
 	}
 	

@@ -4,7 +4,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	/// Close, Cancel and Flush do nothing on a null handle. GetNativeHandle and IsAttached do not
 	/// check for null.
 	/// </summary>
-	internal dmn *Handle;
+	internal NativeDevice *Handle;
 	
 	private  void OnDispose() {
 		this.a();
@@ -25,7 +25,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 
 		// -1 is the Win32 invalid-handle value, the same value GetNativeHandle returns.
 		if (this.Handle!=null
-         && (System.Int32) this.Handle->aw!=-1)
+         && (System.Int32) this.Handle->Win32Handle!=-1)
 		{
 			result	=true;
 		
@@ -71,7 +71,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	public System.IntPtr GetNativeHandle() {
 		System.IntPtr deviceHandle=default;
 
-		deviceHandle	=(System.IntPtr) (System.Int32) this.Handle->aw;
+		deviceHandle	=(System.IntPtr) (System.Int32) this.Handle->Win32Handle;
 
 		
 		return deviceHandle;

@@ -6,7 +6,7 @@ public unsafe class NativeBufferPool : System.IDisposable {
 	
 	private void **slots;
 	
-	private wu *searchState;
+	private BufferSearchState *searchState;
 	
 	private System.Int32 index;
 	

@@ -1,6 +1,6 @@
 public unsafe partial class NativeHandleHolder : System.IDisposable {
 
-	internal v7 * Handle;
+	internal NativeHandle * Handle;
 	
 	/// <summary>
 	/// Dispose and the finalizer run the same routine. Dispose then suppresses the finalizer, so it

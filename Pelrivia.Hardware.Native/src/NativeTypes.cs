@@ -6,37 +6,37 @@ internal static unsafe partial class Module1 {
 }
 
 /// <summary>
-/// The native device object a DeviceChannel holds. aw is its Win32 handle, -1 once closed.
+/// The native device object a DeviceChannel holds: its Win32 handle, -1 once closed.
 /// </summary>
-internal unsafe struct dmn {
-	public void *aw;
+internal unsafe struct NativeDevice {
+	public void *Win32Handle;
 }
 
 /// <summary>
-/// A native byte vector: d is its first byte, e one past its last.
+/// A native byte vector: Begin is its first byte, End one past its last.
 /// </summary>
-internal unsafe struct ci6 {
-	public System.Byte *d;
-	public System.Byte *e;
+internal unsafe struct NativeByteVector {
+	public System.Byte *Begin;
+	public System.Byte *End;
 }
 
 /// <summary>
 /// A native byte stream: the bytes it holds and the value it reports.
 /// </summary>
-internal unsafe struct cr6 {
-	public ci6 Bytes;
+internal unsafe struct NativeByteStream {
+	public NativeByteVector Bytes;
 	public System.UInt32 Value;
 }
 
 /// <summary>
 /// A native handle and the value it reports.
 /// </summary>
-internal unsafe struct v7 {
+internal unsafe struct NativeHandle {
 	public System.UInt32 Value;
 }
 
 /// <summary>
 /// The buffer pool's search state; only pointers to it are used.
 /// </summary>
-internal unsafe struct wu {
+internal unsafe struct BufferSearchState {
 }

@@ -3,7 +3,7 @@ internal unsafe partial class PendingOperation {
 	/// <summary>
 	/// The device the transfer runs on.
 	/// </summary>
-	internal dmn *dk;
+	internal NativeDevice *dk;
 	
 	/// <summary>
 	/// The transfer's OVERLAPPED block in its 32-bit layout: status at byte 0, bytes moved at byte 4,
@@ -18,7 +18,7 @@ internal unsafe partial class PendingOperation {
 	
 	internal System.UInt32 dn;
 	
-	public   PendingOperation(dmn *device) {
+	public   PendingOperation(NativeDevice *device) {
 		this.dk	=device;
 		this.dl	=Module1.fp((System.UInt32) 20);
 		// A manual-reset event, so every later wait on a finished transfer still succeeds.

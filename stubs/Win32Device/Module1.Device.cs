@@ -123,11 +123,11 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>ReadFile, overlapped: ends when bytes come (at most count), or by cancel or close.</summary>
-    internal static void gh(dmn* device, void* buffer, uint count, void* overlapped)
+    internal static void gh(NativeDevice* device, void* buffer, uint count, void* overlapped)
     {
         lock (gate)
         {
-            PendingRead read = new PendingRead { Handle = (int)device->aw, Buffer = (byte*)buffer, Count = count, Overlapped = (byte*)overlapped, Event = *(int*)((byte*)overlapped + 16) };
+            PendingRead read = new PendingRead { Handle = (int)device->Win32Handle, Buffer = (byte*)buffer, Count = count, Overlapped = (byte*)overlapped, Event = *(int*)((byte*)overlapped + 16) };
             if (!openHandles.TryGetValue(read.Handle, out read.Device))
             {
                 Complete(read.Overlapped, read.Event, ErrorInvalidHandle, 0);
@@ -173,72 +173,72 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>CancelIo: the handle's pending reads end with ERROR_OPERATION_ABORTED.</summary>
-    internal static void ge(dmn* device)
+    internal static void ge(NativeDevice* device)
     {
-        lock (gate) Abort((int)device->aw);
+        lock (gate) Abort((int)device->Win32Handle);
     }
 
-    /// <summary>Closes the device handle, aborting its pending reads; aw becomes -1.</summary>
-    internal static void gc(dmn* device)
+    /// <summary>Closes the device handle, aborting its pending reads; Win32Handle becomes -1.</summary>
+    internal static void gc(NativeDevice* device)
     {
         lock (gate)
         {
-            int handle = (int)device->aw;
+            int handle = (int)device->Win32Handle;
             if (!openHandles.Remove(handle))
             {
                 lastError = ErrorInvalidHandle;
                 return;
             }
             Abort(handle);
-            device->aw = (void*)(-1);
+            device->Win32Handle = (void*)(-1);
         }
     }
 
     /// <summary>Attached: the device's handle is open. A null device is not attached.</summary>
-    internal static bool ga(dmn* device)
+    internal static bool ga(NativeDevice* device)
     {
-        lock (gate) return device != null && openHandles.ContainsKey((int)device->aw);
+        lock (gate) return device != null && openHandles.ContainsKey((int)device->Win32Handle);
     }
 
     /// <summary>Ready: a loopback device is ready whenever it is attached.</summary>
-    internal static bool gb(dmn* device) => ga(device);
+    internal static bool gb(NativeDevice* device) => ga(device);
 
     /// <summary>The length of the device: the bytes written to it and not yet read.</summary>
-    internal static ulong a(dmn* device)
+    internal static ulong a(NativeDevice* device)
     {
         lock (gate)
         {
             Device open;
-            if (openHandles.TryGetValue((int)device->aw, out open)) return (ulong)open.Bytes.Count;
+            if (openHandles.TryGetValue((int)device->Win32Handle, out open)) return (ulong)open.Bytes.Count;
             lastError = ErrorInvalidHandle;
             return 0;
         }
     }
 
     /// <summary>FlushFileBuffers: writes reach the loopback at once, so only the handle is checked.</summary>
-    internal static bool b(dmn* device)
+    internal static bool b(NativeDevice* device)
     {
         lock (gate)
         {
-            if (openHandles.ContainsKey((int)device->aw)) return true;
+            if (openHandles.ContainsKey((int)device->Win32Handle)) return true;
             lastError = ErrorInvalidHandle;
             return false;
         }
     }
 
     /// <summary>The driver's byte stream: its bytes, its value, and freeing it with its bytes.</summary>
-    internal static ci6* gj(cr6* stream) => &stream->Bytes;
+    internal static NativeByteVector* gj(NativeByteStream* stream) => &stream->Bytes;
 
-    internal static uint gl(cr6* stream) => stream->Value;
+    internal static uint gl(NativeByteStream* stream) => stream->Value;
 
-    internal static void a(cr6* stream)
+    internal static void a(NativeByteStream* stream)
     {
-        ef(stream->Bytes.d);
+        ef(stream->Bytes.Begin);
         ef(stream);
     }
 
     /// <summary>The driver's handle value.</summary>
-    internal static uint fx(v7* handle) => handle->Value;
+    internal static uint fx(NativeHandle* handle) => handle->Value;
 
     /// <summary>Copy and destroy of the 28-byte native values: a byte copy, and clearing.</summary>
     internal static void a(NativeBufferOps* target, NativeBufferOps* source) => Buffer.MemoryCopy(source, target, sizeof(NativeBufferOps), sizeof(NativeBufferOps));
