@@ -11,10 +11,10 @@ internal unsafe partial class BufferedTransfer : PendingOperation {
 		base.ReleaseNative();
 		
 
-		if (this.dr!=null)
+		if (this.NativeBuffer!=null)
 		{
-			Module1.ef((void *) (this.dr));
-			this.dr	=null;
+			Module1.ef((void *) (this.NativeBuffer));
+			this.NativeBuffer	=null;
 		
 		}
 	
@@ -22,15 +22,15 @@ internal unsafe partial class BufferedTransfer : PendingOperation {
 	
 
 	public   void StartTransfer(System.Byte[] buffer, System.Int32 offset, System.Int32 count) {
-		this.dp	=buffer;
-		this.dq	=offset;
-		this.b	=count;
+		this.Buffer	=buffer;
+		this.Offset	=offset;
+		this.Count	=count;
 		// The native call gets its own block of count bytes, not the managed array. ReleaseNative
 		// frees that block.
-		this.dr	=((System.Byte *) Module1.fp((System.UInt32) count));
+		this.NativeBuffer	=((System.Byte *) Module1.fp((System.UInt32) count));
 		
-		Module1.gh(this.dk, (void *) (this.dr), (
-          System.UInt32) this.b, this.dl);
+		Module1.gh(this.Device, (void *) (this.NativeBuffer), (
+          System.UInt32) this.Count, this.Overlapped);
 	
 	}
 }

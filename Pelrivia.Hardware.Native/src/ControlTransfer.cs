@@ -11,10 +11,10 @@ internal unsafe partial class ControlTransfer : PendingOperation {
 		base.ReleaseNative();
 		
 
-		if (this.ds!=null)
+		if (this.NativeBuffer!=null)
 		{
-			Module1.ef((void *) (this.ds));
-			this.ds	=null;
+			Module1.ef((void *) (this.NativeBuffer));
+			this.NativeBuffer	=null;
 		
 		}
 	

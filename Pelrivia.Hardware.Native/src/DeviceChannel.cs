@@ -111,7 +111,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 		System.Int32 native_transferred=default;
 
 		int_asyncResult	=((PendingOperation) result);
-		int_asyncResult.wf(out errorCode, out native_transferred);
+		int_asyncResult.WaitForResult(out errorCode, out native_transferred);
 		// Native state is released before the error check, so it is freed even when the read
 		// throws.
 		int_asyncResult.Release();
@@ -186,7 +186,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 		System.Int32 native_transferred=default;
 
 		int_asyncResult	=((PendingOperation) result);
-		int_asyncResult.wf(out errorCode, out native_transferred);
+		int_asyncResult.WaitForResult(out errorCode, out native_transferred);
 		// Native state is released before the error check, so it is freed even when the write
 		// throws.
 		int_asyncResult.Release();

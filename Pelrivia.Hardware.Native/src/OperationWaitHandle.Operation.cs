@@ -3,5 +3,5 @@ internal unsafe partial class OperationWaitHandle {
 	/// <summary>
 	/// The operation every wait goes to.
 	/// </summary>
-	private PendingOperation a;
+	private PendingOperation operation;
 }

@@ -1,7 +1,7 @@
 internal unsafe partial class OperationWaitHandle : System.Threading.WaitHandle {
 
 	public OperationWaitHandle(PendingOperation operation) {
-		this.a	=operation;
+		this.operation	=operation;
 	
 	}
 	
@@ -14,7 +14,7 @@ internal unsafe partial class OperationWaitHandle : System.Threading.WaitHandle 
     System.Boolean exitContext) {
 		System.Boolean waiting=default;
 
-		waiting	=this.a.WaitFor((System.Int32) (System.Int64) timeout.TotalMilliseconds);
+		waiting	=this.operation.WaitFor((System.Int32) (System.Int64) timeout.TotalMilliseconds);
 
 		
 		return waiting;
@@ -25,7 +25,7 @@ internal unsafe partial class OperationWaitHandle : System.Threading.WaitHandle 
 	public override System.Boolean WaitOne(System.Int32 timeout, System.Boolean exitContext) {
 		System.Boolean waiting=default;
 
-		waiting	=this.a.WaitFor(timeout);
+		waiting	=this.operation.WaitFor(timeout);
 
 		
 		return waiting;
@@ -37,7 +37,7 @@ internal unsafe partial class OperationWaitHandle : System.Threading.WaitHandle 
 		System.Boolean waiting=default;
 
 		// -1 becomes 0xFFFFFFFF when WaitFor casts it to UInt32, which is the Win32 infinite wait.
-		waiting	=this.a.WaitFor((System.Int32) (-1));
+		waiting	=this.operation.WaitFor((System.Int32) (-1));
 
 		
 		return waiting;

@@ -16,8 +16,8 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 	/// Asks the device to cancel before freeing native state. Release frees it without cancelling.
 	/// </summary>
 	public   void Cancel() {
-		if (this.dk!=null)
-			Module1.ge(this.dk);
+		if (this.Device!=null)
+			Module1.ge(this.Device);
 
 		
 		this.ReleaseNative();
@@ -26,18 +26,18 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 	
 
 	protected virtual   void ReleaseNative() {
-		if (this.dl!=null)
+		if (this.Overlapped!=null)
 		{
 			// The value at byte 16 is the one WaitFor waits on. It is zeroed after release.
-			Module1.er(*(System.Int32 *) ((System.Byte *) this.dl + 16));
-			*(System.Int32 *) ((System.Byte *) this.dl + 16)	=0;
-			Module1.eq((void *) (this.dl));
+			Module1.er(*(System.Int32 *) ((System.Byte *) this.Overlapped + 16));
+			*(System.Int32 *) ((System.Byte *) this.Overlapped + 16)	=0;
+			Module1.eq((void *) (this.Overlapped));
 			// Nulling the block makes a repeated release do nothing.
-			this.dl	=null;
+			this.Overlapped	=null;
 		
 		}
 		
-		this.dk	=null;
+		this.Device	=null;
 	
 	}
 	
@@ -107,21 +107,21 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 
 		// Once a wait has ended, or the native block has been released, later calls return true at
 		// once without touching native state.
-		if (this.dm || this.dl==null)
+		if (this.WaitEnded || this.Overlapped==null)
 			result	=true;
 		else {
 		
 			
 			// The cast turns -1 into 0xFFFFFFFF, the Win32 infinite wait.
-			waitResult	=Module1.a(*(System.Int32 *) ((System.Byte *) this.dl + 16), (System.UInt32) timeout);
+			waitResult	=Module1.a(*(System.Int32 *) ((System.Byte *) this.Overlapped + 16), (System.UInt32) timeout);
 
 			
 			switch (waitResult)
 			{
 				case unchecked((System.UInt32) 0):
 				
-					this.dm	=true;
-					this.dn	=unchecked((System.UInt32) 0);
+					this.WaitEnded	=true;
+					this.WaitError	=unchecked((System.UInt32) 0);
 					
 					break;
 				
@@ -133,14 +133,14 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 				// Any other result also ends the operation and records an error code.
 				default:
 				
-					this.dm	=true;
-					this.dn	=Module1.fj();
+					this.WaitEnded	=true;
+					this.WaitError	=Module1.fj();
 					
 					break;
 			
 			}
 		
-			result	=this.dm;
+			result	=this.WaitEnded;
 		
 		}
 		
