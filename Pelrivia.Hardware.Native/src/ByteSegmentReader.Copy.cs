@@ -4,7 +4,7 @@ internal unsafe partial class ByteSegmentReader {
 	/// Copies count native bytes from source into a new managed array. A count of 0 gives an empty
 	/// array without reading source, which may then be null.
 	/// </summary>
-	public static System.Byte[] a(System.Byte *source, System.Int32 count) {
+	public static System.Byte[] Copy(System.Byte *source, System.Int32 count) {
 		System.Byte[] bytes=default;
 
 		bytes	=new System.Byte[count];

@@ -11,7 +11,7 @@ internal unsafe partial class ByteSegmentReader {
 			count	=(System.Int32) (buffer->End-buffer->Begin);
 	
 		
-		bytes	=ByteSegmentReader.a(buffer->Begin + 0, count);
+		bytes	=ByteSegmentReader.Copy(buffer->Begin + 0, count);
 
 		
 		return bytes;

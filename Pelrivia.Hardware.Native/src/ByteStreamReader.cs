@@ -3,10 +3,10 @@ public unsafe partial class ByteStreamReader : System.IDisposable {
 	internal NativeByteStream *Handle;
 	
 	private  void OnDispose() {
-		this.gx();
+		this.FreeStream();
 	}
 	private  void OnFinalize() {
-		this.gx();
+		this.FreeStream();
 	}
 	
 	public System.UInt32 NativeValue {
@@ -71,7 +71,7 @@ public unsafe partial class ByteStreamReader : System.IDisposable {
 		
 		}
 		
-		buf	=ByteSegmentReader.a(ptr->Begin + offset, count);
+		buf	=ByteSegmentReader.Copy(ptr->Begin + offset, count);
 
 		
 		return buf;

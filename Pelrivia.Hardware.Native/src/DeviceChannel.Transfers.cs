@@ -45,7 +45,7 @@ public unsafe partial class DeviceChannel {
 	/// Closes the device and frees its native object. A second call finds Handle null and does
 	/// nothing.
 	/// </summary>
-	private  void a() {
+	private  void ReleaseNative() {
 		if (this.Handle!=null)
 		{
 			this.Close();
@@ -60,7 +60,7 @@ public unsafe partial class DeviceChannel {
 	/// <summary>
 	/// Starts reading up to count bytes into buffer[offset]. EndRead ends it.
 	/// </summary>
-	private System.IAsyncResult a(System.Byte[] buffer, System.Int32 offset, System.Int32 count) {
+	private System.IAsyncResult BeginRead(System.Byte[] buffer, System.Int32 offset, System.Int32 count) {
 		BufferedTransfer transfer=default;
 
 		transfer	=new BufferedTransfer(this.Handle);
@@ -72,8 +72,8 @@ public unsafe partial class DeviceChannel {
 	}
 	
 
-	private  void a(System.Byte[] buffer, System.Int32 offset, System.Int32 count, out System.Int32 transferred) {
-		transferred	=this.EndRead(this.a(buffer, offset, count));
+	private  void Read(System.Byte[] buffer, System.Int32 offset, System.Int32 count, out System.Int32 transferred) {
+		transferred	=this.EndRead(this.BeginRead(buffer, offset, count));
 	
 	}
 	
@@ -82,10 +82,10 @@ public unsafe partial class DeviceChannel {
 	/// When the read has not ended within timeout milliseconds, it is cancelled, nothing is
 	/// transferred and timedOut is set.
 	/// </summary>
-	private  void a(System.Byte[] buffer, System.Int32 offset, System.Int32 count, out System.Int32 transferred, System.UInt32 timeout, out System.Boolean timedOut) {
+	private  void Read(System.Byte[] buffer, System.Int32 offset, System.Int32 count, out System.Int32 transferred, System.UInt32 timeout, out System.Boolean timedOut) {
 		System.IAsyncResult asyncResult=default;
 
-		asyncResult	=this.a(buffer, offset, count);
+		asyncResult	=this.BeginRead(buffer, offset, count);
 		timedOut	=(!(((PendingOperation) asyncResult).WaitFor((System.Int32) timeout)));
 		
 		if (timedOut)
@@ -103,7 +103,7 @@ public unsafe partial class DeviceChannel {
 	/// <summary>
 	/// Starts writing count bytes from buffer[offset]. EndWrite ends it.
 	/// </summary>
-	private System.IAsyncResult b(System.Byte[] buffer, System.Int32 offset, System.Int32 count) {
+	private System.IAsyncResult BeginWrite(System.Byte[] buffer, System.Int32 offset, System.Int32 count) {
 		ControlTransfer transfer=default;
 
 		transfer	=new ControlTransfer(this.Handle);
@@ -115,16 +115,16 @@ public unsafe partial class DeviceChannel {
 	}
 	
 
-	private  void b(System.Byte[] buffer, System.Int32 offset, System.Int32 count, out System.Int32 transferred) {
-		transferred	=this.EndWrite(this.b(buffer, offset, count));
+	private  void Write(System.Byte[] buffer, System.Int32 offset, System.Int32 count, out System.Int32 transferred) {
+		transferred	=this.EndWrite(this.BeginWrite(buffer, offset, count));
 	
 	}
 	
 
-	private  void b(System.Byte[] buffer, System.Int32 offset, System.Int32 count, out System.Int32 transferred, System.UInt32 timeout, out System.Boolean timedOut) {
+	private  void Write(System.Byte[] buffer, System.Int32 offset, System.Int32 count, out System.Int32 transferred, System.UInt32 timeout, out System.Boolean timedOut) {
 		System.IAsyncResult asyncResult=default;
 
-		asyncResult	=this.b(buffer, offset, count);
+		asyncResult	=this.BeginWrite(buffer, offset, count);
 		timedOut	=(!(((PendingOperation) asyncResult).WaitFor((System.Int32) timeout)));
 		
 		if (timedOut)

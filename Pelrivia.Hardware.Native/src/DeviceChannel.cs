@@ -7,10 +7,10 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	internal NativeDevice *Handle;
 	
 	private  void OnDispose() {
-		this.a();
+		this.ReleaseNative();
 	}
 	private  void OnFinalize() {
-		this.a();
+		this.ReleaseNative();
 	}
 	
 	public  void Close() {
@@ -95,7 +95,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 
 		// Always covers the whole array from offset 0. A null array throws at buffer.Length before
 		// any native call.
-		asyncResult	=this.a(buffer, (System.Int32) 0, buffer.Length);
+		asyncResult	=this.BeginRead(buffer, (System.Int32) 0, buffer.Length);
 
 		
 		return asyncResult;
@@ -156,13 +156,13 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	
 
 	public  void Write(System.Byte[] buffer, out System.Int32 transferred, System.UInt32 timeout, out System.Boolean timedOut) {
-		this.b(buffer, (System.Int32) 0, buffer.Length, out transferred, timeout, out timedOut);
+		this.Write(buffer, (System.Int32) 0, buffer.Length, out transferred, timeout, out timedOut);
 	
 	}
 	
 
 	public  void Write(System.Byte[] buffer, out System.Int32 transferred) {
-		this.b(buffer, (System.Int32) 0, buffer.Length, out transferred);
+		this.Write(buffer, (System.Int32) 0, buffer.Length, out transferred);
 	
 	}
 	
@@ -170,7 +170,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	public System.IAsyncResult BeginWrite(System.Byte[] buffer) {
 		System.IAsyncResult asyncResult=default;
 
-		asyncResult	=this.b(buffer, (System.Int32) 0, buffer.Length);
+		asyncResult	=this.BeginWrite(buffer, (System.Int32) 0, buffer.Length);
 
 		
 		return asyncResult;
@@ -226,13 +226,13 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	
 
 	public  void Read(System.Byte[] buffer, out System.Int32 transferred, System.UInt32 timeout, out System.Boolean timedOut) {
-		this.a(buffer, (System.Int32) 0, buffer.Length, out transferred, timeout, out timedOut);
+		this.Read(buffer, (System.Int32) 0, buffer.Length, out transferred, timeout, out timedOut);
 	
 	}
 	
 
 	public  void Read(System.Byte[] buffer, out System.Int32 transferred) {
-		this.a(buffer, (System.Int32) 0, buffer.Length, out transferred);
+		this.Read(buffer, (System.Int32) 0, buffer.Length, out transferred);
 	
 	}
 	

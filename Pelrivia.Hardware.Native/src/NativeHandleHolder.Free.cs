@@ -3,7 +3,7 @@ public unsafe partial class NativeHandleHolder {
 	/// <summary>
 	/// Frees the native handle once; a second call finds it null and does nothing.
 	/// </summary>
-	private  void gn() {
+	private  void FreeHandle() {
 		if (this.Handle!=null)
 		{
 			Module1.ef((void *) (this.Handle));

@@ -7,10 +7,10 @@ public unsafe partial class NativeHandleHolder : System.IDisposable {
 	/// does not run a second time.
 	/// </summary>
 	private  void OnDispose() {
-		this.gn();
+		this.FreeHandle();
 	}
 	private  void OnFinalize() {
-		this.gn();
+		this.FreeHandle();
 	}
 	
 	public System.UInt32 NativeValue {
