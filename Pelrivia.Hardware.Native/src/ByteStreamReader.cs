@@ -79,7 +79,7 @@ public unsafe partial class ByteStreamReader : System.IDisposable {
 	}
 	
 
-	protected virtual  void Dispose4(System.Boolean disposing) {
+	protected virtual  void Dispose(System.Boolean disposing) {
 		if (disposing)
 		{
 			this.OnDispose();
@@ -95,7 +95,7 @@ public unsafe partial class ByteStreamReader : System.IDisposable {
 	
 
 	public  void Dispose() {
-		this.Dispose4(true);
+		this.Dispose(true);
 		System.GC.SuppressFinalize((object) (this));
 	
 	} // Dispose()

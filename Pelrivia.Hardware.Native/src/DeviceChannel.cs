@@ -251,7 +251,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	}
 	
 
-	protected virtual  void Dispose2(System.Boolean disposing) {
+	protected virtual  void Dispose(System.Boolean disposing) {
 		if (disposing)
 		{
 			this.OnDispose();
@@ -267,7 +267,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	
 
 	public  void Dispose() {
-		this.Dispose2(true);
+		this.Dispose(true);
 		System.GC.SuppressFinalize((object) (this));
 	
 	} // Dispose()

@@ -82,7 +82,7 @@ public unsafe class NativeBufferPool : System.IDisposable {
 	}
 	
 
-	protected virtual  void Dispose5(System.Boolean disposing) {
+	protected virtual  void Dispose(System.Boolean disposing) {
 		if (disposing)
 		{
 			this.OnDispose();
@@ -98,7 +98,7 @@ public unsafe class NativeBufferPool : System.IDisposable {
 	
 
 	public  void Dispose() {
-		this.Dispose5(true);
+		this.Dispose(true);
 		System.GC.SuppressFinalize((object) (this));
 	
 	} // Dispose()

@@ -27,7 +27,7 @@ public unsafe partial class NativeHandleHolder : System.IDisposable {
 	}
 	
 
-	protected virtual  void Dispose6(System.Boolean disposing) {
+	protected virtual  void Dispose(System.Boolean disposing) {
 		if (disposing)
 		{
 			this.OnDispose();
@@ -43,7 +43,7 @@ public unsafe partial class NativeHandleHolder : System.IDisposable {
 	
 
 	public  void Dispose() {
-		this.Dispose6(true);
+		this.Dispose(true);
 		System.GC.SuppressFinalize((object) (this));
 	
 	} // Dispose()

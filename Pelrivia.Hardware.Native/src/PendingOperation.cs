@@ -151,7 +151,7 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 	}
 	
 
-	protected virtual   void Dispose3(System.Boolean disposing) {
+	protected virtual   void Dispose(System.Boolean disposing) {
 		if (disposing)
 		{
 			this.OnDispose();
@@ -167,7 +167,7 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 	
 
 	public  void Dispose() {
-		this.Dispose3(true);
+		this.Dispose(true);
 		System.GC.SuppressFinalize((object) (this));
 	
 	} // Dispose()
