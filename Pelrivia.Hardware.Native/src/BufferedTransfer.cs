@@ -13,7 +13,7 @@ internal unsafe partial class BufferedTransfer : PendingOperation {
 
 		if (this.NativeBuffer!=null)
 		{
-			Module1.ef((void *) (this.NativeBuffer));
+			Module1.Delete((void *) (this.NativeBuffer));
 			this.NativeBuffer	=null;
 		
 		}
@@ -27,9 +27,9 @@ internal unsafe partial class BufferedTransfer : PendingOperation {
 		this.Count	=count;
 		// The native call gets its own block of count bytes, not the managed array. ReleaseNative
 		// frees that block.
-		this.NativeBuffer	=((System.Byte *) Module1.fp((System.UInt32) count));
+		this.NativeBuffer	=((System.Byte *) Module1.Allocate((System.UInt32) count));
 		
-		Module1.gh(this.Device, (void *) (this.NativeBuffer), (
+		Module1.ReadFile(this.Device, (void *) (this.NativeBuffer), (
           System.UInt32) this.Count, this.Overlapped);
 	
 	}

@@ -6,7 +6,7 @@ public unsafe partial class ByteStreamReader {
 	private  void FreeStream() {
 		if (this.Handle!=null)
 		{
-			Module1.a(this.Handle);
+			Module1.DeleteStream(this.Handle);
 			this.Handle	=null;
 		
 		}

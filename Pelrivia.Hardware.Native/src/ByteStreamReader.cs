@@ -13,7 +13,7 @@ public unsafe partial class ByteStreamReader : System.IDisposable {
 		get {
 				System.UInt32 value=default;
 
-				value	=Module1.gl(this.Handle);
+				value	=Module1.GetStreamValue(this.Handle);
 
 				
 				return value;
@@ -28,7 +28,7 @@ public unsafe partial class ByteStreamReader : System.IDisposable {
 				NativeByteVector *ptr=default;
 				System.Int32 sumOfBufferSizes=default;
 
-				ptr	=(NativeByteVector *) Module1.gj(this.Handle);
+				ptr	=(NativeByteVector *) Module1.GetStreamBytes(this.Handle);
 
 				
 				// A null start pointer counts as nothing buffered.
@@ -50,7 +50,7 @@ public unsafe partial class ByteStreamReader : System.IDisposable {
 		System.Int32 totalBuffered=default;
 		System.Byte[] buf=default;
 
-		ptr	=(NativeByteVector *) Module1.gj(this.Handle);
+		ptr	=(NativeByteVector *) Module1.GetStreamBytes(this.Handle);
 
 		
 		if (ptr->Begin==null)

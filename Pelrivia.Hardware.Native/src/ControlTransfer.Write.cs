@@ -10,7 +10,7 @@ internal unsafe partial class ControlTransfer {
 	/// them to the device. ReleaseNative frees that block.
 	/// </summary>
 	public   void StartTransfer(System.Byte[] buffer, System.Int32 offset, System.Int32 count) {
-		this.NativeBuffer	=((System.Byte *) Module1.fp((System.UInt32) count));
+		this.NativeBuffer	=((System.Byte *) Module1.Allocate((System.UInt32) count));
 		
 		if (count>0)
 			System.Runtime.InteropServices.Marshal.Copy(buffer, offset, (System.IntPtr) this.NativeBuffer, count);

@@ -22,7 +22,7 @@ public unsafe partial class DeviceChannel {
 		
 		if ((System.Int32) deviceHandle==-1)
 		{
-			errorCode	=Module1.fj();
+			errorCode	=Module1.GetLastError();
 			
 			if ((System.Int32) errorCode<=0)
 				windowsError	=((System.Int32) errorCode);
@@ -35,7 +35,7 @@ public unsafe partial class DeviceChannel {
 		
 		}
 		
-		this.Handle	=(NativeDevice *) Module1.fp((System.UInt32) sizeof(NativeDevice));
+		this.Handle	=(NativeDevice *) Module1.Allocate((System.UInt32) sizeof(NativeDevice));
 		this.Handle->Win32Handle	=deviceHandle;
 	
 	}
@@ -49,7 +49,7 @@ public unsafe partial class DeviceChannel {
 		if (this.Handle!=null)
 		{
 			this.Close();
-			Module1.ef((void *) (this.Handle));
+			Module1.Delete((void *) (this.Handle));
 			this.Handle	=null;
 		
 		}

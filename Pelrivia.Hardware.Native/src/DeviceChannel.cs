@@ -15,7 +15,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	
 	public  void Close() {
 		if (this.Handle!=null)
-			Module1.gc(this.Handle);
+			Module1.CloseDevice(this.Handle);
 	
 	}
 	
@@ -46,7 +46,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 		System.Boolean source=default;
 
 		if (this.Handle!=null)
-			source	=Module1.gb(this.Handle);
+			source	=Module1.IsReady(this.Handle);
 		else
 			source	=false;
 		result	=source;
@@ -60,7 +60,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	public System.Boolean IsAttached() {
 		System.Boolean result=default;
 
-		result	=Module1.ga(this.Handle);
+		result	=Module1.IsAttached(this.Handle);
 
 		
 		return result;
@@ -82,7 +82,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	public System.UInt64 GetLength() {
 		System.UInt64 length=default;
 
-		length	=Module1.a(this.Handle);
+		length	=Module1.GetLength(this.Handle);
 
 		
 		return length;
@@ -239,14 +239,14 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 
 	public  void Cancel() {
 		if (this.Handle!=null)
-			Module1.ge(this.Handle);
+			Module1.CancelIo(this.Handle);
 	
 	}
 	
 
 	public  void Flush() {
 		if (this.Handle!=null)
-			Module1.b(this.Handle);
+			Module1.FlushFileBuffers(this.Handle);
 	
 	}
 	

@@ -56,7 +56,7 @@ public unsafe class NativeBufferPool : System.IDisposable {
 					
 					if (this.slots[i]!=null)
 					{
-						Module1.er((System.Int32) this.slots[i]);
+						Module1.CloseHandle((System.Int32) this.slots[i]);
 						this.slots[i]	=null;
 					
 					}
@@ -65,14 +65,14 @@ public unsafe class NativeBufferPool : System.IDisposable {
 			
 			}
 			
-			Module1.ef((void *) (this.slots));
+			Module1.Delete((void *) (this.slots));
 			this.slots	=null;
 		
 		}
 		
 		if (this.searchState!=null)
 		{
-			Module1.ef((void *) (this.searchState));
+			Module1.Delete((void *) (this.searchState));
 			this.searchState	=null;
 		
 		}

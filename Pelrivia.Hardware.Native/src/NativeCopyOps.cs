@@ -5,22 +5,22 @@
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 28)]
 internal unsafe struct NativeBufferOps {
 	public static void Copy(NativeBufferOps* target, NativeBufferOps* source) {
-		Module1.a(target, source);
+		Module1.CopyValue(target, source);
 	}
 
 	public static void Destroy(NativeBufferOps* target) {
-		Module1.fu(target);
+		Module1.DestroyValue(target);
 	}
 }
 
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 28)]
 internal unsafe struct NativeObjectOps {
 	public static void Copy(NativeObjectOps* target, NativeObjectOps* source) {
-		Module1.a(target, source);
+		Module1.CopyValue(target, source);
 	}
 
 	public static void Destroy(NativeObjectOps* target) {
-		Module1.a(target);
+		Module1.DestroyValue(target);
 	}
 }
 

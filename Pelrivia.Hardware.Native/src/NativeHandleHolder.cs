@@ -17,7 +17,7 @@ public unsafe partial class NativeHandleHolder : System.IDisposable {
 		get {
 				System.UInt32 value=default;
 
-				value	=Module1.fx(this.Handle);
+				value	=Module1.GetHandleValue(this.Handle);
 
 				
 				return value;

@@ -20,7 +20,7 @@ internal unsafe partial class PendingOperation {
 	
 	public   PendingOperation(NativeDevice *device) {
 		this.Device	=device;
-		this.Overlapped	=Module1.fp((System.UInt32) 20);
+		this.Overlapped	=Module1.Allocate((System.UInt32) 20);
 		// A manual-reset event, so every later wait on a finished transfer still succeeds.
 		*(System.Int32 *) ((System.Byte *) this.Overlapped + 16)	=Module1.CreateEvent();
 	
@@ -39,7 +39,7 @@ internal unsafe partial class PendingOperation {
 		
 		if (errorCode==unchecked((System.UInt32) 0))
 			if (!(Module1.GetOverlappedResult(this.Overlapped, &count)))
-				errorCode	=Module1.fj();
+				errorCode	=Module1.GetLastError();
 		
 		transferred	=count;
 	

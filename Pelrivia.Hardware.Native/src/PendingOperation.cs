@@ -17,7 +17,7 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 	/// </summary>
 	public   void Cancel() {
 		if (this.Device!=null)
-			Module1.ge(this.Device);
+			Module1.CancelIo(this.Device);
 
 		
 		this.ReleaseNative();
@@ -29,9 +29,9 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 		if (this.Overlapped!=null)
 		{
 			// The value at byte 16 is the one WaitFor waits on. It is zeroed after release.
-			Module1.er(*(System.Int32 *) ((System.Byte *) this.Overlapped + 16));
+			Module1.CloseHandle(*(System.Int32 *) ((System.Byte *) this.Overlapped + 16));
 			*(System.Int32 *) ((System.Byte *) this.Overlapped + 16)	=0;
-			Module1.eq((void *) (this.Overlapped));
+			Module1.Free((void *) (this.Overlapped));
 			// Nulling the block makes a repeated release do nothing.
 			this.Overlapped	=null;
 		
@@ -113,7 +113,7 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 		
 			
 			// The cast turns -1 into 0xFFFFFFFF, the Win32 infinite wait.
-			waitResult	=Module1.a(*(System.Int32 *) ((System.Byte *) this.Overlapped + 16), (System.UInt32) timeout);
+			waitResult	=Module1.WaitForSingleObject(*(System.Int32 *) ((System.Byte *) this.Overlapped + 16), (System.UInt32) timeout);
 
 			
 			switch (waitResult)
@@ -134,7 +134,7 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 				default:
 				
 					this.WaitEnded	=true;
-					this.WaitError	=Module1.fj();
+					this.WaitError	=Module1.GetLastError();
 					
 					break;
 			

@@ -28,7 +28,7 @@ public unsafe class StreamHelpers {
 	
 
 	public static  void Release(ByteStreamReader reader) {
-		Module1.a(reader.Handle);
+		Module1.DeleteStream(reader.Handle);
 	
 	}
 }

@@ -39,10 +39,10 @@ internal static unsafe partial class Module1
     [ThreadStatic] private static uint lastError;
 
     /// <summary>GetLastError.</summary>
-    internal static uint fj() => lastError;
+    internal static uint GetLastError() => lastError;
 
     /// <summary>operator new: a zero-filled block.</summary>
-    internal static void* fp(uint size)
+    internal static void* Allocate(uint size)
     {
         byte* block = (byte*)Marshal.AllocHGlobal((IntPtr)Math.Max(size, 1u));
         for (uint i = 0; i < size; i++) block[i] = 0;
@@ -50,13 +50,13 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>operator delete: a null pointer is ignored.</summary>
-    internal static void ef(void* block)
+    internal static void Delete(void* block)
     {
         if (block != null) Marshal.FreeHGlobal((IntPtr)block);
     }
 
     /// <summary>free: a null pointer is ignored.</summary>
-    internal static void eq(void* block) => ef(block);
+    internal static void Free(void* block) => Delete(block);
 
     /// <summary>CreateEvent: a manual-reset event, not signalled.</summary>
     internal static int CreateEvent()
@@ -70,7 +70,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>CloseHandle on an event. A transfer whose event is closed is never completed.</summary>
-    internal static bool er(int handle)
+    internal static bool CloseHandle(int handle)
     {
         lock (gate)
         {
@@ -81,7 +81,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>WaitForSingleObject on an event: 0 when signalled, 258 on timeout, -1 on a bad handle.</summary>
-    internal static uint a(int handle, uint timeout)
+    internal static uint WaitForSingleObject(int handle, uint timeout)
     {
         Stopwatch watch = Stopwatch.StartNew();
         lock (gate)
@@ -123,7 +123,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>ReadFile, overlapped: ends when bytes come (at most count), or by cancel or close.</summary>
-    internal static void gh(NativeDevice* device, void* buffer, uint count, void* overlapped)
+    internal static void ReadFile(NativeDevice* device, void* buffer, uint count, void* overlapped)
     {
         lock (gate)
         {
@@ -173,13 +173,13 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>CancelIo: the handle's pending reads end with ERROR_OPERATION_ABORTED.</summary>
-    internal static void ge(NativeDevice* device)
+    internal static void CancelIo(NativeDevice* device)
     {
         lock (gate) Abort((int)device->Win32Handle);
     }
 
     /// <summary>Closes the device handle, aborting its pending reads; Win32Handle becomes -1.</summary>
-    internal static void gc(NativeDevice* device)
+    internal static void CloseDevice(NativeDevice* device)
     {
         lock (gate)
         {
@@ -195,16 +195,16 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Attached: the device's handle is open. A null device is not attached.</summary>
-    internal static bool ga(NativeDevice* device)
+    internal static bool IsAttached(NativeDevice* device)
     {
         lock (gate) return device != null && openHandles.ContainsKey((int)device->Win32Handle);
     }
 
     /// <summary>Ready: a loopback device is ready whenever it is attached.</summary>
-    internal static bool gb(NativeDevice* device) => ga(device);
+    internal static bool IsReady(NativeDevice* device) => IsAttached(device);
 
     /// <summary>The length of the device: the bytes written to it and not yet read.</summary>
-    internal static ulong a(NativeDevice* device)
+    internal static ulong GetLength(NativeDevice* device)
     {
         lock (gate)
         {
@@ -216,7 +216,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>FlushFileBuffers: writes reach the loopback at once, so only the handle is checked.</summary>
-    internal static bool b(NativeDevice* device)
+    internal static bool FlushFileBuffers(NativeDevice* device)
     {
         lock (gate)
         {
@@ -227,27 +227,27 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>The driver's byte stream: its bytes, its value, and freeing it with its bytes.</summary>
-    internal static NativeByteVector* gj(NativeByteStream* stream) => &stream->Bytes;
+    internal static NativeByteVector* GetStreamBytes(NativeByteStream* stream) => &stream->Bytes;
 
-    internal static uint gl(NativeByteStream* stream) => stream->Value;
+    internal static uint GetStreamValue(NativeByteStream* stream) => stream->Value;
 
-    internal static void a(NativeByteStream* stream)
+    internal static void DeleteStream(NativeByteStream* stream)
     {
-        ef(stream->Bytes.Begin);
-        ef(stream);
+        Delete(stream->Bytes.Begin);
+        Delete(stream);
     }
 
     /// <summary>The driver's handle value.</summary>
-    internal static uint fx(NativeHandle* handle) => handle->Value;
+    internal static uint GetHandleValue(NativeHandle* handle) => handle->Value;
 
     /// <summary>Copy and destroy of the 28-byte native values: a byte copy, and clearing.</summary>
-    internal static void a(NativeBufferOps* target, NativeBufferOps* source) => Buffer.MemoryCopy(source, target, sizeof(NativeBufferOps), sizeof(NativeBufferOps));
+    internal static void CopyValue(NativeBufferOps* target, NativeBufferOps* source) => Buffer.MemoryCopy(source, target, sizeof(NativeBufferOps), sizeof(NativeBufferOps));
 
-    internal static void fu(NativeBufferOps* target) => *target = default(NativeBufferOps);
+    internal static void DestroyValue(NativeBufferOps* target) => *target = default(NativeBufferOps);
 
-    internal static void a(NativeObjectOps* target, NativeObjectOps* source) => Buffer.MemoryCopy(source, target, sizeof(NativeObjectOps), sizeof(NativeObjectOps));
+    internal static void CopyValue(NativeObjectOps* target, NativeObjectOps* source) => Buffer.MemoryCopy(source, target, sizeof(NativeObjectOps), sizeof(NativeObjectOps));
 
-    internal static void a(NativeObjectOps* target) => *target = default(NativeObjectOps);
+    internal static void DestroyValue(NativeObjectOps* target) => *target = default(NativeObjectOps);
 
     /// <summary>Hands waiting bytes, in order, to the device's pending reads, oldest first.</summary>
     private static void Serve(Device device)
