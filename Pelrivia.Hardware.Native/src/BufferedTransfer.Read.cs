@@ -21,7 +21,7 @@ internal unsafe partial class BufferedTransfer {
 	public override  void WaitForResult(out System.UInt32 errorCode, out System.Int32 transferred) {
 		base.WaitForResult(out errorCode, out transferred);
 		
-		if (errorCode==unchecked((System.UInt32) 0) && transferred>0)
+		if (errorCode==0 && transferred>0)
 			System.Runtime.InteropServices.Marshal.Copy((System.IntPtr) this.NativeBuffer, this.Buffer, this.Offset, transferred);
 	
 	}

@@ -13,7 +13,7 @@ internal unsafe partial class BufferedTransfer : PendingOperation {
 
 		if (this.NativeBuffer!=null)
 		{
-			Module1.Delete((void *) (this.NativeBuffer));
+			Module1.Delete(this.NativeBuffer);
 			this.NativeBuffer	=null;
 		
 		}
@@ -29,7 +29,7 @@ internal unsafe partial class BufferedTransfer : PendingOperation {
 		// frees that block.
 		this.NativeBuffer	=((System.Byte *) Module1.Allocate((System.UInt32) count));
 		
-		Module1.ReadFile(this.Device, (void *) (this.NativeBuffer), (
+		Module1.ReadFile(this.Device, this.NativeBuffer, (
           System.UInt32) this.Count, this.Overlapped);
 	
 	}

@@ -28,7 +28,7 @@ public unsafe partial class ByteStreamReader : System.IDisposable {
 				NativeByteVector *ptr=default;
 				System.Int32 sumOfBufferSizes=default;
 
-				ptr	=(NativeByteVector *) Module1.GetStreamBytes(this.Handle);
+				ptr	=Module1.GetStreamBytes(this.Handle);
 
 				
 				// A null start pointer counts as nothing buffered.
@@ -50,7 +50,7 @@ public unsafe partial class ByteStreamReader : System.IDisposable {
 		System.Int32 totalBuffered=default;
 		System.Byte[] buf=default;
 
-		ptr	=(NativeByteVector *) Module1.GetStreamBytes(this.Handle);
+		ptr	=Module1.GetStreamBytes(this.Handle);
 
 		
 		if (ptr->Begin==null)
@@ -96,7 +96,7 @@ public unsafe partial class ByteStreamReader : System.IDisposable {
 
 	public  void Dispose() {
 		this.Dispose(true);
-		System.GC.SuppressFinalize((object) (this));
+		System.GC.SuppressFinalize(this);
 	
 	} // Dispose()
 }

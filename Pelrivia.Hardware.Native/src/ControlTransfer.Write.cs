@@ -15,7 +15,7 @@ internal unsafe partial class ControlTransfer {
 		if (count>0)
 			System.Runtime.InteropServices.Marshal.Copy(buffer, offset, (System.IntPtr) this.NativeBuffer, count);
 		
-		Module1.WriteFile(this.Device->Win32Handle, (void *) (this.NativeBuffer), (System.UInt32) count, this.Overlapped);
+		Module1.WriteFile(this.Device->Win32Handle, this.NativeBuffer, (System.UInt32) count, this.Overlapped);
 	
 	}
 }

@@ -13,7 +13,7 @@ internal unsafe partial class ControlTransfer : PendingOperation {
 
 		if (this.NativeBuffer!=null)
 		{
-			Module1.Delete((void *) (this.NativeBuffer));
+			Module1.Delete(this.NativeBuffer);
 			this.NativeBuffer	=null;
 		
 		}

@@ -119,7 +119,7 @@ public unsafe class DescriptorEntry {
 		
 		}
 		else
-			result	=left.Equals((object) right);
+			result	=left.Equals(right);
 
 		
 		return result;
@@ -140,7 +140,7 @@ public unsafe class DescriptorEntry {
 		else if (left==null || right==null)
 			source	=false;
 		else
-			source	=left.Equals((object) right);
+			source	=left.Equals(right);
 		
 		// Negates the same three-way result that AreEqual computes.
 		result	=(!(source));

@@ -49,7 +49,7 @@ public unsafe partial class DeviceChannel {
 		if (this.Handle!=null)
 		{
 			this.Close();
-			Module1.Delete((void *) (this.Handle));
+			Module1.Delete(this.Handle);
 			this.Handle	=null;
 		
 		}

@@ -95,7 +95,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 
 		// Always covers the whole array from offset 0. A null array throws at buffer.Length before
 		// any native call.
-		asyncResult	=this.BeginRead(buffer, (System.Int32) 0, buffer.Length);
+		asyncResult	=this.BeginRead(buffer, 0, buffer.Length);
 
 		
 		return asyncResult;
@@ -117,7 +117,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 		int_asyncResult.Release();
 		
 
-		if (errorCode!=unchecked((System.UInt32) 0))
+		if (errorCode!=0)
 		{
 			// Values that are zero or negative as Int32 already have the severity bit set and pass
 			// through. Positive Win32 codes become an HRESULT with facility 7. Example: 31 becomes
@@ -156,13 +156,13 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	
 
 	public  void Write(System.Byte[] buffer, out System.Int32 transferred, System.UInt32 timeout, out System.Boolean timedOut) {
-		this.Write(buffer, (System.Int32) 0, buffer.Length, out transferred, timeout, out timedOut);
+		this.Write(buffer, 0, buffer.Length, out transferred, timeout, out timedOut);
 	
 	}
 	
 
 	public  void Write(System.Byte[] buffer, out System.Int32 transferred) {
-		this.Write(buffer, (System.Int32) 0, buffer.Length, out transferred);
+		this.Write(buffer, 0, buffer.Length, out transferred);
 	
 	}
 	
@@ -170,7 +170,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	public System.IAsyncResult BeginWrite(System.Byte[] buffer) {
 		System.IAsyncResult asyncResult=default;
 
-		asyncResult	=this.BeginWrite(buffer, (System.Int32) 0, buffer.Length);
+		asyncResult	=this.BeginWrite(buffer, 0, buffer.Length);
 
 		
 		return asyncResult;
@@ -192,7 +192,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 		int_asyncResult.Release();
 		
 
-		if (errorCode!=unchecked((System.UInt32) 0))
+		if (errorCode!=0)
 		{
 			// Same mapping as EndRead: 5 becomes 0x80070005.
 			if ((System.Int32) errorCode<=0)
@@ -226,13 +226,13 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	
 
 	public  void Read(System.Byte[] buffer, out System.Int32 transferred, System.UInt32 timeout, out System.Boolean timedOut) {
-		this.Read(buffer, (System.Int32) 0, buffer.Length, out transferred, timeout, out timedOut);
+		this.Read(buffer, 0, buffer.Length, out transferred, timeout, out timedOut);
 	
 	}
 	
 
 	public  void Read(System.Byte[] buffer, out System.Int32 transferred) {
-		this.Read(buffer, (System.Int32) 0, buffer.Length, out transferred);
+		this.Read(buffer, 0, buffer.Length, out transferred);
 	
 	}
 	
@@ -268,7 +268,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 
 	public  void Dispose() {
 		this.Dispose(true);
-		System.GC.SuppressFinalize((object) (this));
+		System.GC.SuppressFinalize(this);
 	
 	} // Dispose()
 }

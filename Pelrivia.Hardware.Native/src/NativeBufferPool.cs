@@ -65,14 +65,14 @@ public unsafe class NativeBufferPool : System.IDisposable {
 			
 			}
 			
-			Module1.Delete((void *) (this.slots));
+			Module1.Delete(this.slots);
 			this.slots	=null;
 		
 		}
 		
 		if (this.searchState!=null)
 		{
-			Module1.Delete((void *) (this.searchState));
+			Module1.Delete(this.searchState);
 			this.searchState	=null;
 		
 		}
@@ -99,7 +99,7 @@ public unsafe class NativeBufferPool : System.IDisposable {
 
 	public  void Dispose() {
 		this.Dispose(true);
-		System.GC.SuppressFinalize((object) (this));
+		System.GC.SuppressFinalize(this);
 	
 	} // Dispose()
 	

@@ -6,7 +6,7 @@ public unsafe partial class NativeHandleHolder {
 	private  void FreeHandle() {
 		if (this.Handle!=null)
 		{
-			Module1.Delete((void *) (this.Handle));
+			Module1.Delete(this.Handle);
 			this.Handle	=null;
 		
 		}

@@ -44,7 +44,7 @@ public unsafe partial class NativeHandleHolder : System.IDisposable {
 
 	public  void Dispose() {
 		this.Dispose(true);
-		System.GC.SuppressFinalize((object) (this));
+		System.GC.SuppressFinalize(this);
 	
 	} // Dispose()
 }

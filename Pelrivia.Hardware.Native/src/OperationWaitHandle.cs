@@ -37,7 +37,7 @@ internal unsafe partial class OperationWaitHandle : System.Threading.WaitHandle 
 		System.Boolean waiting=default;
 
 		// -1 becomes 0xFFFFFFFF when WaitFor casts it to UInt32, which is the Win32 infinite wait.
-		waiting	=this.operation.WaitFor((System.Int32) (-1));
+		waiting	=this.operation.WaitFor(-1);
 
 		
 		return waiting;

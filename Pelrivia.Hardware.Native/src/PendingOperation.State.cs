@@ -20,7 +20,7 @@ internal unsafe partial class PendingOperation {
 	
 	public   PendingOperation(NativeDevice *device) {
 		this.Device	=device;
-		this.Overlapped	=Module1.Allocate((System.UInt32) 20);
+		this.Overlapped	=Module1.Allocate(20);
 		// A manual-reset event, so every later wait on a finished transfer still succeeds.
 		*(System.Int32 *) ((System.Byte *) this.Overlapped + 16)	=Module1.CreateEvent();
 	
@@ -34,10 +34,10 @@ internal unsafe partial class PendingOperation {
 	public virtual  void WaitForResult(out System.UInt32 errorCode, out System.Int32 transferred) {
 		System.Int32 count=default;
 
-		this.WaitFor((System.Int32) (-1));
+		this.WaitFor(-1);
 		errorCode	=this.WaitError;
 		
-		if (errorCode==unchecked((System.UInt32) 0))
+		if (errorCode==0)
 			if (!(Module1.GetOverlappedResult(this.Overlapped, &count)))
 				errorCode	=Module1.GetLastError();
 		

@@ -31,7 +31,7 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 			// The value at byte 16 is the one WaitFor waits on. It is zeroed after release.
 			Module1.CloseHandle(*(System.Int32 *) ((System.Byte *) this.Overlapped + 16));
 			*(System.Int32 *) ((System.Byte *) this.Overlapped + 16)	=0;
-			Module1.Free((void *) (this.Overlapped));
+			Module1.Free(this.Overlapped);
 			// Nulling the block makes a repeated release do nothing.
 			this.Overlapped	=null;
 		
@@ -118,10 +118,10 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 			
 			switch (waitResult)
 			{
-				case unchecked((System.UInt32) 0):
+				case 0:
 				
 					this.WaitEnded	=true;
-					this.WaitError	=unchecked((System.UInt32) 0);
+					this.WaitError	=0;
 					
 					break;
 				
@@ -168,7 +168,7 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 
 	public  void Dispose() {
 		this.Dispose(true);
-		System.GC.SuppressFinalize((object) (this));
+		System.GC.SuppressFinalize(this);
 	
 	} // Dispose()
 }

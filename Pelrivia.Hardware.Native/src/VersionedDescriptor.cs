@@ -21,9 +21,9 @@ public unsafe class VersionedDescriptor : DescriptorEntry {
 	}
 	
 	public override  void Reset() {
-		this.Major=unchecked((System.UInt16) 0);
-		this.Minor=unchecked((System.UInt16) 0);
-		this.Build=unchecked((System.UInt16) 0);
+		this.Major=0;
+		this.Minor=0;
+		this.Build=0;
 	}
 
 }
