@@ -126,7 +126,7 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 					break;
 				
 				// 258 is WAIT_TIMEOUT, so the operation stays pending.
-				case unchecked((System.UInt32) 258):
+				case Module1.WaitTimeout:
 					
 					break;
 				

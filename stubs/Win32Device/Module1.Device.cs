@@ -13,7 +13,7 @@ using System.Threading;
 internal static unsafe partial class Module1
 {
     private const uint ErrorFileNotFound = 2, ErrorInvalidHandle = 6, ErrorOperationAborted = 995;
-    private const uint WaitTimeout = 258, WaitFailed = 0xFFFFFFFF, Infinite = 0xFFFFFFFF;
+    internal const uint WaitTimeout = 258, WaitFailed = 0xFFFFFFFF, Infinite = 0xFFFFFFFF;
 
     private sealed class Device
     {
