@@ -1,6 +1,5 @@
 internal unsafe partial class ByteSegmentReader {
 	public static System.Byte[] ToByteArray(NativeByteVector * buffer) {
-		System.Byte[] bytes=default;
 		System.Int32 count=default;
 
 		// A null start pointer means an empty buffer. Otherwise the length is End minus Begin, so 0x40
@@ -11,10 +10,7 @@ internal unsafe partial class ByteSegmentReader {
 			count	=(System.Int32) (buffer->End-buffer->Begin);
 	
 		
-		bytes	=ByteSegmentReader.Copy(buffer->Begin + 0, count);
-
-		
-		return bytes;
+		return ByteSegmentReader.Copy(buffer->Begin, count);
 	
 	}
 }

@@ -11,12 +11,7 @@ public unsafe partial class ByteStreamReader : System.IDisposable {
 	
 	public System.UInt32 NativeValue {
 		get {
-				System.UInt32 value=default;
-
-				value	=Module1.GetStreamValue(this.Handle);
-
-				
-				return value;
+				return Module1.GetStreamValue(this.Handle);
 			
 		}
 		
@@ -48,7 +43,6 @@ public unsafe partial class ByteStreamReader : System.IDisposable {
 	public System.Byte[] ReadBytes(System.Int32 offset, System.Int32 count) {
 		NativeByteVector *ptr=default;
 		System.Int32 totalBuffered=default;
-		System.Byte[] buf=default;
 
 		ptr	=Module1.GetStreamBytes(this.Handle);
 
@@ -71,10 +65,7 @@ public unsafe partial class ByteStreamReader : System.IDisposable {
 		
 		}
 		
-		buf	=ByteSegmentReader.Copy(ptr->Begin + offset, count);
-
-		
-		return buf;
+		return ByteSegmentReader.Copy(ptr->Begin + offset, count);
 	
 	}
 	

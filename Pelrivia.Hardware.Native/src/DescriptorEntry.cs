@@ -31,31 +31,21 @@ public unsafe class DescriptorEntry {
 	
 	public override System.Boolean Equals(System.Object obj) {
 		DescriptorEntry sb=default;
-		System.Boolean result=default;
 
 		sb=(obj as DescriptorEntry);
-		result	=(sb!=null && this.Key==sb.Key);
-	
-		
-		return result;
+		return (sb!=null && this.Key==sb.Key);
 	
 	} // Equals(System.Object)
 	
 
 	public override System.Int32 GetHashCode() {
-		System.Int32 hashCode=default;
-
 		// A null Key hashes to 0, matching Equals, where two null Keys compare equal.
-		hashCode	=(this.Key==null) ? 0 : this.Key.GetHashCode();
-
-		
-		return hashCode;
+		return (this.Key==null) ? 0 : this.Key.GetHashCode();
 	
 	} // GetHashCode()
 	
 
 	public override System.String ToString() {
-		System.String str=default;
 		System.Text.StringBuilder tmp=default;
 		System.Boolean source=default;
 
@@ -94,10 +84,7 @@ public unsafe class DescriptorEntry {
 		
 		}
 		
-		str	=tmp.ToString();
-
-		
-		return str;
+		return tmp.ToString();
 	
 	} // ToString()
 	
@@ -128,7 +115,6 @@ public unsafe class DescriptorEntry {
 	
 
 	public static System.Boolean AreNotEqual(DescriptorEntry left, DescriptorEntry right) {
-		System.Boolean result=default;
 		System.Boolean source=default;
 		
 
@@ -143,10 +129,7 @@ public unsafe class DescriptorEntry {
 			source	=left.Equals(right);
 		
 		// Negates the same three-way result that AreEqual computes.
-		result	=(!(source));
-
-		
-		return result;
+		return (!(source));
 	
 	}
 }

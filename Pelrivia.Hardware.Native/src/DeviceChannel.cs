@@ -58,53 +58,32 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	
 
 	public System.Boolean IsAttached() {
-		System.Boolean result=default;
-
-		result	=Module1.IsAttached(this.Handle);
-
-		
-		return result;
+		return Module1.IsAttached(this.Handle);
 	
 	}
 	
 
 	public System.IntPtr GetNativeHandle() {
-		System.IntPtr deviceHandle=default;
-
-		deviceHandle	=(System.IntPtr) (System.Int32) this.Handle->Win32Handle;
-
-		
-		return deviceHandle;
+		return (System.IntPtr) (System.Int32) this.Handle->Win32Handle;
 	
 	}
 	
 
 	public System.UInt64 GetLength() {
-		System.UInt64 length=default;
-
-		length	=Module1.GetLength(this.Handle);
-
-		
-		return length;
+		return Module1.GetLength(this.Handle);
 	
 	}
 	
 
 	public System.IAsyncResult BeginRead(System.Byte[] buffer) {
-		System.IAsyncResult asyncResult=default;
-
 		// Always covers the whole array from offset 0. A null array throws at buffer.Length before
 		// any native call.
-		asyncResult	=this.BeginRead(buffer, 0, buffer.Length);
-
-		
-		return asyncResult;
+		return this.BeginRead(buffer, 0, buffer.Length);
 	
 	} // BeginRead(System.Byte[])
 	
 
 	public System.Int32 EndRead(System.IAsyncResult result) {
-		System.Int32 transferredBytes=default;
 		System.UInt32 errorCode=default;
 		PendingOperation int_asyncResult=default;
 		System.Int32 windowsError=default;
@@ -133,10 +112,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 		
 		}
 		
-		transferredBytes	=native_transferred;
-
-		
-		return transferredBytes;
+		return native_transferred;
 	
 	} // EndRead(System.IAsyncResult)
 	
@@ -168,18 +144,12 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	
 
 	public System.IAsyncResult BeginWrite(System.Byte[] buffer) {
-		System.IAsyncResult asyncResult=default;
-
-		asyncResult	=this.BeginWrite(buffer, 0, buffer.Length);
-
-		
-		return asyncResult;
+		return this.BeginWrite(buffer, 0, buffer.Length);
 	
 	} // BeginWrite(System.Byte[])
 	
 
 	public System.Int32 EndWrite(System.IAsyncResult result) {
-		System.Int32 transferredBytes=default;
 		System.UInt32 errorCode=default;
 		PendingOperation int_asyncResult=default;
 		System.Int32 windowsError=default;
@@ -207,10 +177,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 		
 		}
 		
-		transferredBytes	=native_transferred;
-
-		
-		return transferredBytes;
+		return native_transferred;
 	
 	} // EndWrite(System.IAsyncResult)
 	

@@ -15,12 +15,7 @@ public unsafe partial class NativeHandleHolder : System.IDisposable {
 	
 	public System.UInt32 NativeValue {
 		get {
-				System.UInt32 value=default;
-
-				value	=Module1.GetHandleValue(this.Handle);
-
-				
-				return value;
+				return Module1.GetHandleValue(this.Handle);
 			
 		}
 		

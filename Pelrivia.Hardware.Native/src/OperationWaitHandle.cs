@@ -12,35 +12,20 @@ internal unsafe partial class OperationWaitHandle : System.Threading.WaitHandle 
 	/// </summary>
 	public override System.Boolean WaitOne(System.TimeSpan timeout,
     System.Boolean exitContext) {
-		System.Boolean waiting=default;
-
-		waiting	=this.operation.WaitFor((System.Int32) (System.Int64) timeout.TotalMilliseconds);
-
-		
-		return waiting;
+		return this.operation.WaitFor((System.Int32) (System.Int64) timeout.TotalMilliseconds);
 	
 	} // WaitOne(TimeSpan, Boolean)
 	
 
 	public override System.Boolean WaitOne(System.Int32 timeout, System.Boolean exitContext) {
-		System.Boolean waiting=default;
-
-		waiting	=this.operation.WaitFor(timeout);
-
-		
-		return waiting;
+		return this.operation.WaitFor(timeout);
 	
 	} // WaitOne(Int32, Boolean)
 	
 
 	public override System.Boolean WaitOne() {
-		System.Boolean waiting=default;
-
 		// -1 becomes 0xFFFFFFFF when WaitFor casts it to UInt32, which is the Win32 infinite wait.
-		waiting	=this.operation.WaitFor(-1);
-
-		
-		return waiting;
+		return this.operation.WaitFor(-1);
 	
 	} // WaitOne()
 }

@@ -44,12 +44,7 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 
 	public virtual object AsyncState {
 		get {
-				System.Object asyncState=default;
-
-				asyncState	=null;
-
-				
-				return asyncState;
+				return null;
 			
 		}
 		
@@ -58,14 +53,9 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 
 	public virtual System.Threading.WaitHandle AsyncWaitHandle {
 		get {
-				System.Threading.WaitHandle asyncWaitHandle=default;
-
 				// A new wrapper is made on every access. It holds no OS handle, and each wait goes
 				// back to WaitFor.
-				asyncWaitHandle	=new OperationWaitHandle(this);
-
-				
-				return asyncWaitHandle;
+				return new OperationWaitHandle(this);
 			
 		}
 		
@@ -74,12 +64,7 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 
 	public virtual System.Boolean CompletedSynchronously {
 		get {
-				System.Boolean completedSynchronously=default;
-
-				completedSynchronously	=false;
-
-				
-				return completedSynchronously;
+				return false;
 			
 		}
 		
@@ -88,13 +73,8 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 
 	public virtual System.Boolean IsCompleted {
 		get {
-				System.Boolean isCompleted=default;
-
 				// A zero timeout polls once without blocking.
-				isCompleted	=this.WaitFor(0);
-
-				
-				return isCompleted;
+				return this.WaitFor(0);
 			
 		}
 		
