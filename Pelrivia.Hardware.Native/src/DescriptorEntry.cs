@@ -30,10 +30,10 @@ public unsafe class DescriptorEntry {
 	}
 	
 	public override System.Boolean Equals(System.Object obj) {
-		DescriptorEntry sb=default;
+		DescriptorEntry other=default;
 
-		sb=(obj as DescriptorEntry);
-		return (sb!=null && this.Key==sb.Key);
+		other=(obj as DescriptorEntry);
+		return (other!=null && this.Key==other.Key);
 	
 	} // Equals(System.Object)
 	
@@ -47,10 +47,10 @@ public unsafe class DescriptorEntry {
 
 	public override System.String ToString() {
 		System.Text.StringBuilder tmp=default;
-		System.Boolean source=default;
+		System.Boolean withPrefix=default;
 
 		tmp	=new System.Text.StringBuilder("");
-		source	=true;
+		withPrefix	=true;
 		
 
 		// Skips the Prefix when the Title already starts with it. Example: Prefix "Bus", Title
@@ -58,11 +58,11 @@ public unsafe class DescriptorEntry {
 		if (!(System.String.IsNullOrEmpty(this.Title)))
 			if (!(System.String.IsNullOrEmpty(this.Prefix)))
 				if (this.Title.StartsWith(this.Prefix))
-					source	=false;
+					withPrefix	=false;
 		
 
 		if (!(System.String.IsNullOrEmpty(this.Prefix)))
-			if (source)
+			if (withPrefix)
 			{
 				tmp.Append(this.Prefix);
 				tmp.Append(" ");
@@ -115,21 +115,21 @@ public unsafe class DescriptorEntry {
 	
 
 	public static System.Boolean AreNotEqual(DescriptorEntry left, DescriptorEntry right) {
-		System.Boolean source=default;
+		System.Boolean equal=default;
 		
 
 		if (left==null && right==null)
 		{
-			source	=true;
+			equal	=true;
 		
 		}
 		else if (left==null || right==null)
-			source	=false;
+			equal	=false;
 		else
-			source	=left.Equals(right);
+			equal	=left.Equals(right);
 		
 		// Negates the same three-way result that AreEqual computes.
-		return (!(source));
+		return (!(equal));
 	
 	}
 }

@@ -43,13 +43,13 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 
 	public System.Boolean IsReady() {
 		System.Boolean result=default;
-		System.Boolean source=default;
+		System.Boolean ready=default;
 
 		if (this.Handle!=null)
-			source	=Module1.IsReady(this.Handle);
+			ready	=Module1.IsReady(this.Handle);
 		else
-			source	=false;
-		result	=source;
+			ready	=false;
+		result	=ready;
 
 		
 		return result;
@@ -85,15 +85,15 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 
 	public System.Int32 EndRead(System.IAsyncResult result) {
 		System.UInt32 errorCode=default;
-		PendingOperation int_asyncResult=default;
+		PendingOperation operation=default;
 		System.Int32 windowsError=default;
-		System.Int32 native_transferred=default;
+		System.Int32 transferred=default;
 
-		int_asyncResult	=((PendingOperation) result);
-		int_asyncResult.WaitForResult(out errorCode, out native_transferred);
+		operation	=((PendingOperation) result);
+		operation.WaitForResult(out errorCode, out transferred);
 		// Native state is released before the error check, so it is freed even when the read
 		// throws.
-		int_asyncResult.Release();
+		operation.Release();
 		
 
 		if (errorCode!=0)
@@ -112,7 +112,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 		
 		}
 		
-		return native_transferred;
+		return transferred;
 	
 	} // EndRead(System.IAsyncResult)
 	
@@ -122,10 +122,10 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	/// reported.
 	/// </summary>
 	public  void ReleaseReadResult(System.IAsyncResult result) {
-		PendingOperation int_asyncResult=default;
+		PendingOperation operation=default;
 
-		int_asyncResult	=((PendingOperation) result);
-		int_asyncResult.Cancel();
+		operation	=((PendingOperation) result);
+		operation.Cancel();
 	
 	
 	}
@@ -151,15 +151,15 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 
 	public System.Int32 EndWrite(System.IAsyncResult result) {
 		System.UInt32 errorCode=default;
-		PendingOperation int_asyncResult=default;
+		PendingOperation operation=default;
 		System.Int32 windowsError=default;
-		System.Int32 native_transferred=default;
+		System.Int32 transferred=default;
 
-		int_asyncResult	=((PendingOperation) result);
-		int_asyncResult.WaitForResult(out errorCode, out native_transferred);
+		operation	=((PendingOperation) result);
+		operation.WaitForResult(out errorCode, out transferred);
 		// Native state is released before the error check, so it is freed even when the write
 		// throws.
-		int_asyncResult.Release();
+		operation.Release();
 		
 
 		if (errorCode!=0)
@@ -177,16 +177,16 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 		
 		}
 		
-		return native_transferred;
+		return transferred;
 	
 	} // EndWrite(System.IAsyncResult)
 	
 
 	public  void ReleaseWriteResult(System.IAsyncResult result) {
-		PendingOperation int_asyncResult=default;
+		PendingOperation operation=default;
 
-		int_asyncResult	=((PendingOperation) result);
-		int_asyncResult.Cancel();
+		operation	=((PendingOperation) result);
+		operation.Cancel();
 	
 	
 	}

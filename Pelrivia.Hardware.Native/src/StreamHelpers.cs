@@ -2,24 +2,24 @@ public unsafe class StreamHelpers {
 
 	public static  void CopyTo(ByteStreamReader reader,
     System.IO.Stream stream) {
-		System.Int32 num=default;
-		System.Byte[] mem=default;
-		System.Int32 location=default;
+		System.Int32 count=default;
+		System.Byte[] chunk=default;
+		System.Int32 offset=default;
 
-		location	=0;
+		offset	=0;
 		
 		
 		while (true)
 		{
 			// Reads 64 KiB chunks from an advancing offset until a chunk comes back empty. The
 			// empty write before the break adds nothing.
-			mem	=reader.ReadBytes(location, 65536);
-			num	=mem.Length;
-			stream.Write(mem, 0, num);
-			location	=location + num;
+			chunk	=reader.ReadBytes(offset, 65536);
+			count	=chunk.Length;
+			stream.Write(chunk, 0, count);
+			offset	=offset + count;
 		
 			
-			if (num==0)
+			if (count==0)
 				break;
 		
 		}
