@@ -1,6 +1,6 @@
 internal unsafe partial class ControlTransfer : PendingOperation {
 
-	public   ControlTransfer(dmn *device) : base(device) {
+	public   ControlTransfer(NativeDevice *device) : base(device) {
 	
 	}
 	
@@ -11,10 +11,10 @@ internal unsafe partial class ControlTransfer : PendingOperation {
 		base.ReleaseNative();
 		
 
-		if (this.ds!=null)
+		if (this.NativeBuffer!=null)
 		{
-			Module1.ef((void *) (this.ds));
-			this.ds	=null;
+			Module1.Delete(this.NativeBuffer);
+			this.NativeBuffer	=null;
 		
 		}
 	

@@ -30,37 +30,27 @@ public unsafe class DescriptorEntry {
 	}
 	
 	public override System.Boolean Equals(System.Object obj) {
-		DescriptorEntry sb=default;
-		System.Boolean result=default;
+		DescriptorEntry other=default;
 
-		sb=(obj as DescriptorEntry);
-		result	=(sb!=null && this.Key==sb.Key);
-	
-		
-		return result;
+		other=(obj as DescriptorEntry);
+		return (other!=null && this.Key==other.Key);
 	
 	} // Equals(System.Object)
 	
 
 	public override System.Int32 GetHashCode() {
-		System.Int32 hashCode=default;
-
 		// A null Key hashes to 0, matching Equals, where two null Keys compare equal.
-		hashCode	=(this.Key==null) ? 0 : this.Key.GetHashCode();
-
-		
-		return hashCode;
+		return (this.Key==null) ? 0 : this.Key.GetHashCode();
 	
 	} // GetHashCode()
 	
 
 	public override System.String ToString() {
-		System.String str=default;
 		System.Text.StringBuilder tmp=default;
-		System.Boolean source=default;
+		System.Boolean withPrefix=default;
 
 		tmp	=new System.Text.StringBuilder("");
-		source	=true;
+		withPrefix	=true;
 		
 
 		// Skips the Prefix when the Title already starts with it. Example: Prefix "Bus", Title
@@ -68,11 +58,11 @@ public unsafe class DescriptorEntry {
 		if (!(System.String.IsNullOrEmpty(this.Title)))
 			if (!(System.String.IsNullOrEmpty(this.Prefix)))
 				if (this.Title.StartsWith(this.Prefix))
-					source	=false;
+					withPrefix	=false;
 		
 
 		if (!(System.String.IsNullOrEmpty(this.Prefix)))
-			if (source)
+			if (withPrefix)
 			{
 				tmp.Append(this.Prefix);
 				tmp.Append(" ");
@@ -94,10 +84,7 @@ public unsafe class DescriptorEntry {
 		
 		}
 		
-		str	=tmp.ToString();
-
-		
-		return str;
+		return tmp.ToString();
 	
 	} // ToString()
 	
@@ -119,7 +106,7 @@ public unsafe class DescriptorEntry {
 		
 		}
 		else
-			result	=left.Equals((object) right);
+			result	=left.Equals(right);
 
 		
 		return result;
@@ -128,25 +115,21 @@ public unsafe class DescriptorEntry {
 	
 
 	public static System.Boolean AreNotEqual(DescriptorEntry left, DescriptorEntry right) {
-		System.Boolean result=default;
-		System.Boolean source=default;
+		System.Boolean equal=default;
 		
 
 		if (left==null && right==null)
 		{
-			source	=true;
+			equal	=true;
 		
 		}
 		else if (left==null || right==null)
-			source	=false;
+			equal	=false;
 		else
-			source	=left.Equals((object) right);
+			equal	=left.Equals(right);
 		
 		// Negates the same three-way result that AreEqual computes.
-		result	=(!(source));
-
-		
-		return result;
+		return (!(equal));
 	
 	}
 }

@@ -4,18 +4,18 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	/// Close, Cancel and Flush do nothing on a null handle. GetNativeHandle and IsAttached do not
 	/// check for null.
 	/// </summary>
-	internal dmn *Handle;
+	internal NativeDevice *Handle;
 	
 	private  void OnDispose() {
-		this.a();
+		this.ReleaseNative();
 	}
 	private  void OnFinalize() {
-		this.a();
+		this.ReleaseNative();
 	}
 	
 	public  void Close() {
 		if (this.Handle!=null)
-			Module1.gc(this.Handle);
+			Module1.CloseDevice(this.Handle);
 	
 	}
 	
@@ -25,7 +25,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 
 		// -1 is the Win32 invalid-handle value, the same value GetNativeHandle returns.
 		if (this.Handle!=null
-         && (System.Int32) this.Handle->aw!=-1)
+         && (System.Int32) this.Handle->Win32Handle!=-1)
 		{
 			result	=true;
 		
@@ -43,13 +43,13 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 
 	public System.Boolean IsReady() {
 		System.Boolean result=default;
-		System.Boolean source=default;
+		System.Boolean ready=default;
 
 		if (this.Handle!=null)
-			source	=Module1.gb(this.Handle);
+			ready	=Module1.IsReady(this.Handle);
 		else
-			source	=false;
-		result	=source;
+			ready	=false;
+		result	=ready;
 
 		
 		return result;
@@ -58,66 +58,45 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	
 
 	public System.Boolean IsAttached() {
-		System.Boolean result=default;
-
-		result	=Module1.ga(this.Handle);
-
-		
-		return result;
+		return Module1.IsAttached(this.Handle);
 	
 	}
 	
 
 	public System.IntPtr GetNativeHandle() {
-		System.IntPtr deviceHandle=default;
-
-		deviceHandle	=(System.IntPtr) (System.Int32) this.Handle->aw;
-
-		
-		return deviceHandle;
+		return (System.IntPtr) (System.Int32) this.Handle->Win32Handle;
 	
 	}
 	
 
 	public System.UInt64 GetLength() {
-		System.UInt64 length=default;
-
-		length	=Module1.a(this.Handle);
-
-		
-		return length;
+		return Module1.GetLength(this.Handle);
 	
 	}
 	
 
 	public System.IAsyncResult BeginRead(System.Byte[] buffer) {
-		System.IAsyncResult asyncResult=default;
-
 		// Always covers the whole array from offset 0. A null array throws at buffer.Length before
 		// any native call.
-		asyncResult	=this.a(buffer, (System.Int32) 0, buffer.Length);
-
-		
-		return asyncResult;
+		return this.BeginRead(buffer, 0, buffer.Length);
 	
 	} // BeginRead(System.Byte[])
 	
 
 	public System.Int32 EndRead(System.IAsyncResult result) {
-		System.Int32 transferredBytes=default;
 		System.UInt32 errorCode=default;
-		PendingOperation int_asyncResult=default;
+		PendingOperation operation=default;
 		System.Int32 windowsError=default;
-		System.Int32 native_transferred=default;
+		System.Int32 transferred=default;
 
-		int_asyncResult	=((PendingOperation) result);
-		int_asyncResult.wf(out errorCode, out native_transferred);
+		operation	=((PendingOperation) result);
+		operation.WaitForResult(out errorCode, out transferred);
 		// Native state is released before the error check, so it is freed even when the read
 		// throws.
-		int_asyncResult.Release();
+		operation.Release();
 		
 
-		if (errorCode!=unchecked((System.UInt32) 0))
+		if (errorCode!=0)
 		{
 			// Values that are zero or negative as Int32 already have the severity bit set and pass
 			// through. Positive Win32 codes become an HRESULT with facility 7. Example: 31 becomes
@@ -133,10 +112,7 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 		
 		}
 		
-		transferredBytes	=native_transferred;
-
-		
-		return transferredBytes;
+		return transferred;
 	
 	} // EndRead(System.IAsyncResult)
 	
@@ -146,53 +122,47 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	/// reported.
 	/// </summary>
 	public  void ReleaseReadResult(System.IAsyncResult result) {
-		PendingOperation int_asyncResult=default;
+		PendingOperation operation=default;
 
-		int_asyncResult	=((PendingOperation) result);
-		int_asyncResult.Cancel();
+		operation	=((PendingOperation) result);
+		operation.Cancel();
 	
 	
 	}
 	
 
 	public  void Write(System.Byte[] buffer, out System.Int32 transferred, System.UInt32 timeout, out System.Boolean timedOut) {
-		this.b(buffer, (System.Int32) 0, buffer.Length, out transferred, timeout, out timedOut);
+		this.Write(buffer, 0, buffer.Length, out transferred, timeout, out timedOut);
 	
 	}
 	
 
 	public  void Write(System.Byte[] buffer, out System.Int32 transferred) {
-		this.b(buffer, (System.Int32) 0, buffer.Length, out transferred);
+		this.Write(buffer, 0, buffer.Length, out transferred);
 	
 	}
 	
 
 	public System.IAsyncResult BeginWrite(System.Byte[] buffer) {
-		System.IAsyncResult asyncResult=default;
-
-		asyncResult	=this.b(buffer, (System.Int32) 0, buffer.Length);
-
-		
-		return asyncResult;
+		return this.BeginWrite(buffer, 0, buffer.Length);
 	
 	} // BeginWrite(System.Byte[])
 	
 
 	public System.Int32 EndWrite(System.IAsyncResult result) {
-		System.Int32 transferredBytes=default;
 		System.UInt32 errorCode=default;
-		PendingOperation int_asyncResult=default;
+		PendingOperation operation=default;
 		System.Int32 windowsError=default;
-		System.Int32 native_transferred=default;
+		System.Int32 transferred=default;
 
-		int_asyncResult	=((PendingOperation) result);
-		int_asyncResult.wf(out errorCode, out native_transferred);
+		operation	=((PendingOperation) result);
+		operation.WaitForResult(out errorCode, out transferred);
 		// Native state is released before the error check, so it is freed even when the write
 		// throws.
-		int_asyncResult.Release();
+		operation.Release();
 		
 
-		if (errorCode!=unchecked((System.UInt32) 0))
+		if (errorCode!=0)
 		{
 			// Same mapping as EndRead: 5 becomes 0x80070005.
 			if ((System.Int32) errorCode<=0)
@@ -207,51 +177,48 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 		
 		}
 		
-		transferredBytes	=native_transferred;
-
-		
-		return transferredBytes;
+		return transferred;
 	
 	} // EndWrite(System.IAsyncResult)
 	
 
 	public  void ReleaseWriteResult(System.IAsyncResult result) {
-		PendingOperation int_asyncResult=default;
+		PendingOperation operation=default;
 
-		int_asyncResult	=((PendingOperation) result);
-		int_asyncResult.Cancel();
+		operation	=((PendingOperation) result);
+		operation.Cancel();
 	
 	
 	}
 	
 
 	public  void Read(System.Byte[] buffer, out System.Int32 transferred, System.UInt32 timeout, out System.Boolean timedOut) {
-		this.a(buffer, (System.Int32) 0, buffer.Length, out transferred, timeout, out timedOut);
+		this.Read(buffer, 0, buffer.Length, out transferred, timeout, out timedOut);
 	
 	}
 	
 
 	public  void Read(System.Byte[] buffer, out System.Int32 transferred) {
-		this.a(buffer, (System.Int32) 0, buffer.Length, out transferred);
+		this.Read(buffer, 0, buffer.Length, out transferred);
 	
 	}
 	
 
 	public  void Cancel() {
 		if (this.Handle!=null)
-			Module1.ge(this.Handle);
+			Module1.CancelIo(this.Handle);
 	
 	}
 	
 
 	public  void Flush() {
 		if (this.Handle!=null)
-			Module1.b(this.Handle);
+			Module1.FlushFileBuffers(this.Handle);
 	
 	}
 	
 
-	protected virtual  void Dispose2(System.Boolean disposing) {
+	protected virtual  void Dispose(System.Boolean disposing) {
 		if (disposing)
 		{
 			this.OnDispose();
@@ -267,8 +234,8 @@ public unsafe partial class DeviceChannel : System.IDisposable {
 	
 
 	public  void Dispose() {
-		this.Dispose2(true);
-		System.GC.SuppressFinalize((object) (this));
+		this.Dispose(true);
+		System.GC.SuppressFinalize(this);
 	
 	} // Dispose()
 }

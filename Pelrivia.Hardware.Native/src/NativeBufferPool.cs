@@ -6,7 +6,7 @@ public unsafe class NativeBufferPool : System.IDisposable {
 	
 	private void **slots;
 	
-	private wu *searchState;
+	private BufferSearchState *searchState;
 	
 	private System.Int32 index;
 	
@@ -56,7 +56,7 @@ public unsafe class NativeBufferPool : System.IDisposable {
 					
 					if (this.slots[i]!=null)
 					{
-						Module1.er((System.Int32) this.slots[i]);
+						Module1.CloseHandle((System.Int32) this.slots[i]);
 						this.slots[i]	=null;
 					
 					}
@@ -65,14 +65,14 @@ public unsafe class NativeBufferPool : System.IDisposable {
 			
 			}
 			
-			Module1.ef((void *) (this.slots));
+			Module1.Delete(this.slots);
 			this.slots	=null;
 		
 		}
 		
 		if (this.searchState!=null)
 		{
-			Module1.ef((void *) (this.searchState));
+			Module1.Delete(this.searchState);
 			this.searchState	=null;
 		
 		}
@@ -82,7 +82,7 @@ public unsafe class NativeBufferPool : System.IDisposable {
 	}
 	
 
-	protected virtual  void Dispose5(System.Boolean disposing) {
+	protected virtual  void Dispose(System.Boolean disposing) {
 		if (disposing)
 		{
 			this.OnDispose();
@@ -98,8 +98,8 @@ public unsafe class NativeBufferPool : System.IDisposable {
 	
 
 	public  void Dispose() {
-		this.Dispose5(true);
-		System.GC.SuppressFinalize((object) (this));
+		this.Dispose(true);
+		System.GC.SuppressFinalize(this);
 	
 	} // Dispose()
 	

@@ -1,33 +1,28 @@
 public unsafe partial class NativeHandleHolder : System.IDisposable {
 
-	internal v7 * Handle;
+	internal NativeHandle * Handle;
 	
 	/// <summary>
 	/// Dispose and the finalizer run the same routine. Dispose then suppresses the finalizer, so it
 	/// does not run a second time.
 	/// </summary>
 	private  void OnDispose() {
-		this.gn();
+		this.FreeHandle();
 	}
 	private  void OnFinalize() {
-		this.gn();
+		this.FreeHandle();
 	}
 	
 	public System.UInt32 NativeValue {
 		get {
-				System.UInt32 value=default;
-
-				value	=Module1.fx(this.Handle);
-
-				
-				return value;
+				return Module1.GetHandleValue(this.Handle);
 			
 		}
 		
 	}
 	
 
-	protected virtual  void Dispose6(System.Boolean disposing) {
+	protected virtual  void Dispose(System.Boolean disposing) {
 		if (disposing)
 		{
 			this.OnDispose();
@@ -43,8 +38,8 @@ public unsafe partial class NativeHandleHolder : System.IDisposable {
 	
 
 	public  void Dispose() {
-		this.Dispose6(true);
-		System.GC.SuppressFinalize((object) (this));
+		this.Dispose(true);
+		System.GC.SuppressFinalize(this);
 	
 	} // Dispose()
 }

@@ -16,8 +16,8 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 	/// Asks the device to cancel before freeing native state. Release frees it without cancelling.
 	/// </summary>
 	public   void Cancel() {
-		if (this.dk!=null)
-			Module1.ge(this.dk);
+		if (this.Device!=null)
+			Module1.CancelIo(this.Device);
 
 		
 		this.ReleaseNative();
@@ -26,30 +26,25 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 	
 
 	protected virtual   void ReleaseNative() {
-		if (this.dl!=null)
+		if (this.Overlapped!=null)
 		{
 			// The value at byte 16 is the one WaitFor waits on. It is zeroed after release.
-			Module1.er(*(System.Int32 *) ((System.Byte *) this.dl + 16));
-			*(System.Int32 *) ((System.Byte *) this.dl + 16)	=0;
-			Module1.eq((void *) (this.dl));
+			Module1.CloseHandle(*(System.Int32 *) ((System.Byte *) this.Overlapped + 16));
+			*(System.Int32 *) ((System.Byte *) this.Overlapped + 16)	=0;
+			Module1.Free(this.Overlapped);
 			// Nulling the block makes a repeated release do nothing.
-			this.dl	=null;
+			this.Overlapped	=null;
 		
 		}
 		
-		this.dk	=null;
+		this.Device	=null;
 	
 	}
 	
 
 	public virtual object AsyncState {
 		get {
-				System.Object asyncState=default;
-
-				asyncState	=null;
-
-				
-				return asyncState;
+				return null;
 			
 		}
 		
@@ -58,14 +53,9 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 
 	public virtual System.Threading.WaitHandle AsyncWaitHandle {
 		get {
-				System.Threading.WaitHandle asyncWaitHandle=default;
-
 				// A new wrapper is made on every access. It holds no OS handle, and each wait goes
 				// back to WaitFor.
-				asyncWaitHandle	=new OperationWaitHandle(this);
-
-				
-				return asyncWaitHandle;
+				return new OperationWaitHandle(this);
 			
 		}
 		
@@ -74,12 +64,7 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 
 	public virtual System.Boolean CompletedSynchronously {
 		get {
-				System.Boolean completedSynchronously=default;
-
-				completedSynchronously	=false;
-
-				
-				return completedSynchronously;
+				return false;
 			
 		}
 		
@@ -88,13 +73,8 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 
 	public virtual System.Boolean IsCompleted {
 		get {
-				System.Boolean isCompleted=default;
-
 				// A zero timeout polls once without blocking.
-				isCompleted	=this.WaitFor(0);
-
-				
-				return isCompleted;
+				return this.WaitFor(0);
 			
 		}
 		
@@ -107,40 +87,40 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 
 		// Once a wait has ended, or the native block has been released, later calls return true at
 		// once without touching native state.
-		if (this.dm || this.dl==null)
+		if (this.WaitEnded || this.Overlapped==null)
 			result	=true;
 		else {
 		
 			
 			// The cast turns -1 into 0xFFFFFFFF, the Win32 infinite wait.
-			waitResult	=Module1.a(*(System.Int32 *) ((System.Byte *) this.dl + 16), (System.UInt32) timeout);
+			waitResult	=Module1.WaitForSingleObject(*(System.Int32 *) ((System.Byte *) this.Overlapped + 16), (System.UInt32) timeout);
 
 			
 			switch (waitResult)
 			{
-				case unchecked((System.UInt32) 0):
+				case 0:
 				
-					this.dm	=true;
-					this.dn	=unchecked((System.UInt32) 0);
+					this.WaitEnded	=true;
+					this.WaitError	=0;
 					
 					break;
 				
 				// 258 is WAIT_TIMEOUT, so the operation stays pending.
-				case unchecked((System.UInt32) 258):
+				case Module1.WaitTimeout:
 					
 					break;
 				
 				// Any other result also ends the operation and records an error code.
 				default:
 				
-					this.dm	=true;
-					this.dn	=Module1.fj();
+					this.WaitEnded	=true;
+					this.WaitError	=Module1.GetLastError();
 					
 					break;
 			
 			}
 		
-			result	=this.dm;
+			result	=this.WaitEnded;
 		
 		}
 		
@@ -151,7 +131,7 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 	}
 	
 
-	protected virtual   void Dispose3(System.Boolean disposing) {
+	protected virtual   void Dispose(System.Boolean disposing) {
 		if (disposing)
 		{
 			this.OnDispose();
@@ -167,8 +147,8 @@ internal unsafe partial class PendingOperation : System.IAsyncResult, System.IDi
 	
 
 	public  void Dispose() {
-		this.Dispose3(true);
-		System.GC.SuppressFinalize((object) (this));
+		this.Dispose(true);
+		System.GC.SuppressFinalize(this);
 	
 	} // Dispose()
 }
