@@ -1,4 +1,4 @@
-// Stand-in for the Win32 device API and the USB driver behind 002 (Pelrivia.Hardware.Native):
+// Stand-in for the Win32 device API and the USB driver behind Pelrivia.Hardware.Native:
 // device and event handles, overlapped reads and writes, waits, cancel, flush, last error, the
 // driver's byte streams and handles, and allocation. It serves loopback devices: bytes written on
 // any handle opened on a device path come back, in order, on reads of handles opened on that path.
