@@ -3,7 +3,7 @@
 // string helpers (std::vector, std::map, std::string, std::shared_ptr) in the 32-bit layouts the
 // callers read. It is compiled into Pelrivia.Usb.Classes and reached by Pelrivia.UsbCore through
 // InternalsVisibleTo, so both assemblies' thunks call this one place.
-// The decompiled code keeps native addresses in 32-bit ints, so every block comes from a low heap:
+// The callers keep native addresses in 32-bit ints, so every block comes from a low heap:
 // arenas mapped below 2 GiB (mmap with a low address hint, and MAP_32BIT on x86-64), split by a plain bump allocator with free lists.
 using System;
 using System.Collections.Generic;
