@@ -7,96 +7,96 @@ using System.Runtime.InteropServices;
 internal partial class Module1
 {
 	// Module start-up state: the reasons are unset (uint.MaxValue) until the start-up records them.
-	internal static uint nax = uint.MaxValue;
-	internal static uint nar = uint.MaxValue;
-	internal static bool ams, amu, amt, amd, anf;
-	internal static int amj, aly, amv;
+	internal static uint dllMainReason = uint.MaxValue;
+	internal static uint vcclritReason = uint.MaxValue;
+	internal static bool defaultDomainInitialized, amu, shuttingDown, initialized, anf;
+	internal static int moduleStarted, exitHandled, moduleReferences;
 	internal static AegStateHolder.AegStateValue amm, amg, amp, amb;
 	internal static StateFlagEnum nau;
 	// Two tables of exit functions, each with its start, its next free slot (both encoded) and its
 	// capacity. Typed void*: Mono cannot load a field whose type points to a function pointer.
-	internal unsafe static void* anw, any, anp, ant;
-	internal static uint ans, anm;
+	internal unsafe static void* processExitTable, processExitNext, domainExitTable, domainExitNext;
+	internal static uint processExitCapacity, domainExitCapacity;
 	private static readonly nint pointerCookie = Environment.TickCount | 1;
 
 	/// <summary>EncodePointer: the same function decodes.</summary>
-	internal unsafe static void* ncc(void* pointer) => (void*)((nint)pointer ^ pointerCookie);
+	internal unsafe static void* EncodePointer(void* pointer) => (void*)((nint)pointer ^ pointerCookie);
 
-	internal static bool d() => amd;
+	internal static bool IsInitialized() => initialized;
 
-	internal static void av() => amd = true;
+	internal static void MarkInitialized() => initialized = true;
 
 	/// <summary>Initializes the default domain.</summary>
-	internal static void ay()
+	internal static void InitializeDefaultDomain()
 	{
-		av();
-		ams = true;
+		MarkInitialized();
+		defaultDomainInitialized = true;
 	}
 
-	internal unsafe static void c(ModuleHandleNative* module)
+	internal unsafe static void StartModule(ModuleHandleNative* module)
 	{
-		ay();
-		amj = 1;
-		a(new EventHandler(OnProcessExit));
+		InitializeDefaultDomain();
+		moduleStarted = 1;
+		AddProcessExitHandler(new EventHandler(OnProcessExit));
 	}
 
-	internal static bool h() => amj != 0;
+	internal static bool IsModuleStarted() => moduleStarted != 0;
 
-	internal static bool g() => AppDomain.CurrentDomain.IsDefaultAppDomain();
+	internal static bool IsDefaultDomain() => AppDomain.CurrentDomain.IsDefaultAppDomain();
 
-	internal static void a(EventHandler handler) => AppDomain.CurrentDomain.ProcessExit += handler;
+	internal static void AddProcessExitHandler(EventHandler handler) => AppDomain.CurrentDomain.ProcessExit += handler;
 
-	internal static void aj4() => amt = true;
+	internal static void MarkShuttingDown() => shuttingDown = true;
 
-	/// <summary>Adds an exit function to the domain table (anp), making the table first if needed.</summary>
-	internal unsafe static void a(delegate*<void> function)
+	/// <summary>Adds an exit function to the domain table (domainExitTable), making the table first if needed.</summary>
+	internal unsafe static void AddDomainExitFunction(delegate*<void> function)
 	{
-		if (anp == null) InitSlotsB();
-		void** next = (void**)ncc(ant);
-		// The table holds anm four-byte slots (InitSlotsB allocates 128 bytes), fewer pointers on 64-bit.
-		if ((byte*)(next + 1) - (byte*)ncc(anp) > anm * 4) throw new OutOfMemoryException("The exit table is full.");
+		if (domainExitTable == null) InitDomainExitTable();
+		void** next = (void**)EncodePointer(domainExitNext);
+		// The table holds domainExitCapacity four-byte slots (InitDomainExitTable allocates 128 bytes), fewer pointers on 64-bit.
+		if ((byte*)(next + 1) - (byte*)EncodePointer(domainExitTable) > domainExitCapacity * 4) throw new OutOfMemoryException("The exit table is full.");
 		*next = function;
-		ant = ncc(next + 1);
+		domainExitNext = EncodePointer(next + 1);
 	}
 
 	/// <summary>Runs the process exit functions, last added first.</summary>
-	internal unsafe static void aj2() => RunExitTable(anw, ref any);
+	internal unsafe static void RunProcessExitFunctions() => RunExitTable(processExitTable, ref processExitNext);
 
 	/// <summary>Runs the domain exit functions, last added first.</summary>
-	internal unsafe static void aj3() => RunExitTable(anp, ref ant);
+	internal unsafe static void RunDomainExitFunctions() => RunExitTable(domainExitTable, ref domainExitNext);
 
 	private unsafe static void RunExitTable(void* start, ref void* next)
 	{
 		if (start == null) return;
-		void** first = (void**)ncc(start);
-		for (void** slot = (void**)ncc(next); slot > first; next = ncc(--slot))
+		void** first = (void**)EncodePointer(start);
+		for (void** slot = (void**)EncodePointer(next); slot > first; next = EncodePointer(--slot))
 		{
 			((delegate*<void>)slot[-1])();
 		}
 	}
 
 	/// <summary>Frees the process exit table.</summary>
-	internal unsafe static void aw()
+	internal unsafe static void FreeProcessExitTable()
 	{
-		if (anw != null) Marshal.FreeHGlobal((IntPtr)ncc(anw));
-		anw = any = null;
-		ans = 0;
+		if (processExitTable != null) Marshal.FreeHGlobal((IntPtr)EncodePointer(processExitTable));
+		processExitTable = processExitNext = null;
+		processExitCapacity = 0;
 	}
 
 	/// <summary>Frees the domain exit table.</summary>
-	internal unsafe static void ndh()
+	internal unsafe static void FreeDomainExitTable()
 	{
-		if (anp != null) Marshal.FreeHGlobal((IntPtr)ncc(anp));
-		anp = ant = null;
-		anm = 0;
+		if (domainExitTable != null) Marshal.FreeHGlobal((IntPtr)EncodePointer(domainExitTable));
+		domainExitTable = domainExitNext = null;
+		domainExitCapacity = 0;
 	}
 
-	internal static void a(Exception failure, Exception cleanupFailure)
+	internal static void ThrowWithCleanupFailure(Exception failure, Exception cleanupFailure)
 	{
 		throw cleanupFailure == null ? failure : new AggregateException(failure, cleanupFailure);
 	}
 
-	internal static void a(string message, Exception inner) => throw new TypeLoadException(message, inner);
+	internal static void ThrowTypeLoadException(string message, Exception inner) => throw new TypeLoadException(message, inner);
 
 	// new, delete and the C/C++ runtime's containers.
 

@@ -8,9 +8,9 @@ using System.Threading;
 internal partial class Module1
 {
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool HasNaxBeenSet()
+	internal static bool IsInDllMain()
 	{
-		if (nax != uint.MaxValue)
+		if (dllMainReason != uint.MaxValue)
 		{
 			return true;
 		}
@@ -18,9 +18,9 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsNaxOne()
+	internal static bool IsInProcessAttach()
 	{
-		if (nax == 1u)
+		if (dllMainReason == 1u)
 		{
 			return true;
 		}
@@ -28,9 +28,9 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsNaxZero()
+	internal static bool IsInProcessDetach()
 	{
-		if (nax == 0u)
+		if (dllMainReason == 0u)
 		{
 			return true;
 		}
@@ -38,9 +38,9 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool HasNarBeenSet()
+	internal static bool IsInVcclrit()
 	{
-		if (nar != uint.MaxValue)
+		if (vcclritReason != uint.MaxValue)
 		{
 			return true;
 		}
@@ -48,10 +48,10 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsStateUnresolved()
+	internal static bool IsSafeForManagedCode()
 	{
-		// True unless nax is exactly 0 or 1 and nar is still unset (uint.MaxValue).
-		if (nax == uint.MaxValue || nar != uint.MaxValue || (nax != 1u && nax != 0u))
+		// True unless dllMainReason is exactly 0 or 1 (process detach or attach) and vcclritReason is still unset (uint.MaxValue).
+		if (dllMainReason == uint.MaxValue || vcclritReason != uint.MaxValue || (dllMainReason != 1u && dllMainReason != 0u))
 		{
 			return true;
 		}
@@ -67,8 +67,8 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool ShouldSkipUnload()
 	{
-		// && binds tighter than ||, so this is (h() && !ams) || (g() && !amu && nau == default).
-		if (h() && !ams || g() && !amu && nau == default(StateFlagEnum))
+		// && binds tighter than ||, so this is (IsModuleStarted() && !defaultDomainInitialized) || (IsDefaultDomain() && !amu && nau == default).
+		if (IsModuleStarted() && !defaultDomainInitialized || IsDefaultDomain() && !amu && nau == default(StateFlagEnum))
 		{
 			return true;
 		}
@@ -78,22 +78,22 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsShuttingDown()
 	{
-		return amt;
+		return shuttingDown;
 	}
 
-	internal static void ResetAmj()
+	internal static void ResetModuleStarted()
 	{
-		amj = 0;
+		moduleStarted = 0;
 	}
 
-	internal static void ResetAly()
+	internal static void ResetExitHandled()
 	{
-		aly = 0;
+		exitHandled = 0;
 	}
 
-	internal static void ClearAmd()
+	internal static void ClearInitialized()
 	{
-		amd = false;
+		initialized = false;
 	}
 
 	internal static void ResetAmm()
@@ -119,28 +119,28 @@ internal partial class Module1
 	internal unsafe static void ReportInitFailure(ModuleHandleNative* module)
 	{
 		SetHandleTarget((NativeHandle*)module, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		ay();
+		InitializeDefaultDomain();
 	}
 
 	[DebuggerStepThrough]
 	internal unsafe static void ReportUnloadRegistrationFailure(ModuleHandleNative* module)
 	{
 		SetHandleTarget((NativeHandle*)module, "The C++ module failed to load during registration for the unload events.\n");
-		a(new EventHandler(OnProcessExit));
+		AddProcessExitHandler(new EventHandler(OnProcessExit));
 	}
 
 	internal static void RunCleanup()
 	{
-		aj2();
+		RunProcessExitFunctions();
 	}
 
 	internal unsafe static int OnDomainUnload(void* cookie)
 	{
-		aj3();
-		ams = false;
+		RunDomainExitFunctions();
+		defaultDomainInitialized = false;
 		if (anf)
 		{
-			ndh();
+			FreeDomainExitTable();
 			nau = default(StateFlagEnum);
 			anf = false;
 		}
@@ -152,17 +152,17 @@ internal partial class Module1
 	[PrePrepareMethod]
 	internal static void OnProcessExit(object sender, EventArgs e)
 	{
-		// The exchange on aly lets only the first caller get through after init, so the amv count
+		// The exchange on exitHandled lets only the first caller get through after init, so the moduleReferences count
 		// drops once per run even if exit is raised again.
-		if (amj != 0 && Interlocked.Exchange(ref aly, 1) == 0)
+		if (moduleStarted != 0 && Interlocked.Exchange(ref exitHandled, 1) == 0)
 		{
-			// Whether this was the last reference is read before cleanup runs, so aw() runs only
-			// for the caller that took amv to zero.
-			bool isLast = Interlocked.Decrement(ref amv) == 0;
-			aj2();
+			// Whether this was the last reference is read before cleanup runs, so FreeProcessExitTable() runs only
+			// for the caller that took moduleReferences to zero.
+			bool isLast = Interlocked.Decrement(ref moduleReferences) == 0;
+			RunProcessExitFunctions();
 			if (isLast)
 			{
-				aw();
+				FreeProcessExitTable();
 			}
 		}
 	}
@@ -173,22 +173,22 @@ internal partial class Module1
 	{
 		try
 		{
-			bool isLast = Interlocked.Decrement(ref amv) == 0;
+			bool isLast = Interlocked.Decrement(ref moduleReferences) == 0;
 			RunCleanup();
 			if (isLast)
 			{
-				aw();
+				FreeProcessExitTable();
 			}
 		}
 		catch (Exception ex)
 		{
 			// Cleanup errors are passed on together with the original failure, so the first cause
 			// is not lost.
-			a(failure, ex);
+			ThrowWithCleanupFailure(failure, ex);
 		}
 		catch
 		{
-			a(failure, (Exception)null);
+			ThrowWithCleanupFailure(failure, null);
 		}
 	}
 
@@ -209,10 +209,10 @@ internal partial class Module1
 			}
 			finally
 			{
-				Interlocked.Increment(ref amv);
+				Interlocked.Increment(ref moduleReferences);
 				flag = true;
 			}
-			c(module);
+			StartModule(module);
 		}
 		catch (Exception arg)
 		{
@@ -223,7 +223,7 @@ internal partial class Module1
 				HandleFailure(module, arg);
 			}
 			// The message stored at the start is read back and reported with the exception.
-			a(GetHandleTarget((NativeHandle*)module), arg);
+			ThrowTypeLoadException(GetHandleTarget((NativeHandle*)module), arg);
 		}
 		catch
 		{
@@ -231,7 +231,7 @@ internal partial class Module1
 			{
 				HandleFailure(module, null);
 			}
-			a(GetHandleTarget((NativeHandle*)module), (Exception)null);
+			ThrowTypeLoadException(GetHandleTarget((NativeHandle*)module), null);
 		}
 	}
 
@@ -282,22 +282,22 @@ internal partial class Module1
 
 	internal unsafe static void RegisterUnloadCallback()
 	{
-		a((delegate*<void>)&aj4);
+		AddDomainExitFunction(&MarkShuttingDown);
 	}
 
 	[DebuggerStepThrough]
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool EnsureInitialized()
 	{
-		if (!d())
+		if (!IsInitialized())
 		{
-			av();
+			MarkInitialized();
 		}
-		return d();
+		return IsInitialized();
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static int InitSlotsA()
+	internal unsafe static int InitProcessExitTable()
 	{
 		bool flag = true;
 		int result = 0;
@@ -306,26 +306,26 @@ internal partial class Module1
 			// 128 bytes hold 32 four-byte function pointers, matching the capacity of 32 stored
 			// below.
 			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			anw = (delegate*<void>*)ncc(intPtr.ToPointer());
-			any = anw;
-			ans = 32u;
+			processExitTable = EncodePointer(intPtr.ToPointer());
+			processExitNext = processExitTable;
+			processExitCapacity = 32u;
 			result = 1;
 		}
 		return result;
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static int InitSlotsB()
+	internal unsafe static int InitDomainExitTable()
 	{
 		bool flag = true;
 		if (EnsureInitialized() == flag)
 		{
 			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			anp = (delegate*<void>*)ncc(intPtr.ToPointer());
-			ant = anp;
-			anm = 32u;
+			domainExitTable = EncodePointer(intPtr.ToPointer());
+			domainExitNext = domainExitTable;
+			domainExitCapacity = 32u;
 		}
-		// Returns 1 even when initialization fails, unlike InitSlotsA, which returns 0 in that
+		// Returns 1 even when initialization fails, unlike InitProcessExitTable, which returns 0 in that
 		// case.
 		return 1;
 	}
