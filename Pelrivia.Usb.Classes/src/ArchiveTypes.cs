@@ -17,14 +17,14 @@ internal struct NativeRefHandle
     [SpecialName]
     public static unsafe void Copy(NativeRefHandle* target, NativeRefHandle* source)
     {
-        Module1.a(target, source);
+        Module1.Copy(target, source);
         return;
     }
 
     [SpecialName]
     public static unsafe void Release(NativeRefHandle* handle)
     {
-        Module1.a(handle);
+        Module1.Destroy(handle);
         return;
     }
 }
@@ -34,7 +34,7 @@ internal struct NativePairCopy
     [SpecialName]
     public static unsafe void Copy(NativePairCopy* target, NativePairCopy* source)
     {
-        Module1.a(target, source);
+        Module1.Copy(target, source);
         return;
     }
 }
@@ -44,7 +44,7 @@ internal struct NativeValueCopy
     [SpecialName]
     public static unsafe void Copy(NativeValueCopy* target, NativeValueCopy* source)
     {
-        Module1.a(target, source);
+        Module1.Copy(target, source);
         return;
     }
 }
@@ -67,7 +67,7 @@ internal partial class ByteRangeReader
             // Length is end minus begin in bytes, e.g. begin 0x1000 and end 0x1010 give 16 bytes.
             length = *(int*)((byte*)span + 8) - begin;
         }
-        byte[] bytes = a((byte*)begin, length);
+        byte[] bytes = CopyBytes((byte*)begin, length);
         return bytes;
     }
 }
@@ -94,9 +94,9 @@ public partial class NativeHandleOwner : IArchiveEntry, IDisposable
             // is freed, since freeing the buffer first would lose the handle.
             if (*(int*)cell != 0)
             {
-                Module1.c(*(int*)cell);
+                Module1.ReleaseShared(*(int*)cell);
             }
-            Module1.ncp(buffer);
+            Module1.Delete(buffer);
             native_impl = null;
         }
     }
@@ -207,17 +207,17 @@ public class ScriptBlock
 
     public unsafe Int32 Depth()
     {
-        return (int)Module1.b(native_impl);
+        return (int)Module1.GetNodeDepth(native_impl);
     }
 
     public unsafe Int32 Width()
     {
-        return (int)Module1.oeo(native_impl);
+        return (int)Module1.GetNodeWidth(native_impl);
     }
 
     public unsafe SectionInfo[] GetItems()
     {
-        NativeArrayView* view = Module1.oep(native_impl);
+        NativeArrayView* view = Module1.GetNodeItems(native_impl);
         // The view stores begin and end addresses at offsets 4 and 8; a zero begin is treated as
         // an empty array rather than read.
         int begin = *(int*)((byte*)view + 4);
@@ -245,12 +245,12 @@ public class ScriptBlock
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe bool IsEmpty()
     {
-        return Module1.oha(native_impl);
+        return Module1.IsNodeEmpty(native_impl);
     }
 
     public unsafe UInt64[] GetOffsets()
     {
-        NativeOffsetList* list = Module1.oeq(native_impl);
+        NativeOffsetList* list = Module1.GetNodeOffsets(native_impl);
         int begin = *(int*)((byte*)list + 4);
         int count;
         if (begin == 0)
@@ -276,32 +276,32 @@ public class ScriptBlock
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe bool IsSealed()
     {
-        return Module1.oes(native_impl);
+        return Module1.IsNodeSealed(native_impl);
     }
 
     public unsafe Int32 Kind()
     {
-        return Module1.e(native_impl);
+        return Module1.GetNodeKind(native_impl);
     }
 
     public unsafe Int32 Flags()
     {
-        return Module1.d(native_impl);
+        return Module1.GetNodeFlags(native_impl);
     }
 
     public unsafe Int32 Rank()
     {
-        return Module1.c(native_impl);
+        return Module1.GetNodeRank(native_impl);
     }
 
     public unsafe Int32 Arity()
     {
-        return Module1.ohb(native_impl);
+        return Module1.GetNodeArity(native_impl);
     }
 
     public unsafe Int32 Size()
     {
-        return Module1.oer(native_impl);
+        return Module1.GetNodeSize(native_impl);
     }
 }
 
@@ -326,7 +326,7 @@ public class SymbolTable
 
     public unsafe ScriptBlock[] GetNodes()
     {
-        NativeTableData* table = Module1.odg(native_impl);
+        NativeTableData* table = Module1.GetTableData(native_impl);
         int begin = *(int*)((byte*)table + 4);
         int count;
         if (begin == 0)
@@ -351,7 +351,7 @@ public class SymbolTable
 
     public unsafe Int32 RowCount()
     {
-        return (int)Module1.odh(native_impl);
+        return (int)Module1.GetRowCount(native_impl);
     }
 }
 
@@ -387,8 +387,8 @@ public partial class BinaryArchive : IDisposable
             NativeContext* context = native_context;
             // The context's contents are torn down before its own storage is freed; reversing
             // these two calls would touch freed memory.
-            Module1.b(context);
-            Module1.ncp(context);
+            Module1.Destroy(context);
+            Module1.Delete(context);
             native_context = null;
         }
         // The index is released separately from the context and only when set, so a partially
@@ -396,8 +396,8 @@ public partial class BinaryArchive : IDisposable
         if (native_index != null)
         {
             NativeIndexHandle* index = native_index;
-            Module1.njd(index);
-            Module1.ncp(index);
+            Module1.Destroy(index);
+            Module1.Delete(index);
             native_index = null;
         }
         return;
@@ -410,15 +410,15 @@ public partial class BinaryArchive : IDisposable
         // and undefined numbers, falls through to the default lookup.
         if (kind == SectionKind.Kind2)
         {
-            retval = this.a(Module1.nil(native_context));
+            retval = this.GetTables(Module1.GetKind2Map(native_context));
         }
         else if (kind == SectionKind.Kind3)
         {
-            retval = this.a(Module1.ofj(native_context));
+            retval = this.GetTables(Module1.GetKind3Map(native_context));
         }
         else
         {
-            retval = this.a(Module1.c(native_context));
+            retval = this.GetTables(Module1.GetKind1Map(native_context));
         }
         return retval;
     }
@@ -426,7 +426,7 @@ public partial class BinaryArchive : IDisposable
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe bool IsOpen()
     {
-        return Module1.ofk(native_context);
+        return Module1.IsContextOpen(native_context);
     }
 
     /// <summary>
@@ -436,7 +436,7 @@ public partial class BinaryArchive : IDisposable
     {
         // The kind is cast straight to the native enum, so the numeric values of SectionKind must
         // match the native ones.
-        SymbolTable retval = SymbolTable.Wrap(Module1.a(native_context, (NativeKind)kind, entry));
+        SymbolTable retval = SymbolTable.Wrap(Module1.FindTable(native_context, (NativeKind)kind, entry));
         return retval;
     }
 
@@ -462,7 +462,7 @@ public class ArchiveLoader
     /// </summary>
     public static BinaryArchive Open(byte[] data)
     {
-        BinaryArchive result = BinaryArchive.a(data);
+        BinaryArchive result = BinaryArchive.Read(data);
         return result;
     }
 }
@@ -477,14 +477,14 @@ internal struct NativeRecord124
     [SpecialName]
     public static unsafe void Copy(NativeRecord124* target, NativeRecord124* source)
     {
-        Module1.a(target, source);
+        Module1.Copy(target, source);
         return;
     }
 
     [SpecialName]
     public static unsafe void Release(NativeRecord124* handle)
     {
-        Module1.nml(handle);
+        Module1.Destroy(handle);
         return;
     }
 }
@@ -500,7 +500,7 @@ internal struct TextHandle
         HandleCell* cell = (HandleCell*)((byte*)handle + 4);
         if (*(int*)cell != 0)
         {
-            Module1.c(*(int*)cell);
+            Module1.ReleaseShared(*(int*)cell);
         }
         return;
     }
@@ -515,7 +515,7 @@ internal struct BufferHandle
         HandleCell* cell = (HandleCell*)((byte*)handle + 4);
         if (*(int*)cell != 0)
         {
-            Module1.c(*(int*)cell);
+            Module1.ReleaseShared(*(int*)cell);
         }
         return;
     }
@@ -530,7 +530,7 @@ internal struct StreamHandle
         HandleCell* cell = (HandleCell*)((byte*)handle + 4);
         if (*(int*)cell != 0)
         {
-            Module1.c(*(int*)cell);
+            Module1.ReleaseShared(*(int*)cell);
         }
         return;
     }
@@ -545,7 +545,7 @@ internal struct ListHandle
         HandleCell* cell = (HandleCell*)((byte*)handle + 4);
         if (*(int*)cell != 0)
         {
-            Module1.c(*(int*)cell);
+            Module1.ReleaseShared(*(int*)cell);
         }
         return;
     }
@@ -560,7 +560,7 @@ internal struct MapHandle
         HandleCell* cell = (HandleCell*)((byte*)handle + 4);
         if (*(int*)cell != 0)
         {
-            Module1.c(*(int*)cell);
+            Module1.ReleaseShared(*(int*)cell);
         }
         return;
     }
@@ -575,7 +575,7 @@ internal struct SetHandle
         HandleCell* cell = (HandleCell*)((byte*)handle + 4);
         if (*(int*)cell != 0)
         {
-            Module1.c(*(int*)cell);
+            Module1.ReleaseShared(*(int*)cell);
         }
         return;
     }
@@ -591,14 +591,14 @@ internal struct NativeBlock16
     [SpecialName]
     public static unsafe void Copy(NativeBlock16* target, NativeBlock16* source)
     {
-        Module1.a(target, source);
+        Module1.Copy(target, source);
         return;
     }
 
     [SpecialName]
     public static unsafe void Release(NativeBlock16* handle)
     {
-        Module1.b(handle);
+        Module1.Destroy(handle);
         return;
     }
 }
@@ -612,7 +612,7 @@ internal struct QueueHandle
         HandleCell* cell = (HandleCell*)((byte*)handle + 4);
         if (*(int*)cell != 0)
         {
-            Module1.c(*(int*)cell);
+            Module1.ReleaseShared(*(int*)cell);
         }
         return;
     }
@@ -627,7 +627,7 @@ internal struct StackHandle
         HandleCell* cell = (HandleCell*)((byte*)handle + 4);
         if (*(int*)cell != 0)
         {
-            Module1.c(*(int*)cell);
+            Module1.ReleaseShared(*(int*)cell);
         }
         return;
     }
@@ -642,7 +642,7 @@ internal struct PoolHandle
         HandleCell* cell = (HandleCell*)((byte*)handle + 4);
         if (*(int*)cell != 0)
         {
-            Module1.c(*(int*)cell);
+            Module1.ReleaseShared(*(int*)cell);
         }
         return;
     }
@@ -657,7 +657,7 @@ internal struct CacheHandle
         HandleCell* cell = (HandleCell*)((byte*)handle + 4);
         if (*(int*)cell != 0)
         {
-            Module1.c(*(int*)cell);
+            Module1.ReleaseShared(*(int*)cell);
         }
         return;
     }
@@ -672,7 +672,7 @@ internal struct TokenHandle
         HandleCell* cell = (HandleCell*)((byte*)handle + 4);
         if (*(int*)cell != 0)
         {
-            Module1.c(*(int*)cell);
+            Module1.ReleaseShared(*(int*)cell);
         }
         return;
     }
@@ -760,14 +760,14 @@ internal struct NativeRecord92
     [SpecialName]
     public static unsafe void Copy(NativeRecord92* target, NativeRecord92* source)
     {
-        Module1.a(target, source);
+        Module1.Copy(target, source);
         return;
     }
 
     [SpecialName]
     public static unsafe void Release(NativeRecord92* handle)
     {
-        Module1.nys(handle);
+        Module1.Destroy(handle);
         return;
     }
 }
@@ -781,7 +781,7 @@ internal struct ObjectHandle
         HandleCell* cell = (HandleCell*)((byte*)handle + 4);
         if (*(int*)cell != 0)
         {
-            Module1.c(*(int*)cell);
+            Module1.ReleaseShared(*(int*)cell);
         }
         return;
     }
@@ -796,7 +796,7 @@ internal struct ThreadHandle
         HandleCell* cell = (HandleCell*)((byte*)handle + 4);
         if (*(int*)cell != 0)
         {
-            Module1.c(*(int*)cell);
+            Module1.ReleaseShared(*(int*)cell);
         }
         return;
     }
@@ -811,7 +811,7 @@ internal struct EventHandle
         HandleCell* cell = (HandleCell*)((byte*)handle + 4);
         if (*(int*)cell != 0)
         {
-            Module1.c(*(int*)cell);
+            Module1.ReleaseShared(*(int*)cell);
         }
         return;
     }
@@ -898,7 +898,7 @@ internal struct LockHandle
         HandleCell* cell = (HandleCell*)((byte*)handle + 4);
         if (*(int*)cell != 0)
         {
-            Module1.c(*(int*)cell);
+            Module1.ReleaseShared(*(int*)cell);
         }
         return;
     }

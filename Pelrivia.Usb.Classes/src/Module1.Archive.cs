@@ -25,7 +25,7 @@ internal partial class Module1
 					byte* table = bytes + Take(ref position, 4, length);
 					b2m* map = SectionMap(context, (NativeKind)table[0]);
 					byte* node = (byte*)NativeRuntime.MapInsert(map, table + 1, 1, 20);
-					odf((NativeTableHandle*)(node + 16));
+					Destroy((NativeTableHandle*)(node + 16));
 					for (int row = *(ushort*)(table + 2); row > 0; row--)
 					{
 						ReadRow(bytes, ref position, length, (NativeTableHandle*)(node + 16));
@@ -37,8 +37,8 @@ internal partial class Module1
 		}
 		catch
 		{
-			b(context);
-			ncp(context);
+			Destroy(context);
+			Delete(context);
 			throw;
 		}
 	}
@@ -51,10 +51,10 @@ internal partial class Module1
 		byte* node = (byte*)NativeRuntime.VectorPush(table, NativeRuntime.Copy(fresh, row, 29), NodeSize);
 		int items = *(ushort*)(bytes + Take(ref position, 2, length));
 		byte* item = bytes + Take(ref position, items * 8, length);
-		for (int i = 0; i < items; i++) NativeRuntime.VectorPush(oep((NativeNodeData*)node), item + i * 8, 8);
+		for (int i = 0; i < items; i++) NativeRuntime.VectorPush(GetNodeItems((NativeNodeData*)node), item + i * 8, 8);
 		int offsets = *(ushort*)(bytes + Take(ref position, 2, length));
 		byte* offset = bytes + Take(ref position, offsets * 4, length);
-		for (int i = 0; i < offsets; i++) NativeRuntime.VectorPush(oeq((NativeNodeData*)node), offset + i * 4, 4);
+		for (int i = 0; i < offsets; i++) NativeRuntime.VectorPush(GetNodeOffsets((NativeNodeData*)node), offset + i * 4, 4);
 	}
 
 	/// <summary>Moves past count bytes and returns where they start; data that ends first throws.</summary>
@@ -67,78 +67,78 @@ internal partial class Module1
 
 	private unsafe static b2m* SectionMap(NativeContext* context, NativeKind kind)
 	{
-		return kind == (NativeKind)2 ? nil(context) : kind == (NativeKind)3 ? ofj(context) : c(context);
+		return kind == (NativeKind)2 ? GetKind2Map(context) : kind == (NativeKind)3 ? GetKind3Map(context) : GetKind1Map(context);
 	}
 
-	internal unsafe static b2m* c(NativeContext* context) => (b2m*)((byte*)context + 4);
+	internal unsafe static b2m* GetKind1Map(NativeContext* context) => (b2m*)((byte*)context + 4);
 
-	internal unsafe static b2m* nil(NativeContext* context) => (b2m*)((byte*)context + 16);
+	internal unsafe static b2m* GetKind2Map(NativeContext* context) => (b2m*)((byte*)context + 16);
 
-	internal unsafe static b2m* ofj(NativeContext* context) => (b2m*)((byte*)context + 28);
+	internal unsafe static b2m* GetKind3Map(NativeContext* context) => (b2m*)((byte*)context + 28);
 
-	internal unsafe static bool ofk(NativeContext* context) => context != null && *(byte*)context != 0;
+	internal unsafe static bool IsContextOpen(NativeContext* context) => context != null && *(byte*)context != 0;
 
 	/// <summary>The table of that kind and entry, or the context's empty table.</summary>
-	internal unsafe static NativeTableHandle* a(NativeContext* context, NativeKind kind, byte entry)
+	internal unsafe static NativeTableHandle* FindTable(NativeContext* context, NativeKind kind, byte entry)
 	{
 		byte* node = (byte*)NativeRuntime.MapFind(SectionMap(context, kind), &entry, 1);
 		return (NativeTableHandle*)(node == null ? (byte*)context + 40 : node + 16);
 	}
 
-	internal unsafe static void b(NativeContext* context)
+	internal unsafe static void Destroy(NativeContext* context)
 	{
-		nkd(c(context));
-		nkd(nil(context));
-		nkd(ofj(context));
+		Destroy(GetKind1Map(context));
+		Destroy(GetKind2Map(context));
+		Destroy(GetKind3Map(context));
 		*(byte*)context = 0;
 	}
 
-	internal unsafe static NativeTableData* odg(NativeTableHandle* table) => (NativeTableData*)table;
+	internal unsafe static NativeTableData* GetTableData(NativeTableHandle* table) => (NativeTableData*)table;
 
-	internal unsafe static uint odh(NativeTableHandle* table) => GetAuqCount(odg(table));
+	internal unsafe static uint GetRowCount(NativeTableHandle* table) => GetAuqCount(GetTableData(table));
 
-	internal unsafe static void odf(NativeTableHandle* table)
+	internal unsafe static void Destroy(NativeTableHandle* table)
 	{
-		for (uint i = 0; i < odh(table); i++)
+		for (uint i = 0; i < GetRowCount(table); i++)
 		{
-			niq(oep(GetAuqItem(odg(table), i)));
-			NativeRuntime.VectorFree(oeq(GetAuqItem(odg(table), i)));
+			Destroy(GetNodeItems(GetAuqItem(GetTableData(table), i)));
+			NativeRuntime.VectorFree(GetNodeOffsets(GetAuqItem(GetTableData(table), i)));
 		}
 		NativeRuntime.VectorFree(table);
 	}
 
-	internal unsafe static uint b(NativeNodeData* node) => *(uint*)node;
+	internal unsafe static uint GetNodeDepth(NativeNodeData* node) => *(uint*)node;
 
-	internal unsafe static uint oeo(NativeNodeData* node) => *(uint*)((byte*)node + 4);
+	internal unsafe static uint GetNodeWidth(NativeNodeData* node) => *(uint*)((byte*)node + 4);
 
-	internal unsafe static int e(NativeNodeData* node) => *(int*)((byte*)node + 8);
+	internal unsafe static int GetNodeKind(NativeNodeData* node) => *(int*)((byte*)node + 8);
 
-	internal unsafe static int d(NativeNodeData* node) => *(int*)((byte*)node + 12);
+	internal unsafe static int GetNodeFlags(NativeNodeData* node) => *(int*)((byte*)node + 12);
 
-	internal unsafe static int c(NativeNodeData* node) => *(int*)((byte*)node + 16);
+	internal unsafe static int GetNodeRank(NativeNodeData* node) => *(int*)((byte*)node + 16);
 
-	internal unsafe static int ohb(NativeNodeData* node) => *(int*)((byte*)node + 20);
+	internal unsafe static int GetNodeArity(NativeNodeData* node) => *(int*)((byte*)node + 20);
 
-	internal unsafe static int oer(NativeNodeData* node) => *(int*)((byte*)node + 24);
+	internal unsafe static int GetNodeSize(NativeNodeData* node) => *(int*)((byte*)node + 24);
 
-	internal unsafe static bool oes(NativeNodeData* node) => *((byte*)node + 28) != 0;
+	internal unsafe static bool IsNodeSealed(NativeNodeData* node) => *((byte*)node + 28) != 0;
 
-	internal unsafe static NativeArrayView* oep(NativeNodeData* node) => (NativeArrayView*)((byte*)node + 32);
+	internal unsafe static NativeArrayView* GetNodeItems(NativeNodeData* node) => (NativeArrayView*)((byte*)node + 32);
 
-	internal unsafe static NativeOffsetList* oeq(NativeNodeData* node) => (NativeOffsetList*)((byte*)node + 48);
+	internal unsafe static NativeOffsetList* GetNodeOffsets(NativeNodeData* node) => (NativeOffsetList*)((byte*)node + 48);
 
-	internal unsafe static bool oha(NativeNodeData* node) => GetMnCount(oep(node)) == 0 && GetCz7Count(oeq(node)) == 0;
+	internal unsafe static bool IsNodeEmpty(NativeNodeData* node) => GetMnCount(GetNodeItems(node)) == 0 && GetCz7Count(GetNodeOffsets(node)) == 0;
 }
 
 public partial class BinaryArchive
 {
-	internal unsafe static BinaryArchive a(byte[] data)
+	internal unsafe static BinaryArchive Read(byte[] data)
 	{
 		return new BinaryArchive(Module1.ReadArchive(data), null);
 	}
 
 	/// <summary>Every table of the map, keyed by entry.</summary>
-	private unsafe IDictionary<byte, SymbolTable> a(b2m* map)
+	private unsafe IDictionary<byte, SymbolTable> GetTables(b2m* map)
 	{
 		IDictionary<byte, SymbolTable> tables = new Dictionary<byte, SymbolTable>();
 		// The iterator is the node's address; the nodes end with a null link.

@@ -5,7 +5,7 @@ internal partial class Module1
 {
 	/// <summary>
 	/// Steps through contiguous 124-byte records from first up to, but not including, last, calling
-	/// nml on each one. The range must be a whole number of records, or the loop never meets last.
+	/// Destroy on each one. The range must be a whole number of records, or the loop never meets last.
 	/// </summary>
 	internal unsafe static void DestroyElements ( NativeRecord124* first , NativeRecord124* last , NativeFillHandle* allocator )
 	{
@@ -14,7 +14,7 @@ internal partial class Module1
 		end = last ;
 		for ( current = first ; current != end ; current = ( NativeRecord124* ) ( ( byte* ) current + 124 ) )
 		{
-			nml ( current ) ;
+			Destroy ( current ) ;
 		}
 	}
 	internal unsafe static void SwapBytes ( sbyte* first , sbyte* second )
@@ -30,7 +30,7 @@ internal partial class Module1
 	}
 	internal unsafe static void ReleaseBlock ( Block* block )
 	{
-		b ( block ) ;
+		Destroy ( block ) ;
 	}
 	internal unsafe static Locator* PassThrough ( Locator* locator , NativeSliceHandle* slice )
 	{
@@ -50,7 +50,7 @@ internal partial class Module1
 		cell = ( HandleCell* ) ( ( byte* ) text + 4 ) ;
 		if ( * ( Handle** ) cell != null )
 		{
-			c ( * ( Handle** ) cell ) ;
+			DropUse ( * ( Handle** ) cell ) ;
 		}
 	}
 	internal unsafe static void AssignHandle ( at7.HandleHolder** target , at7.HandleHolder** source )
@@ -65,19 +65,19 @@ internal partial class Module1
 	{
 		StateBody* body ;
 		body = ( StateBody* ) ( ( byte* ) holder + 12 ) ;
-		odf ( ( NativeTableHandle* ) ( ( byte* ) body + 4 ) ) ;
+		Destroy ( ( NativeTableHandle* ) ( ( byte* ) body + 4 ) ) ;
 	}
 	/// <summary>
-	/// Bit 0 of flags decides whether the block memory itself is released through ncp after its
+	/// Bit 0 of flags decides whether the block memory itself is released through Delete after its
 	/// contents are torn down. The pointer is returned either way, so callers must not use it once
 	/// bit 0 was set.
 	/// </summary>
 	internal unsafe static void* ReleaseBlockWithFlags ( Block* block , uint flags )
 	{
-		b ( block ) ;
+		Destroy ( block ) ;
 		if ( ( flags & 1u ) != 0 )
 		{
-			ncp ( block ) ;
+			Delete ( block ) ;
 		}
 		return block ;
 	}
@@ -95,11 +95,11 @@ internal partial class Module1
 		cell = ( HandleCell* ) ( ( byte* ) text + 4 ) ;
 		if ( * ( Handle** ) cell != null )
 		{
-			c ( * ( Handle** ) cell ) ;
+			DropUse ( * ( Handle** ) cell ) ;
 		}
 		if ( ( flags & 1u ) != 0 )
 		{
-			ncp ( holder ) ;
+			Delete ( holder ) ;
 		}
 		return holder ;
 	}
@@ -111,10 +111,10 @@ internal partial class Module1
 	{
 		StateBody* body ;
 		body = ( StateBody* ) ( ( byte* ) holder + 12 ) ;
-		odf ( ( NativeTableHandle* ) ( ( byte* ) body + 4 ) ) ;
+		Destroy ( ( NativeTableHandle* ) ( ( byte* ) body + 4 ) ) ;
 		if ( ( flags & 1u ) != 0 )
 		{
-			ncp ( holder ) ;
+			Delete ( holder ) ;
 		}
 		return holder ;
 	}
@@ -128,18 +128,18 @@ internal partial class Module1
 		cell = ( HandleCell* ) ( ( byte* ) text + 4 ) ;
 		if ( * ( Handle** ) cell != null )
 		{
-			c ( * ( Handle** ) cell ) ;
+			DropUse ( * ( Handle** ) cell ) ;
 		}
 	}
 	internal unsafe static void ReleaseStateContents ( k1.StateHolder* holder )
 	{
 		StateBody* body ;
 		body = ( StateBody* ) ( ( byte* ) holder + 12 ) ;
-		odf ( ( NativeTableHandle* ) ( ( byte* ) body + 4 ) ) ;
+		Destroy ( ( NativeTableHandle* ) ( ( byte* ) body + 4 ) ) ;
 	}
 	internal unsafe static void ReleaseInner ( StateBody* body )
 	{
-		odf ( ( NativeTableHandle* ) ( ( byte* ) body + 4 ) ) ;
+		Destroy ( ( NativeTableHandle* ) ( ( byte* ) body + 4 ) ) ;
 	}
 	internal unsafe static DestroyResult EmptyResult ( TokenHandle** first , TokenHandle** last )
 	{
@@ -148,7 +148,7 @@ internal partial class Module1
 	}
 	/// <summary>
 	/// Entries are 8 bytes each, with a handle pointer at offset 4. Null handles are skipped, and
-	/// each non-null handle goes to c but is not freed here.
+	/// each non-null handle goes to DropUse but is not freed here.
 	/// </summary>
 	internal unsafe static void DestroyHandles ( TokenHandle* first , TokenHandle* last , NativeMoveHandle* allocator , DestroyResult tag )
 	{
@@ -158,7 +158,7 @@ internal partial class Module1
 			cell = ( HandleCell* ) ( ( byte* ) first + 4 ) ;
 			if ( * ( Handle** ) cell != null )
 			{
-				c ( * ( Handle** ) cell ) ;
+				DropUse ( * ( Handle** ) cell ) ;
 			}
 		}
 	}
@@ -195,23 +195,23 @@ internal partial class Module1
 		return result ;
 	}
 	/// <summary>
-	/// Walks 48-byte items and calls nhx on each. It does not free their storage.
+	/// Walks 48-byte items and calls Destroy on each. It does not free their storage.
 	/// </summary>
 	internal unsafe static void DestroyItems ( Item48* first , Item48* last , NativeCloneHandle* allocator , DestroyResult tag )
 	{
 		for ( ; first != last ; first = ( Item48* ) ( ( byte* ) first + 48 ) )
 		{
-			nhx ( first ) ;
+			Destroy ( first ) ;
 		}
 	}
 	/// <summary>
-	/// Walks 60-byte items and calls nhz on each.
+	/// Walks 60-byte items and calls Destroy on each.
 	/// </summary>
 	internal unsafe static void DestroyItems60 ( Item60* first , Item60* last , NativeAssignHandle* allocator , DestroyResult tag )
 	{
 		for ( ; first != last ; first = ( Item60* ) ( ( byte* ) first + 60 ) )
 		{
-			nhz ( first ) ;
+			Destroy ( first ) ;
 		}
 	}
 	internal unsafe static DestroyResult EmptyResult ( NativeRecord124** first , NativeRecord124** last )
@@ -223,7 +223,7 @@ internal partial class Module1
 	{
 		for ( ; first != last ; first = ( NativeRecord124* ) ( ( byte* ) first + 124 ) )
 		{
-			nml ( first ) ;
+			Destroy ( first ) ;
 		}
 	}
 	internal unsafe static void ReleaseEntry ( NativeMoveHandle* allocator , TokenHandle* entry )
@@ -232,7 +232,7 @@ internal partial class Module1
 		cell = ( HandleCell* ) ( ( byte* ) entry + 4 ) ;
 		if ( * ( Handle** ) cell != null )
 		{
-			c ( * ( Handle** ) cell ) ;
+			DropUse ( * ( Handle** ) cell ) ;
 		}
 	}
 	internal unsafe static void NoOp ( NativeResetHandle* allocator , Item8* item )
@@ -240,15 +240,15 @@ internal partial class Module1
 	}
 	internal unsafe static void DestroyItem ( NativeCloneHandle* allocator , Item48* item )
 	{
-		nhx ( item ) ;
+		Destroy ( item ) ;
 	}
 	internal unsafe static void DestroyEntry ( NativeAssignHandle* allocator , Item60* item )
 	{
-		nhz ( item ) ;
+		Destroy ( item ) ;
 	}
 	internal unsafe static void DestroyElement ( NativeFillHandle* allocator , NativeRecord124* element )
 	{
-		nml ( element ) ;
+		Destroy ( element ) ;
 	}
 	/// <summary>
 	/// Lookup that always returns null whatever the key. Its overloads for the other context types
@@ -335,8 +335,8 @@ internal partial class Module1
 	{
 		if ( handle != null )
 		{
-			c ( handle ) ;
-			ncp ( handle ) ;
+			DropUse ( handle ) ;
+			Delete ( handle ) ;
 		}
 	}
 	internal unsafe static DestroyResult EmptyResult ( RangeCursor* cursor , TokenHandle** target )
@@ -355,7 +355,7 @@ internal partial class Module1
 		cell = ( HandleCell* ) ( ( byte* ) entry + 4 ) ;
 		if ( * ( Handle** ) cell != null )
 		{
-			c ( * ( Handle** ) cell ) ;
+			DropUse ( * ( Handle** ) cell ) ;
 		}
 	}
 	internal unsafe static void NoOp ( Item8* item )
@@ -363,18 +363,18 @@ internal partial class Module1
 	}
 	internal unsafe static void DestroyElement ( NativeRecord124* element )
 	{
-		nml ( element ) ;
+		Destroy ( element ) ;
 	}
 	/// <summary>
-	/// Calls c without a null check, so handle must not be null. It is freed only when bit 0 of
+	/// Calls DropUse without a null check, so handle must not be null. It is freed only when bit 0 of
 	/// flags is set.
 	/// </summary>
 	internal unsafe static void* ReleaseWithFlags ( Handle* handle , uint flags )
 	{
-		c ( handle ) ;
+		DropUse ( handle ) ;
 		if ( ( flags & 1u ) != 0 )
 		{
-			ncp ( handle ) ;
+			Delete ( handle ) ;
 		}
 		return handle ;
 	}
@@ -388,20 +388,20 @@ internal partial class Module1
 		cell = ( HandleCell* ) ( ( byte* ) entry + 4 ) ;
 		if ( * ( Handle** ) cell != null )
 		{
-			c ( * ( Handle** ) cell ) ;
+			DropUse ( * ( Handle** ) cell ) ;
 		}
 		if ( ( flags & 1u ) != 0 )
 		{
-			ncp ( entry ) ;
+			Delete ( entry ) ;
 		}
 		return entry ;
 	}
 	internal unsafe static void* DestroyElementWithFlags ( NativeRecord124* element , uint flags )
 	{
-		nml ( element ) ;
+		Destroy ( element ) ;
 		if ( ( flags & 1u ) != 0 )
 		{
-			ncp ( element ) ;
+			Delete ( element ) ;
 		}
 		return element ;
 	}
@@ -411,7 +411,7 @@ internal partial class Module1
 		cell = ( HandleCell* ) ( ( byte* ) owner + 4 ) ;
 		if ( * ( Handle** ) cell != null )
 		{
-			c ( * ( Handle** ) cell ) ;
+			DropUse ( * ( Handle** ) cell ) ;
 		}
 	}
 	internal unsafe static void ReleaseOwnedHandle ( bsv* owner )
@@ -420,12 +420,12 @@ internal partial class Module1
 		cell = ( HandleCell* ) ( ( byte* ) owner + 4 ) ;
 		if ( * ( Handle** ) cell != null )
 		{
-			c ( * ( Handle** ) cell ) ;
+			DropUse ( * ( Handle** ) cell ) ;
 		}
 	}
 	internal unsafe static void ReplaceEntry ( NativeMoveHandle* allocator , TokenHandle* target , TokenHandle* source )
 	{
-		nif ( target , source ) ;
+		AssignShared ( target , source ) ;
 	}
 	internal unsafe static TokenHandle* GetCurrent ( RangeCursor* cursor )
 	{
@@ -524,7 +524,7 @@ internal partial class Module1
 	internal unsafe static byte* AllocateRange ( NativeSpan* span , BytePosition first , BytePosition last , byte* destination )
 	{
 		byte* result ;
-		result = a ( first , last , destination , ( NativeSwapHandle* ) span ) ;
+		result = UninitializedCopy ( first , last , destination , ( NativeSwapHandle* ) span ) ;
 		return result ;
 	}
 	internal unsafe static DestroyResult EmptyResult ( BytePosition* position , byte** target )
@@ -622,7 +622,7 @@ internal partial class Module1
 	internal unsafe static sbyte* GetBufferPointer ( TextBuffer* buffer )
 	{
 		sbyte* text ;
-		text = ojq ( ( NativeRefHandle* ) ( ( byte* ) buffer + 12 ) ) ;
+		text = GetText ( ( NativeRefHandle* ) ( ( byte* ) buffer + 12 ) ) ;
 		return text ;
 	}
 	/// <summary>
@@ -653,7 +653,7 @@ internal partial class Module1
 	internal unsafe static byte ReadByte ( BitReader* reader )
 	{
 		byte value ;
-		value = neh ( reader ) ;
+		value = ReadBits8 ( reader ) ;
 		return value ;
 	}
 	internal unsafe static ushort ReadUInt16 ( BitReader* reader )
@@ -718,11 +718,11 @@ internal partial class Module1
 		cell = ( HandleCell* ) ( ( byte* ) slot + 4 ) ;
 		if ( * ( Handle** ) cell != null )
 		{
-			c ( * ( Handle** ) cell ) ;
+			DropUse ( * ( Handle** ) cell ) ;
 		}
 	}
 	/// <summary>
-	/// Reads the count at offset 0 and the byte pointer at offset 4, then passes them to d.
+	/// Reads the count at offset 0 and the byte pointer at offset 4, then passes them to AreAllBitsSet.
 	/// </summary>
 	[ return : MarshalAs(UnmanagedType.U1) ]
 	internal unsafe static bool IsBitRangeSet ( BitSpan* span )
@@ -730,7 +730,7 @@ internal partial class Module1
 		bool result ;
 		uint count ;
 		count = * ( uint* ) span ;
-		result = d ( * ( byte** ) ( ( byte* ) span + 4 ) , count ) ;
+		result = AreAllBitsSet ( * ( byte** ) ( ( byte* ) span + 4 ) , count ) ;
 		return result ;
 	}
 	/// <summary>
@@ -949,11 +949,11 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void InitializeFirstRange ( NativeRecord92* record , ErrorSink* errors )
 	{
-		oad ( ( ErrorSink* ) ( ( byte* ) record + 8 ) , errors ) ;
+		Copy ( ( ErrorSink* ) ( ( byte* ) record + 8 ) , errors ) ;
 	}
 	internal unsafe static void InitializeSecondRange ( NativeRecord92* record , ErrorSink* errors )
 	{
-		oad ( ( ErrorSink* ) ( ( byte* ) record + 64 ) , errors ) ;
+		Copy ( ( ErrorSink* ) ( ( byte* ) record + 64 ) , errors ) ;
 	}
 	internal unsafe static uint GetLength ( Sized* sized )
 	{
@@ -1111,7 +1111,7 @@ internal partial class Module1
 	}
 	/// <summary>
 	/// Keeps only the low `bits` bits of the value, then checks min &lt;= value &lt;= max with both
-	/// bounds inclusive. Returns false and reports through npj when the value is out of range.
+	/// bounds inclusive. Returns false and reports through ReportInvalid when the value is out of range.
 	/// </summary>
 	[ return : MarshalAs(UnmanagedType.U1) ]
 	internal unsafe static bool IsValueInRange ( RangeSpan32* range , uint value , ErrorSink* errors )
@@ -1130,7 +1130,7 @@ internal partial class Module1
 		bool valid ;
 		if ( value < * ( uint* ) range || value > * ( uint* ) ( ( byte* ) range + 4 ) )
 		{
-			npj ( range , value , errors ) ;
+			ReportInvalid ( range , value , errors ) ;
 			valid = false ;
 		}
 		else
@@ -1156,7 +1156,7 @@ internal partial class Module1
 		bool valid ;
 		if ( value < * ( byte* ) range || value > * ( ( byte* ) range + 1 ) )
 		{
-			npk ( range , value , errors ) ;
+			ReportInvalid ( range , value , errors ) ;
 			valid = false ;
 		}
 		else
@@ -1178,7 +1178,7 @@ internal partial class Module1
 		bool valid ;
 		if ( value < * ( ushort* ) range || value > * ( ushort* ) ( ( byte* ) range + 2 ) )
 		{
-			npl ( range , value , errors ) ;
+			ReportInvalid ( range , value , errors ) ;
 			valid = false ;
 		}
 		else
@@ -1211,7 +1211,7 @@ internal partial class Module1
 		}
 		if ( mismatch )
 		{
-			npm ( range , value , errors ) ;
+			ReportInvalid ( range , value , errors ) ;
 			valid = false ;
 		}
 		else
@@ -1240,7 +1240,7 @@ internal partial class Module1
 		}
 		if ( mismatch )
 		{
-			npn ( range , value , errors ) ;
+			ReportInvalid ( range , value , errors ) ;
 			valid = false ;
 		}
 		else
@@ -1262,7 +1262,7 @@ internal partial class Module1
 		bool valid ;
 		if ( value < * ( byte* ) range || value > * ( ( byte* ) range + 1 ) )
 		{
-			npo ( range , value , errors ) ;
+			ReportInvalid ( range , value , errors ) ;
 			valid = false ;
 		}
 		else
@@ -1291,7 +1291,7 @@ internal partial class Module1
 		}
 		if ( mismatch )
 		{
-			npp ( range , value , errors ) ;
+			ReportInvalid ( range , value , errors ) ;
 			valid = false ;
 		}
 		else
@@ -1317,7 +1317,7 @@ internal partial class Module1
 		bool valid ;
 		if ( value < * ( ulong* ) range || value > * ( ulong* ) ( ( byte* ) range + 8 ) )
 		{
-			npq ( range , value , errors ) ;
+			ReportInvalid ( range , value , errors ) ;
 			valid = false ;
 		}
 		else

@@ -100,121 +100,121 @@ internal partial class Module1
 
 	// new, delete and the C/C++ runtime's containers.
 
-	internal unsafe static void ncp(void* pointer) => NativeRuntime.Free(pointer);
+	internal unsafe static void Delete(void* pointer) => NativeRuntime.Free(pointer);
 
 	/// <summary>allocator::allocate for 8-byte elements.</summary>
-	internal unsafe static void* a(uint count, int hint) => NativeRuntime.Alloc(count * 8u);
+	internal unsafe static void* Allocate(uint count, int hint) => NativeRuntime.Alloc(count * 8u);
 
 	/// <summary>The vector's length error.</summary>
-	internal static void @as() => throw new InvalidOperationException("vector<T> too long");
+	internal static void ThrowLengthError() => throw new InvalidOperationException("vector<T> too long");
 
-	internal unsafe static void c(int control) => NativeRuntime.ReleaseShared(control);
+	internal unsafe static void ReleaseShared(int control) => NativeRuntime.ReleaseShared(control);
 
-	/// <summary>The control block's destructor; its storage goes with delete (ncp).</summary>
-	internal unsafe static void c(Handle* control) => NativeRuntime.DropUse((int)control);
+	/// <summary>The control block's destructor; its storage goes with Delete.</summary>
+	internal unsafe static void DropUse(Handle* control) => NativeRuntime.DropUse((int)control);
 
 	/// <summary>shared_ptr assignment.</summary>
-	internal unsafe static void nif(TokenHandle* target, TokenHandle* source)
+	internal unsafe static void AssignShared(TokenHandle* target, TokenHandle* source)
 	{
 		NativeRuntime.RetainShared(*(int*)((byte*)source + 4));
-		if (*(int*)((byte*)target + 4) != 0) c(*(int*)((byte*)target + 4));
+		if (*(int*)((byte*)target + 4) != 0) ReleaseShared(*(int*)((byte*)target + 4));
 		*(long*)target = *(long*)source;
 	}
 
-	internal unsafe static sbyte* ojq(NativeRefHandle* text) => NativeRuntime.StringText(text);
+	internal unsafe static sbyte* GetText(NativeRefHandle* text) => NativeRuntime.StringText(text);
 
-	internal unsafe static void a(NativeRefHandle* target, NativeRefHandle* source) => NativeRuntime.StringCopy(target, source);
+	internal unsafe static void Copy(NativeRefHandle* target, NativeRefHandle* source) => NativeRuntime.StringCopy(target, source);
 
-	internal unsafe static void a(NativeRefHandle* text) => NativeRuntime.StringFree(text);
+	internal unsafe static void Destroy(NativeRefHandle* text) => NativeRuntime.StringFree(text);
 
-	internal unsafe static void a(NativePairCopy* target, NativePairCopy* source) => NativeRuntime.Copy(target, source, (uint)sizeof(NativePairCopy));
+	internal unsafe static void Copy(NativePairCopy* target, NativePairCopy* source) => NativeRuntime.Copy(target, source, (uint)sizeof(NativePairCopy));
 
-	internal unsafe static void a(NativeValueCopy* target, NativeValueCopy* source) => NativeRuntime.Copy(target, source, (uint)sizeof(NativeValueCopy));
+	internal unsafe static void Copy(NativeValueCopy* target, NativeValueCopy* source) => NativeRuntime.Copy(target, source, (uint)sizeof(NativeValueCopy));
 
-	internal unsafe static void a(NativeRecord124* target, NativeRecord124* source) => NativeRuntime.Copy(target, source, 124);
+	internal unsafe static void Copy(NativeRecord124* target, NativeRecord124* source) => NativeRuntime.Copy(target, source, 124);
 
 	/// <summary>A 124-byte record owns nothing; destroying it clears it.</summary>
-	internal unsafe static void nml(NativeRecord124* record) => NativeRuntime.Set(record, 0, 124);
+	internal unsafe static void Destroy(NativeRecord124* record) => NativeRuntime.Set(record, 0, 124);
 
-	internal unsafe static void nhx(Item48* item) => NativeRuntime.Set(item, 0, 48);
+	internal unsafe static void Destroy(Item48* item) => NativeRuntime.Set(item, 0, 48);
 
-	internal unsafe static void nhz(Item60* item) => NativeRuntime.Set(item, 0, 60);
+	internal unsafe static void Destroy(Item60* item) => NativeRuntime.Set(item, 0, 60);
 
-	internal unsafe static void a(NativeRecord92* target, NativeRecord92* source)
+	internal unsafe static void Copy(NativeRecord92* target, NativeRecord92* source)
 	{
 		NativeRuntime.Copy(target, source, 92);
-		oad((ErrorSink*)((byte*)target + 8), (ErrorSink*)((byte*)source + 8));
-		oad((ErrorSink*)((byte*)target + 64), (ErrorSink*)((byte*)source + 64));
+		Copy((ErrorSink*)((byte*)target + 8), (ErrorSink*)((byte*)source + 8));
+		Copy((ErrorSink*)((byte*)target + 64), (ErrorSink*)((byte*)source + 64));
 	}
 
-	internal unsafe static void nys(NativeRecord92* record)
+	internal unsafe static void Destroy(NativeRecord92* record)
 	{
-		nwu((ErrorSink*)((byte*)record + 8));
-		nwu((ErrorSink*)((byte*)record + 64));
+		Destroy((ErrorSink*)((byte*)record + 8));
+		Destroy((ErrorSink*)((byte*)record + 64));
 	}
 
 	/// <summary>A vector of shared pointers: the copy takes one more use of each.</summary>
-	internal unsafe static void a(NativeBlock16* target, NativeBlock16* source)
+	internal unsafe static void Copy(NativeBlock16* target, NativeBlock16* source)
 	{
 		NativeRuntime.VectorCopy(target, source);
 		for (uint i = 0; i < GetBqeCount(target); i++) NativeRuntime.RetainShared(*(int*)((byte*)GetBqeItem(target, i) + 4));
 	}
 
-	internal unsafe static void b(NativeBlock16* block)
+	internal unsafe static void Destroy(NativeBlock16* block)
 	{
 		DestroyHandles((TokenHandle*)*(int*)((byte*)block + 4), (TokenHandle*)*(int*)((byte*)block + 8), null, default(DestroyResult));
 		NativeRuntime.VectorFree(block);
 	}
 
-	internal unsafe static void b(bed* list)
+	internal unsafe static void Destroy(bed* list)
 	{
-		for (uint i = 0; i < GetBedCount(list); i++) nhz(GetBedItem(list, i));
+		for (uint i = 0; i < GetBedCount(list); i++) Destroy(GetBedItem(list, i));
 		NativeRuntime.VectorFree(list);
 	}
 
-	internal unsafe static void njd(NativeIndexHandle* index)
+	internal unsafe static void Destroy(NativeIndexHandle* index)
 	{
 		DestroyElements((NativeRecord124*)*(int*)((byte*)index + 4), (NativeRecord124*)*(int*)((byte*)index + 8), null);
 		NativeRuntime.VectorFree(index);
 	}
 
-	internal unsafe static void b(Block* block) => NativeRuntime.VectorFree(block);
+	internal unsafe static void Destroy(Block* block) => NativeRuntime.VectorFree(block);
 
-	internal unsafe static void b(NativeSpan* span) => NativeRuntime.VectorFree(span);
+	internal unsafe static void Destroy(NativeSpan* span) => NativeRuntime.VectorFree(span);
 
-	internal unsafe static void niq(NativeArrayView* view) => NativeRuntime.VectorFree(view);
+	internal unsafe static void Destroy(NativeArrayView* view) => NativeRuntime.VectorFree(view);
 
-	internal unsafe static void a(AutBase* list) => NativeRuntime.VectorFree(list);
+	internal unsafe static void Destroy(AutBase* list) => NativeRuntime.VectorFree(list);
 
-	internal unsafe static void a(jg* list) => NativeRuntime.VectorFree(list);
+	internal unsafe static void Destroy(jg* list) => NativeRuntime.VectorFree(list);
 
-	internal unsafe static void c(bq8* list) => NativeRuntime.VectorFree(list);
+	internal unsafe static void Destroy(bq8* list) => NativeRuntime.VectorFree(list);
 
 	/// <summary>uninitialized_copy of the bytes [first, last) to destination; returns the end of the copy.</summary>
-	internal unsafe static byte* a(BytePosition first, BytePosition last, byte* destination, NativeSwapHandle* allocator)
+	internal unsafe static byte* UninitializedCopy(BytePosition first, BytePosition last, byte* destination, NativeSwapHandle* allocator)
 	{
 		uint length = (uint)(last.Pointer - first.Pointer);
 		return (byte*)NativeRuntime.Copy(destination, first.Pointer, length) + length;
 	}
 
 	/// <summary>A map of shared-pointer values keyed by 16 bytes, its nodes at7.HandleHolder.</summary>
-	internal unsafe static at7.HandleHolder* a(AxuBase* map, a5s* key) => (at7.HandleHolder*)NativeRuntime.MapFind(map, key, 16);
+	internal unsafe static at7.HandleHolder* Find(AxuBase* map, a5s* key) => (at7.HandleHolder*)NativeRuntime.MapFind(map, key, 16);
 
-	internal unsafe static void c(AxuBase* map) => NativeRuntime.MapClear(map, (delegate*<void*, void>)(delegate*<HandlePart*, void>)&ReleaseCrwBuffer);
+	internal unsafe static void Destroy(AxuBase* map) => NativeRuntime.MapClear(map, (delegate*<void*, void>)(delegate*<HandlePart*, void>)&ReleaseCrwBuffer);
 
 	/// <summary>A map of tables keyed by a byte, its nodes k1.StateHolder.</summary>
-	internal unsafe static void nkd(b2m* map) => NativeRuntime.MapClear(map, (delegate*<void*, void>)(delegate*<StateBody*, void>)&ReleaseInner);
+	internal unsafe static void Destroy(b2m* map) => NativeRuntime.MapClear(map, (delegate*<void*, void>)(delegate*<StateBody*, void>)&ReleaseInner);
 
 	/// <summary>Clears a 76-byte set.</summary>
-	internal unsafe static void ngp(aa5* set) => NativeRuntime.Set(set, 0, 76);
+	internal unsafe static void ClearSet(aa5* set) => NativeRuntime.Set(set, 0, 76);
 
 	// The error sink: a vector of 4-byte codes, each the value that failed its check.
 
-	internal unsafe static void oad(ErrorSink* target, ErrorSink* source) => NativeRuntime.VectorCopy(target, source);
+	internal unsafe static void Copy(ErrorSink* target, ErrorSink* source) => NativeRuntime.VectorCopy(target, source);
 
-	internal unsafe static void nwu(ErrorSink* sink) => NativeRuntime.VectorFree(sink);
+	internal unsafe static void Destroy(ErrorSink* sink) => NativeRuntime.VectorFree(sink);
 
-	internal unsafe static void oac(ErrorSink* target, ErrorSink* source)
+	internal unsafe static void AppendCodes(ErrorSink* target, ErrorSink* source)
 	{
 		for (int code = *(int*)((byte*)source + 4); code < *(int*)((byte*)source + 8); code += 4) NativeRuntime.VectorPush(target, (void*)code, 4);
 	}
@@ -225,29 +225,29 @@ internal partial class Module1
 		NativeRuntime.VectorPush(errors, &code, 4);
 	}
 
-	internal unsafe static void npj(RangeSpan32* range, uint value, ErrorSink* errors) => Report(errors, value);
-	internal unsafe static void npk(ByteRange* range, byte value, ErrorSink* errors) => Report(errors, value);
-	internal unsafe static void npl(UShortRange* range, ushort value, ErrorSink* errors) => Report(errors, value);
-	internal unsafe static void npm(UShortRange2* range, ushort value, ErrorSink* errors) => Report(errors, value);
-	internal unsafe static void npn(ULongRange* range, ulong value, ErrorSink* errors) => Report(errors, value);
-	internal unsafe static void npo(ByteRange5* range, byte value, ErrorSink* errors) => Report(errors, value);
-	internal unsafe static void npp(ByteRange6* range, byte value, ErrorSink* errors) => Report(errors, value);
-	internal unsafe static void npq(ULongRange3* range, ulong value, ErrorSink* errors) => Report(errors, value);
+	internal unsafe static void ReportInvalid(RangeSpan32* range, uint value, ErrorSink* errors) => Report(errors, value);
+	internal unsafe static void ReportInvalid(ByteRange* range, byte value, ErrorSink* errors) => Report(errors, value);
+	internal unsafe static void ReportInvalid(UShortRange* range, ushort value, ErrorSink* errors) => Report(errors, value);
+	internal unsafe static void ReportInvalid(UShortRange2* range, ushort value, ErrorSink* errors) => Report(errors, value);
+	internal unsafe static void ReportInvalid(ULongRange* range, ulong value, ErrorSink* errors) => Report(errors, value);
+	internal unsafe static void ReportInvalid(ByteRange5* range, byte value, ErrorSink* errors) => Report(errors, value);
+	internal unsafe static void ReportInvalid(ByteRange6* range, byte value, ErrorSink* errors) => Report(errors, value);
+	internal unsafe static void ReportInvalid(ULongRange3* range, ulong value, ErrorSink* errors) => Report(errors, value);
 
 	// The bit reader: bits at offset 0, width at 4, the order kinds at 12, 16 and 20.
 
 	/// <summary>The bit at bitIndex.</summary>
-	internal unsafe static bool a(BitReader* reader, uint bitIndex)
+	internal unsafe static bool GetBit(BitReader* reader, uint bitIndex)
 	{
 		byte bits = (*(byte**)reader)[GetBitmapByteIndex(reader, bitIndex)];
-		return ((bits >> GetBitmapBitMask(reader, bitIndex)) & 1) != 0;
+		return ((bits >> GetBitmapBitShift(reader, bitIndex)) & 1) != 0;
 	}
 
 	/// <summary>The field's low 8 bits.</summary>
-	internal unsafe static byte neh(BitReader* reader) => ReadBitmapRange(reader, 0, Math.Min(8u, GetBitmapWidth(reader)));
+	internal unsafe static byte ReadBits8(BitReader* reader) => ReadBitmapRange(reader, 0, Math.Min(8u, GetBitmapWidth(reader)));
 
 	/// <summary>The field, up to 64 bits, read in chunks of 8 in the order ReadBits32 uses.</summary>
-	internal unsafe static ulong ndw(BitReader* reader)
+	internal unsafe static ulong ReadBits64(BitReader* reader)
 	{
 		uint total = Math.Min(64u, GetBitmapWidth(reader)), remaining = total;
 		ulong value = 0;
@@ -262,13 +262,13 @@ internal partial class Module1
 	}
 
 	/// <summary>True when every one of the count bytes has all its bits set.</summary>
-	internal unsafe static bool d(byte* bytes, uint count)
+	internal unsafe static bool AreAllBitsSet(byte* bytes, uint count)
 	{
 		for (uint i = 0; i < count; i++) if (bytes[i] != 0xFF) return false;
 		return true;
 	}
 
-	internal unsafe static void a(ObjectHandleNative* handle, object value)
+	internal unsafe static void SetObjectHandle(ObjectHandleNative* handle, object value)
 	{
 		*(int*)handle = (int)GCHandle.ToIntPtr(GCHandle.Alloc(value));
 	}
@@ -276,7 +276,7 @@ internal partial class Module1
 
 internal partial class ByteRangeReader
 {
-	internal unsafe static byte[] a(byte* bytes, int length)
+	internal unsafe static byte[] CopyBytes(byte* bytes, int length)
 	{
 		byte[] result = new byte[length];
 		if (length != 0) Marshal.Copy((IntPtr)bytes, result, 0, length);

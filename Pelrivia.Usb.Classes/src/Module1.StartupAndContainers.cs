@@ -334,7 +334,7 @@ internal partial class Module1
 	internal unsafe static void StoreObjectHandle(ObjectHandleNative* handle, object value)
 	{
 		*(int*)handle = 0;
-		a(handle, value);
+		SetObjectHandle(handle, value);
 	}
 
 	[DebuggerStepThrough]
@@ -367,7 +367,7 @@ internal partial class Module1
 
 	internal unsafe static sbyte* GetNameBuffer(NameBufferSource* source)
 	{
-		sbyte* result = ojq((NativeRefHandle*)((nint)source + 12));
+		sbyte* result = GetText((NativeRefHandle*)((nint)source + 12));
 		return result;
 	}
 
@@ -416,7 +416,7 @@ internal partial class Module1
 	internal unsafe static bool HasBitmapBits(BitReader* reader)
 	{
 		int hasBits;
-		if (neh(reader) == 0)
+		if (ReadBits8(reader) == 0)
 		{
 			hasBits = 0;
 		}
@@ -429,7 +429,7 @@ internal partial class Module1
 
 	internal unsafe static ulong GetBitmapValue(BitReader* reader)
 	{
-		ulong result = ndw(reader);
+		ulong result = ReadBits64(reader);
 		return result;
 	}
 
@@ -473,7 +473,7 @@ internal partial class Module1
 				break;
 			}
 			// Only 8 bits fit in the byte, so spans wider than 8 lose the higher bits.
-			value = (byte)(value | (byte)((a(reader, bitIndex) ? 1 : 0) << (int)i));
+			value = (byte)(value | (byte)((GetBit(reader, bitIndex) ? 1 : 0) << (int)i));
 			i++;
 		}
 		return value;
@@ -489,7 +489,7 @@ internal partial class Module1
 	/// Returns a bit position within the byte, not a mask: kind 0 counts from the low bit and kind
 	/// 1 from the high bit, so for bit 10 these give 2 and 5.
 	/// </summary>
-	internal unsafe static byte GetBitmapBitMask(BitReader* reader, uint bitIndex)
+	internal unsafe static byte GetBitmapBitShift(BitReader* reader, uint bitIndex)
 	{
 		int flagKind = *(int*)((nint)reader + 20);
 		switch (flagKind)
@@ -515,18 +515,18 @@ internal partial class Module1
 	{
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
 	internal unsafe static void ReleaseAutHandle(AutHandle* handle)
 	{
-		a((AutBase*)handle);
+		Destroy((AutBase*)handle);
 	}
 
 	internal unsafe static void ReleaseAxuHandle(AxuHandle* handle)
 	{
-		c((AxuBase*)handle);
+		Destroy((AxuBase*)handle);
 	}
 
 	internal unsafe static void ReleaseCbjBuffer(TextHandle* buffer)
@@ -534,7 +534,7 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -543,7 +543,7 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -552,7 +552,7 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -561,7 +561,7 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -576,7 +576,7 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -585,7 +585,7 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -594,7 +594,7 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -656,13 +656,13 @@ internal partial class Module1
 
 	internal unsafe static aa5* ResetSet(aa5* set)
 	{
-		ngp(set);
+		ClearSet(set);
 		return set;
 	}
 
 	internal unsafe static aa5* ResetSetWithEntry(aa5* set, arz* entry)
 	{
-		ngp(set);
+		ClearSet(set);
 		*(int*)((nint)set + 72) = (int)entry;
 		return set;
 	}
@@ -673,7 +673,7 @@ internal partial class Module1
 		*(long*)((nint)entry + 8) = -1L;
 		*(int*)((nint)entry + 16) = 3;
 		*(int*)((nint)entry + 24) = 0;
-		ngp((aa5*)((nint)entry + 28));
+		ClearSet((aa5*)((nint)entry + 28));
 		return entry;
 	}
 
@@ -710,7 +710,7 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -719,7 +719,7 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -728,7 +728,7 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -737,7 +737,7 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -761,7 +761,7 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -770,7 +770,7 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -779,25 +779,25 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
 	internal unsafe static a7k* AppendCm6(a7k* target, ErrorSink* source)
 	{
-		oac((ErrorSink*)target, source);
+		AppendCodes((ErrorSink*)target, source);
 		return target;
 	}
 
 	internal unsafe static void ClearCm6(a7k* target)
 	{
-		nwu((ErrorSink*)target);
+		Destroy((ErrorSink*)target);
 	}
 
 	[SpecialName]
 	internal unsafe static a7k* AppendA7k(a7k* target, a7k* source)
 	{
-		oac((ErrorSink*)target, (ErrorSink*)source);
+		AppendCodes((ErrorSink*)target, (ErrorSink*)source);
 		return target;
 	}
 
@@ -806,7 +806,7 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -815,12 +815,12 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 		// Bit 0 of flags also frees the object itself; without it only the contents are released.
 		if ((flags & 1u) != 0)
 		{
-			ncp(buffer);
+			Delete(buffer);
 		}
 		return buffer;
 	}
@@ -830,48 +830,48 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
 	internal unsafe static void ReleaseBpeHandle(bpe* handle)
 	{
-		a((jg*)handle);
+		Destroy((jg*)handle);
 	}
 
 	internal unsafe static void* ReleaseAcmHandle(NativeContext* context, uint flags)
 	{
-		b(context);
+		Destroy(context);
 		if ((flags & 1u) != 0)
 		{
-			ncp(context);
+			Delete(context);
 		}
 		return context;
 	}
 
 	internal unsafe static void* ReleaseHandleWithFlag(NativeIndexHandle* handle, uint flags)
 	{
-		njd(handle);
+		Destroy(handle);
 		if ((flags & 1u) != 0)
 		{
-			ncp(handle);
+			Delete(handle);
 		}
 		return handle;
 	}
 
 	internal unsafe static void ReleaseAtcHandle(atc* handle)
 	{
-		c((bq8*)handle);
+		Destroy((bq8*)handle);
 	}
 
 	internal unsafe static void ReleaseA4aHandle(a4a* handle)
 	{
-		nkd((b2m*)handle);
+		Destroy((b2m*)handle);
 	}
 
 	internal unsafe static void ReleaseAxuObject(AxuBase* handle)
 	{
-		c(handle);
+		Destroy(handle);
 	}
 
 	internal unsafe static a1f* GetA81Pointer(a81* source)
@@ -921,7 +921,7 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseBqeBuffer(NativeBlock16* block)
 	{
-		b(block);
+		Destroy(block);
 	}
 
 	internal unsafe static uint GetBqeCount(NativeBlock16* block)
@@ -982,7 +982,7 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseMnBuffer(NativeArrayView* view)
 	{
-		niq(view);
+		Destroy(view);
 	}
 
 	internal unsafe static uint GetMnCount(NativeArrayView* view)
@@ -1052,7 +1052,7 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseCzyBuffer(NativeSpan* span)
 	{
-		b(span);
+		Destroy(span);
 	}
 
 	internal unsafe static uint GetCzyLength(NativeSpan* span)
@@ -1079,12 +1079,12 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseJgBuffer(jg* buffer)
 	{
-		a(buffer);
+		Destroy(buffer);
 	}
 
 	internal unsafe static void ReleaseBedBuffer(bed* list)
 	{
-		b(list);
+		Destroy(list);
 	}
 
 	internal unsafe static uint GetBedCount(bed* list)
@@ -1112,12 +1112,12 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseBq8Buffer(bq8* buffer)
 	{
-		c(buffer);
+		Destroy(buffer);
 	}
 
 	internal unsafe static void ReleaseB2mBuffer(b2m* buffer)
 	{
-		nkd(buffer);
+		Destroy(buffer);
 	}
 
 	internal unsafe static b2m.a* GetB2mFirst(b2m* list, b2m.a* first)
@@ -1141,7 +1141,7 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseHBuffer(NativeIndexHandle* handle)
 	{
-		njd(handle);
+		Destroy(handle);
 	}
 
 	internal unsafe static vg* GetHFirst(NativeIndexHandle* handle, vg* cursor)
@@ -1224,7 +1224,7 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)part + 16 + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -1242,7 +1242,7 @@ internal partial class Module1
 
 	internal unsafe static AxuBase.a* GetAxuWithKey(AxuBase* owner, AxuBase.a* cursor, a5s* key)
 	{
-		*(int*)cursor = (int)a(owner, key);
+		*(int*)cursor = (int)Find(owner, key);
 		return cursor;
 	}
 
@@ -1290,7 +1290,7 @@ internal partial class Module1
 		else
 		{
 			// 536870911 is the largest element count whose byte size (count * 8) still fits in a
-			// uint; larger capacities go to @as() instead of allocating.
+			// uint; larger capacities go to ThrowLengthError() instead of allocating.
 			uint maxCount = 536870911u;
 			uint limit;
 			if (0u < maxCount)
@@ -1303,11 +1303,11 @@ internal partial class Module1
 			}
 			if (limit < capacity)
 			{
-				@as();
+				ThrowLengthError();
 			}
 			else
 			{
-				*(int*)((nint)block + 4) = (int)a(capacity, 0);
+				*(int*)((nint)block + 4) = (int)Allocate(capacity, 0);
 				*(int*)((nint)block + 8) = *(int*)((nint)block + 4);
 				*(int*)((nint)block + 12) = *(int*)((nint)block + 4) + (int)capacity * 8;
 			}

@@ -6,7 +6,7 @@ public partial class NativeHandleOwner
 {
     private unsafe byte* Entry => (byte*)*(int*)native_impl;
 
-    private unsafe string Text(int offset) => new string(Module1.ojq((NativeRefHandle*)(Entry + offset)));
+    private unsafe string Text(int offset) => new string(Module1.GetText((NativeRefHandle*)(Entry + offset)));
 
     public unsafe ulong Offset() => *(ulong*)Entry;
     public unsafe ulong Size() => *(ulong*)(Entry + 8);
