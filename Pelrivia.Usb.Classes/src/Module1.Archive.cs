@@ -95,14 +95,14 @@ internal partial class Module1
 
 	internal unsafe static NativeTableData* GetTableData(NativeTableHandle* table) => (NativeTableData*)table;
 
-	internal unsafe static uint GetRowCount(NativeTableHandle* table) => GetAuqCount(GetTableData(table));
+	internal unsafe static uint GetRowCount(NativeTableHandle* table) => GetNodeCount(GetTableData(table));
 
 	internal unsafe static void Destroy(NativeTableHandle* table)
 	{
 		for (uint i = 0; i < GetRowCount(table); i++)
 		{
-			Destroy(GetNodeItems(GetAuqItem(GetTableData(table), i)));
-			NativeRuntime.VectorFree(GetNodeOffsets(GetAuqItem(GetTableData(table), i)));
+			Destroy(GetNodeItems(GetNode(GetTableData(table), i)));
+			NativeRuntime.VectorFree(GetNodeOffsets(GetNode(GetTableData(table), i)));
 		}
 		NativeRuntime.VectorFree(table);
 	}
@@ -127,7 +127,7 @@ internal partial class Module1
 
 	internal unsafe static NativeOffsetList* GetNodeOffsets(NativeNodeData* node) => (NativeOffsetList*)((byte*)node + 48);
 
-	internal unsafe static bool IsNodeEmpty(NativeNodeData* node) => GetMnCount(GetNodeItems(node)) == 0 && GetCz7Count(GetNodeOffsets(node)) == 0;
+	internal unsafe static bool IsNodeEmpty(NativeNodeData* node) => GetItemCount(GetNodeItems(node)) == 0 && GetOffsetCount(GetNodeOffsets(node)) == 0;
 }
 
 public partial class BinaryArchive
@@ -143,7 +143,7 @@ public partial class BinaryArchive
 		IDictionary<byte, SymbolTable> tables = new Dictionary<byte, SymbolTable>();
 		// The iterator is the node's address; the nodes end with a null link.
 		int node, end = 0;
-		for (Module1.GetB2mFirst(map, (b2m.a*)&node); Module1.AreB2maEqual((b2m.a*)&node, (b2m.a*)&end); node = *(int*)node)
+		for (Module1.GetB2mFirst(map, (b2m.a*)&node); Module1.NotEquals((b2m.a*)&node, (b2m.a*)&end); node = *(int*)node)
 		{
 			StateBody* body = Module1.GetB2maStateBody((b2m.a*)&node);
 			tables[*(byte*)body] = SymbolTable.Wrap((NativeTableHandle*)((byte*)body + 4));

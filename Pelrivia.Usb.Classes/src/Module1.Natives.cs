@@ -157,7 +157,7 @@ internal partial class Module1
 	internal unsafe static void Copy(NativeBlock16* target, NativeBlock16* source)
 	{
 		NativeRuntime.VectorCopy(target, source);
-		for (uint i = 0; i < GetBqeCount(target); i++) NativeRuntime.RetainShared(*(int*)((byte*)GetBqeItem(target, i) + 4));
+		for (uint i = 0; i < GetSharedVectorCount(target); i++) NativeRuntime.RetainShared(*(int*)((byte*)GetSharedVectorItem(target, i) + 4));
 	}
 
 	internal unsafe static void Destroy(NativeBlock16* block)
@@ -200,7 +200,7 @@ internal partial class Module1
 	/// <summary>A map of shared-pointer values keyed by 16 bytes, its nodes at7.HandleHolder.</summary>
 	internal unsafe static at7.HandleHolder* Find(AxuBase* map, a5s* key) => (at7.HandleHolder*)NativeRuntime.MapFind(map, key, 16);
 
-	internal unsafe static void Destroy(AxuBase* map) => NativeRuntime.MapClear(map, (delegate*<void*, void>)(delegate*<HandlePart*, void>)&ReleaseCrwBuffer);
+	internal unsafe static void Destroy(AxuBase* map) => NativeRuntime.MapClear(map, (delegate*<void*, void>)(delegate*<HandlePart*, void>)&ReleaseHandlePart);
 
 	/// <summary>A map of tables keyed by a byte, its nodes k1.StateHolder.</summary>
 	internal unsafe static void Destroy(b2m* map) => NativeRuntime.MapClear(map, (delegate*<void*, void>)(delegate*<StateBody*, void>)&ReleaseInner);

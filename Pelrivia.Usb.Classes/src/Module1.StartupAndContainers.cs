@@ -529,7 +529,7 @@ internal partial class Module1
 		Destroy((AxuBase*)handle);
 	}
 
-	internal unsafe static void ReleaseCbjBuffer(TextHandle* buffer)
+	internal unsafe static void ReleaseTextHandle(TextHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
@@ -547,7 +547,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void ReleaseBb3Buffer(BufferHandle* buffer)
+	internal unsafe static void ReleaseBufferHandle(BufferHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
@@ -556,7 +556,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void ReleaseC0fBuffer(StreamHandle* buffer)
+	internal unsafe static void ReleaseStreamHandle(StreamHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
@@ -571,7 +571,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static void ReleaseAdiBuffer(ListHandle* buffer)
+	internal unsafe static void ReleaseListHandle(ListHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
@@ -580,7 +580,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void ReleaseCgbBuffer(MapHandle* buffer)
+	internal unsafe static void ReleaseMapHandle(MapHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
@@ -589,7 +589,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void ReleaseBpvBuffer(SetHandle* buffer)
+	internal unsafe static void ReleaseSetHandle(SetHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
@@ -714,7 +714,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void ReleaseCp3Buffer(QueueHandle* buffer)
+	internal unsafe static void ReleaseQueueHandle(QueueHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
@@ -723,7 +723,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void ReleaseAb0Buffer(StackHandle* buffer)
+	internal unsafe static void ReleaseStackHandle(StackHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
@@ -765,7 +765,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void ReleaseCavBuffer(PoolHandle* buffer)
+	internal unsafe static void ReleasePoolHandle(PoolHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
@@ -774,7 +774,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void ReleaseBksBuffer(CacheHandle* buffer)
+	internal unsafe static void ReleaseCacheHandle(CacheHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
@@ -783,25 +783,25 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static a7k* AppendCm6(a7k* target, ErrorSink* source)
+	internal unsafe static a7k* AppendErrors(a7k* target, ErrorSink* source)
 	{
 		AppendCodes((ErrorSink*)target, source);
 		return target;
 	}
 
-	internal unsafe static void ClearCm6(a7k* target)
+	internal unsafe static void ClearErrors(a7k* target)
 	{
 		Destroy((ErrorSink*)target);
 	}
 
 	[SpecialName]
-	internal unsafe static a7k* AppendA7k(a7k* target, a7k* source)
+	internal unsafe static a7k* AppendErrors(a7k* target, a7k* source)
 	{
 		AppendCodes((ErrorSink*)target, (ErrorSink*)source);
 		return target;
 	}
 
-	internal unsafe static void ReleaseBliBuffer(TokenHandle* buffer)
+	internal unsafe static void ReleaseTokenHandle(TokenHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
@@ -810,7 +810,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void* ReleaseBndHandle(NativeBuffer* buffer, uint flags)
+	internal unsafe static void* ReleaseNativeBufferWithFlags(NativeBuffer* buffer, uint flags)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
@@ -825,7 +825,7 @@ internal partial class Module1
 		return buffer;
 	}
 
-	internal unsafe static void ReleaseBndBuffer(NativeBuffer* buffer)
+	internal unsafe static void ReleaseNativeBuffer(NativeBuffer* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
@@ -839,7 +839,7 @@ internal partial class Module1
 		Destroy((jg*)handle);
 	}
 
-	internal unsafe static void* ReleaseAcmHandle(NativeContext* context, uint flags)
+	internal unsafe static void* ReleaseContextWithFlags(NativeContext* context, uint flags)
 	{
 		Destroy(context);
 		if ((flags & 1u) != 0)
@@ -849,7 +849,7 @@ internal partial class Module1
 		return context;
 	}
 
-	internal unsafe static void* ReleaseHandleWithFlag(NativeIndexHandle* handle, uint flags)
+	internal unsafe static void* ReleaseIndexWithFlags(NativeIndexHandle* handle, uint flags)
 	{
 		Destroy(handle);
 		if ((flags & 1u) != 0)
@@ -880,51 +880,51 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static cdu* GetCgbPointer(MapHandle* source)
+	internal unsafe static cdu* GetMapPointer(MapHandle* source)
 	{
 		cdu* result = (cdu*)(*(int*)source);
 		return result;
 	}
 
-	internal unsafe static StreamHandle* InitC0fEmpty(StreamHandle* handle)
+	internal unsafe static StreamHandle* InitStreamHandle(StreamHandle* handle)
 	{
 		*(int*)handle = 0;
 		*(int*)((nint)handle + 4) = 0;
 		return handle;
 	}
 
-	internal unsafe static e7* GetC0fPointer(StreamHandle* source)
+	internal unsafe static e7* GetStreamPointer(StreamHandle* source)
 	{
 		e7* result = (e7*)(*(int*)source);
 		return result;
 	}
 
-	internal unsafe static ListHandle* InitAdiEmpty(ListHandle* handle)
+	internal unsafe static ListHandle* InitListHandle(ListHandle* handle)
 	{
 		*(int*)handle = 0;
 		*(int*)((nint)handle + 4) = 0;
 		return handle;
 	}
 
-	internal unsafe static Handle* GetAb0Pointer(StackHandle* source)
+	internal unsafe static Handle* GetStackPointer(StackHandle* source)
 	{
 		Handle* result = (Handle*)(*(int*)source);
 		return result;
 	}
 
-	internal unsafe static SetHandle* InitBpvEmpty(SetHandle* handle)
+	internal unsafe static SetHandle* InitSetHandle(SetHandle* handle)
 	{
 		*(int*)handle = 0;
 		*(int*)((nint)handle + 4) = 0;
 		return handle;
 	}
 
-	internal unsafe static void ReleaseBqeBuffer(NativeBlock16* block)
+	internal unsafe static void ReleaseSharedVector(NativeBlock16* block)
 	{
 		Destroy(block);
 	}
 
-	internal unsafe static uint GetBqeCount(NativeBlock16* block)
+	internal unsafe static uint GetSharedVectorCount(NativeBlock16* block)
 	{
 		int count;
 		if (*(int*)((nint)block + 4) == 0)
@@ -941,9 +941,9 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static TokenHandle* GetBqeItem(NativeBlock16* block, uint index)
+	internal unsafe static TokenHandle* GetSharedVectorItem(NativeBlock16* block, uint index)
 	{
-		// No bounds check; index must be below GetBqeCount.
+		// No bounds check; index must be below GetSharedVectorCount.
 		TokenHandle* result = (TokenHandle*)(*(int*)((nint)block + 4) + (int)(index * 8u));
 		return result;
 	}
@@ -967,25 +967,25 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static PoolHandle* InitCavEmpty(PoolHandle* handle)
+	internal unsafe static PoolHandle* InitPoolHandle(PoolHandle* handle)
 	{
 		*(int*)handle = 0;
 		*(int*)((nint)handle + 4) = 0;
 		return handle;
 	}
 
-	internal unsafe static cmx* GetCavPointer(PoolHandle* source)
+	internal unsafe static cmx* GetPoolPointer(PoolHandle* source)
 	{
 		cmx* result = (cmx*)(*(int*)source);
 		return result;
 	}
 
-	internal unsafe static void ReleaseMnBuffer(NativeArrayView* view)
+	internal unsafe static void ReleaseItemVector(NativeArrayView* view)
 	{
 		Destroy(view);
 	}
 
-	internal unsafe static uint GetMnCount(NativeArrayView* view)
+	internal unsafe static uint GetItemCount(NativeArrayView* view)
 	{
 		int count;
 		if (*(int*)((nint)view + 4) == 0)
@@ -1000,13 +1000,13 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static Item8* GetMnItem(NativeArrayView* view, uint index)
+	internal unsafe static Item8* GetItem(NativeArrayView* view, uint index)
 	{
 		Item8* result = (Item8*)(*(int*)((nint)view + 4) + (int)(index * 8u));
 		return result;
 	}
 
-	internal unsafe static uint GetCz7Count(NativeOffsetList* list)
+	internal unsafe static uint GetOffsetCount(NativeOffsetList* list)
 	{
 		int count;
 		if (*(int*)((nint)list + 4) == 0)
@@ -1022,13 +1022,13 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static uint* GetCz7Item(NativeOffsetList* list, uint index)
+	internal unsafe static uint* GetOffset(NativeOffsetList* list, uint index)
 	{
 		uint* result = (uint*)(*(int*)((nint)list + 4) + (int)(index * 4u));
 		return result;
 	}
 
-	internal unsafe static uint GetAuqCount(NativeTableData* table)
+	internal unsafe static uint GetNodeCount(NativeTableData* table)
 	{
 		int count;
 		if (*(int*)((nint)table + 4) == 0)
@@ -1044,18 +1044,18 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static NativeNodeData* GetAuqItem(NativeTableData* table, uint index)
+	internal unsafe static NativeNodeData* GetNode(NativeTableData* table, uint index)
 	{
 		NativeNodeData* result = (NativeNodeData*)(*(int*)((nint)table + 4) + (int)(index * 88u));
 		return result;
 	}
 
-	internal unsafe static void ReleaseCzyBuffer(NativeSpan* span)
+	internal unsafe static void ReleaseSpan(NativeSpan* span)
 	{
 		Destroy(span);
 	}
 
-	internal unsafe static uint GetCzyLength(NativeSpan* span)
+	internal unsafe static uint GetSpanLength(NativeSpan* span)
 	{
 		int length;
 		if (*(int*)((nint)span + 4) == 0)
@@ -1071,7 +1071,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static byte* GetCzyByte(NativeSpan* span, uint index)
+	internal unsafe static byte* GetSpanByte(NativeSpan* span, uint index)
 	{
 		byte* result = (byte*)(*(int*)((nint)span + 4) + (int)index);
 		return result;
@@ -1126,31 +1126,31 @@ internal partial class Module1
 		return first;
 	}
 
-	internal unsafe static TokenHandle* InitBliEmpty(TokenHandle* handle)
+	internal unsafe static TokenHandle* InitTokenHandle(TokenHandle* handle)
 	{
 		*(int*)handle = 0;
 		*(int*)((nint)handle + 4) = 0;
 		return handle;
 	}
 
-	internal unsafe static er* GetBliPointer(TokenHandle* source)
+	internal unsafe static er* GetTokenPointer(TokenHandle* source)
 	{
 		er* result = (er*)(*(int*)source);
 		return result;
 	}
 
-	internal unsafe static void ReleaseHBuffer(NativeIndexHandle* handle)
+	internal unsafe static void ReleaseIndex(NativeIndexHandle* handle)
 	{
 		Destroy(handle);
 	}
 
-	internal unsafe static vg* GetHFirst(NativeIndexHandle* handle, vg* cursor)
+	internal unsafe static vg* GetIndexBegin(NativeIndexHandle* handle, vg* cursor)
 	{
 		*(int*)cursor = *(int*)((nint)handle + 4);
 		return cursor;
 	}
 
-	internal unsafe static vg* GetHSecond(NativeIndexHandle* handle, vg* cursor)
+	internal unsafe static vg* GetIndexEnd(NativeIndexHandle* handle, vg* cursor)
 	{
 		*(int*)cursor = *(int*)((nint)handle + 8);
 		return cursor;
@@ -1163,10 +1163,10 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool AreUkEqual(uk* left, uk* right)
+	internal unsafe static bool NotEquals(uk* left, uk* right)
 	{
 		int same;
-		// Despite the name, this returns true when the two pointers differ.
+		// True when the two pointers differ.
 		if (*(int*)left == *(int*)right)
 		{
 			same = 1;
@@ -1194,10 +1194,10 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool AreB2maEqual(b2m.a* left, b2m.a* right)
+	internal unsafe static bool NotEquals(b2m.a* left, b2m.a* right)
 	{
 		int same;
-		// Also returns true on inequality, like AreUkEqual.
+		// Also true when the two pointers differ.
 		if (*(int*)left == *(int*)right)
 		{
 			same = 1;
@@ -1218,7 +1218,7 @@ internal partial class Module1
 		return (byte)different != 0;
 	}
 
-	internal unsafe static void ReleaseCrwBuffer(HandlePart* part)
+	internal unsafe static void ReleaseHandlePart(HandlePart* part)
 	{
 		// The handle cell sits 4 bytes into a sub-object at offset 16.
 		HandleCell* cell = (HandleCell*)((nint)part + 16 + 4);
@@ -1246,12 +1246,12 @@ internal partial class Module1
 		return cursor;
 	}
 
-	internal unsafe static NativeSliceHandle* PassThroughBst(NativeSliceHandle* handle)
+	internal unsafe static NativeSliceHandle* PassThrough(NativeSliceHandle* handle)
 	{
 		return handle;
 	}
 
-	internal unsafe static TextHandle* InitCbjEmpty(TextHandle* handle)
+	internal unsafe static TextHandle* InitTextHandle(TextHandle* handle)
 	{
 		*(int*)handle = 0;
 		*(int*)((nint)handle + 4) = 0;
@@ -1259,25 +1259,25 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal unsafe static NativeTransferHandle* PassThroughA69(NativeTransferHandle* target, NativeTransferHandle* source)
+	internal unsafe static NativeTransferHandle* PassThrough(NativeTransferHandle* target, NativeTransferHandle* source)
 	{
 		return target;
 	}
 
-	internal unsafe static RangeCursor* GetBqeFirstCgz(NativeBlock16* block, RangeCursor* cursor)
+	internal unsafe static RangeCursor* GetSharedVectorBegin(NativeBlock16* block, RangeCursor* cursor)
 	{
 		*(int*)cursor = *(int*)((nint)block + 4);
 		return cursor;
 	}
 
-	internal unsafe static RangeCursor* GetBqeLastCgz(NativeBlock16* block, RangeCursor* cursor)
+	internal unsafe static RangeCursor* GetSharedVectorEnd(NativeBlock16* block, RangeCursor* cursor)
 	{
 		*(int*)cursor = *(int*)((nint)block + 8);
 		return cursor;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool InitBqeCapacity(NativeBlock16* block, uint capacity)
+	internal unsafe static bool InitSharedVector(NativeBlock16* block, uint capacity)
 	{
 		*(int*)((nint)block + 4) = 0;
 		*(int*)((nint)block + 8) = 0;

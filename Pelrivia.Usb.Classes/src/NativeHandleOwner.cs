@@ -25,9 +25,9 @@ public partial class NativeHandleOwner
     public unsafe IArchiveEntry Next(int index)
     {
         NativeBlock16* next = (NativeBlock16*)(Entry + 164);
-        if (index < 0 || index >= Module1.GetBqeCount(next)) return null;
+        if (index < 0 || index >= Module1.GetSharedVectorCount(next)) return null;
         NativeBuffer* buffer = (NativeBuffer*)NativeRuntime.Alloc(8);
-        *(long*)buffer = *(long*)Module1.GetBqeItem(next, (uint)index);
+        *(long*)buffer = *(long*)Module1.GetSharedVectorItem(next, (uint)index);
         NativeRuntime.RetainShared(*(int*)((byte*)buffer + 4));
         return new NativeHandleOwner(buffer);
     }
