@@ -23,7 +23,7 @@ internal partial class Module1
 				while (position < length)
 				{
 					byte* table = bytes + Take(ref position, 4, length);
-					b2m* map = SectionMap(context, (NativeKind)table[0]);
+					TableMap* map = SectionMap(context, (NativeKind)table[0]);
 					byte* node = (byte*)NativeRuntime.MapInsert(map, table + 1, 1, 20);
 					Destroy((NativeTableHandle*)(node + 16));
 					for (int row = *(ushort*)(table + 2); row > 0; row--)
@@ -65,16 +65,16 @@ internal partial class Module1
 		return position - count;
 	}
 
-	private unsafe static b2m* SectionMap(NativeContext* context, NativeKind kind)
+	private unsafe static TableMap* SectionMap(NativeContext* context, NativeKind kind)
 	{
 		return kind == (NativeKind)2 ? GetKind2Map(context) : kind == (NativeKind)3 ? GetKind3Map(context) : GetKind1Map(context);
 	}
 
-	internal unsafe static b2m* GetKind1Map(NativeContext* context) => (b2m*)((byte*)context + 4);
+	internal unsafe static TableMap* GetKind1Map(NativeContext* context) => (TableMap*)((byte*)context + 4);
 
-	internal unsafe static b2m* GetKind2Map(NativeContext* context) => (b2m*)((byte*)context + 16);
+	internal unsafe static TableMap* GetKind2Map(NativeContext* context) => (TableMap*)((byte*)context + 16);
 
-	internal unsafe static b2m* GetKind3Map(NativeContext* context) => (b2m*)((byte*)context + 28);
+	internal unsafe static TableMap* GetKind3Map(NativeContext* context) => (TableMap*)((byte*)context + 28);
 
 	internal unsafe static bool IsContextOpen(NativeContext* context) => context != null && *(byte*)context != 0;
 
@@ -138,14 +138,14 @@ public partial class BinaryArchive
 	}
 
 	/// <summary>Every table of the map, keyed by entry.</summary>
-	private unsafe IDictionary<byte, SymbolTable> GetTables(b2m* map)
+	private unsafe IDictionary<byte, SymbolTable> GetTables(TableMap* map)
 	{
 		IDictionary<byte, SymbolTable> tables = new Dictionary<byte, SymbolTable>();
 		// The iterator is the node's address; the nodes end with a null link.
 		int node, end = 0;
-		for (Module1.GetB2mFirst(map, (b2m.a*)&node); Module1.NotEquals((b2m.a*)&node, (b2m.a*)&end); node = *(int*)node)
+		for (Module1.GetTableMapBegin(map, (TableMap.Iterator*)&node); Module1.NotEquals((TableMap.Iterator*)&node, (TableMap.Iterator*)&end); node = *(int*)node)
 		{
-			StateBody* body = Module1.GetB2maStateBody((b2m.a*)&node);
+			TableMapEntry* body = Module1.GetTableMapEntry((TableMap.Iterator*)&node);
 			tables[*(byte*)body] = SymbolTable.Wrap((NativeTableHandle*)((byte*)body + 4));
 		}
 		return tables;

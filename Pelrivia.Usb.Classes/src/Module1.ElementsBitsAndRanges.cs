@@ -40,7 +40,7 @@ internal partial class Module1
 	/// The handle pointer sits at holder + 12 + 16 + 4 = offset 32. A null pointer there is
 	/// skipped.
 	/// </summary>
-	internal unsafe static void ReleaseHandle ( at7.HandleHolder* holder )
+	internal unsafe static void ReleaseHandle ( SharedMapNode* holder )
 	{
 		HandleCell* cell ;
 		TextHandle* text ;
@@ -53,7 +53,7 @@ internal partial class Module1
 			DropUse ( * ( Handle** ) cell ) ;
 		}
 	}
-	internal unsafe static void AssignHandle ( at7.HandleHolder** target , at7.HandleHolder** source )
+	internal unsafe static void AssignHandle ( SharedMapNode** target , SharedMapNode** source )
 	{
 		// A null target is skipped, but source is always read when target is set.
 		if ( target != null )
@@ -61,10 +61,10 @@ internal partial class Module1
 			* target = * source ;
 		}
 	}
-	internal unsafe static void ReleaseState ( k1.StateHolder* holder )
+	internal unsafe static void ReleaseTableMapNode ( TableMapNode* holder )
 	{
-		StateBody* body ;
-		body = ( StateBody* ) ( ( byte* ) holder + 12 ) ;
+		TableMapEntry* body ;
+		body = ( TableMapEntry* ) ( ( byte* ) holder + 12 ) ;
 		Destroy ( ( NativeTableHandle* ) ( ( byte* ) body + 4 ) ) ;
 	}
 	/// <summary>
@@ -85,7 +85,7 @@ internal partial class Module1
 	/// Tears down the handle at offset 32 first. The holder is freed only when bit 0 of flags is
 	/// set.
 	/// </summary>
-	internal unsafe static void* ReleaseHandleWithFlags ( at7.HandleHolder* holder , uint flags )
+	internal unsafe static void* ReleaseHandleWithFlags ( SharedMapNode* holder , uint flags )
 	{
 		HandleCell* cell ;
 		TextHandle* text ;
@@ -107,10 +107,10 @@ internal partial class Module1
 	/// Releases the table at offset 16 (12 + 4). The holder is freed only when bit 0 of flags is
 	/// set.
 	/// </summary>
-	internal unsafe static void* ReleaseHandleWithFlags ( k1.StateHolder* holder , uint flags )
+	internal unsafe static void* ReleaseHandleWithFlags ( TableMapNode* holder , uint flags )
 	{
-		StateBody* body ;
-		body = ( StateBody* ) ( ( byte* ) holder + 12 ) ;
+		TableMapEntry* body ;
+		body = ( TableMapEntry* ) ( ( byte* ) holder + 12 ) ;
 		Destroy ( ( NativeTableHandle* ) ( ( byte* ) body + 4 ) ) ;
 		if ( ( flags & 1u ) != 0 )
 		{
@@ -118,7 +118,7 @@ internal partial class Module1
 		}
 		return holder ;
 	}
-	internal unsafe static void ReleaseHandleContents ( at7.HandleHolder* holder )
+	internal unsafe static void ReleaseHandleContents ( SharedMapNode* holder )
 	{
 		HandleCell* cell ;
 		TextHandle* text ;
@@ -131,13 +131,13 @@ internal partial class Module1
 			DropUse ( * ( Handle** ) cell ) ;
 		}
 	}
-	internal unsafe static void ReleaseStateContents ( k1.StateHolder* holder )
+	internal unsafe static void ReleaseTableMapNodeContents ( TableMapNode* holder )
 	{
-		StateBody* body ;
-		body = ( StateBody* ) ( ( byte* ) holder + 12 ) ;
+		TableMapEntry* body ;
+		body = ( TableMapEntry* ) ( ( byte* ) holder + 12 ) ;
 		Destroy ( ( NativeTableHandle* ) ( ( byte* ) body + 4 ) ) ;
 	}
-	internal unsafe static void ReleaseInner ( StateBody* body )
+	internal unsafe static void ReleaseTableMapEntry ( TableMapEntry* body )
 	{
 		Destroy ( ( NativeTableHandle* ) ( ( byte* ) body + 4 ) ) ;
 	}

@@ -197,13 +197,13 @@ internal partial class Module1
 		return (byte*)NativeRuntime.Copy(destination, first.Pointer, length) + length;
 	}
 
-	/// <summary>A map of shared-pointer values keyed by 16 bytes, its nodes at7.HandleHolder.</summary>
-	internal unsafe static at7.HandleHolder* Find(AxuBase* map, a5s* key) => (at7.HandleHolder*)NativeRuntime.MapFind(map, key, 16);
+	/// <summary>A map of shared-pointer values keyed by 16 bytes, its nodes SharedMapNode.</summary>
+	internal unsafe static SharedMapNode* Find(SharedMap* map, a5s* key) => (SharedMapNode*)NativeRuntime.MapFind(map, key, 16);
 
-	internal unsafe static void Destroy(AxuBase* map) => NativeRuntime.MapClear(map, (delegate*<void*, void>)(delegate*<HandlePart*, void>)&ReleaseHandlePart);
+	internal unsafe static void Destroy(SharedMap* map) => NativeRuntime.MapClear(map, (delegate*<void*, void>)(delegate*<HandlePart*, void>)&ReleaseHandlePart);
 
-	/// <summary>A map of tables keyed by a byte, its nodes k1.StateHolder.</summary>
-	internal unsafe static void Destroy(b2m* map) => NativeRuntime.MapClear(map, (delegate*<void*, void>)(delegate*<StateBody*, void>)&ReleaseInner);
+	/// <summary>A map of tables keyed by a byte, its nodes TableMapNode.</summary>
+	internal unsafe static void Destroy(TableMap* map) => NativeRuntime.MapClear(map, (delegate*<void*, void>)(delegate*<TableMapEntry*, void>)&ReleaseTableMapEntry);
 
 	/// <summary>Clears a 76-byte set.</summary>
 	internal unsafe static void ClearSet(aa5* set) => NativeRuntime.Set(set, 0, 76);

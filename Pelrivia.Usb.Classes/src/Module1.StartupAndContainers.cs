@@ -526,7 +526,7 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseAxuHandle(AxuHandle* handle)
 	{
-		Destroy((AxuBase*)handle);
+		Destroy((SharedMap*)handle);
 	}
 
 	internal unsafe static void ReleaseTextHandle(TextHandle* buffer)
@@ -866,10 +866,10 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseA4aHandle(a4a* handle)
 	{
-		Destroy((b2m*)handle);
+		Destroy((TableMap*)handle);
 	}
 
-	internal unsafe static void ReleaseAxuObject(AxuBase* handle)
+	internal unsafe static void ReleaseSharedMap(SharedMap* handle)
 	{
 		Destroy(handle);
 	}
@@ -1115,12 +1115,12 @@ internal partial class Module1
 		Destroy(buffer);
 	}
 
-	internal unsafe static void ReleaseB2mBuffer(b2m* buffer)
+	internal unsafe static void ReleaseTableMap(TableMap* buffer)
 	{
 		Destroy(buffer);
 	}
 
-	internal unsafe static b2m.a* GetB2mFirst(b2m* list, b2m.a* first)
+	internal unsafe static TableMap.Iterator* GetTableMapBegin(TableMap* list, TableMap.Iterator* first)
 	{
 		*(int*)first = *(int*)((nint)list + 4);
 		return first;
@@ -1187,14 +1187,14 @@ internal partial class Module1
 		return (byte)different != 0;
 	}
 
-	internal unsafe static StateBody* GetB2maStateBody(b2m.a* node)
+	internal unsafe static TableMapEntry* GetTableMapEntry(TableMap.Iterator* node)
 	{
-		StateBody* result = (StateBody*)(*(int*)node + 12);
+		TableMapEntry* result = (TableMapEntry*)(*(int*)node + 12);
 		return result;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool NotEquals(b2m.a* left, b2m.a* right)
+	internal unsafe static bool NotEquals(TableMap.Iterator* left, TableMap.Iterator* right)
 	{
 		int same;
 		// Also true when the two pointers differ.
@@ -1228,19 +1228,19 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static a5s* GetAt7aPointer(at7.HandleHolder* holder)
+	internal unsafe static a5s* GetSharedMapKey(SharedMapNode* holder)
 	{
 		a5s* result = (a5s*)((nint)holder + 12);
 		return result;
 	}
 
-	internal unsafe static AxuBase.a* GetAxuFirst(AxuBase* owner, AxuBase.a* cursor)
+	internal unsafe static SharedMap.Iterator* GetSharedMapBegin(SharedMap* owner, SharedMap.Iterator* cursor)
 	{
 		*(int*)cursor = *(int*)((nint)owner + 4);
 		return cursor;
 	}
 
-	internal unsafe static AxuBase.a* GetAxuWithKey(AxuBase* owner, AxuBase.a* cursor, a5s* key)
+	internal unsafe static SharedMap.Iterator* FindInSharedMap(SharedMap* owner, SharedMap.Iterator* cursor, a5s* key)
 	{
 		*(int*)cursor = (int)Find(owner, key);
 		return cursor;

@@ -2,7 +2,7 @@
 // pointers to it are used, an enum where it is cast to or from a number.
 internal struct AutHandle { }
 internal struct AutBase { }
-internal struct AxuBase { internal struct a { } }
+internal struct SharedMap { internal struct Iterator { } }
 internal struct AxuHandle { }
 internal enum BitMode { }
 internal struct BitReader { internal enum BitmapWidthKind { } internal enum BitmapOrderKind { } internal enum BitmapFlagKind { } }
@@ -62,7 +62,7 @@ internal struct SharedContext { }
 internal struct Sized { }
 internal struct SizedBits { }
 internal struct Slot { }
-internal struct StateBody { }
+internal struct TableMapEntry { }
 internal struct StreamContext { }
 internal struct StringHandle { }
 internal struct TailNode { }
@@ -83,9 +83,9 @@ internal struct a81 { }
 internal struct aa5 { }
 internal struct ajw { }
 internal struct arz { }
-internal struct at7 { internal struct HandleHolder { } }
+internal struct SharedMapNode { }
 internal struct atc { }
-internal struct b2m { internal struct a { } }
+internal struct TableMap { internal struct Iterator { } }
 internal struct bed { }
 internal struct bfr { }
 internal struct bpe { }
@@ -101,7 +101,7 @@ internal struct e7 { }
 internal struct er { }
 internal struct iu { }
 internal struct jg { }
-internal struct k1 { internal struct StateHolder { } }
+internal struct TableMapNode { }
 internal struct k7 { }
 internal struct t0 { }
 internal struct uk { }
