@@ -337,14 +337,14 @@ public class SymbolTable
         {
             // Native nodes are 88 bytes apart, so a 264-byte span yields 3 nodes; the wrappers
             // point into that storage rather than copying it.
-            count = (*(int*)((byte*)table + 8) - begin) / 88;
+            count = (*(int*)((byte*)table + 8) - begin) / Module1.NodeSize;
         }
         ScriptBlock[] nodes = new ScriptBlock[count];
         for (int index = 0; index < count; index++)
         {
             // The returned ScriptBlocks hold raw pointers into the table, so they must not be used
             // after the owning archive is disposed.
-            nodes[index] = ScriptBlock.Wrap((NativeNodeData*)(begin + index * 88));
+            nodes[index] = ScriptBlock.Wrap((NativeNodeData*)(begin + index * Module1.NodeSize));
         }
         return nodes;
     }

@@ -10,7 +10,7 @@ using System.IO;
 // of kind 1, 2 and 3 at 4, 16 and 28 (entry byte -> table) and an empty table at 40.
 internal partial class Module1
 {
-	private const int NodeSize = 88;
+	internal const int NodeSize = 88;
 
 	internal unsafe static NativeContext* ReadArchive(byte[] data)
 	{

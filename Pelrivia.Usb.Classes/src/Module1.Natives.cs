@@ -53,7 +53,8 @@ internal partial class Module1
 	{
 		if (domainExitTable == null) InitDomainExitTable();
 		void** next = (void**)EncodePointer(domainExitNext);
-		// The table holds domainExitCapacity four-byte slots (InitDomainExitTable allocates 128 bytes), fewer pointers on 64-bit.
+		// The table holds domainExitCapacity four-byte slots (InitDomainExitTable allocates 128
+		// bytes), fewer pointers on 64-bit.
 		if ((byte*)(next + 1) - (byte*)EncodePointer(domainExitTable) > domainExitCapacity * 4) throw new OutOfMemoryException("The exit table is full.");
 		*next = function;
 		domainExitNext = EncodePointer(next + 1);

@@ -50,7 +50,8 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsSafeForManagedCode()
 	{
-		// True unless dllMainReason is exactly 0 or 1 (process detach or attach) and vcclritReason is still unset (uint.MaxValue).
+		// True unless dllMainReason is exactly 0 or 1 (process detach or attach) and vcclritReason
+		// is still unset (uint.MaxValue).
 		if (dllMainReason == uint.MaxValue || vcclritReason != uint.MaxValue || (dllMainReason != 1u && dllMainReason != 0u))
 		{
 			return true;
@@ -67,7 +68,8 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool ShouldSkipUnload()
 	{
-		// && binds tighter than ||, so this is (IsModuleStarted() && !defaultDomainInitialized) || (IsDefaultDomain() && !amu && nau == default).
+		// && binds tighter than ||, so this is (IsModuleStarted() && !defaultDomainInitialized) ||
+		// (IsDefaultDomain() && !amu && nau == default).
 		if (IsModuleStarted() && !defaultDomainInitialized || IsDefaultDomain() && !amu && nau == default(StateFlagEnum))
 		{
 			return true;
@@ -152,12 +154,12 @@ internal partial class Module1
 	[PrePrepareMethod]
 	internal static void OnProcessExit(object sender, EventArgs e)
 	{
-		// The exchange on exitHandled lets only the first caller get through after init, so the moduleReferences count
-		// drops once per run even if exit is raised again.
+		// The exchange on exitHandled lets only the first caller get through after init, so the
+		// moduleReferences count drops once per run even if exit is raised again.
 		if (moduleStarted != 0 && Interlocked.Exchange(ref exitHandled, 1) == 0)
 		{
-			// Whether this was the last reference is read before cleanup runs, so FreeProcessExitTable() runs only
-			// for the caller that took moduleReferences to zero.
+			// Whether this was the last reference is read before cleanup runs, so FreeProcessExitTable()
+			// runs only for the caller that took moduleReferences to zero.
 			bool isLast = Interlocked.Decrement(ref moduleReferences) == 0;
 			RunProcessExitFunctions();
 			if (isLast)
@@ -524,7 +526,7 @@ internal partial class Module1
 		Destroy((AutBase*)handle);
 	}
 
-	internal unsafe static void ReleaseAxuHandle(AxuHandle* handle)
+	internal unsafe static void ReleaseSharedMapHandle(SharedMapHandle* handle)
 	{
 		Destroy((SharedMap*)handle);
 	}
@@ -864,7 +866,7 @@ internal partial class Module1
 		Destroy((bq8*)handle);
 	}
 
-	internal unsafe static void ReleaseA4aHandle(a4a* handle)
+	internal unsafe static void ReleaseTableMapHandle(TableMapHandle* handle)
 	{
 		Destroy((TableMap*)handle);
 	}
@@ -1038,7 +1040,7 @@ internal partial class Module1
 		else
 		{
 			// Items are 88 bytes; a 176-byte span gives 2.
-			count = (*(int*)((nint)table + 8) - *(int*)((nint)table + 4)) / 88;
+			count = (*(int*)((nint)table + 8) - *(int*)((nint)table + 4)) / NodeSize;
 		}
 		uint result = (uint)count;
 		return result;
@@ -1046,7 +1048,7 @@ internal partial class Module1
 
 	internal unsafe static NativeNodeData* GetNode(NativeTableData* table, uint index)
 	{
-		NativeNodeData* result = (NativeNodeData*)(*(int*)((nint)table + 4) + (int)(index * 88u));
+		NativeNodeData* result = (NativeNodeData*)(*(int*)((nint)table + 4) + (int)(index * NodeSize));
 		return result;
 	}
 
@@ -1144,19 +1146,19 @@ internal partial class Module1
 		Destroy(handle);
 	}
 
-	internal unsafe static vg* GetIndexBegin(NativeIndexHandle* handle, vg* cursor)
+	internal unsafe static IndexCursor* GetIndexBegin(NativeIndexHandle* handle, IndexCursor* cursor)
 	{
 		*(int*)cursor = *(int*)((nint)handle + 4);
 		return cursor;
 	}
 
-	internal unsafe static vg* GetIndexEnd(NativeIndexHandle* handle, vg* cursor)
+	internal unsafe static IndexCursor* GetIndexEnd(NativeIndexHandle* handle, IndexCursor* cursor)
 	{
 		*(int*)cursor = *(int*)((nint)handle + 8);
 		return cursor;
 	}
 
-	internal unsafe static NativeRecord124* GetVgPointer(vg* cursor)
+	internal unsafe static NativeRecord124* GetCursorRecord(IndexCursor* cursor)
 	{
 		NativeRecord124* result = (NativeRecord124*)(*(int*)cursor);
 		return result;

@@ -3,7 +3,7 @@
 internal struct AutHandle { }
 internal struct AutBase { }
 internal struct SharedMap { internal struct Iterator { } }
-internal struct AxuHandle { }
+internal struct SharedMapHandle { }
 internal enum BitMode { }
 internal struct BitReader { internal enum BitmapWidthKind { } internal enum BitmapOrderKind { } internal enum BitmapFlagKind { } }
 internal struct BitSpan { }
@@ -76,7 +76,7 @@ internal struct UShortRange2 { }
 internal struct UShortRange3 { }
 internal struct WriterContext { }
 internal struct a1f { }
-internal struct a4a { }
+internal struct TableMapHandle { }
 internal struct a5s { }
 internal struct a7k { }
 internal struct a81 { }
@@ -105,7 +105,7 @@ internal struct TableMapNode { }
 internal struct k7 { }
 internal struct t0 { }
 internal struct uk { }
-internal struct vg { }
+internal struct IndexCursor { }
 // Public: NativeHandleOwner's public constructor takes it.
 public struct NativeBuffer { }
 internal enum NativeKind { }
