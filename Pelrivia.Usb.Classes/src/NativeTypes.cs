@@ -2,8 +2,8 @@
 // pointers to it are used, an enum where it is cast to or from a number.
 internal struct AutHandle { }
 internal struct AutBase { }
-internal struct AxuBase { internal struct a { } }
-internal struct AxuHandle { }
+internal struct SharedMap { internal struct Iterator { } }
+internal struct SharedMapHandle { }
 internal enum BitMode { }
 internal struct BitReader { internal enum BitmapWidthKind { } internal enum BitmapOrderKind { } internal enum BitmapFlagKind { } }
 internal struct BitSpan { }
@@ -62,7 +62,7 @@ internal struct SharedContext { }
 internal struct Sized { }
 internal struct SizedBits { }
 internal struct Slot { }
-internal struct StateBody { }
+internal struct TableMapEntry { }
 internal struct StreamContext { }
 internal struct StringHandle { }
 internal struct TailNode { }
@@ -76,16 +76,16 @@ internal struct UShortRange2 { }
 internal struct UShortRange3 { }
 internal struct WriterContext { }
 internal struct a1f { }
-internal struct a4a { }
+internal struct TableMapHandle { }
 internal struct a5s { }
 internal struct a7k { }
 internal struct a81 { }
 internal struct aa5 { }
 internal struct ajw { }
 internal struct arz { }
-internal struct at7 { internal struct HandleHolder { } }
+internal struct SharedMapNode { }
 internal struct atc { }
-internal struct b2m { internal struct a { } }
+internal struct TableMap { internal struct Iterator { } }
 internal struct bed { }
 internal struct bfr { }
 internal struct bpe { }
@@ -101,11 +101,11 @@ internal struct e7 { }
 internal struct er { }
 internal struct iu { }
 internal struct jg { }
-internal struct k1 { internal struct StateHolder { } }
+internal struct TableMapNode { }
 internal struct k7 { }
 internal struct t0 { }
 internal struct uk { }
-internal struct vg { }
+internal struct IndexCursor { }
 // Public: NativeHandleOwner's public constructor takes it.
 public struct NativeBuffer { }
 internal enum NativeKind { }

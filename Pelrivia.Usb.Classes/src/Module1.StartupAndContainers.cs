@@ -8,9 +8,9 @@ using System.Threading;
 internal partial class Module1
 {
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool HasNaxBeenSet()
+	internal static bool IsInDllMain()
 	{
-		if (nax != uint.MaxValue)
+		if (dllMainReason != uint.MaxValue)
 		{
 			return true;
 		}
@@ -18,9 +18,9 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsNaxOne()
+	internal static bool IsInProcessAttach()
 	{
-		if (nax == 1u)
+		if (dllMainReason == 1u)
 		{
 			return true;
 		}
@@ -28,9 +28,9 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsNaxZero()
+	internal static bool IsInProcessDetach()
 	{
-		if (nax == 0u)
+		if (dllMainReason == 0u)
 		{
 			return true;
 		}
@@ -38,9 +38,9 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool HasNarBeenSet()
+	internal static bool IsInVcclrit()
 	{
-		if (nar != uint.MaxValue)
+		if (vcclritReason != uint.MaxValue)
 		{
 			return true;
 		}
@@ -48,10 +48,11 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsStateUnresolved()
+	internal static bool IsSafeForManagedCode()
 	{
-		// True unless nax is exactly 0 or 1 and nar is still unset (uint.MaxValue).
-		if (nax == uint.MaxValue || nar != uint.MaxValue || (nax != 1u && nax != 0u))
+		// True unless dllMainReason is exactly 0 or 1 (process detach or attach) and vcclritReason
+		// is still unset (uint.MaxValue).
+		if (dllMainReason == uint.MaxValue || vcclritReason != uint.MaxValue || (dllMainReason != 1u && dllMainReason != 0u))
 		{
 			return true;
 		}
@@ -67,8 +68,9 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool ShouldSkipUnload()
 	{
-		// && binds tighter than ||, so this is (h() && !ams) || (g() && !amu && nau == default).
-		if (h() && !ams || g() && !amu && nau == default(StateFlagEnum))
+		// && binds tighter than ||, so this is (IsModuleStarted() && !defaultDomainInitialized) ||
+		// (IsDefaultDomain() && !amu && nau == default).
+		if (IsModuleStarted() && !defaultDomainInitialized || IsDefaultDomain() && !amu && nau == default(StateFlagEnum))
 		{
 			return true;
 		}
@@ -78,22 +80,22 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsShuttingDown()
 	{
-		return amt;
+		return shuttingDown;
 	}
 
-	internal static void ResetAmj()
+	internal static void ResetModuleStarted()
 	{
-		amj = 0;
+		moduleStarted = 0;
 	}
 
-	internal static void ResetAly()
+	internal static void ResetExitHandled()
 	{
-		aly = 0;
+		exitHandled = 0;
 	}
 
-	internal static void ClearAmd()
+	internal static void ClearInitialized()
 	{
-		amd = false;
+		initialized = false;
 	}
 
 	internal static void ResetAmm()
@@ -119,28 +121,28 @@ internal partial class Module1
 	internal unsafe static void ReportInitFailure(ModuleHandleNative* module)
 	{
 		SetHandleTarget((NativeHandle*)module, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		ay();
+		InitializeDefaultDomain();
 	}
 
 	[DebuggerStepThrough]
 	internal unsafe static void ReportUnloadRegistrationFailure(ModuleHandleNative* module)
 	{
 		SetHandleTarget((NativeHandle*)module, "The C++ module failed to load during registration for the unload events.\n");
-		a(new EventHandler(OnProcessExit));
+		AddProcessExitHandler(new EventHandler(OnProcessExit));
 	}
 
 	internal static void RunCleanup()
 	{
-		aj2();
+		RunProcessExitFunctions();
 	}
 
 	internal unsafe static int OnDomainUnload(void* cookie)
 	{
-		aj3();
-		ams = false;
+		RunDomainExitFunctions();
+		defaultDomainInitialized = false;
 		if (anf)
 		{
-			ndh();
+			FreeDomainExitTable();
 			nau = default(StateFlagEnum);
 			anf = false;
 		}
@@ -152,17 +154,17 @@ internal partial class Module1
 	[PrePrepareMethod]
 	internal static void OnProcessExit(object sender, EventArgs e)
 	{
-		// The exchange on aly lets only the first caller get through after init, so the amv count
-		// drops once per run even if exit is raised again.
-		if (amj != 0 && Interlocked.Exchange(ref aly, 1) == 0)
+		// The exchange on exitHandled lets only the first caller get through after init, so the
+		// moduleReferences count drops once per run even if exit is raised again.
+		if (moduleStarted != 0 && Interlocked.Exchange(ref exitHandled, 1) == 0)
 		{
-			// Whether this was the last reference is read before cleanup runs, so aw() runs only
-			// for the caller that took amv to zero.
-			bool isLast = Interlocked.Decrement(ref amv) == 0;
-			aj2();
+			// Whether this was the last reference is read before cleanup runs, so FreeProcessExitTable()
+			// runs only for the caller that took moduleReferences to zero.
+			bool isLast = Interlocked.Decrement(ref moduleReferences) == 0;
+			RunProcessExitFunctions();
 			if (isLast)
 			{
-				aw();
+				FreeProcessExitTable();
 			}
 		}
 	}
@@ -173,22 +175,22 @@ internal partial class Module1
 	{
 		try
 		{
-			bool isLast = Interlocked.Decrement(ref amv) == 0;
+			bool isLast = Interlocked.Decrement(ref moduleReferences) == 0;
 			RunCleanup();
 			if (isLast)
 			{
-				aw();
+				FreeProcessExitTable();
 			}
 		}
 		catch (Exception ex)
 		{
 			// Cleanup errors are passed on together with the original failure, so the first cause
 			// is not lost.
-			a(failure, ex);
+			ThrowWithCleanupFailure(failure, ex);
 		}
 		catch
 		{
-			a(failure, (Exception)null);
+			ThrowWithCleanupFailure(failure, null);
 		}
 	}
 
@@ -209,10 +211,10 @@ internal partial class Module1
 			}
 			finally
 			{
-				Interlocked.Increment(ref amv);
+				Interlocked.Increment(ref moduleReferences);
 				flag = true;
 			}
-			c(module);
+			StartModule(module);
 		}
 		catch (Exception arg)
 		{
@@ -223,7 +225,7 @@ internal partial class Module1
 				HandleFailure(module, arg);
 			}
 			// The message stored at the start is read back and reported with the exception.
-			a(GetHandleTarget((NativeHandle*)module), arg);
+			ThrowTypeLoadException(GetHandleTarget((NativeHandle*)module), arg);
 		}
 		catch
 		{
@@ -231,7 +233,7 @@ internal partial class Module1
 			{
 				HandleFailure(module, null);
 			}
-			a(GetHandleTarget((NativeHandle*)module), (Exception)null);
+			ThrowTypeLoadException(GetHandleTarget((NativeHandle*)module), null);
 		}
 	}
 
@@ -282,22 +284,22 @@ internal partial class Module1
 
 	internal unsafe static void RegisterUnloadCallback()
 	{
-		a((delegate*<void>)&aj4);
+		AddDomainExitFunction(&MarkShuttingDown);
 	}
 
 	[DebuggerStepThrough]
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool EnsureInitialized()
 	{
-		if (!d())
+		if (!IsInitialized())
 		{
-			av();
+			MarkInitialized();
 		}
-		return d();
+		return IsInitialized();
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static int InitSlotsA()
+	internal unsafe static int InitProcessExitTable()
 	{
 		bool flag = true;
 		int result = 0;
@@ -306,26 +308,26 @@ internal partial class Module1
 			// 128 bytes hold 32 four-byte function pointers, matching the capacity of 32 stored
 			// below.
 			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			anw = (delegate*<void>*)ncc(intPtr.ToPointer());
-			any = anw;
-			ans = 32u;
+			processExitTable = EncodePointer(intPtr.ToPointer());
+			processExitNext = processExitTable;
+			processExitCapacity = 32u;
 			result = 1;
 		}
 		return result;
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static int InitSlotsB()
+	internal unsafe static int InitDomainExitTable()
 	{
 		bool flag = true;
 		if (EnsureInitialized() == flag)
 		{
 			IntPtr intPtr = Marshal.AllocHGlobal(128);
-			anp = (delegate*<void>*)ncc(intPtr.ToPointer());
-			ant = anp;
-			anm = 32u;
+			domainExitTable = EncodePointer(intPtr.ToPointer());
+			domainExitNext = domainExitTable;
+			domainExitCapacity = 32u;
 		}
-		// Returns 1 even when initialization fails, unlike InitSlotsA, which returns 0 in that
+		// Returns 1 even when initialization fails, unlike InitProcessExitTable, which returns 0 in that
 		// case.
 		return 1;
 	}
@@ -334,7 +336,7 @@ internal partial class Module1
 	internal unsafe static void StoreObjectHandle(ObjectHandleNative* handle, object value)
 	{
 		*(int*)handle = 0;
-		a(handle, value);
+		SetObjectHandle(handle, value);
 	}
 
 	[DebuggerStepThrough]
@@ -367,7 +369,7 @@ internal partial class Module1
 
 	internal unsafe static sbyte* GetNameBuffer(NameBufferSource* source)
 	{
-		sbyte* result = ojq((NativeRefHandle*)((nint)source + 12));
+		sbyte* result = GetText((NativeRefHandle*)((nint)source + 12));
 		return result;
 	}
 
@@ -416,7 +418,7 @@ internal partial class Module1
 	internal unsafe static bool HasBitmapBits(BitReader* reader)
 	{
 		int hasBits;
-		if (neh(reader) == 0)
+		if (ReadBits8(reader) == 0)
 		{
 			hasBits = 0;
 		}
@@ -429,7 +431,7 @@ internal partial class Module1
 
 	internal unsafe static ulong GetBitmapValue(BitReader* reader)
 	{
-		ulong result = ndw(reader);
+		ulong result = ReadBits64(reader);
 		return result;
 	}
 
@@ -473,7 +475,7 @@ internal partial class Module1
 				break;
 			}
 			// Only 8 bits fit in the byte, so spans wider than 8 lose the higher bits.
-			value = (byte)(value | (byte)((a(reader, bitIndex) ? 1 : 0) << (int)i));
+			value = (byte)(value | (byte)((GetBit(reader, bitIndex) ? 1 : 0) << (int)i));
 			i++;
 		}
 		return value;
@@ -489,7 +491,7 @@ internal partial class Module1
 	/// Returns a bit position within the byte, not a mask: kind 0 counts from the low bit and kind
 	/// 1 from the high bit, so for bit 10 these give 2 and 5.
 	/// </summary>
-	internal unsafe static byte GetBitmapBitMask(BitReader* reader, uint bitIndex)
+	internal unsafe static byte GetBitmapBitShift(BitReader* reader, uint bitIndex)
 	{
 		int flagKind = *(int*)((nint)reader + 20);
 		switch (flagKind)
@@ -515,26 +517,26 @@ internal partial class Module1
 	{
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
 	internal unsafe static void ReleaseAutHandle(AutHandle* handle)
 	{
-		a((AutBase*)handle);
+		Destroy((AutBase*)handle);
 	}
 
-	internal unsafe static void ReleaseAxuHandle(AxuHandle* handle)
+	internal unsafe static void ReleaseSharedMapHandle(SharedMapHandle* handle)
 	{
-		c((AxuBase*)handle);
+		Destroy((SharedMap*)handle);
 	}
 
-	internal unsafe static void ReleaseCbjBuffer(TextHandle* buffer)
+	internal unsafe static void ReleaseTextHandle(TextHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -543,25 +545,25 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
-	internal unsafe static void ReleaseBb3Buffer(BufferHandle* buffer)
+	internal unsafe static void ReleaseBufferHandle(BufferHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
-	internal unsafe static void ReleaseC0fBuffer(StreamHandle* buffer)
+	internal unsafe static void ReleaseStreamHandle(StreamHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -571,30 +573,30 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static void ReleaseAdiBuffer(ListHandle* buffer)
+	internal unsafe static void ReleaseListHandle(ListHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
-	internal unsafe static void ReleaseCgbBuffer(MapHandle* buffer)
+	internal unsafe static void ReleaseMapHandle(MapHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
-	internal unsafe static void ReleaseBpvBuffer(SetHandle* buffer)
+	internal unsafe static void ReleaseSetHandle(SetHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -656,13 +658,13 @@ internal partial class Module1
 
 	internal unsafe static aa5* ResetSet(aa5* set)
 	{
-		ngp(set);
+		ClearSet(set);
 		return set;
 	}
 
 	internal unsafe static aa5* ResetSetWithEntry(aa5* set, arz* entry)
 	{
-		ngp(set);
+		ClearSet(set);
 		*(int*)((nint)set + 72) = (int)entry;
 		return set;
 	}
@@ -673,7 +675,7 @@ internal partial class Module1
 		*(long*)((nint)entry + 8) = -1L;
 		*(int*)((nint)entry + 16) = 3;
 		*(int*)((nint)entry + 24) = 0;
-		ngp((aa5*)((nint)entry + 28));
+		ClearSet((aa5*)((nint)entry + 28));
 		return entry;
 	}
 
@@ -710,25 +712,25 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
-	internal unsafe static void ReleaseCp3Buffer(QueueHandle* buffer)
+	internal unsafe static void ReleaseQueueHandle(QueueHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
-	internal unsafe static void ReleaseAb0Buffer(StackHandle* buffer)
+	internal unsafe static void ReleaseStackHandle(StackHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -737,7 +739,7 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
@@ -761,117 +763,117 @@ internal partial class Module1
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
-	internal unsafe static void ReleaseCavBuffer(PoolHandle* buffer)
+	internal unsafe static void ReleasePoolHandle(PoolHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
-	internal unsafe static void ReleaseBksBuffer(CacheHandle* buffer)
+	internal unsafe static void ReleaseCacheHandle(CacheHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
-	internal unsafe static a7k* AppendCm6(a7k* target, ErrorSink* source)
+	internal unsafe static a7k* AppendErrors(a7k* target, ErrorSink* source)
 	{
-		oac((ErrorSink*)target, source);
+		AppendCodes((ErrorSink*)target, source);
 		return target;
 	}
 
-	internal unsafe static void ClearCm6(a7k* target)
+	internal unsafe static void ClearErrors(a7k* target)
 	{
-		nwu((ErrorSink*)target);
+		Destroy((ErrorSink*)target);
 	}
 
 	[SpecialName]
-	internal unsafe static a7k* AppendA7k(a7k* target, a7k* source)
+	internal unsafe static a7k* AppendErrors(a7k* target, a7k* source)
 	{
-		oac((ErrorSink*)target, (ErrorSink*)source);
+		AppendCodes((ErrorSink*)target, (ErrorSink*)source);
 		return target;
 	}
 
-	internal unsafe static void ReleaseBliBuffer(TokenHandle* buffer)
+	internal unsafe static void ReleaseTokenHandle(TokenHandle* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
-	internal unsafe static void* ReleaseBndHandle(NativeBuffer* buffer, uint flags)
+	internal unsafe static void* ReleaseNativeBufferWithFlags(NativeBuffer* buffer, uint flags)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 		// Bit 0 of flags also frees the object itself; without it only the contents are released.
 		if ((flags & 1u) != 0)
 		{
-			ncp(buffer);
+			Delete(buffer);
 		}
 		return buffer;
 	}
 
-	internal unsafe static void ReleaseBndBuffer(NativeBuffer* buffer)
+	internal unsafe static void ReleaseNativeBuffer(NativeBuffer* buffer)
 	{
 		HandleCell* cell = (HandleCell*)((nint)buffer + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
 	internal unsafe static void ReleaseBpeHandle(bpe* handle)
 	{
-		a((jg*)handle);
+		Destroy((jg*)handle);
 	}
 
-	internal unsafe static void* ReleaseAcmHandle(NativeContext* context, uint flags)
+	internal unsafe static void* ReleaseContextWithFlags(NativeContext* context, uint flags)
 	{
-		b(context);
+		Destroy(context);
 		if ((flags & 1u) != 0)
 		{
-			ncp(context);
+			Delete(context);
 		}
 		return context;
 	}
 
-	internal unsafe static void* ReleaseHandleWithFlag(NativeIndexHandle* handle, uint flags)
+	internal unsafe static void* ReleaseIndexWithFlags(NativeIndexHandle* handle, uint flags)
 	{
-		njd(handle);
+		Destroy(handle);
 		if ((flags & 1u) != 0)
 		{
-			ncp(handle);
+			Delete(handle);
 		}
 		return handle;
 	}
 
 	internal unsafe static void ReleaseAtcHandle(atc* handle)
 	{
-		c((bq8*)handle);
+		Destroy((bq8*)handle);
 	}
 
-	internal unsafe static void ReleaseA4aHandle(a4a* handle)
+	internal unsafe static void ReleaseTableMapHandle(TableMapHandle* handle)
 	{
-		nkd((b2m*)handle);
+		Destroy((TableMap*)handle);
 	}
 
-	internal unsafe static void ReleaseAxuObject(AxuBase* handle)
+	internal unsafe static void ReleaseSharedMap(SharedMap* handle)
 	{
-		c(handle);
+		Destroy(handle);
 	}
 
 	internal unsafe static a1f* GetA81Pointer(a81* source)
@@ -880,51 +882,51 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static cdu* GetCgbPointer(MapHandle* source)
+	internal unsafe static cdu* GetMapPointer(MapHandle* source)
 	{
 		cdu* result = (cdu*)(*(int*)source);
 		return result;
 	}
 
-	internal unsafe static StreamHandle* InitC0fEmpty(StreamHandle* handle)
+	internal unsafe static StreamHandle* InitStreamHandle(StreamHandle* handle)
 	{
 		*(int*)handle = 0;
 		*(int*)((nint)handle + 4) = 0;
 		return handle;
 	}
 
-	internal unsafe static e7* GetC0fPointer(StreamHandle* source)
+	internal unsafe static e7* GetStreamPointer(StreamHandle* source)
 	{
 		e7* result = (e7*)(*(int*)source);
 		return result;
 	}
 
-	internal unsafe static ListHandle* InitAdiEmpty(ListHandle* handle)
+	internal unsafe static ListHandle* InitListHandle(ListHandle* handle)
 	{
 		*(int*)handle = 0;
 		*(int*)((nint)handle + 4) = 0;
 		return handle;
 	}
 
-	internal unsafe static Handle* GetAb0Pointer(StackHandle* source)
+	internal unsafe static Handle* GetStackPointer(StackHandle* source)
 	{
 		Handle* result = (Handle*)(*(int*)source);
 		return result;
 	}
 
-	internal unsafe static SetHandle* InitBpvEmpty(SetHandle* handle)
+	internal unsafe static SetHandle* InitSetHandle(SetHandle* handle)
 	{
 		*(int*)handle = 0;
 		*(int*)((nint)handle + 4) = 0;
 		return handle;
 	}
 
-	internal unsafe static void ReleaseBqeBuffer(NativeBlock16* block)
+	internal unsafe static void ReleaseSharedVector(NativeBlock16* block)
 	{
-		b(block);
+		Destroy(block);
 	}
 
-	internal unsafe static uint GetBqeCount(NativeBlock16* block)
+	internal unsafe static uint GetSharedVectorCount(NativeBlock16* block)
 	{
 		int count;
 		if (*(int*)((nint)block + 4) == 0)
@@ -941,9 +943,9 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static TokenHandle* GetBqeItem(NativeBlock16* block, uint index)
+	internal unsafe static TokenHandle* GetSharedVectorItem(NativeBlock16* block, uint index)
 	{
-		// No bounds check; index must be below GetBqeCount.
+		// No bounds check; index must be below GetSharedVectorCount.
 		TokenHandle* result = (TokenHandle*)(*(int*)((nint)block + 4) + (int)(index * 8u));
 		return result;
 	}
@@ -967,25 +969,25 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static PoolHandle* InitCavEmpty(PoolHandle* handle)
+	internal unsafe static PoolHandle* InitPoolHandle(PoolHandle* handle)
 	{
 		*(int*)handle = 0;
 		*(int*)((nint)handle + 4) = 0;
 		return handle;
 	}
 
-	internal unsafe static cmx* GetCavPointer(PoolHandle* source)
+	internal unsafe static cmx* GetPoolPointer(PoolHandle* source)
 	{
 		cmx* result = (cmx*)(*(int*)source);
 		return result;
 	}
 
-	internal unsafe static void ReleaseMnBuffer(NativeArrayView* view)
+	internal unsafe static void ReleaseItemVector(NativeArrayView* view)
 	{
-		niq(view);
+		Destroy(view);
 	}
 
-	internal unsafe static uint GetMnCount(NativeArrayView* view)
+	internal unsafe static uint GetItemCount(NativeArrayView* view)
 	{
 		int count;
 		if (*(int*)((nint)view + 4) == 0)
@@ -1000,13 +1002,13 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static Item8* GetMnItem(NativeArrayView* view, uint index)
+	internal unsafe static Item8* GetItem(NativeArrayView* view, uint index)
 	{
 		Item8* result = (Item8*)(*(int*)((nint)view + 4) + (int)(index * 8u));
 		return result;
 	}
 
-	internal unsafe static uint GetCz7Count(NativeOffsetList* list)
+	internal unsafe static uint GetOffsetCount(NativeOffsetList* list)
 	{
 		int count;
 		if (*(int*)((nint)list + 4) == 0)
@@ -1022,13 +1024,13 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static uint* GetCz7Item(NativeOffsetList* list, uint index)
+	internal unsafe static uint* GetOffset(NativeOffsetList* list, uint index)
 	{
 		uint* result = (uint*)(*(int*)((nint)list + 4) + (int)(index * 4u));
 		return result;
 	}
 
-	internal unsafe static uint GetAuqCount(NativeTableData* table)
+	internal unsafe static uint GetNodeCount(NativeTableData* table)
 	{
 		int count;
 		if (*(int*)((nint)table + 4) == 0)
@@ -1038,24 +1040,24 @@ internal partial class Module1
 		else
 		{
 			// Items are 88 bytes; a 176-byte span gives 2.
-			count = (*(int*)((nint)table + 8) - *(int*)((nint)table + 4)) / 88;
+			count = (*(int*)((nint)table + 8) - *(int*)((nint)table + 4)) / NodeSize;
 		}
 		uint result = (uint)count;
 		return result;
 	}
 
-	internal unsafe static NativeNodeData* GetAuqItem(NativeTableData* table, uint index)
+	internal unsafe static NativeNodeData* GetNode(NativeTableData* table, uint index)
 	{
-		NativeNodeData* result = (NativeNodeData*)(*(int*)((nint)table + 4) + (int)(index * 88u));
+		NativeNodeData* result = (NativeNodeData*)(*(int*)((nint)table + 4) + (int)(index * NodeSize));
 		return result;
 	}
 
-	internal unsafe static void ReleaseCzyBuffer(NativeSpan* span)
+	internal unsafe static void ReleaseSpan(NativeSpan* span)
 	{
-		b(span);
+		Destroy(span);
 	}
 
-	internal unsafe static uint GetCzyLength(NativeSpan* span)
+	internal unsafe static uint GetSpanLength(NativeSpan* span)
 	{
 		int length;
 		if (*(int*)((nint)span + 4) == 0)
@@ -1071,7 +1073,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static byte* GetCzyByte(NativeSpan* span, uint index)
+	internal unsafe static byte* GetSpanByte(NativeSpan* span, uint index)
 	{
 		byte* result = (byte*)(*(int*)((nint)span + 4) + (int)index);
 		return result;
@@ -1079,12 +1081,12 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseJgBuffer(jg* buffer)
 	{
-		a(buffer);
+		Destroy(buffer);
 	}
 
 	internal unsafe static void ReleaseBedBuffer(bed* list)
 	{
-		b(list);
+		Destroy(list);
 	}
 
 	internal unsafe static uint GetBedCount(bed* list)
@@ -1112,61 +1114,61 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseBq8Buffer(bq8* buffer)
 	{
-		c(buffer);
+		Destroy(buffer);
 	}
 
-	internal unsafe static void ReleaseB2mBuffer(b2m* buffer)
+	internal unsafe static void ReleaseTableMap(TableMap* buffer)
 	{
-		nkd(buffer);
+		Destroy(buffer);
 	}
 
-	internal unsafe static b2m.a* GetB2mFirst(b2m* list, b2m.a* first)
+	internal unsafe static TableMap.Iterator* GetTableMapBegin(TableMap* list, TableMap.Iterator* first)
 	{
 		*(int*)first = *(int*)((nint)list + 4);
 		return first;
 	}
 
-	internal unsafe static TokenHandle* InitBliEmpty(TokenHandle* handle)
+	internal unsafe static TokenHandle* InitTokenHandle(TokenHandle* handle)
 	{
 		*(int*)handle = 0;
 		*(int*)((nint)handle + 4) = 0;
 		return handle;
 	}
 
-	internal unsafe static er* GetBliPointer(TokenHandle* source)
+	internal unsafe static er* GetTokenPointer(TokenHandle* source)
 	{
 		er* result = (er*)(*(int*)source);
 		return result;
 	}
 
-	internal unsafe static void ReleaseHBuffer(NativeIndexHandle* handle)
+	internal unsafe static void ReleaseIndex(NativeIndexHandle* handle)
 	{
-		njd(handle);
+		Destroy(handle);
 	}
 
-	internal unsafe static vg* GetHFirst(NativeIndexHandle* handle, vg* cursor)
+	internal unsafe static IndexCursor* GetIndexBegin(NativeIndexHandle* handle, IndexCursor* cursor)
 	{
 		*(int*)cursor = *(int*)((nint)handle + 4);
 		return cursor;
 	}
 
-	internal unsafe static vg* GetHSecond(NativeIndexHandle* handle, vg* cursor)
+	internal unsafe static IndexCursor* GetIndexEnd(NativeIndexHandle* handle, IndexCursor* cursor)
 	{
 		*(int*)cursor = *(int*)((nint)handle + 8);
 		return cursor;
 	}
 
-	internal unsafe static NativeRecord124* GetVgPointer(vg* cursor)
+	internal unsafe static NativeRecord124* GetCursorRecord(IndexCursor* cursor)
 	{
 		NativeRecord124* result = (NativeRecord124*)(*(int*)cursor);
 		return result;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool AreUkEqual(uk* left, uk* right)
+	internal unsafe static bool NotEquals(uk* left, uk* right)
 	{
 		int same;
-		// Despite the name, this returns true when the two pointers differ.
+		// True when the two pointers differ.
 		if (*(int*)left == *(int*)right)
 		{
 			same = 1;
@@ -1187,17 +1189,17 @@ internal partial class Module1
 		return (byte)different != 0;
 	}
 
-	internal unsafe static StateBody* GetB2maStateBody(b2m.a* node)
+	internal unsafe static TableMapEntry* GetTableMapEntry(TableMap.Iterator* node)
 	{
-		StateBody* result = (StateBody*)(*(int*)node + 12);
+		TableMapEntry* result = (TableMapEntry*)(*(int*)node + 12);
 		return result;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool AreB2maEqual(b2m.a* left, b2m.a* right)
+	internal unsafe static bool NotEquals(TableMap.Iterator* left, TableMap.Iterator* right)
 	{
 		int same;
-		// Also returns true on inequality, like AreUkEqual.
+		// Also true when the two pointers differ.
 		if (*(int*)left == *(int*)right)
 		{
 			same = 1;
@@ -1218,40 +1220,40 @@ internal partial class Module1
 		return (byte)different != 0;
 	}
 
-	internal unsafe static void ReleaseCrwBuffer(HandlePart* part)
+	internal unsafe static void ReleaseHandlePart(HandlePart* part)
 	{
 		// The handle cell sits 4 bytes into a sub-object at offset 16.
 		HandleCell* cell = (HandleCell*)((nint)part + 16 + 4);
 		if (*(int*)cell != 0)
 		{
-			c(*(int*)cell);
+			ReleaseShared(*(int*)cell);
 		}
 	}
 
-	internal unsafe static a5s* GetAt7aPointer(at7.HandleHolder* holder)
+	internal unsafe static a5s* GetSharedMapKey(SharedMapNode* holder)
 	{
 		a5s* result = (a5s*)((nint)holder + 12);
 		return result;
 	}
 
-	internal unsafe static AxuBase.a* GetAxuFirst(AxuBase* owner, AxuBase.a* cursor)
+	internal unsafe static SharedMap.Iterator* GetSharedMapBegin(SharedMap* owner, SharedMap.Iterator* cursor)
 	{
 		*(int*)cursor = *(int*)((nint)owner + 4);
 		return cursor;
 	}
 
-	internal unsafe static AxuBase.a* GetAxuWithKey(AxuBase* owner, AxuBase.a* cursor, a5s* key)
+	internal unsafe static SharedMap.Iterator* FindInSharedMap(SharedMap* owner, SharedMap.Iterator* cursor, a5s* key)
 	{
-		*(int*)cursor = (int)a(owner, key);
+		*(int*)cursor = (int)Find(owner, key);
 		return cursor;
 	}
 
-	internal unsafe static NativeSliceHandle* PassThroughBst(NativeSliceHandle* handle)
+	internal unsafe static NativeSliceHandle* PassThrough(NativeSliceHandle* handle)
 	{
 		return handle;
 	}
 
-	internal unsafe static TextHandle* InitCbjEmpty(TextHandle* handle)
+	internal unsafe static TextHandle* InitTextHandle(TextHandle* handle)
 	{
 		*(int*)handle = 0;
 		*(int*)((nint)handle + 4) = 0;
@@ -1259,25 +1261,25 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal unsafe static NativeTransferHandle* PassThroughA69(NativeTransferHandle* target, NativeTransferHandle* source)
+	internal unsafe static NativeTransferHandle* PassThrough(NativeTransferHandle* target, NativeTransferHandle* source)
 	{
 		return target;
 	}
 
-	internal unsafe static RangeCursor* GetBqeFirstCgz(NativeBlock16* block, RangeCursor* cursor)
+	internal unsafe static RangeCursor* GetSharedVectorBegin(NativeBlock16* block, RangeCursor* cursor)
 	{
 		*(int*)cursor = *(int*)((nint)block + 4);
 		return cursor;
 	}
 
-	internal unsafe static RangeCursor* GetBqeLastCgz(NativeBlock16* block, RangeCursor* cursor)
+	internal unsafe static RangeCursor* GetSharedVectorEnd(NativeBlock16* block, RangeCursor* cursor)
 	{
 		*(int*)cursor = *(int*)((nint)block + 8);
 		return cursor;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool InitBqeCapacity(NativeBlock16* block, uint capacity)
+	internal unsafe static bool InitSharedVector(NativeBlock16* block, uint capacity)
 	{
 		*(int*)((nint)block + 4) = 0;
 		*(int*)((nint)block + 8) = 0;
@@ -1290,7 +1292,7 @@ internal partial class Module1
 		else
 		{
 			// 536870911 is the largest element count whose byte size (count * 8) still fits in a
-			// uint; larger capacities go to @as() instead of allocating.
+			// uint; larger capacities go to ThrowLengthError() instead of allocating.
 			uint maxCount = 536870911u;
 			uint limit;
 			if (0u < maxCount)
@@ -1303,11 +1305,11 @@ internal partial class Module1
 			}
 			if (limit < capacity)
 			{
-				@as();
+				ThrowLengthError();
 			}
 			else
 			{
-				*(int*)((nint)block + 4) = (int)a(capacity, 0);
+				*(int*)((nint)block + 4) = (int)Allocate(capacity, 0);
 				*(int*)((nint)block + 8) = *(int*)((nint)block + 4);
 				*(int*)((nint)block + 12) = *(int*)((nint)block + 4) + (int)capacity * 8;
 			}
