@@ -105,7 +105,7 @@ public partial class NativeHandleOwner : IArchiveEntry, IDisposable
     /// Native memory is released only on explicit disposal; this class declares no finalizer, so an
     /// undisposed instance keeps its native memory.
     /// </summary>
-    protected virtual void Dispose2([MarshalAs(UnmanagedType.U1)]bool disposing)
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
     {
         if (disposing)
         {
@@ -116,7 +116,7 @@ public partial class NativeHandleOwner : IArchiveEntry, IDisposable
 
     public void Dispose()
     {
-        Dispose2(true);
+        Dispose(true);
         GC.SuppressFinalize(this);
     }
 }
@@ -368,12 +368,12 @@ public partial class BinaryArchive : IDisposable
     }
 
     /// <summary>
-    /// The finalizer passes false, but Dispose3 releases native memory either way, so an undisposed
-    /// archive is still freed on collection.
+    /// The finalizer passes false, but Dispose(bool) releases native memory either way, so an
+    /// undisposed archive is still freed on collection.
     /// </summary>
     ~BinaryArchive()
     {
-        Dispose3(false);
+        Dispose(false);
     }
 
     /// <summary>
@@ -440,7 +440,7 @@ public partial class BinaryArchive : IDisposable
         return retval;
     }
 
-    protected virtual void Dispose3([MarshalAs(UnmanagedType.U1)]bool disposing)
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
     {
         this.ReleaseNative();
         return;
@@ -448,7 +448,7 @@ public partial class BinaryArchive : IDisposable
 
     public void Dispose()
     {
-        Dispose3(true);
+        Dispose(true);
         // Suppressing finalization after explicit release keeps the finalizer from running
         // ReleaseNative a second time.
         GC.SuppressFinalize(this);
