@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 /// <summary>
 /// The fields and functions of the C++ module start-up that Module1 calls. Nothing starts them:
-/// Initialize (Pelrivia.UsbCore.Legacy.cs) is the entry a host would call. Two exit tables hold
+/// Initialize (Module1.ItemsAndInitialize.cs) is the entry a host would call. Two exit tables hold
 /// function pointers: the first (start rru, next free rrv, capacity rrs) runs when this domain
 /// goes, the second (rrr, rrt, rro) when the last domain goes.
 /// </summary>
