@@ -142,7 +142,7 @@ internal partial class Module1
                     bitIndex = index + start;
                 }
                 byte bit;
-                if (!a(stream, bitIndex))
+                if (!ReadBit(stream, bitIndex))
                 {
                     bit = 0;
                 }
@@ -190,7 +190,7 @@ internal partial class Module1
 
     internal static unsafe void ClearState(ClearableState* state)
     {
-        a((ClearableBase*)state);
+        ClearBaseState((ClearableBase*)state);
     }
 
     internal static unsafe TokenCell* GetCursor(EncoderContext* context)
@@ -282,13 +282,13 @@ internal partial class Module1
 
     internal static unsafe Store* ResetStore(Store* store)
     {
-        svl(store);
+        ClearStore(store);
         return store;
     }
 
     internal static unsafe Store* SetStoreTable(Store* store, RangeTableEntry* table)
     {
-        svl(store);
+        ClearStore(store);
         *(int*)((nint)store + 72) = (int)table;
         return store;
     }
@@ -302,7 +302,7 @@ internal partial class Module1
         *(long*)((nint)entry + 8) = -1L;
         *(int*)((nint)entry + 16) = 3;
         *(int*)((nint)entry + 24) = 0;
-        svl((Store*)((nint)entry + 28));
+        ClearStore((Store*)((nint)entry + 28));
         return entry;
     }
 
@@ -386,14 +386,14 @@ internal partial class Module1
 
     internal static unsafe void ResetNested(NestedHolder* holder)
     {
-        a((PointerField*)((nint)holder + 84));
+        ReleasePointerField((PointerField*)((nint)holder + 84));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsInRange(Buffer2* buffer)
     {
         uint length = (uint)(*(int*)buffer);
-        return d((byte*)*(int*)((nint)buffer + 4), length);
+        return IsUsableRange((byte*)*(int*)((nint)buffer + 4), length);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -476,7 +476,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseBlock(Block* block)
     {
-        a((ElementSlot*)((nint)block + 16));
+        ReleaseElementBlock((ElementSlot*)((nint)block + 16));
     }
 
     internal static unsafe BlockList* GetBlockList(BucketTable.Bucket* bucket)
@@ -492,7 +492,7 @@ internal partial class Module1
     {
         BucketTable.Bucket* head;
         z2.InitOptions optionsCopy = *options;
-        head = syg(table);
+        head = NewHeadNode(table);
         *(int*)((nint)table + 4) = (int)head;
         *(sbyte*)((nint)head + 37) = 1;
         *(int*)((nint)head + 4) = (int)head;
@@ -510,7 +510,7 @@ internal partial class Module1
 
     internal static unsafe HashTable.HashTableIterator* SetHead(HashTable* table, HashTable.HashTableIterator* iterator, BlockList* list)
     {
-        *(int*)iterator = (int)a(table, list);
+        *(int*)iterator = (int)NewNode(table, list);
         return iterator;
     }
 
@@ -580,9 +580,9 @@ internal partial class Module1
         // 4294967288, still fits in 32 bits.
         if (536870911u < count)
         {
-            @as();
+            ThrowLengthError();
         }
-        RangeCell* cells = a((NoOpCellB*)source, count);
+        RangeCell* cells = AllocateCells((NoOpCellB*)source, count);
         *(int*)((nint)source + 4) = (int)cells;
         *(int*)((nint)source + 8) = (int)cells;
         *(int*)((nint)source + 12) = (int)((int)count * 8 + (nint)cells);
@@ -600,7 +600,7 @@ internal partial class Module1
         {
             do
             {
-                syk(current);
+                ReleaseCell(current);
                 current = (RangeCell*)((nint)current + 8);
             }
             while ((nint)current != (nint)last);
@@ -623,12 +623,12 @@ internal partial class Module1
             {
                 do
                 {
-                    syk(current);
+                    ReleaseCell(current);
                     current = (RangeCell*)((nint)current + 8);
                 }
                 while ((nint)current != (nint)last);
             }
-            ucm((void*)*(int*)((nint)source + 4));
+            FreeMemory((void*)*(int*)((nint)source + 4));
         }
         *(int*)((nint)source + 4) = 0;
         *(int*)((nint)source + 8) = 0;
@@ -647,7 +647,7 @@ internal partial class Module1
 
     internal static unsafe void Deallocate(NoOpCellB* allocator, RangeCell* cells, uint count)
     {
-        ucm((void*)cells);
+        FreeMemory((void*)cells);
     }
 
     internal static unsafe byte* GetBytePointerAt(Buffer2* buffer, uint offset)
@@ -727,7 +727,7 @@ internal partial class Module1
 
     internal static unsafe void DeallocateSlot(BlockAllocator* allocator, BucketTable.Bucket* bucket, uint count)
     {
-        ucm((void*)bucket);
+        FreeMemory((void*)bucket);
     }
 
     internal static unsafe void ResetSlotTable(SlotTable* table, BucketTable.Bucket** slot)
@@ -753,13 +753,13 @@ internal partial class Module1
 
     internal static unsafe HashTable.HashTableIterator* DestroyHead(HashTable.HashTableIterator* iterator)
     {
-        sxx((HashTable.HashTableSlot*)iterator);
+        NextNode((HashTable.HashTableSlot*)iterator);
         return iterator;
     }
 
     internal static unsafe HashTable.HashTableIterator* ReleaseHead(HashTable.HashTableIterator* iterator)
     {
-        syh((HashTable.HashTableSlot*)iterator);
+        PreviousNode((HashTable.HashTableSlot*)iterator);
         return iterator;
     }
 
@@ -819,13 +819,13 @@ internal partial class Module1
 
     internal static unsafe HashTable.HashTableSlot* DestroySlot(HashTable.HashTableSlot* slot)
     {
-        sxx(slot);
+        NextNode(slot);
         return slot;
     }
 
     internal static unsafe HashTable.HashTableSlot* ReleaseSlot(HashTable.HashTableSlot* slot)
     {
-        syh(slot);
+        PreviousNode(slot);
         return slot;
     }
 
@@ -855,11 +855,11 @@ internal partial class Module1
             {
                 DestroyBucketChain(table, (BucketTable.Bucket*)*(int*)((nint)next + 8));
                 // The next link is read before this bucket is freed, because the bucket's memory
-                // is gone after ucm.
+                // is gone after FreeMemory.
                 next = (BucketTable.Bucket*)*(int*)next;
                 Block* block = (Block*)((nint)bucket + 12);
-                a((ElementSlot*)((nint)block + 16));
-                ucm((void*)bucket);
+                ReleaseElementBlock((ElementSlot*)((nint)block + 16));
+                FreeMemory((void*)bucket);
                 bucket = next;
             }
             while (*(sbyte*)((nint)next + 37) == 0);
@@ -880,7 +880,7 @@ internal partial class Module1
     internal static unsafe void DestroyBlock(BlockAllocator* allocator, BucketTable.Bucket* bucket)
     {
         Block* block = (Block*)((nint)bucket + 12);
-        a((ElementSlot*)((nint)block + 16));
+        ReleaseElementBlock((ElementSlot*)((nint)block + 16));
     }
 
     /// <summary>
@@ -1146,7 +1146,7 @@ internal partial class Module1
         {
             do
             {
-                syk(current);
+                ReleaseCell(current);
                 current = (RangeCell*)((nint)current + 8);
             }
             while ((nint)current != (nint)last);
@@ -1177,7 +1177,7 @@ internal partial class Module1
     internal static unsafe void ReleaseSlotBlock(BucketTable.Bucket* bucket)
     {
         Block* block = (Block*)((nint)bucket + 12);
-        a((ElementSlot*)((nint)block + 16));
+        ReleaseElementBlock((ElementSlot*)((nint)block + 16));
     }
 
     /// <summary>
@@ -1198,10 +1198,10 @@ internal partial class Module1
     internal static unsafe void* FreeSlot(BucketTable.Bucket* bucket, uint flags)
     {
         Block* block = (Block*)((nint)bucket + 12);
-        a((ElementSlot*)((nint)block + 16));
+        ReleaseElementBlock((ElementSlot*)((nint)block + 16));
         if ((flags & 1u) != 0u)
         {
-            ucm((void*)bucket);
+            FreeMemory((void*)bucket);
         }
         return (void*)bucket;
     }
@@ -1209,7 +1209,7 @@ internal partial class Module1
     internal static unsafe void ReleaseSlotCore(BucketTable.Bucket* bucket)
     {
         Block* block = (Block*)((nint)bucket + 12);
-        a((ElementSlot*)((nint)block + 16));
+        ReleaseElementBlock((ElementSlot*)((nint)block + 16));
     }
 
     internal static unsafe Descriptor2* GetDescriptor(SlotRef* slot)
@@ -1237,7 +1237,7 @@ internal partial class Module1
         {
             do
             {
-                syk(first);
+                ReleaseCell(first);
                 first = (RangeCell*)((nint)first + 8);
             }
             while ((nint)first != (nint)last);
@@ -1246,7 +1246,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyElement(NoOpCellB* allocator, RangeCell* cell)
     {
-        syk(cell);
+        ReleaseCell(cell);
     }
 
     internal static unsafe void* GetNull(NullMarkerA* marker, NullFlag* flag)
@@ -1322,7 +1322,7 @@ internal partial class Module1
 
     internal static unsafe void Destroy(RangeCell* cell)
     {
-        syk(cell);
+        ReleaseCell(cell);
     }
 
     /// <summary>
@@ -1331,10 +1331,10 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void* DestroyAndFree(RangeCell* cell, uint flags)
     {
-        syk(cell);
+        ReleaseCell(cell);
         if ((flags & 1u) != 0u)
         {
-            ucm((void*)cell);
+            FreeMemory((void*)cell);
         }
         return (void*)cell;
     }
@@ -1364,12 +1364,12 @@ internal partial class Module1
 
     internal static unsafe sbyte* GetCaxName(NameSource* source)
     {
-        return a((ListBuffer2*)((nint)source + 12));
+        return GetStringChars((ListBuffer2*)((nint)source + 12));
     }
 
     internal static unsafe sbyte* GetClcName(NameHolder* holder)
     {
-        return a((ListBuffer2*)((nint)holder + 12));
+        return GetStringChars((ListBuffer2*)((nint)holder + 12));
     }
 
     internal static unsafe void SetKind(TransformState* state, RecordKind2 kind)
@@ -1379,12 +1379,12 @@ internal partial class Module1
 
     internal static unsafe void SetFirstDescriptor(TransformState* state, ManagedBuffer* buffer)
     {
-        tqw((ManagedBuffer*)((nint)state + 8), buffer);
+        AssignManagedBuffer((ManagedBuffer*)((nint)state + 8), buffer);
     }
 
     internal static unsafe void SetSecondDescriptor(TransformState* state, ManagedBuffer* buffer)
     {
-        tqw((ManagedBuffer*)((nint)state + 64), buffer);
+        AssignManagedBuffer((ManagedBuffer*)((nint)state + 64), buffer);
     }
 
     internal static unsafe uint GetSizedValue(SizedValue* value)

@@ -188,16 +188,16 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseBomTable(BomTable* A)
 	{
-		tyw((Bt0Node*)A);
+		FreeItemQueue((Bt0Node*)A);
 	}
 
 	/// <summary>
-	/// The first 16 bytes are assigned as a Buffer3 through txr, so the copy may reallocate the
+	/// The first 16 bytes are assigned as a Buffer3 through AssignRecordList, so the copy may reallocate the
 	/// destination; only the trailing int is copied directly.
 	/// </summary>
 	internal unsafe static Ax0Record* CopyAx0Record(Ax0Record* A, Ax0Record* A_1)
 	{
-		txr((Buffer3*)A, (Buffer3*)A_1);
+		AssignRecordList((Buffer3*)A, (Buffer3*)A_1);
 		*(int*)((long)A + 16L) = *(int*)((long)A_1 + 16L);
 		return A;
 	}
@@ -230,7 +230,7 @@ internal partial class Module1
 
 	internal unsafe static void AddC6zItem(C6zRecord* A, C9qState* A_1)
 	{
-		a((Av1Table*)A, A_1);
+		AppendState((Av1Table*)A, A_1);
 	}
 
 	internal unsafe static void ReleaseC6zRecord(C6zRecord* A)
@@ -264,10 +264,10 @@ internal partial class Module1
 	/// </summary>
 	internal static void RunInitializers()
 	{
-		uci();
-		p();
-		u();
-		v();
+		InitGlobalHolders1();
+		InitGlobalHolders2();
+		InitGlobalHolders3();
+		InitGlobalHolders4();
 	}
 
 	internal unsafe static CqfQueue* InitCqfQueue(CqfQueue* A)
@@ -352,11 +352,11 @@ internal partial class Module1
 		{
 			uint num = (uint)(*(int*)((long)A_1 + 4L));
 			int result = 0;
-			// An unallocated or zero-length source clears the destination through txe instead of
+			// An unallocated or zero-length source clears the destination through ClearBytes instead of
 			// copying.
 			if (num == 0u || ((*(int*)((long)A_1 + 8L)) - (int)num == 0))
 			{
-				txe(A);
+				ClearBytes(A);
 			}
 			else
 			{
@@ -416,7 +416,7 @@ internal partial class Module1
 						uint num8 = (uint)(*(int*)((long)A + 4L));
 						if (num8 != 0u)
 						{
-							ucm((void*)((ulong)num8));
+							FreeMemory((void*)((ulong)num8));
 						}
 						if (AllocateBuffer(A, (uint)CountBytes(A_1)))
 						{
@@ -475,8 +475,8 @@ internal partial class Module1
 		if (num != 0u)
 		{
 			DefaultValue2 param = new DefaultValue2();
-			a((B1tBlock*)num, (B1tBlock*)(*(int*)((long)A + 8L)), (MapCopier*)A, param);
-			ucm((void*)((ulong)(*(int*)((long)A + 4L))));
+			DestroyTableRange((B1tBlock*)num, (B1tBlock*)(*(int*)((long)A + 8L)), (MapCopier*)A, param);
+			FreeMemory((void*)((ulong)(*(int*)((long)A + 4L))));
 		}
 		*(int*)((long)A + 4L) = 0;
 		*(int*)((long)A + 8L) = 0;
@@ -502,22 +502,22 @@ internal partial class Module1
 
 	internal unsafe static void AddBomItem(BomTable* A, BttItem* A_1)
 	{
-		a((Bt0Node*)A, A_1);
+		PushItem((Bt0Node*)A, A_1);
 	}
 
 	internal unsafe static void ResetBomTable(BomTable* A)
 	{
-		tyz((Bt0Node*)A);
+		ClearItemQueue((Bt0Node*)A);
 	}
 
 	internal unsafe static void DisposeBt0Node(Bt0Node* A)
 	{
-		tyw(A);
+		FreeItemQueue(A);
 	}
 
 	internal unsafe static void ReleaseBt0Node(Bt0Node* A)
 	{
-		tyw(A);
+		FreeItemQueue(A);
 	}
 
 	internal unsafe static SpTree.SpANode* GetEndA(SpTree* A, SpTree.SpANode* A_1)
@@ -725,12 +725,12 @@ internal partial class Module1
 			return false;
 		}
 		// 71582788 is 4294967295 / 60 rounded down, the largest count of 60-byte elements whose
-		// byte size fits in 32 bits; larger requests go to r().
+		// byte size fits in 32 bits; larger requests go to ThrowLengthError().
 		if (A_1 > 71582788u)
 		{
-			r();
+			ThrowLengthError();
 		}
-		B1tBlock* ptr = a((MapCopier*)A, A_1);
+		B1tBlock* ptr = AllocateTables((MapCopier*)A, A_1);
 		*(int*)((long)A + 4L) = (int)ptr;
 		*(int*)((long)A + 8L) = (int)ptr;
 		*(int*)((long)A + 12L) = (int)(A_1 * 60u) + (int)ptr;
@@ -743,8 +743,8 @@ internal partial class Module1
 		if (num != 0u)
 		{
 			DefaultValue2 param = new DefaultValue2();
-			a((B1tBlock*)num, (B1tBlock*)(*(int*)((long)A + 8L)), (MapCopier*)A, param);
-			ucm((void*)((ulong)(*(int*)((long)A + 4L))));
+			DestroyTableRange((B1tBlock*)num, (B1tBlock*)(*(int*)((long)A + 8L)), (MapCopier*)A, param);
+			FreeMemory((void*)((ulong)(*(int*)((long)A + 4L))));
 		}
 		*(int*)((long)A + 4L) = 0;
 		*(int*)((long)A + 8L) = 0;
@@ -782,13 +782,13 @@ internal partial class Module1
 
 	internal unsafe static SpTree.SpANode* FindA(SpTree* A, SpTree.SpANode* A_1, byte* A_2)
 	{
-		*(int*)A_1 = (int)a(A, A_2);
+		*(int*)A_1 = (int)FindNode(A, A_2);
 		return A_1;
 	}
 
 	internal unsafe static SpTree.SpBNode* FindB(SpTree* A, SpTree.SpBNode* A_1, byte* A_2)
 	{
-		*(int*)A_1 = (int)a(A, A_2);
+		*(int*)A_1 = (int)FindNode(A, A_2);
 		return A_1;
 	}
 
@@ -808,7 +808,7 @@ internal partial class Module1
 				ptr = (DcxNode.NodeRef*)(*(int*)ptr);
 				Header2* address = (Header2*)((long)A_1 + 12L);
 				ClearVector((Ax0Record*)((long)address + 4L));
-				ucm(A_1);
+				FreeMemory(A_1);
 				A_1 = ptr;
 			}
 			while (*(sbyte*)((long)ptr + 37L) == 0);
@@ -932,7 +932,7 @@ internal partial class Module1
 		{
 			do
 			{
-				tww(ptr);
+				ClearScratchBlock(ptr);
 				ptr = (ScratchBlock*)((long)ptr + 124L);
 			}
 			while (ptr != A_2);
@@ -941,7 +941,7 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateScratch(StackCopier* A, ScratchBlock* A_1, uint A_2)
 	{
-		ucm(A_1);
+		FreeMemory(A_1);
 	}
 
 	internal unsafe static ScratchBlock* GetCofValue(CofCursor* A)
@@ -993,12 +993,12 @@ internal partial class Module1
 	internal unsafe static void DestroyAivRange(AivTable* A, B1tBlock* A_1, B1tBlock* A_2)
 	{
 		DefaultValue2 param = new DefaultValue2();
-		a(A_1, A_2, (MapCopier*)A, param);
+		DestroyTableRange(A_1, A_2, (MapCopier*)A, param);
 	}
 
 	internal unsafe static void DeallocateTables(MapCopier* A, B1tBlock* A_1, uint A_2)
 	{
-		ucm(A_1);
+		FreeMemory(A_1);
 	}
 
 	/// <summary>
@@ -1043,12 +1043,12 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateBttItem(CursorCopier* A, BttItem* A_1, uint A_2)
 	{
-		ucm(A_1);
+		FreeMemory(A_1);
 	}
 
 	/// <summary>
 	/// ptr is set to null only after construction returns, so the finally block reaches NoOp only
-	/// if a() throws. A null destination constructs nothing.
+	/// if ConstructItem() throws. A null destination constructs nothing.
 	/// </summary>
 	internal unsafe static void ConstructBttItem(CursorCopier* A, BttItem* A_1, BttItem* A_2)
 	{
@@ -1058,7 +1058,7 @@ internal partial class Module1
 		{
 			if (A_1 != null)
 			{
-				a(A_1, A_2);
+				ConstructItem(A_1, A_2);
 				ptr = null;
 			}
 		}
@@ -1073,12 +1073,12 @@ internal partial class Module1
 
 	internal unsafe static void DestroyBttItem(CursorCopier* A, BttItem* A_1)
 	{
-		b(A_1);
+		DestroyItem(A_1);
 	}
 
 	internal unsafe static void DeallocateHandles(AhsBlockList* A, BttItem** A_1, uint A_2)
 	{
-		ucm(A_1);
+		FreeMemory(A_1);
 	}
 
 	internal unsafe static void NoOpHandleDestroy(AhsBlockList* A, BttItem** A_1)
@@ -1134,7 +1134,7 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateNode(CrjNode* A, DcxNode.NodeRef* A_1, uint A_2)
 	{
-		ucm(A_1);
+		FreeMemory(A_1);
 	}
 
 	internal unsafe static void DestroyNode(CrjNode* A, DcxNode.NodeRef* A_1)
@@ -1155,13 +1155,13 @@ internal partial class Module1
 
 	internal unsafe static SpTree.SpANode* AdvanceSpANode(SpTree.SpANode* A)
 	{
-		tyg((SpTree.SpBNode*)A);
+		NextNode((SpTree.SpBNode*)A);
 		return A;
 	}
 
 	internal unsafe static SpTree.SpANode* RetreatSpANode(SpTree.SpANode* A)
 	{
-		tzz((SpTree.SpBNode*)A);
+		PreviousNode((SpTree.SpBNode*)A);
 		return A;
 	}
 
@@ -1309,13 +1309,13 @@ internal partial class Module1
 
 	internal unsafe static SpTree.SpBNode* AdvanceSpBNode(SpTree.SpBNode* A)
 	{
-		tyg(A);
+		NextNode(A);
 		return A;
 	}
 
 	internal unsafe static SpTree.SpBNode* RetreatSpBNode(SpTree.SpBNode* A)
 	{
-		tzz(A);
+		PreviousNode(A);
 		return A;
 	}
 

@@ -18,8 +18,8 @@ internal partial class Module1
     		do
     		{
     			*(int*)result = *(int*)current;
-    			tqw((ManagedBuffer*)((nint)result + 4), (ManagedBuffer*)((nint)result + offset + 4));
-    			tqw((ManagedBuffer*)((nint)result + 32), (ManagedBuffer*)((nint)current + 32));
+    			AssignManagedBuffer((ManagedBuffer*)((nint)result + 4), (ManagedBuffer*)((nint)result + offset + 4));
+    			AssignManagedBuffer((ManagedBuffer*)((nint)result + 32), (ManagedBuffer*)((nint)current + 32));
     			result = (B1tBlock*)((nint)result + 60);
     			current = (B1tBlock*)((nint)current + 60);
     		}
@@ -43,7 +43,7 @@ internal partial class Module1
     	{
     		if (pNew != null)
     		{
-    			a(pNew, source);
+    			CopyScratchBlock(pNew, source);
     		}
     		success = true;
     	}
@@ -58,7 +58,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyScratchBlock(ScratchBlock* thisArg)
     {
-    	tww(thisArg);
+    	ClearScratchBlock(thisArg);
     }
 
     /// <summary>
@@ -67,10 +67,10 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void* DeleteScratchBlock(ScratchBlock* thisArg, uint uFlags)
     {
-    	tww(thisArg);
+    	ClearScratchBlock(thisArg);
     	if ((uFlags & 1) != 0)
     	{
-    		ucm(thisArg);
+    		FreeMemory(thisArg);
     	}
     	return thisArg;
     }
@@ -171,8 +171,8 @@ internal partial class Module1
             do
             {
                 *(int*)destination = *(int*)current;
-                tqw((ManagedBuffer*)((nint)destination + 4), (ManagedBuffer*)((nint)current + 4));
-                tqw((ManagedBuffer*)((nint)destination + 32), (ManagedBuffer*)((nint)current + 32));
+                AssignManagedBuffer((ManagedBuffer*)((nint)destination + 4), (ManagedBuffer*)((nint)current + 4));
+                AssignManagedBuffer((ManagedBuffer*)((nint)destination + 32), (ManagedBuffer*)((nint)current + 32));
                 destination = (B1tBlock*)((nint)destination + 60);
                 current = (B1tBlock*)((nint)current + 60);
             }
@@ -200,7 +200,7 @@ internal partial class Module1
     	nint res = (int)size + (nint)destination;
     	if (size > 0)
     	{
-    		b((void*)destination, size, (void*)thisArg, size);
+    		MoveMemoryChecked((void*)destination, size, (void*)thisArg, size);
     	}
     	return (byte*)res;
     }
@@ -221,7 +221,7 @@ internal partial class Module1
     	nint num = size + (nint)destination;
     	if (size > 0)
     	{
-    		b((void*)destination, (uint)size, (void*)thisArg, (uint)size);
+    		MoveMemoryChecked((void*)destination, (uint)size, (void*)thisArg, (uint)size);
     	}
     	return (byte*)num;
     }
@@ -300,7 +300,7 @@ internal partial class Module1
     	nint res = (int)size + (nint)destination;
     	if (size > 0)
     	{
-    		b((void*)destination, size, (void*)thisArg, size);
+    		MoveMemoryChecked((void*)destination, size, (void*)thisArg, size);
     	}
     	return (byte*)res;
     }
@@ -327,7 +327,7 @@ internal partial class Module1
     	nint res = size + (nint)destination;
     	if (size > 0)
     	{
-    		b((void*)destination, (uint)size, (void*)thisArg, (uint)size);
+    		MoveMemoryChecked((void*)destination, (uint)size, (void*)thisArg, (uint)size);
     	}
     	return (byte*)res;
     }
@@ -339,7 +339,7 @@ internal partial class Module1
     	nint num = (int)size + (nint)destination;
     	if (size > 0)
     	{
-    		b((void*)destination, size, (void*)thisArg, size);
+    		MoveMemoryChecked((void*)destination, size, (void*)thisArg, size);
     	}
     	return (byte*)num;
     }
@@ -450,7 +450,7 @@ internal partial class Module1
 
     internal static unsafe void SetItemBuffer(BttItem* thisArg, ManagedBuffer* sb)
     {
-    	tqw((ManagedBuffer*)((nint)thisArg + 108), sb);
+    	AssignManagedBuffer((ManagedBuffer*)((nint)thisArg + 108), sb);
     	TouchState((State*)((nint)thisArg + 136));
     }
 
@@ -461,7 +461,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void CopyItem(BttItem* thisArg, ScratchBlock* p)
     {
-        a(thisArg, p);
+        TakeItemValues(thisArg, p);
         SettleState((State*)((nint)thisArg + 4));
         SettleState((State*)((nint)thisArg + 16));
         SettleState((State*)((nint)thisArg + 28));
@@ -514,8 +514,8 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void InitHeader(Header* thisArg, ScratchBlock* p)
     {
-    	a(thisArg, p);
-    	a((Anchor*)thisArg, 0u, 0u);
+    	InitHeaderAnchor(thisArg, p);
+    	ResizeWords((Anchor*)thisArg, 0u, 0u);
     	ClearState((State*)((nint)thisArg + 16));
     	*(int*)((nint)thisArg + 24) = 0;
     	ClearState((State*)((nint)thisArg + 28));
@@ -525,12 +525,12 @@ internal partial class Module1
 
     internal static unsafe void ResizeAnchor(Anchor* thisArg, uint uCount)
     {
-    	a(thisArg, uCount, 0u);
+    	ResizeWords(thisArg, uCount, 0u);
     }
 
     internal static unsafe uint* CopyAnchorRange(Anchor* thisArg, DfcCursor first, DfcCursor last, uint* bucket)
     {
-    	return b(first, last, bucket, (SetCopier*)thisArg);
+    	return CopyWordsInto(first, last, bucket, (SetCopier*)thisArg);
     }
 
     internal static unsafe DefaultValue2 GetDfcTag(DfcCursor* thisArg, uint** ____unnamed00)
@@ -649,7 +649,7 @@ internal partial class Module1
 
     internal static unsafe void SetRecordBuffer(Record88* thisArg, ManagedBuffer* _csym)
     {
-    	tqw((ManagedBuffer*)((nint)thisArg + 60), _csym);
+    	AssignManagedBuffer((ManagedBuffer*)((nint)thisArg + 60), _csym);
     }
 
     /// <summary>
@@ -687,7 +687,7 @@ internal partial class Module1
     internal static unsafe void InsertPairs(CqfQueue* thisArg, Flags f, MzCursor first, MzCursor last)
     {
     	Buffer __formal = default(Buffer);
-    	a(thisArg, f, first, last, __formal);
+    	InsertPairRange(thisArg, f, first, last, __formal);
     }
 
     internal static unsafe Policy* PassPolicyPairCursor(Policy* result, MzCursor* iter)
@@ -1023,7 +1023,7 @@ internal partial class Module1
     internal static bool ShouldInitialize()
     {
         int result;
-        if (h() && !rqz || g() && !rrb && (int)ssg == 0)
+        if (IsDefaultDomain() && !rqz || IsOtherDomain() && !rrb && (int)ssg == 0)
         {
             result = 1;
         }
@@ -1077,19 +1077,19 @@ internal partial class Module1
     internal static unsafe void InitializeDefaultDomain(Host* __gcbackptr)
     {
     	SetHolderText((Holder*)__gcbackptr, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-    	o();
+    	InitializeDefaultDomainCore();
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void RegisterUnloadEvents(Host* __gcbackptr)
     {
     	SetHolderText((Holder*)__gcbackptr, "The C++ module failed to load during registration for the unload events.\n");
-    	a(new System.EventHandler(OnDomainUnload));
+    	RegisterUnloadHandler(new System.EventHandler(OnDomainUnload));
     }
 
     internal static void RunDomainCleanup()
     {
-    	da();
+    	RunDomainExits();
     }
 
     /// <summary>
@@ -1098,11 +1098,11 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int UninitializeDefaultDomain(void* i_fUnloadEventAlreadySignalled)
     {
-    	db();
+    	RunProcessExits();
     	rqz = false;
     	if (rrk)
     	{
-    		ucz();
+    		StopNative();
     		ssg = (Phase)0;
     		rrk = false;
     	}
@@ -1125,10 +1125,10 @@ internal partial class Module1
     		// The decrement result is captured before the cleanup runs, so the decision to do the
     		// final step cannot be changed by anything the cleanup does to the counter.
     		bool flag = System.Threading.Interlocked.Decrement(ref rrc) == 0;
-    		da();
+    		RunDomainExits();
     		if ((byte)(flag ? 1 : 0) != 0)
     		{
-    			ubp();
+    			UninitializeLastDomain();
     		}
     	}
     }
@@ -1145,13 +1145,13 @@ internal partial class Module1
     		RunDomainCleanup();
     		if (flag)
     		{
-    			ubp();
+    			UninitializeLastDomain();
     		}
     		return;
     	}
     	catch (System.Exception ex2)
     	{
-    		a(ex, ex2);
+    		ThrowCleanupFailure(ex, ex2);
     		return;
     	}
     }
@@ -1177,7 +1177,7 @@ internal partial class Module1
     			System.Threading.Interlocked.Increment(ref rrc);
     			flag = true;
     		}
-    		c(__gcbackptr);
+    		LoadModule(__gcbackptr);
     		return;
     	}
     	catch (System.Exception ex)
@@ -1190,7 +1190,7 @@ internal partial class Module1
     		}
     		// The holder text at this point is the message for the step that failed, since each
     		// stage overwrites it before it starts.
-    		a(GetHolderText((Holder*)__gcbackptr), ex);
+    		ThrowLoadFailure(GetHolderText((Holder*)__gcbackptr), ex);
     		return;
     	}
     }
@@ -1245,17 +1245,17 @@ internal partial class Module1
 
     internal static unsafe void RegisterExitHandler()
     {
-    	a((delegate*<void>)(&dc));
+    	RegisterDomainExit((delegate*<void>)(&ExitHandler));
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static bool EnsureInitialized()
     {
-    	if (!d())
+    	if (!IsNativeStarted())
     	{
-    		ubr();
+    		StartNative();
     	}
-    	return d();
+    	return IsNativeStarted();
     }
 
     [System.Diagnostics.DebuggerStepThrough]
@@ -1269,7 +1269,7 @@ internal partial class Module1
     		// capacity of 32 stored next to it. Start and current both begin at the base of the
     		// block.
     		System.IntPtr value = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-    		rru = (delegate*<void>*)uca(value.ToPointer());
+    		rru = (delegate*<void>*)EncodePointer(value.ToPointer());
     		rrv = rru;
     		rrs = 32u;
     		result2 = 1;
@@ -1284,7 +1284,7 @@ internal partial class Module1
     	if (EnsureInitialized() == result)
     	{
     		System.IntPtr value = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-    		rrr = (delegate*<void>*)uca(value.ToPointer());
+    		rrr = (delegate*<void>*)EncodePointer(value.ToPointer());
     		rrt = rrr;
     		rro = 32u;
     		return 1;
@@ -1298,7 +1298,7 @@ internal partial class Module1
     internal static unsafe void InitBox(Box* thisArg, object asGCHandle)
     {
     	*(int*)thisArg = 0;
-    	a(thisArg, asGCHandle);
+    	SetBoxHandle(thisArg, asGCHandle);
     }
 
     [System.Diagnostics.DebuggerStepThrough]

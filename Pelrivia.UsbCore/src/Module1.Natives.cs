@@ -20,7 +20,7 @@ internal partial class Module1
     /// BitsToBytes and the bit within it by GetBitIndex, so the polarity decides which end of the
     /// byte bit 0 is.
     /// </summary>
-    internal static unsafe bool a(BitStream* stream, uint bitIndex)
+    internal static unsafe bool ReadBit(BitStream* stream, uint bitIndex)
     {
         uint bits = (uint)*(int*)((nint)stream + 8) + bitIndex;
         byte* data = (byte*)*(int*)stream;
@@ -28,26 +28,26 @@ internal partial class Module1
     }
 
     /// <summary>The first word of a handle record is its 16-bit handle.</summary>
-    internal static unsafe ushort tlw(ch7* record)
+    internal static unsafe ushort ReadHandleWord(ch7* record)
     {
         return *(ushort*)record;
     }
 
     /// <summary>A data range is usable when it has an address or is empty.</summary>
-    internal static unsafe bool d(byte* data, uint length)
+    internal static unsafe bool IsUsableRange(byte* data, uint length)
     {
         return data != null || length == 0;
     }
 
-    internal static unsafe bool a(int data, uint length)
+    internal static unsafe bool IsUsableRange(int data, uint length)
     {
-        return d((byte*)data, length);
+        return IsUsableRange((byte*)data, length);
     }
 
     // ---- 16-byte variant values (tag at 0, value at 8) ----
 
     /// <summary>Copies a variant: 0 on success, E_POINTER for a missing source.</summary>
-    internal static unsafe int a(ath* target, ath* source)
+    internal static unsafe int CopyVariant(ath* target, ath* source)
     {
         if (source == null)
         {
@@ -58,7 +58,7 @@ internal partial class Module1
         return 0;
     }
 
-    internal static unsafe void a(ckl* member)
+    internal static unsafe void ClearMember(ckl* member)
     {
         *(int*)member = 0;
     }
@@ -66,7 +66,7 @@ internal partial class Module1
     // ---- strings held in lists ----
 
     /// <summary>Appends a copy of the text to the list of string blocks at offset 4.</summary>
-    internal static unsafe void a(agg* list, ManagedBuffer* text)
+    internal static unsafe void AppendString(agg* list, ManagedBuffer* text)
     {
         ManagedBuffer* copy = (ManagedBuffer*)NativeRuntime.Alloc(28);
         CopyManagedBuffer(copy, text);
@@ -74,7 +74,7 @@ internal partial class Module1
     }
 
     /// <summary>Empties the list at offset 4; with release set its string blocks are freed too.</summary>
-    internal static unsafe void a(agg* list, bool release)
+    internal static unsafe void ClearStrings(agg* list, bool release)
     {
         byte* vector = (byte*)list + 4;
         if (release)
@@ -89,7 +89,7 @@ internal partial class Module1
     }
 
     /// <summary>The value of the list: how many strings it holds.</summary>
-    internal static unsafe dpt tqb(agg* list)
+    internal static unsafe dpt CountStrings(agg* list)
     {
         return (dpt)(VectorBytes((byte*)list + 4) / 4);
     }
@@ -129,13 +129,13 @@ internal partial class Module1
     }
 
     /// <summary>Reserves room for count bucket entries in the vector.</summary>
-    internal static unsafe void a(Context* entries, uint count)
+    internal static unsafe void ReserveBucketEntries(Context* entries, uint count)
     {
         VectorReserve(entries, count, 244);
     }
 
     /// <summary>Destroys the bucket entries and frees their storage.</summary>
-    internal static unsafe void tra(Context* entries)
+    internal static unsafe void DestroyBucketEntries(Context* entries)
     {
         for (byte* current = (byte*)*(int*)((nint)entries + 4); current != (byte*)*(int*)((nint)entries + 8); current += 244)
         {
@@ -156,7 +156,7 @@ internal partial class Module1
     }
 
     /// <summary>Copies the list of slots: the target gets its own copy of every slot.</summary>
-    internal static unsafe void a(dnx* target, dnx* source)
+    internal static unsafe void CopySlotList(dnx* target, dnx* source)
     {
         for (byte* current = (byte*)*(int*)((nint)source + 4); current != (byte*)*(int*)((nint)source + 8); current += 64)
         {
@@ -165,7 +165,7 @@ internal partial class Module1
     }
 
     /// <summary>Appends a copy of the item, a list of 28-byte strings, to the list of lists.</summary>
-    internal static unsafe void a(ary* lists, Collection.Item* item)
+    internal static unsafe void AppendItemCopy(ary* lists, Collection.Item* item)
     {
         byte* copy = VectorAppendSlot(lists, 16);
         NativeRuntime.Set(copy, 0, 16);
@@ -186,7 +186,7 @@ internal partial class Module1
     }
 
     /// <summary>Frees the cell's storage.</summary>
-    internal static unsafe void b(Cell* cell)
+    internal static unsafe void FreeCell(Cell* cell)
     {
         VectorFree(cell);
     }
@@ -211,7 +211,7 @@ internal partial class Module1
     }
 
     /// <summary>Destroys the blocks in [first, last).</summary>
-    internal static unsafe void a(B1tBlock* first, B1tBlock* last, MapCopier* copier, DefaultValue2 tag)
+    internal static unsafe void DestroyTableRange(B1tBlock* first, B1tBlock* last, MapCopier* copier, DefaultValue2 tag)
     {
         for (; first != last; first = (B1tBlock*)((nint)first + 60))
         {
@@ -220,12 +220,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void DestroyTableRange(B1tBlock* first, B1tBlock* last, MapCopier* copier, DefaultValue2 tag)
-    {
-        a(first, last, copier, tag);
-    }
-
-    internal static unsafe B1tBlock* a(MapCopier* copier, uint count)
+    internal static unsafe B1tBlock* AllocateTables(MapCopier* copier, uint count)
     {
         return (B1tBlock*)AllocateArray(count, 60);
     }
@@ -236,8 +231,8 @@ internal partial class Module1
         for (; first != last; first = (B1tBlock*)((nint)first + 60))
         {
             *(int*)destination = *(int*)first;
-            tqw((ManagedBuffer*)((nint)destination + 4), (ManagedBuffer*)((nint)first + 4));
-            tqw((ManagedBuffer*)((nint)destination + 32), (ManagedBuffer*)((nint)first + 32));
+            AssignManagedBuffer((ManagedBuffer*)((nint)destination + 4), (ManagedBuffer*)((nint)first + 4));
+            AssignManagedBuffer((ManagedBuffer*)((nint)destination + 32), (ManagedBuffer*)((nint)first + 32));
             destination = (B1tBlock*)((nint)destination + 60);
         }
         return destination;
@@ -299,7 +294,7 @@ internal partial class Module1
         *(int*)((nint)target + 20) = *(int*)((nint)source + 20);
         VectorAssignBytes((byte*)target + 24, (byte*)source + 24);
         NativeRuntime.Copy((byte*)target + 40, (byte*)source + 40, 20);
-        tqw((ManagedBuffer*)((nint)target + 60), (ManagedBuffer*)((nint)source + 60));
+        AssignManagedBuffer((ManagedBuffer*)((nint)target + 60), (ManagedBuffer*)((nint)source + 60));
     }
 
     internal static unsafe void CopyUintVector(Anchor* target, Anchor* source)
@@ -332,7 +327,7 @@ internal partial class Module1
     }
 
     /// <summary>Assigns the record list: the old records are destroyed and the source's copied.</summary>
-    internal static unsafe void txr(Buffer3* target, Buffer3* source)
+    internal static unsafe void AssignRecordList(Buffer3* target, Buffer3* source)
     {
         if (target == source)
         {
@@ -346,7 +341,7 @@ internal partial class Module1
     }
 
     /// <summary>Inserts the 8-byte pairs [first, last) at the end of the queue.</summary>
-    internal static unsafe void a(CqfQueue* queue, Flags position, MzCursor first, MzCursor last, Buffer tag)
+    internal static unsafe void InsertPairRange(CqfQueue* queue, Flags position, MzCursor first, MzCursor last, Buffer tag)
     {
         for (long* current = (long*)*(int*)&first; current != (long*)*(int*)&last; current++)
         {
@@ -357,7 +352,7 @@ internal partial class Module1
     // ---- uint vectors (Anchor) ----
 
     /// <summary>Resizes the vector to count words, new words taking value.</summary>
-    internal static unsafe void a(Anchor* words, uint count, uint value)
+    internal static unsafe void ResizeWords(Anchor* words, uint count, uint value)
     {
         uint size = VectorBytes(words) / 4;
         VectorReserve(words, count, 4);
@@ -370,7 +365,7 @@ internal partial class Module1
     }
 
     /// <summary>Copies the words [first, last) to raw storage at destination and returns its end.</summary>
-    internal static unsafe uint* b(DfcCursor first, DfcCursor last, uint* destination, SetCopier* copier)
+    internal static unsafe uint* CopyWordsInto(DfcCursor first, DfcCursor last, uint* destination, SetCopier* copier)
     {
         for (uint* current = (uint*)*(int*)&first; current != (uint*)*(int*)&last; current++)
         {
@@ -387,7 +382,7 @@ internal partial class Module1
     }
 
     /// <summary>Empties the byte vector, keeping its storage.</summary>
-    internal static unsafe void txe(ByteBuffer* bytes)
+    internal static unsafe void ClearBytes(ByteBuffer* bytes)
     {
         *(int*)((nint)bytes + 8) = *(int*)((nint)bytes + 4);
     }
@@ -435,7 +430,7 @@ internal partial class Module1
     // ---- 48-byte states (four ints, byte vectors at 16 and 32) ----
 
     /// <summary>Appends a copy of the state to the table.</summary>
-    internal static unsafe void a(Av1Table* table, C9qState* state)
+    internal static unsafe void AppendState(Av1Table* table, C9qState* state)
     {
         byte* copy = VectorAppendSlot(table, 48);
         NativeRuntime.Copy(copy, state, 16);
@@ -457,48 +452,38 @@ internal partial class Module1
     // ---- items (140 bytes) and scratch blocks (124 bytes) ----
 
     /// <summary>Copy-constructs an item.</summary>
-    internal static unsafe void a(BttItem* target, BttItem* source)
+    internal static unsafe void ConstructItem(BttItem* target, BttItem* source)
     {
         NativeRuntime.Copy(target, source, BttItemSize);
         NativeRuntime.Set((byte*)target + 108, 0, 28);
         CopyManagedBuffer((ManagedBuffer*)((nint)target + 108), (ManagedBuffer*)((nint)source + 108));
     }
 
-    internal static unsafe void ConstructItem(BttItem* target, BttItem* source)
-    {
-        a(target, source);
-    }
-
-    internal static unsafe void b(BttItem* item)
+    internal static unsafe void DestroyItem(BttItem* item)
     {
         DestroyManagedBuffer((ManagedBuffer*)((nint)item + 108));
     }
 
-    internal static unsafe void DestroyItem(BttItem* item)
-    {
-        b(item);
-    }
-
     /// <summary>Takes the item's values and states, the 108 bytes before its string, from the block.</summary>
-    internal static unsafe void a(BttItem* item, ScratchBlock* block)
+    internal static unsafe void TakeItemValues(BttItem* item, ScratchBlock* block)
     {
         NativeRuntime.Copy(item, block, 108);
     }
 
     /// <summary>Constructs the header's anchor part empty, its owner word naming the block.</summary>
-    internal static unsafe void a(Header* header, ScratchBlock* block)
+    internal static unsafe void InitHeaderAnchor(Header* header, ScratchBlock* block)
     {
         *(int*)header = (int)block;
         NativeRuntime.Set((byte*)header + 4, 0, 12);
     }
 
-    internal static unsafe void a(ScratchBlock* target, ScratchBlock* source)
+    internal static unsafe void CopyScratchBlock(ScratchBlock* target, ScratchBlock* source)
     {
         NativeRuntime.Copy(target, source, ScratchBlockSize);
     }
 
     /// <summary>Destroys the block: it reads as zero afterwards.</summary>
-    internal static unsafe void tww(ScratchBlock* block)
+    internal static unsafe void ClearScratchBlock(ScratchBlock* block)
     {
         NativeRuntime.Set(block, 0, ScratchBlockSize);
     }
@@ -507,7 +492,7 @@ internal partial class Module1
     {
         for (byte* current = (byte*)*(int*)&first; current != (byte*)*(int*)&last; current += ScratchBlockSize)
         {
-            a(destination, (ScratchBlock*)current);
+            CopyScratchBlock(destination, (ScratchBlock*)current);
             destination = (ScratchBlock*)((nint)destination + ScratchBlockSize);
         }
         return destination;
@@ -517,7 +502,7 @@ internal partial class Module1
     /// The item queue: a map of item blocks at 4, the map size at 8, the first index at 12 and the
     /// count at 16; each block holds one item.
     /// </summary>
-    internal static unsafe void a(Bt0Node* queue, BttItem* item)
+    internal static unsafe void PushItem(Bt0Node* queue, BttItem* item)
     {
         uint map = *(uint*)((nint)queue + 4);
         uint mapSize = *(uint*)((nint)queue + 8);
@@ -539,20 +524,20 @@ internal partial class Module1
             first = 0;
         }
         BttItem* block = (BttItem*)NativeRuntime.Alloc(BttItemSize);
-        a(block, item);
+        ConstructItem(block, item);
         ((int*)map)[first + count] = (int)block;
         *(int*)((nint)queue + 16) = (int)(count + 1);
     }
 
     /// <summary>Destroys and frees every item; the map is kept.</summary>
-    internal static unsafe void tyz(Bt0Node* queue)
+    internal static unsafe void ClearItemQueue(Bt0Node* queue)
     {
         int* map = (int*)*(int*)((nint)queue + 4);
         uint first = *(uint*)((nint)queue + 12);
         uint count = *(uint*)((nint)queue + 16);
         for (uint i = 0; i < count; i++)
         {
-            b((BttItem*)map[first + i]);
+            DestroyItem((BttItem*)map[first + i]);
             NativeRuntime.Free((void*)map[first + i]);
         }
         *(int*)((nint)queue + 12) = 0;
@@ -560,9 +545,9 @@ internal partial class Module1
     }
 
     /// <summary>Destroys every item and frees the map.</summary>
-    internal static unsafe void tyw(Bt0Node* queue)
+    internal static unsafe void FreeItemQueue(Bt0Node* queue)
     {
-        tyz(queue);
+        ClearItemQueue(queue);
         NativeRuntime.Free((void*)*(int*)((nint)queue + 4));
         *(int*)((nint)queue + 4) = 0;
         *(int*)((nint)queue + 8) = 0;
@@ -637,28 +622,28 @@ internal partial class Module1
         *iterator = node;
     }
 
-    internal static unsafe void tyg(SpTree.SpBNode* iterator)
+    internal static unsafe void NextNode(SpTree.SpBNode* iterator)
     {
         TreeNext((int*)iterator);
     }
 
-    internal static unsafe void tzz(SpTree.SpBNode* iterator)
+    internal static unsafe void PreviousNode(SpTree.SpBNode* iterator)
     {
         TreePrevious((int*)iterator);
     }
 
-    internal static unsafe void sxx(HashTable.HashTableSlot* iterator)
+    internal static unsafe void NextNode(HashTable.HashTableSlot* iterator)
     {
         TreeNext((int*)iterator);
     }
 
-    internal static unsafe void syh(HashTable.HashTableSlot* iterator)
+    internal static unsafe void PreviousNode(HashTable.HashTableSlot* iterator)
     {
         TreePrevious((int*)iterator);
     }
 
     /// <summary>Finds the node whose key byte equals *key, or the head when there is none.</summary>
-    internal static unsafe DcxNode.NodeRef* a(SpTree* tree, byte* key)
+    internal static unsafe DcxNode.NodeRef* FindNode(SpTree* tree, byte* key)
     {
         int head = *(int*)((nint)tree + 4);
         int node = *(int*)(head + 4);
@@ -695,13 +680,13 @@ internal partial class Module1
     }
 
     /// <summary>The head node of a new table.</summary>
-    internal static unsafe BucketTable.Bucket* syg(HashTable* table)
+    internal static unsafe BucketTable.Bucket* NewHeadNode(HashTable* table)
     {
         return NewTreeNode(table);
     }
 
     /// <summary>A new node holding a copy of the 24-byte value.</summary>
-    internal static unsafe BucketTable.Bucket* a(HashTable* table, BlockList* value)
+    internal static unsafe BucketTable.Bucket* NewNode(HashTable* table, BlockList* value)
     {
         BucketTable.Bucket* node = NewTreeNode(table);
         NativeRuntime.Copy((byte*)node + 12, value, 24);
@@ -709,7 +694,7 @@ internal partial class Module1
     }
 
     /// <summary>Releases the value's element block and clears the slot.</summary>
-    internal static unsafe void a(ElementSlot* slot)
+    internal static unsafe void ReleaseElementBlock(ElementSlot* slot)
     {
         NativeRuntime.Free((void*)*(int*)slot);
         *(int*)slot = 0;
@@ -717,13 +702,13 @@ internal partial class Module1
 
     // ---- cells, slots and pointer fields holding one heap block ----
 
-    internal static unsafe RangeCell* a(NoOpCellB* allocator, uint count)
+    internal static unsafe RangeCell* AllocateCells(NoOpCellB* allocator, uint count)
     {
         return (RangeCell*)AllocateArray(count, 8);
     }
 
     /// <summary>Frees the block the cell holds and clears the cell.</summary>
-    internal static unsafe void syk(RangeCell* cell)
+    internal static unsafe void ReleaseCell(RangeCell* cell)
     {
         NativeRuntime.Free((void*)*(int*)cell);
         *(int*)cell = 0;
@@ -742,19 +727,19 @@ internal partial class Module1
         ResetCell(cell);
     }
 
-    internal static unsafe void a(PointerField* field)
+    internal static unsafe void ReleasePointerField(PointerField* field)
     {
         NativeRuntime.Free((void*)*(int*)field);
         ClearPointers(field);
     }
 
-    internal static unsafe void a(ClearableBase* state)
+    internal static unsafe void ClearBaseState(ClearableBase* state)
     {
         ClearState((State*)state);
     }
 
     /// <summary>Resets the store: its words up to the table pointer at 72 are cleared.</summary>
-    internal static unsafe void svl(Store* store)
+    internal static unsafe void ClearStore(Store* store)
     {
         NativeRuntime.Set(store, 0, 72);
     }
@@ -762,7 +747,7 @@ internal partial class Module1
     // ---- the list: head node at 4, count at 8; nodes link next at 0, previous at 4 ----
 
     /// <summary>A new head node linked to itself.</summary>
-    internal static unsafe lt.a* tlh(b7f* list)
+    internal static unsafe lt.a* NewListHead(b7f* list)
     {
         lt.a* head = (lt.a*)NativeRuntime.Alloc(16);
         *(int*)head = (int)head;
@@ -771,7 +756,7 @@ internal partial class Module1
     }
 
     /// <summary>Destroys and frees every node but the head, leaving the list empty.</summary>
-    internal static unsafe void tli(b7f* list)
+    internal static unsafe void ClearList(b7f* list)
     {
         lt.a* head = (lt.a*)*(int*)((nint)list + 4);
         lt.a* node = (lt.a*)*(int*)head;
@@ -809,42 +794,42 @@ internal partial class Module1
         AppendError(errors, "Value 0x" + value.ToString("X") + " does not match the pattern 0x" + pattern.ToString("X") + " (don't-care bits 0x" + dontCare.ToString("X") + ").");
     }
 
-    internal static unsafe void tai(TripleRecord* record, uint value, ManagedBuffer* errors)
+    internal static unsafe void ReportRangeError(TripleRecord* record, uint value, ManagedBuffer* errors)
     {
         AppendRangeError(errors, value, *(uint*)record, *(uint*)((nint)record + 4));
     }
 
-    internal static unsafe void taj(ByteRecord* record, byte value, ManagedBuffer* errors)
+    internal static unsafe void ReportRangeError(ByteRecord* record, byte value, ManagedBuffer* errors)
     {
         AppendRangeError(errors, value, *(byte*)record, *(byte*)((nint)record + 1));
     }
 
-    internal static unsafe void tak(ShortRecord* record, ushort value, ManagedBuffer* errors)
+    internal static unsafe void ReportRangeError(ShortRecord* record, ushort value, ManagedBuffer* errors)
     {
         AppendRangeError(errors, value, *(ushort*)record, *(ushort*)((nint)record + 2));
     }
 
-    internal static unsafe void tal(ShortRecord2* record, ushort value, ManagedBuffer* errors)
+    internal static unsafe void ReportPatternError(ShortRecord2* record, ushort value, ManagedBuffer* errors)
     {
         AppendPatternError(errors, value, *(ushort*)((nint)record + 2), *(ushort*)record);
     }
 
-    internal static unsafe void tam(LongRecord* record, ulong value, ManagedBuffer* errors)
+    internal static unsafe void ReportPatternError(LongRecord* record, ulong value, ManagedBuffer* errors)
     {
         AppendPatternError(errors, value, *(ulong*)((nint)record + 8), *(ulong*)record);
     }
 
-    internal static unsafe void tan(ByteRecord5* record, byte value, ManagedBuffer* errors)
+    internal static unsafe void ReportRangeError(ByteRecord5* record, byte value, ManagedBuffer* errors)
     {
         AppendRangeError(errors, value, *(byte*)record, *(byte*)((nint)record + 1));
     }
 
-    internal static unsafe void tao(ByteRecord6* record, byte value, ManagedBuffer* errors)
+    internal static unsafe void ReportPatternError(ByteRecord6* record, byte value, ManagedBuffer* errors)
     {
         AppendPatternError(errors, value, *(byte*)((nint)record + 1), *(byte*)record);
     }
 
-    internal static unsafe void tap(bun* record, ulong value, ManagedBuffer* errors)
+    internal static unsafe void ReportRangeError(bun* record, ulong value, ManagedBuffer* errors)
     {
         AppendRangeError(errors, value, *(ulong*)record, *(ulong*)((nint)record + 8));
     }

@@ -221,34 +221,34 @@ internal static partial class Module1
 
 	internal static unsafe void ResetDgv(dgv* _this)
 	{
-		Module1.tns((ManagedBuffer*)_this);
+		Module1.DestroyManagedBuffer((ManagedBuffer*)_this);
 	}
 
 	internal static unsafe ushort ReadCb0Handle(cb0* _this)
 	{
-		return Module1.tlw((ch7*)_this);
+		return Module1.ReadHandleWord((ch7*)_this);
 	}
 
 	internal static unsafe ushort ReadB2iHandle(b2i* _this)
 	{
-		return Module1.tlw((ch7*)_this);
+		return Module1.ReadHandleWord((ch7*)_this);
 	}
 
 	[return: MarshalAs(UnmanagedType.I1)]
 	internal static unsafe bool IsB2iEightThousandOneNinetyThree(b2i* _this)
 	{
 		// True only when the handle equals 8193 exactly.
-		return Module1.tlw((ch7*)_this) == 8193;
+		return Module1.ReadHandleWord((ch7*)_this) == 8193;
 	}
 
 	internal static unsafe ushort ReadAzkHandle(azk* _this)
 	{
-		return Module1.tlw((ch7*)_this);
+		return Module1.ReadHandleWord((ch7*)_this);
 	}
 
 	internal static unsafe ushort ReadBifHandle(bif* _this)
 	{
-		return Module1.tlw((ch7*)_this);
+		return Module1.ReadHandleWord((ch7*)_this);
 	}
 
 	/// <summary>
@@ -259,17 +259,17 @@ internal static partial class Module1
 	internal static unsafe bool IsBkRangeValid(Buffer2* _this)
 	{
 		uint length = (uint)(*(int*)_this);
-		return Module1.a(*(int*)((byte*)_this + 4), length);
+		return Module1.IsUsableRange(*(int*)((byte*)_this + 4), length);
 	}
 
 	internal static void InvokeAj()
 	{
-		Module1.aj();
+		Module1.RunInitializersOnce();
 	}
 
 	internal static void InvokeAjAlt()
 	{
-		Module1.aj();
+		Module1.RunInitializersOnce();
 	}
 
 	/// <summary>
@@ -477,14 +477,14 @@ internal static partial class Module1
 	internal static unsafe w2* CopyW2(w2* _this, w2* source)
 	{
 		uint length = (uint)(*((Int32*)source));
-		char* chars = length != 0 ? Module1.ufa(*(char**)source, Module1.SubtractTwo(length)) : null;
+		char* chars = length != 0 ? Module1.AllocateStringBytes(*(char**)source, Module1.SubtractTwo(length)) : null;
 		*(char**)_this = chars;
 		// The error path is taken only when the source is nonempty and no characters came back.
 		if (*((Int32*)source) == 0 || chars != null)
 		{
 			return _this;
 		}
-		Module1.b(-2147024882);
+		Module1.ThrowForHResult(-2147024882);
 		return _this;
 	}
 
@@ -498,7 +498,7 @@ internal static partial class Module1
 		{
 			return null;
 		}
-		return Module1.ufa(*(char**)_this, Module1.SubtractTwo(length));
+		return Module1.AllocateStringBytes(*(char**)_this, Module1.SubtractTwo(length));
 	}
 
 	[return: MarshalAs(UnmanagedType.I1)]
@@ -511,19 +511,19 @@ internal static partial class Module1
 	internal static unsafe ahf* CopyAhf(ahf* _this, ahf* source)
 	{
 		*((Int16*)_this) = 0;
-		int result = Module1.a((ath*)_this, (ath*)source);
+		int result = Module1.CopyVariant((ath*)_this, (ath*)source);
 		if (result < 0)
 		{
 			*((Int16*)_this) = 10;
 			*((Int32*)_this + 8 / 4) = result;
-			Module1.b(result);
+			Module1.ThrowForHResult(result);
 		}
 		return _this;
 	}
 
 	internal static unsafe int CompareAhfToAth(ahf* _this, ath* source)
 	{
-		return Module1.a((ath*)_this, source);
+		return Module1.CopyVariant((ath*)_this, source);
 	}
 
 	/// <summary>
@@ -532,12 +532,12 @@ internal static partial class Module1
 	/// </summary>
 	internal static unsafe void AssignAhfFromAth(ahf* _this, ath* source)
 	{
-		int result = Module1.a((ath*)_this, source);
+		int result = Module1.CopyVariant((ath*)_this, source);
 		if (result < 0)
 		{
 			*((Int16*)_this) = 10;
 			*((Int32*)_this + 8 / 4) = result;
-			Module1.b(result);
+			Module1.ThrowForHResult(result);
 		}
 	}
 
@@ -556,7 +556,7 @@ internal static partial class Module1
 	[System.Runtime.CompilerServices.SpecialName]
 	internal static unsafe a37* CopyA37(a37* _this, a37* source)
 	{
-		Module1.a((ckl*)((byte*)_this + 20));
+		Module1.ClearMember((ckl*)((byte*)_this + 20));
 		return _this;
 	}
 
@@ -832,12 +832,12 @@ internal static partial class Module1
 
 	internal static unsafe void SetAggRange(agg* _this, ManagedBuffer* range)
 	{
-		Module1.a(_this, range);
+		Module1.AppendString(_this, range);
 	}
 
 	internal static unsafe dpt GetAggValue(agg* _this)
 	{
-		return Module1.tqb(_this);
+		return Module1.CountStrings(_this);
 	}
 
 	internal static unsafe bcv GetAggKindFour(agg* _this)
@@ -852,18 +852,18 @@ internal static partial class Module1
 	internal static unsafe TransformState* CopyBi9(TransformState* _this, TransformState* source)
 	{
 		*(int*)((byte*)_this + 4) = *(int*)((byte*)source + 4);
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 8), (ManagedBuffer*)((byte*)source + 8));
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 36), (ManagedBuffer*)((byte*)source + 36));
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 64), (ManagedBuffer*)((byte*)source + 64));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 8), (ManagedBuffer*)((byte*)source + 8));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 36), (ManagedBuffer*)((byte*)source + 36));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 64), (ManagedBuffer*)((byte*)source + 64));
 		return _this;
 	}
 
 	internal static unsafe void InitBi9(TransformState* _this, RecordKind2 kind, ManagedBuffer* first, ManagedBuffer* second, ManagedBuffer* third)
 	{
 		*(int*)((byte*)_this + 4) = (int)kind;
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 8), first);
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 36), second);
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 64), third);
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 8), first);
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 36), second);
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 64), third);
 	}
 
 	/// <summary>
@@ -924,7 +924,7 @@ internal static partial class Module1
 	{
 		*((byte*)_this + 4) = Module1.oqq;
 		Module1.oqq = (byte)(Module1.oqq + 1u);
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 8), name);
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 8), name);
 		*(bool*)((byte*)_this + 36) = optionA;
 		*(bool*)((byte*)_this + 37) = optionB;
 		*(bool*)((byte*)_this + 38) = optionC;
@@ -933,11 +933,11 @@ internal static partial class Module1
 		// +4 and three buffers at +8, +36 and +64.
 		TransformState* target = (TransformState*)((byte*)_this + 40);
 		*(int*)((byte*)target + 4) = *(int*)((byte*)state + 4);
-		Module1.tqw((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
-		Module1.tqw((ManagedBuffer*)((byte*)target + 36), (ManagedBuffer*)((byte*)state + 36));
-		Module1.tqw((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 36), (ManagedBuffer*)((byte*)state + 36));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
 		// The context at offset 132 is set up with 8 after the state copy.
-		Module1.a((Context*)((byte*)_this + 132), 8u);
+		Module1.ReserveBucketEntries((Context*)((byte*)_this + 132), 8u);
 	}
 
 	internal static void SetOqmFlag([MarshalAs(UnmanagedType.I1)] bool value)
@@ -952,14 +952,14 @@ internal static partial class Module1
 
 	internal static unsafe void InitDboState(Collection* _this, ManagedBuffer* first, ManagedBuffer* second, dnx* items, TransformState* state)
 	{
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 4), first);
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 32), second);
-		Module1.a((dnx*)((byte*)_this + 152), items);
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 4), first);
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 32), second);
+		Module1.CopySlotList((dnx*)((byte*)_this + 152), items);
 		TransformState* target = (TransformState*)((byte*)_this + 60);
 		*(int*)((byte*)target + 4) = *(int*)((byte*)state + 4);
-		Module1.tqw((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
-		Module1.tqw((ManagedBuffer*)((byte*)target + 36), (ManagedBuffer*)((byte*)state + 36));
-		Module1.tqw((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 36), (ManagedBuffer*)((byte*)state + 36));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
 	}
 
 	internal static unsafe void CheckDboCapacity(Collection* _this, Collection.Item* item)
@@ -976,7 +976,7 @@ internal static partial class Module1
 		// the slot count. Any other pair of counts leaves the list untouched.
 		if (itemCount == slotCount)
 		{
-			Module1.a((ary*)((byte*)_this + 168), item);
+			Module1.AppendItemCopy((ary*)((byte*)_this + 168), item);
 		}
 	}
 
@@ -987,12 +987,12 @@ internal static partial class Module1
 
 	internal static unsafe void InitZhState(zh* _this, ManagedBuffer* name, TransformState* state)
 	{
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 4), name);
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 4), name);
 		TransformState* target = (TransformState*)((byte*)_this + 32);
 		*(int*)((byte*)target + 4) = *(int*)((byte*)state + 4);
-		Module1.tqw((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
-		Module1.tqw((ManagedBuffer*)((byte*)target + 36), (ManagedBuffer*)((byte*)state + 36));
-		Module1.tqw((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 36), (ManagedBuffer*)((byte*)state + 36));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
 	}
 
 	[return: MarshalAs(UnmanagedType.I1)]
@@ -1021,12 +1021,12 @@ internal static partial class Module1
 		Module1.oqr = 0;
 		Module1.oqq = 0;
 		Module1.oqp = 0;
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 20), name);
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 20), name);
 		TransformState* target = (TransformState*)((byte*)_this + 48);
 		*(int*)((byte*)target + 4) = *(int*)((byte*)state + 4);
-		Module1.tqw((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
-		Module1.tqw((ManagedBuffer*)((byte*)target + 36), (ManagedBuffer*)((byte*)state + 36));
-		Module1.tqw((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 36), (ManagedBuffer*)((byte*)state + 36));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
 	}
 
 	internal static unsafe void ResetDpd(dpd* _this)
@@ -1035,17 +1035,17 @@ internal static partial class Module1
 
 	internal static unsafe dpt GetDpdPriority(dpd* _this)
 	{
-		return Module1.tqb((agg*)_this);
+		return Module1.CountStrings((agg*)_this);
 	}
 
 	[return: MarshalAs(UnmanagedType.I1)]
 	internal static unsafe bool IsDpdEmpty(dpd* _this)
 	{
 		// The record counts as empty only when the 4-byte list is empty and the buffer at offset
-		// 20 is also reported empty by tnw.
+		// 20 is also reported empty by IsStringEmpty.
 		uint begin = (uint)(*(int*)((byte*)_this + 4 + 4));
 		bool listEmpty = begin == 0u || ((*(int*)((byte*)_this + 4 + 8) - (int)begin) >> 2) == 0;
-		return listEmpty && Module1.tnw((ManagedBuffer*)((byte*)_this + 20));
+		return listEmpty && Module1.IsStringEmpty((ManagedBuffer*)((byte*)_this + 20));
 	}
 
 	/// <summary>
@@ -1054,8 +1054,8 @@ internal static partial class Module1
 	/// </summary>
 	internal static unsafe void SetDpdFlag(dpd* _this, [MarshalAs(UnmanagedType.I1)] bool value)
 	{
-		Module1.a((agg*)_this, value);
-		Module1.tny((ManagedBuffer*)((byte*)_this + 20));
+		Module1.ClearStrings((agg*)_this, value);
+		Module1.ClearString((ManagedBuffer*)((byte*)_this + 20));
 		*(int*)((byte*)_this + 52) = -1;
 	}
 
@@ -1072,7 +1072,7 @@ internal static partial class Module1
 
 	internal static unsafe void ClearDpp(Context* _this)
 	{
-		Module1.tra(_this);
+		Module1.DestroyBucketEntries(_this);
 	}
 
 	internal static unsafe cwg* ReadDppFirst(Context* _this, cwg* begin)
@@ -1109,6 +1109,6 @@ internal static partial class Module1
 
 	internal static unsafe void ClearCe5(Cell* _this)
 	{
-		Module1.b(_this);
+		Module1.FreeCell(_this);
 	}
 }

@@ -10,11 +10,6 @@ using System.Runtime.InteropServices;
 internal partial class Module1
 {
     /// <summary>operator delete.</summary>
-    internal static unsafe void ucm(void* block)
-    {
-        NativeRuntime.Free(block);
-    }
-
     internal static unsafe void FreeMemory(void* block)
     {
         NativeRuntime.Free(block);
@@ -42,13 +37,8 @@ internal partial class Module1
         return NativeRuntime.CopyChecked(target, targetSize, source, count);
     }
 
-    internal static unsafe int b(void* target, uint targetSize, void* source, uint count)
-    {
-        return MoveMemoryChecked(target, targetSize, source, count);
-    }
-
     /// <summary>EncodePointer: this runtime keeps pointers as they are.</summary>
-    internal static unsafe void* uca(void* pointer)
+    internal static unsafe void* EncodePointer(void* pointer)
     {
         return pointer;
     }
@@ -59,24 +49,14 @@ internal partial class Module1
         throw new InvalidOperationException("vector<T> too long");
     }
 
-    internal static void @as()
-    {
-        ThrowLengthError();
-    }
-
-    internal static void r()
-    {
-        ThrowLengthError();
-    }
-
     /// <summary>Raises the failure HRESULT as its exception.</summary>
-    internal static void b(int hresult)
+    internal static void ThrowForHResult(int hresult)
     {
         Marshal.ThrowExceptionForHR(hresult);
     }
 
     /// <summary>SysAllocStringByteLen: a copy of byteLength bytes, null-terminated.</summary>
-    internal static unsafe char* ufa(char* source, uint byteLength)
+    internal static unsafe char* AllocateStringBytes(char* source, uint byteLength)
     {
         byte* copy = (byte*)NativeRuntime.Alloc(byteLength + 2);
         if (source != null)
@@ -94,17 +74,12 @@ internal partial class Module1
     }
 
     /// <summary>Assigns a copy of source to target (string operator=).</summary>
-    internal static unsafe void tqw(ManagedBuffer* target, ManagedBuffer* source)
+    internal static unsafe void AssignManagedBuffer(ManagedBuffer* target, ManagedBuffer* source)
     {
         if (target != source)
         {
             NativeRuntime.StringAssign(target, StringData(source), (uint)*(int*)((nint)source + 20));
         }
-    }
-
-    internal static unsafe void AssignManagedBuffer(ManagedBuffer* target, ManagedBuffer* source)
-    {
-        tqw(target, source);
     }
 
     /// <summary>Copy-constructs target from source in raw storage.</summary>
@@ -124,27 +99,21 @@ internal partial class Module1
         NativeRuntime.StringFree(text);
     }
 
-    /// <summary>Releases the string's storage (the reset of a dgv, which is one string).</summary>
-    internal static unsafe void tns(ManagedBuffer* text)
-    {
-        DestroyManagedBuffer(text);
-    }
-
     /// <summary>string::empty.</summary>
-    internal static unsafe bool tnw(ManagedBuffer* text)
+    internal static unsafe bool IsStringEmpty(ManagedBuffer* text)
     {
         return *(int*)((nint)text + 20) == 0;
     }
 
     /// <summary>string::clear: length 0, storage kept.</summary>
-    internal static unsafe void tny(ManagedBuffer* text)
+    internal static unsafe void ClearString(ManagedBuffer* text)
     {
         *(int*)((nint)text + 20) = 0;
         *StringData(text) = 0;
     }
 
     /// <summary>string::c_str of a name held as a ManagedBuffer-shaped string.</summary>
-    internal static unsafe sbyte* a(ListBuffer2* text)
+    internal static unsafe sbyte* GetStringChars(ListBuffer2* text)
     {
         return (sbyte*)StringData((ManagedBuffer*)text);
     }

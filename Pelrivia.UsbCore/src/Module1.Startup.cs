@@ -37,29 +37,29 @@ internal partial class Module1
     internal static bool oql;
 
     /// <summary>The first check: this is the process's default domain.</summary>
-    internal static bool h()
+    internal static bool IsDefaultDomain()
     {
         return AppDomain.CurrentDomain.IsDefaultAppDomain();
     }
 
     /// <summary>The second check: this is another domain.</summary>
-    internal static bool g()
+    internal static bool IsOtherDomain()
     {
         return !AppDomain.CurrentDomain.IsDefaultAppDomain();
     }
 
     /// <summary>Loads the module in this domain: initializes it when due, then registers for unload.</summary>
-    internal static unsafe void c(Host* host)
+    internal static unsafe void LoadModule(Host* host)
     {
         if (ShouldInitialize())
         {
-            if (h())
+            if (IsDefaultDomain())
             {
                 InitializeDefaultDomain(host);
             }
             else
             {
-                aj();
+                RunInitializersOnce();
                 rrb = true;
             }
         }
@@ -68,14 +68,14 @@ internal partial class Module1
     }
 
     /// <summary>Initializes the default domain.</summary>
-    internal static void o()
+    internal static void InitializeDefaultDomainCore()
     {
-        aj();
+        RunInitializersOnce();
         rqz = true;
     }
 
     /// <summary>Runs the module's initializers once; GetInitFlag tells whether they ran.</summary>
-    internal static void aj()
+    internal static void RunInitializersOnce()
     {
         if (!rra)
         {
@@ -84,20 +84,20 @@ internal partial class Module1
         }
     }
 
-    internal static void a(EventHandler handler)
+    internal static void RegisterUnloadHandler(EventHandler handler)
     {
         AppDomain.CurrentDomain.DomainUnload += handler;
         AppDomain.CurrentDomain.ProcessExit += handler;
     }
 
     /// <summary>The cleanup after a failed load failed too: both causes are raised together.</summary>
-    internal static void a(Exception failure, Exception cleanupFailure)
+    internal static void ThrowCleanupFailure(Exception failure, Exception cleanupFailure)
     {
         throw new AggregateException(failure, cleanupFailure);
     }
 
     /// <summary>The module failed to load: the message of the failed stage with its cause.</summary>
-    internal static void a(string message, Exception cause)
+    internal static void ThrowLoadFailure(string message, Exception cause)
     {
         throw new InvalidOperationException(message, cause);
     }
@@ -128,7 +128,7 @@ internal partial class Module1
             uint grown = *capacity == 0 ? 32u : *capacity * 2;
             IntPtr size = (IntPtr)(grown * sizeof(void*));
             IntPtr block = *start == null ? Marshal.AllocHGlobal(size) : Marshal.ReAllocHGlobal((IntPtr)(*start), size);
-            *start = uca(block.ToPointer());
+            *start = EncodePointer(block.ToPointer());
             *next = (void**)*start + used;
             *capacity = grown;
         }
@@ -137,7 +137,7 @@ internal partial class Module1
     }
 
     /// <summary>Registers a function to run when this domain goes.</summary>
-    internal static unsafe void a(void* function)
+    internal static unsafe void RegisterDomainExit(void* function)
     {
         if (rru == null)
         {
@@ -152,7 +152,7 @@ internal partial class Module1
     }
 
     /// <summary>Registers a function to run when the last domain goes.</summary>
-    internal static unsafe void b(void* function)
+    internal static unsafe void RegisterProcessExit(void* function)
     {
         if (rrr == null)
         {
@@ -167,7 +167,7 @@ internal partial class Module1
     }
 
     /// <summary>The domain cleanup: the first table, last registered first.</summary>
-    internal static unsafe void da()
+    internal static unsafe void RunDomainExits()
     {
         void* next = rrv;
         RunExitTable(rru, &next);
@@ -175,7 +175,7 @@ internal partial class Module1
     }
 
     /// <summary>The default domain's cleanup: the second table, last registered first.</summary>
-    internal static unsafe void db()
+    internal static unsafe void RunProcessExits()
     {
         void* next = rrt;
         RunExitTable(rrr, &next);
@@ -183,31 +183,31 @@ internal partial class Module1
     }
 
     /// <summary>The exit handler: runs what waits for the last domain.</summary>
-    internal static void dc()
+    internal static void ExitHandler()
     {
-        db();
+        RunProcessExits();
     }
 
     /// <summary>The process-wide step of the last domain to go.</summary>
-    internal static unsafe void ubp()
+    internal static unsafe void UninitializeLastDomain()
     {
         UninitializeDefaultDomain(null);
     }
 
     /// <summary>Whether the native part is started.</summary>
-    internal static bool d()
+    internal static bool IsNativeStarted()
     {
         return rrk;
     }
 
     /// <summary>Starts the native part.</summary>
-    internal static void ubr()
+    internal static void StartNative()
     {
         rrk = true;
     }
 
     /// <summary>Stops the native part: both exit tables are freed.</summary>
-    internal static unsafe void ucz()
+    internal static unsafe void StopNative()
     {
         Marshal.FreeHGlobal((IntPtr)rru);
         Marshal.FreeHGlobal((IntPtr)rrr);
@@ -231,7 +231,7 @@ internal partial class Module1
         return NativeRuntime.Alloc(12);
     }
 
-    internal static unsafe void uci()
+    internal static unsafe void InitGlobalHolders1()
     {
         globalR5 = (r5*)NewHolder();
         RegisterCleanup1();
@@ -239,7 +239,7 @@ internal partial class Module1
         RegisterCleanup2();
     }
 
-    internal static unsafe void p()
+    internal static unsafe void InitGlobalHolders2()
     {
         globalBpz = (bpz*)NewHolder();
         RegisterCleanup3();
@@ -247,7 +247,7 @@ internal partial class Module1
         RegisterCleanup4();
     }
 
-    internal static unsafe void u()
+    internal static unsafe void InitGlobalHolders3()
     {
         globalDjb = (djb*)NewHolder();
         RegisterCleanup5();
@@ -255,55 +255,55 @@ internal partial class Module1
         RegisterCleanup6();
     }
 
-    internal static unsafe void v()
+    internal static unsafe void InitGlobalHolders4()
     {
         globalCzi = (czi*)NewHolder();
         RegisterCleanup7();
     }
 
-    internal static unsafe void bb7()
+    internal static unsafe void Cleanup1()
     {
         ReleaseHolder(globalR5);
         NativeRuntime.Free(globalR5);
         globalR5 = null;
     }
 
-    internal static unsafe void a29()
+    internal static unsafe void Cleanup2()
     {
         ReleaseHolder(globalDoa);
         NativeRuntime.Free(globalDoa);
         globalDoa = null;
     }
 
-    internal static unsafe void auk()
+    internal static unsafe void Cleanup3()
     {
         ReleaseHolder(globalBpz);
         NativeRuntime.Free(globalBpz);
         globalBpz = null;
     }
 
-    internal static unsafe void alw()
+    internal static unsafe void Cleanup4()
     {
         ReleaseHolder(globalBae);
         NativeRuntime.Free(globalBae);
         globalBae = null;
     }
 
-    internal static unsafe void ac8()
+    internal static unsafe void Cleanup5()
     {
         ReleaseHolder(globalDjb);
         NativeRuntime.Free(globalDjb);
         globalDjb = null;
     }
 
-    internal static unsafe void uk()
+    internal static unsafe void Cleanup6()
     {
         ReleaseHolder(globalBg7);
         NativeRuntime.Free(globalBg7);
         globalBg7 = null;
     }
 
-    internal static unsafe void lw()
+    internal static unsafe void Cleanup7()
     {
         ReleaseHolder(globalCzi);
         NativeRuntime.Free(globalCzi);
@@ -311,7 +311,7 @@ internal partial class Module1
     }
 
     /// <summary>Keeps a handle to the object in the box's word.</summary>
-    internal static unsafe void a(Box* box, object value)
+    internal static unsafe void SetBoxHandle(Box* box, object value)
     {
         *(int*)box = (int)GCHandle.ToIntPtr(GCHandle.Alloc(value));
     }

@@ -40,7 +40,7 @@ internal partial class Module1
 		{
 			return true;
 		}
-		tai(record, value, errors);
+		ReportRangeError(record, value, errors);
 		return false;
 	}
 
@@ -67,7 +67,7 @@ internal partial class Module1
 		{
 			return true;
 		}
-		taj(record, value, errors);
+		ReportRangeError(record, value, errors);
 		return false;
 	}
 
@@ -94,7 +94,7 @@ internal partial class Module1
 		{
 			return true;
 		}
-		tak(record, value, errors);
+		ReportRangeError(record, value, errors);
 		return false;
 	}
 
@@ -113,7 +113,7 @@ internal partial class Module1
 				ushort shift = (ushort)bit;
 				if (((dontCareBits >> shift) & 1) == 0 && (((ushort)(*(ushort*)((IntPtr)record + 2) ^ value) >> shift) & 1) != 0)
 				{
-					tal(record, value, errors);
+					ReportPatternError(record, value, errors);
 					return false;
 				}
 				bit++;
@@ -135,7 +135,7 @@ internal partial class Module1
 			{
 				if (((dontCareBits >> (int)bit) & 1) == 0 && ((((ulong)(*(long*)((IntPtr)record + 8)) ^ value) >> (int)bit) & 1) != 0)
 				{
-					tam(record, value, errors);
+					ReportPatternError(record, value, errors);
 					return false;
 				}
 				bit++;
@@ -166,7 +166,7 @@ internal partial class Module1
 		{
 			return true;
 		}
-		tan(record, value, errors);
+		ReportRangeError(record, value, errors);
 		return false;
 	}
 
@@ -183,7 +183,7 @@ internal partial class Module1
 				byte shift = (byte)bit;
 				if (((dontCareBits >> shift) & 1) == 0 && (((byte)(*(byte*)((IntPtr)record + 1) ^ value) >> shift) & 1) != 0)
 				{
-					tao(record, value, errors);
+					ReportPatternError(record, value, errors);
 					return false;
 				}
 				bit++;
@@ -216,7 +216,7 @@ internal partial class Module1
 		{
 			return true;
 		}
-		tap(record, value, errors);
+		ReportRangeError(record, value, errors);
 		return false;
 	}
 
@@ -450,11 +450,11 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Passes the address of bb7 to b, and the function is called through that pointer.
+	/// Passes the address of Cleanup1 to RegisterProcessExit, and the function is called through that pointer.
 	/// </summary>
 	internal unsafe static void RegisterCleanup1()
 	{
-		b((delegate*<void>)(&bb7));
+		RegisterProcessExit((delegate*<void>)(&Cleanup1));
 	}
 
 	/// <summary>
@@ -510,7 +510,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterCleanup2()
 	{
-		b((delegate*<void>)(&a29));
+		RegisterProcessExit((delegate*<void>)(&Cleanup2));
 	}
 
 	internal unsafe static void ReleaseHolder(doa* holder)
@@ -560,7 +560,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterCleanup3()
 	{
-		b((delegate*<void>)(&auk));
+		RegisterProcessExit((delegate*<void>)(&Cleanup3));
 	}
 
 	internal unsafe static void ReleaseHolder(bpz* holder)
@@ -610,7 +610,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterCleanup4()
 	{
-		b((delegate*<void>)(&alw));
+		RegisterProcessExit((delegate*<void>)(&Cleanup4));
 	}
 
 	internal unsafe static void ReleaseHolder(bae* holder)
@@ -660,7 +660,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterCleanup5()
 	{
-		b((delegate*<void>)(&ac8));
+		RegisterProcessExit((delegate*<void>)(&Cleanup5));
 	}
 
 	internal unsafe static void ReleaseHolder(djb* holder)
@@ -710,7 +710,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterCleanup6()
 	{
-		b((delegate*<void>)(&uk));
+		RegisterProcessExit((delegate*<void>)(&Cleanup6));
 	}
 
 	internal unsafe static void ReleaseHolder(bg7* holder)
@@ -760,7 +760,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterCleanup7()
 	{
-		b((delegate*<void>)(&lw));
+		RegisterProcessExit((delegate*<void>)(&Cleanup7));
 	}
 
 	internal unsafe static void ReleaseHolder(czi* holder)
@@ -845,24 +845,24 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The head from tlh goes at offset 4 and the count at offset 8 starts at 0. GetHeadIterator
+	/// The head from NewListHead goes at offset 4 and the count at offset 8 starts at 0. GetHeadIterator
 	/// and DestroyList rely on these offsets.
 	/// </summary>
 	internal unsafe static b7f* InitList(b7f* list)
 	{
-		*(int*)((IntPtr)list + 4) = (int)tlh(list);
+		*(int*)((IntPtr)list + 4) = (int)NewListHead(list);
 		*(int*)((IntPtr)list + 8) = 0;
 		return list;
 	}
 
 	/// <summary>
-	/// tli must run before the head storage is freed. Zeroing offset 4 afterwards stops a second
+	/// ClearList must run before the head storage is freed. Zeroing offset 4 afterwards stops a second
 	/// destroy from freeing the same block again.
 	/// </summary>
 	internal unsafe static void DestroyList(b7f* list)
 	{
-		tli(list);
-		ucm((void*)(*(int*)((IntPtr)list + 4)));
+		ClearList(list);
+		FreeMemory((void*)(*(int*)((IntPtr)list + 4)));
 		*(int*)((IntPtr)list + 4) = 0;
 	}
 
@@ -881,8 +881,8 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void DisposeList(b7f* list)
 	{
-		tli(list);
-		ucm((void*)(*(int*)((IntPtr)list + 4)));
+		ClearList(list);
+		FreeMemory((void*)(*(int*)((IntPtr)list + 4)));
 		*(int*)((IntPtr)list + 4) = 0;
 	}
 
@@ -926,7 +926,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void DeallocateNode(rb* allocator, lt.a* node, uint count)
 	{
-		ucm((void*)node);
+		FreeMemory((void*)node);
 	}
 
 	/// <summary>
@@ -1097,7 +1097,7 @@ internal partial class Module1
 		ReleaseNode((NodeCell*)((IntPtr)node + 8));
 		if ((flags & 1) != 0)
 		{
-			ucm((void*)node);
+			FreeMemory((void*)node);
 		}
 		return (void*)node;
 	}

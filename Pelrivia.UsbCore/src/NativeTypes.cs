@@ -216,7 +216,7 @@ internal struct ScratchBlock
 {
     internal static unsafe void CopyTo(ScratchBlock* target, ScratchBlock* source)
     {
-        Module1.a(target, source);
+        Module1.CopyScratchBlock(target, source);
     }
 }
 
