@@ -930,7 +930,7 @@ internal partial class Module1
     internal static bool IsPrimarySet()
     {
     	int result;
-    	if (ssj == uint.MaxValue)
+    	if (primaryState == uint.MaxValue)
     	{
     		result = 0;
     	}
@@ -943,18 +943,18 @@ internal partial class Module1
 
     internal static bool IsPrimaryOne()
     {
-    	return (byte)(ssj == 1 ? 1 : 0) != 0;
+    	return (byte)(primaryState == 1 ? 1 : 0) != 0;
     }
 
     internal static bool IsPrimaryZero()
     {
-    	return (byte)(ssj == 0 ? 1 : 0) != 0;
+    	return (byte)(primaryState == 0 ? 1 : 0) != 0;
     }
 
     internal static bool IsSecondarySet()
     {
     	int result;
-    	if (ssd == uint.MaxValue)
+    	if (secondaryState == uint.MaxValue)
     	{
     		result = 0;
     	}
@@ -972,7 +972,7 @@ internal partial class Module1
     internal static bool NeedsSetup()
     {
         int result;
-        if (ssj == uint.MaxValue)
+        if (primaryState == uint.MaxValue)
         {
             result = 0;
         }
@@ -985,7 +985,7 @@ internal partial class Module1
             return true;
         }
         int result2;
-        if (ssd == uint.MaxValue)
+        if (secondaryState == uint.MaxValue)
         {
             result2 = 0;
         }
@@ -998,7 +998,7 @@ internal partial class Module1
             return true;
         }
         int result3;
-        if ((byte)(ssj == 1 ? 1 : 0) == 0 && (byte)(ssj == 0 ? 1 : 0) == 0)
+        if ((byte)(primaryState == 1 ? 1 : 0) == 0 && (byte)(primaryState == 0 ? 1 : 0) == 0)
         {
             result3 = 1;
         }
@@ -1023,7 +1023,7 @@ internal partial class Module1
     internal static bool ShouldInitialize()
     {
         int result;
-        if (IsDefaultDomain() && !rqz || IsOtherDomain() && !rrb && (int)ssg == 0)
+        if (IsDefaultDomain() && !defaultDomainInitialized || IsOtherDomain() && !otherDomainInitialized && (int)startupPhase == 0)
         {
             result = 1;
         }
@@ -1036,42 +1036,42 @@ internal partial class Module1
 
     internal static bool GetInitFlag()
     {
-    	return rra;
+    	return initializersRan;
     }
 
     internal static void ResetLoadedFlag()
     {
-    	rqr = 0;
+    	moduleLoaded = 0;
     }
 
     internal static void ResetExitFlag()
     {
-    	rqh = 0;
+    	exitStarted = 0;
     }
 
     internal static void ResetMixedFlag()
     {
-    	rqm = false;
+    	mixedFlag = false;
     }
 
     internal static void ResetFirstMode()
     {
-    	rqu = (Registry.RegistryMode)0;
+    	firstMode = (Registry.RegistryMode)0;
     }
 
     internal static void ResetSecondMode()
     {
-    	rqp = (Registry.RegistryMode)0;
+    	secondMode = (Registry.RegistryMode)0;
     }
 
     internal static void ResetThirdMode()
     {
-    	rqx = (Registry.RegistryMode)0;
+    	thirdMode = (Registry.RegistryMode)0;
     }
 
     internal static void ResetFourthMode()
     {
-    	rqk = (Registry.RegistryMode)0;
+    	fourthMode = (Registry.RegistryMode)0;
     }
 
     internal static unsafe void InitializeDefaultDomain(Host* __gcbackptr)
@@ -1099,14 +1099,14 @@ internal partial class Module1
     internal static unsafe int UninitializeDefaultDomain(void* i_fUnloadEventAlreadySignalled)
     {
     	RunProcessExits();
-    	rqz = false;
-    	if (rrk)
+    	defaultDomainInitialized = false;
+    	if (nativeStarted)
     	{
     		StopNative();
-    		ssg = (Phase)0;
-    		rrk = false;
+    		startupPhase = (Phase)0;
+    		nativeStarted = false;
     	}
-    	rrb = false;
+    	otherDomainInitialized = false;
     	int result = 0;
     	return result;
     }
@@ -1120,11 +1120,11 @@ internal partial class Module1
     	// unload event and the exit path race. The counter is decremented before the domain
     	// cleanup so the last domain to leave is known, and only that one goes on to the
     	// process-wide step.
-    	if (rqr != 0 && System.Threading.Interlocked.Exchange(ref rqh, 1) == 0)
+    	if (moduleLoaded != 0 && System.Threading.Interlocked.Exchange(ref exitStarted, 1) == 0)
     	{
     		// The decrement result is captured before the cleanup runs, so the decision to do the
     		// final step cannot be changed by anything the cleanup does to the counter.
-    		bool flag = System.Threading.Interlocked.Decrement(ref rrc) == 0;
+    		bool flag = System.Threading.Interlocked.Decrement(ref domainCount) == 0;
     		RunDomainExits();
     		if ((byte)(flag ? 1 : 0) != 0)
     		{
@@ -1141,7 +1141,7 @@ internal partial class Module1
     	{
     		// Same order as the unload handler: decide whether this was the last user before
     		// running the cleanup, then run the process-wide step only for the last one.
-    		bool flag = (byte)(System.Threading.Interlocked.Decrement(ref rrc) == 0 ? 1 : 0) != 0;
+    		bool flag = (byte)(System.Threading.Interlocked.Decrement(ref domainCount) == 0 ? 1 : 0) != 0;
     		RunDomainCleanup();
     		if (flag)
     		{
@@ -1174,7 +1174,7 @@ internal partial class Module1
     		}
     		finally
     		{
-    			System.Threading.Interlocked.Increment(ref rrc);
+    			System.Threading.Interlocked.Increment(ref domainCount);
     			flag = true;
     		}
     		LoadModule(__gcbackptr);
@@ -1269,9 +1269,9 @@ internal partial class Module1
     		// capacity of 32 stored next to it. Start and current both begin at the base of the
     		// block.
     		System.IntPtr value = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-    		rru = (delegate*<void>*)EncodePointer(value.ToPointer());
-    		rrv = rru;
-    		rrs = 32u;
+    		domainExitStart = (delegate*<void>*)EncodePointer(value.ToPointer());
+    		domainExitNext = domainExitStart;
+    		domainExitCapacity = 32u;
     		result2 = 1;
     	}
     	return result2;
@@ -1284,9 +1284,9 @@ internal partial class Module1
     	if (EnsureInitialized() == result)
     	{
     		System.IntPtr value = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-    		rrr = (delegate*<void>*)EncodePointer(value.ToPointer());
-    		rrt = rrr;
-    		rro = 32u;
+    		processExitStart = (delegate*<void>*)EncodePointer(value.ToPointer());
+    		processExitNext = processExitStart;
+    		processExitCapacity = 32u;
     		return 1;
     	}
     	// Returns 1 whether or not initialization succeeded, unlike the first table, which returns

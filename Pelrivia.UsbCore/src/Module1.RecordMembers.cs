@@ -922,8 +922,8 @@ internal static partial class Module1
 
 	internal static unsafe void InitDcvWithFlags(Bucket2* _this, ManagedBuffer* name, [MarshalAs(UnmanagedType.I1)] bool optionA, [MarshalAs(UnmanagedType.I1)] bool optionB, TransformState* state, [MarshalAs(UnmanagedType.I1)] bool optionC)
 	{
-		*((byte*)_this + 4) = Module1.oqq;
-		Module1.oqq = (byte)(Module1.oqq + 1u);
+		*((byte*)_this + 4) = Module1.nextBucketId;
+		Module1.nextBucketId = (byte)(Module1.nextBucketId + 1u);
 		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 8), name);
 		*(bool*)((byte*)_this + 36) = optionA;
 		*(bool*)((byte*)_this + 37) = optionB;
@@ -1019,7 +1019,7 @@ internal static partial class Module1
 		// The shared counters are reset before the name and state are stored, so bucket ids
 		// restart at 0 after this call.
 		Module1.oqr = 0;
-		Module1.oqq = 0;
+		Module1.nextBucketId = 0;
 		Module1.oqp = 0;
 		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 20), name);
 		TransformState* target = (TransformState*)((byte*)_this + 48);

@@ -4,33 +4,34 @@ using System.Runtime.InteropServices;
 /// <summary>
 /// The fields and functions of the C++ module start-up that Module1 calls. Nothing starts them:
 /// Initialize (Module1.ItemsAndInitialize.cs) is the entry a host would call. Two exit tables hold
-/// function pointers: the first (start rru, next free rrv, capacity rrs) runs when this domain
-/// goes, the second (rrr, rrt, rro) when the last domain goes.
+/// function pointers: the first (domainExitStart, domainExitNext, domainExitCapacity) runs when
+/// this domain goes, the second (processExitStart, processExitNext, processExitCapacity) when the
+/// last domain goes.
 /// </summary>
 internal partial class Module1
 {
-    internal static uint ssj = uint.MaxValue;
-    internal static uint ssd = uint.MaxValue;
-    internal static bool rqz;
-    internal static bool rrb;
-    internal static bool rrk;
-    internal static bool rqm;
-    internal static bool rra;
-    internal static int rqr;
-    internal static int rqh;
-    internal static int rrc;
-    internal static Registry.RegistryMode rqu;
-    internal static Registry.RegistryMode rqp;
-    internal static Registry.RegistryMode rqx;
-    internal static Registry.RegistryMode rqk;
-    internal static Phase ssg;
-    internal static unsafe void* rru;
-    internal static unsafe void* rrv;
-    internal static uint rrs;
-    internal static unsafe void* rrr;
-    internal static unsafe void* rrt;
-    internal static uint rro;
-    internal static byte oqq;
+    internal static uint primaryState = uint.MaxValue;
+    internal static uint secondaryState = uint.MaxValue;
+    internal static bool defaultDomainInitialized;
+    internal static bool otherDomainInitialized;
+    internal static bool nativeStarted;
+    internal static bool mixedFlag;
+    internal static bool initializersRan;
+    internal static int moduleLoaded;
+    internal static int exitStarted;
+    internal static int domainCount;
+    internal static Registry.RegistryMode firstMode;
+    internal static Registry.RegistryMode secondMode;
+    internal static Registry.RegistryMode thirdMode;
+    internal static Registry.RegistryMode fourthMode;
+    internal static Phase startupPhase;
+    internal static unsafe void* domainExitStart;
+    internal static unsafe void* domainExitNext;
+    internal static uint domainExitCapacity;
+    internal static unsafe void* processExitStart;
+    internal static unsafe void* processExitNext;
+    internal static uint processExitCapacity;
+    internal static byte nextBucketId;
     internal static int oqp;
     internal static int oqr;
     internal static bool oqm;
@@ -60,27 +61,27 @@ internal partial class Module1
             else
             {
                 RunInitializersOnce();
-                rrb = true;
+                otherDomainInitialized = true;
             }
         }
         RegisterUnloadEvents(host);
-        rqr = 1;
+        moduleLoaded = 1;
     }
 
     /// <summary>Initializes the default domain.</summary>
     internal static void InitializeDefaultDomainCore()
     {
         RunInitializersOnce();
-        rqz = true;
+        defaultDomainInitialized = true;
     }
 
     /// <summary>Runs the module's initializers once; GetInitFlag tells whether they ran.</summary>
     internal static void RunInitializersOnce()
     {
-        if (!rra)
+        if (!initializersRan)
         {
             RunInitializers();
-            rra = true;
+            initializersRan = true;
         }
     }
 
@@ -139,47 +140,47 @@ internal partial class Module1
     /// <summary>Registers a function to run when this domain goes.</summary>
     internal static unsafe void RegisterDomainExit(void* function)
     {
-        if (rru == null)
+        if (domainExitStart == null)
         {
             InitFirstExitTable();
         }
-        void* start = rru, next = rrv;
-        uint capacity = rrs;
+        void* start = domainExitStart, next = domainExitNext;
+        uint capacity = domainExitCapacity;
         AddExit(&start, &next, &capacity, function);
-        rru = start;
-        rrv = next;
-        rrs = capacity;
+        domainExitStart = start;
+        domainExitNext = next;
+        domainExitCapacity = capacity;
     }
 
     /// <summary>Registers a function to run when the last domain goes.</summary>
     internal static unsafe void RegisterProcessExit(void* function)
     {
-        if (rrr == null)
+        if (processExitStart == null)
         {
             InitSecondExitTable();
         }
-        void* start = rrr, next = rrt;
-        uint capacity = rro;
+        void* start = processExitStart, next = processExitNext;
+        uint capacity = processExitCapacity;
         AddExit(&start, &next, &capacity, function);
-        rrr = start;
-        rrt = next;
-        rro = capacity;
+        processExitStart = start;
+        processExitNext = next;
+        processExitCapacity = capacity;
     }
 
     /// <summary>The domain cleanup: the first table, last registered first.</summary>
     internal static unsafe void RunDomainExits()
     {
-        void* next = rrv;
-        RunExitTable(rru, &next);
-        rrv = next;
+        void* next = domainExitNext;
+        RunExitTable(domainExitStart, &next);
+        domainExitNext = next;
     }
 
     /// <summary>The default domain's cleanup: the second table, last registered first.</summary>
     internal static unsafe void RunProcessExits()
     {
-        void* next = rrt;
-        RunExitTable(rrr, &next);
-        rrt = next;
+        void* next = processExitNext;
+        RunExitTable(processExitStart, &next);
+        processExitNext = next;
     }
 
     /// <summary>The exit handler: runs what waits for the last domain.</summary>
@@ -197,22 +198,22 @@ internal partial class Module1
     /// <summary>Whether the native part is started.</summary>
     internal static bool IsNativeStarted()
     {
-        return rrk;
+        return nativeStarted;
     }
 
     /// <summary>Starts the native part.</summary>
     internal static void StartNative()
     {
-        rrk = true;
+        nativeStarted = true;
     }
 
     /// <summary>Stops the native part: both exit tables are freed.</summary>
     internal static unsafe void StopNative()
     {
-        Marshal.FreeHGlobal((IntPtr)rru);
-        Marshal.FreeHGlobal((IntPtr)rrr);
-        rru = rrv = rrr = rrt = null;
-        rrs = rro = 0;
+        Marshal.FreeHGlobal((IntPtr)domainExitStart);
+        Marshal.FreeHGlobal((IntPtr)processExitStart);
+        domainExitStart = domainExitNext = processExitStart = processExitNext = null;
+        domainExitCapacity = processExitCapacity = 0;
     }
 
     // ---- the module's global holders, built by the initializers, released by the cleanups ----
