@@ -253,7 +253,7 @@ internal static partial class Module1
 
 	/// <summary>
 	/// The length comes from the first word and is passed together with the second word to
-	/// Module1.a.
+	/// Module1.IsUsableRange.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.I1)]
 	internal static unsafe bool IsBkRangeValid(Buffer2* _this)
@@ -471,7 +471,7 @@ internal static partial class Module1
 	/// <summary>
 	/// The first 32-bit word holds the length, and the pointer passed on is shortened by two
 	/// through SubtractTwo. A zero length stores a null pointer without error. A nonzero length
-	/// that still yields null raises through Module1.b with that fixed code.
+	/// that still yields null raises through Module1.ThrowForHResult with that fixed code.
 	/// </summary>
 	[System.Runtime.CompilerServices.SpecialName]
 	internal static unsafe w2* CopyW2(w2* _this, w2* source)
