@@ -77,7 +77,7 @@ internal partial class Module1
 	/// <summary>
 	/// Each step is 8 bytes (count &lt;&lt; 3).
 	/// </summary>
-	internal static unsafe MzCursor* AdvanceBy8(MzCursor* @for, int @get)
+	internal static unsafe PairCursor* AdvanceBy8(PairCursor* @for, int @get)
 	{
 		*(int*)@for = *(int*)@for + (@get << 3);
 		return @for;
@@ -430,7 +430,7 @@ internal partial class Module1
 	internal static unsafe void ReleaseNode(DcxNode.NodeRef* @for)
 	{
 		byte* ptr = (byte*)@for + 12;
-		ClearVector((Ax0Record*)(ptr + 4));
+		ClearVector((ChunkVector*)(ptr + 4));
 	}
 
 	internal static unsafe void EmptyItemHolder(DcxNode.NodeRef** @for)
@@ -528,7 +528,7 @@ internal partial class Module1
 	internal static unsafe void* FreeSlot(DcxNode.NodeRef* @for, uint @get)
 	{
 		byte* ptr = (byte*)@for + 12;
-		ClearVector((Ax0Record*)(ptr + 4));
+		ClearVector((ChunkVector*)(ptr + 4));
 		if ((@get & 1) != 0)
 		{
 			FreeMemory(@for);
@@ -539,7 +539,7 @@ internal partial class Module1
 	internal static unsafe void ReleaseNodeTail(DcxNode.NodeRef* @for)
 	{
 		byte* ptr = (byte*)@for + 12;
-		ClearVector((Ax0Record*)(ptr + 4));
+		ClearVector((ChunkVector*)(ptr + 4));
 	}
 
 	internal static unsafe Policy* PassCep(Policy* @for, byte** @get)

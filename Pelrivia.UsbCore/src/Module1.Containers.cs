@@ -188,14 +188,14 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseBomTable(BomTable* A)
 	{
-		FreeItemQueue((Bt0Node*)A);
+		FreeItemQueue((ItemQueue*)A);
 	}
 
 	/// <summary>
-	/// The first 16 bytes are assigned as a Buffer3 through AssignRecordList, so the copy may reallocate the
-	/// destination; only the trailing int is copied directly.
+	/// The first 16 bytes are assigned as a Buffer3 through AssignRecordList, so the copy may
+	/// reallocate the destination; only the trailing int is copied directly.
 	/// </summary>
-	internal unsafe static Ax0Record* CopyAx0Record(Ax0Record* A, Ax0Record* A_1)
+	internal unsafe static ChunkVector* CopyChunkVector(ChunkVector* A, ChunkVector* A_1)
 	{
 		AssignRecordList((Buffer3*)A, (Buffer3*)A_1);
 		*(int*)((long)A + 16L) = *(int*)((long)A_1 + 16L);
@@ -230,12 +230,12 @@ internal partial class Module1
 
 	internal unsafe static void AddC6zItem(C6zRecord* A, C9qState* A_1)
 	{
-		AppendState((Av1Table*)A, A_1);
+		AppendState((StateTable*)A, A_1);
 	}
 
 	internal unsafe static void ReleaseC6zRecord(C6zRecord* A)
 	{
-		ReleaseElements48((Av1Table*)A);
+		ReleaseElements48((StateTable*)A);
 	}
 
 	internal unsafe static AccCursor* GetFirstAccCursor(BlockPrefix* A)
@@ -270,7 +270,7 @@ internal partial class Module1
 		InitGlobalHolders4();
 	}
 
-	internal unsafe static CqfQueue* InitCqfQueue(CqfQueue* A)
+	internal unsafe static PairVector* InitPairVector(PairVector* A)
 	{
 		*(int*)((long)A + 4L) = 0;
 		*(int*)((long)A + 8L) = 0;
@@ -283,7 +283,7 @@ internal partial class Module1
 	/// as empty.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool IsCqfQueueEmpty(CqfQueue* A)
+	internal unsafe static bool IsPairVectorEmpty(PairVector* A)
 	{
 		uint num = (uint)(*(int*)((long)A + 4L));
 		return num == 0u || ((*(int*)((long)A + 8L) - (int)num) >> 3 == 0);
@@ -293,7 +293,7 @@ internal partial class Module1
 	/// Popping removes the last 8-byte element by moving end back. On an empty or unallocated queue
 	/// it does nothing, and no element destructor runs.
 	/// </summary>
-	internal unsafe static void PopCqfQueue(CqfQueue* A)
+	internal unsafe static void PopPairVector(PairVector* A)
 	{
 		uint num = (uint)(*(int*)((long)A + 4L));
 		if (num != 0u)
@@ -444,7 +444,7 @@ internal partial class Module1
 		return (byte*)(*(int*)((long)A + 4L) + (int)A_1);
 	}
 
-	internal unsafe static Av1Table* InitAv1Table(Av1Table* A)
+	internal unsafe static StateTable* InitStateTable(StateTable* A)
 	{
 		*(int*)((long)A + 4L) = 0;
 		*(int*)((long)A + 8L) = 0;
@@ -452,7 +452,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static void ReleaseAv1Table(Av1Table* A)
+	internal unsafe static void ReleaseStateTable(StateTable* A)
 	{
 		ReleaseElements48(A);
 	}
@@ -502,20 +502,20 @@ internal partial class Module1
 
 	internal unsafe static void AddBomItem(BomTable* A, BttItem* A_1)
 	{
-		PushItem((Bt0Node*)A, A_1);
+		PushItem((ItemQueue*)A, A_1);
 	}
 
 	internal unsafe static void ResetBomTable(BomTable* A)
 	{
-		ClearItemQueue((Bt0Node*)A);
+		ClearItemQueue((ItemQueue*)A);
 	}
 
-	internal unsafe static void DisposeBt0Node(Bt0Node* A)
+	internal unsafe static void DisposeItemQueue(ItemQueue* A)
 	{
 		FreeItemQueue(A);
 	}
 
-	internal unsafe static void ReleaseBt0Node(Bt0Node* A)
+	internal unsafe static void ReleaseItemQueue(ItemQueue* A)
 	{
 		FreeItemQueue(A);
 	}
@@ -559,7 +559,7 @@ internal partial class Module1
 
 	internal unsafe static void DestroyHeader2(Header2* A)
 	{
-		ClearVector((Ax0Record*)((long)A + 4L));
+		ClearVector((ChunkVector*)((long)A + 4L));
 	}
 
 	internal unsafe static Ak0Cursor* RetreatAk0Cursor(Ak0Cursor* A, int A_1)
@@ -646,7 +646,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static uint GetAv1Capacity(Av1Table* A)
+	internal unsafe static uint GetStateTableCapacity(StateTable* A)
 	{
 		uint num = (uint)(*(int*)((long)A + 4L));
 		int result;
@@ -662,7 +662,7 @@ internal partial class Module1
 		return (uint)result;
 	}
 
-	internal unsafe static A57Cursor* GetAv1End(Av1Table* A, A57Cursor* A_1)
+	internal unsafe static A57Cursor* GetStateTableEnd(StateTable* A, A57Cursor* A_1)
 	{
 		*(int*)A_1 = *(int*)((long)A + 8L);
 		return A_1;
@@ -761,7 +761,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static Bt0Node* InitBt0Node(Bt0Node* A)
+	internal unsafe static ItemQueue* InitItemQueue(ItemQueue* A)
 	{
 		*(int*)((long)A + 4L) = 0;
 		*(int*)((long)A + 8L) = 0;
@@ -770,7 +770,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static uint GetBt0Count(Bt0Node* A)
+	internal unsafe static uint GetItemQueueCount(ItemQueue* A)
 	{
 		return (uint)(*(int*)((long)A + 16L));
 	}
@@ -807,7 +807,7 @@ internal partial class Module1
 				EraseSubtree(A, (DcxNode.NodeRef*)(*(int*)((long)ptr + 8L)));
 				ptr = (DcxNode.NodeRef*)(*(int*)ptr);
 				Header2* address = (Header2*)((long)A_1 + 12L);
-				ClearVector((Ax0Record*)((long)address + 4L));
+				ClearVector((ChunkVector*)((long)address + 4L));
 				FreeMemory(A_1);
 				A_1 = ptr;
 			}
@@ -961,7 +961,7 @@ internal partial class Module1
 		return A_1;
 	}
 
-	internal unsafe static A57Cursor* GetAv1Begin(Av1Table* A, A57Cursor* A_1)
+	internal unsafe static A57Cursor* GetStateTableBegin(StateTable* A, A57Cursor* A_1)
 	{
 		*(int*)A_1 = *(int*)((long)A + 4L);
 		return A_1;
@@ -1005,14 +1005,14 @@ internal partial class Module1
 	/// The range pairs the node itself with the position count + offset-12 value, which marks one
 	/// past the last stored element.
 	/// </summary>
-	internal unsafe static AlvRange* GetBt0EndAlv(Bt0Node* A, AlvRange* A_1)
+	internal unsafe static AlvRange* GetItemQueueEndAlv(ItemQueue* A, AlvRange* A_1)
 	{
 		*(int*)A_1 = (int)A;
 		*(int*)((long)A_1 + 4L) = *(int*)((long)A + 16L) + *(int*)((long)A + 12L);
 		return A_1;
 	}
 
-	internal unsafe static DdxRange* GetBt0EndDdx(Bt0Node* A, DdxRange* A_1)
+	internal unsafe static DdxRange* GetItemQueueEndDdx(ItemQueue* A, DdxRange* A_1)
 	{
 		*(int*)A_1 = (int)A;
 		*(int*)((long)A_1 + 4L) = *(int*)((long)A + 16L) + *(int*)((long)A + 12L);
@@ -1020,7 +1020,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool IsBt0Empty(Bt0Node* A)
+	internal unsafe static bool IsItemQueueEmpty(ItemQueue* A)
 	{
 		return *(int*)((long)A + 16L) == 0;
 	}
@@ -1140,7 +1140,7 @@ internal partial class Module1
 	internal unsafe static void DestroyNode(CrjNode* A, DcxNode.NodeRef* A_1)
 	{
 		Header2* address = (Header2*)((long)A_1 + 12L);
-		ClearVector((Ax0Record*)((long)address + 4L));
+		ClearVector((ChunkVector*)((long)address + 4L));
 	}
 
 	internal unsafe static void NoOpNodeRefDestroy(C12Ref* A, DcxNode.NodeRef** A_1)
@@ -1173,7 +1173,7 @@ internal partial class Module1
 	/// <summary>
 	/// The result is a count of 8-byte elements; the byte difference is shifted right by 3.
 	/// </summary>
-	internal unsafe static int DistancePairRange(Flags* A, MzCursor* A_1)
+	internal unsafe static int DistancePairRange(Flags* A, PairCursor* A_1)
 	{
 		return (*(int*)A - *(int*)A_1) >> 3;
 	}
@@ -1272,7 +1272,7 @@ internal partial class Module1
 		return 71582788u;
 	}
 
-	internal unsafe static uint GetBt0MaxCount(Bt0Node* A)
+	internal unsafe static uint GetItemQueueMaxCount(ItemQueue* A)
 	{
 		return 29826161u;
 	}
@@ -1330,7 +1330,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static int DistanceMzCursor(MzCursor* A, MzCursor* A_1)
+	internal unsafe static int DistancePairCursor(PairCursor* A, PairCursor* A_1)
 	{
 		return (*(int*)A - *(int*)A_1) >> 3;
 	}

@@ -1035,12 +1035,12 @@ internal partial class Module1
 		return target;
 	}
 
-	internal static unsafe void ClearVector(Ax0Record* record)
+	internal static unsafe void ClearVector(ChunkVector* record)
 	{
 		FreeBuffer((Buffer3*)record);
 	}
 
-	internal static unsafe void AppendChunks(Ax0Record* record, Record88* chunk)
+	internal static unsafe void AppendChunks(ChunkVector* record, Record88* chunk)
 	{
 		// Each chunk is placed at the current total bit length, and only then is its own length
 		// added. For example, with 13 bits so far, an 8-bit chunk gets offset 13 and the total
@@ -1050,12 +1050,12 @@ internal partial class Module1
 		PushRecord((Buffer3*)record, chunk);
 	}
 
-	internal static unsafe Buffer3* VectorBuffer(Ax0Record* record)
+	internal static unsafe Buffer3* VectorBuffer(ChunkVector* record)
 	{
 		return (Buffer3*)record;
 	}
 
-	internal static unsafe uint VectorChunkCount(Ax0Record* record)
+	internal static unsafe uint VectorChunkCount(ChunkVector* record)
 	{
 		// Rounds the bit total up to whole bytes. For example, 13 bits gives 1 + 1 = 2, 16 bits
 		// gives exactly 2, and 0 bits gives 0.

@@ -570,9 +570,9 @@ internal partial class Module1
     	return (uint)(*(int*)((nint)thisArg + 16));
     }
 
-    internal static unsafe CqfQueue* AsQueue(Record88* thisArg)
+    internal static unsafe PairVector* AsQueue(Record88* thisArg)
     {
-    	return (CqfQueue*)thisArg;
+    	return (PairVector*)thisArg;
     }
 
     internal static unsafe void SetRecordAnchor(Record88* thisArg, Anchor* outputFormatSet)
@@ -672,7 +672,7 @@ internal partial class Module1
     /// <summary>
     /// Moves back by i elements of 8 bytes; for example, i = 3 moves the cursor back 24 bytes.
     /// </summary>
-    internal static unsafe MzCursor* RetreatPairCursor(MzCursor* thisArg, int i)
+    internal static unsafe PairCursor* RetreatPairCursor(PairCursor* thisArg, int i)
     {
     	*(int*)thisArg += i * -8;
     	return thisArg;
@@ -684,28 +684,28 @@ internal partial class Module1
     	return thisArg;
     }
 
-    internal static unsafe void InsertPairs(CqfQueue* thisArg, Flags f, MzCursor first, MzCursor last)
+    internal static unsafe void InsertPairs(PairVector* thisArg, Flags f, PairCursor first, PairCursor last)
     {
     	Buffer __formal = default(Buffer);
     	InsertPairRange(thisArg, f, first, last, __formal);
     }
 
-    internal static unsafe Policy* PassPolicyPairCursor(Policy* result, MzCursor* iter)
+    internal static unsafe Policy* PassPolicyPairCursor(Policy* result, PairCursor* iter)
     {
     	return result;
     }
 
-    internal static unsafe void AdvancePairCursor(MzCursor* thisArg, int n)
+    internal static unsafe void AdvancePairCursor(PairCursor* thisArg, int n)
     {
     	*(int*)thisArg = *(int*)thisArg + (n << 3);
     }
 
-    internal static unsafe void AdvancePairCursorWithPolicy(MzCursor* thisArg, int n, Policy __formal)
+    internal static unsafe void AdvancePairCursorWithPolicy(PairCursor* thisArg, int n, Policy __formal)
     {
     	*(int*)thisArg = *(int*)thisArg + (n << 3);
     }
 
-    internal static unsafe Policy* PassPolicyPairs(Policy* result, MzCursor* iter, Binding** _inst)
+    internal static unsafe Policy* PassPolicyPairs(Policy* result, PairCursor* iter, Binding** _inst)
     {
     	return result;
     }

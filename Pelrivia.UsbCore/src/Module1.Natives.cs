@@ -28,7 +28,7 @@ internal partial class Module1
     }
 
     /// <summary>The first word of a handle record is its 16-bit handle.</summary>
-    internal static unsafe ushort ReadHandleWord(ch7* record)
+    internal static unsafe ushort ReadHandleWord(HandleRecord* record)
     {
         return *(ushort*)record;
     }
@@ -47,7 +47,7 @@ internal partial class Module1
     // ---- 16-byte variant values (tag at 0, value at 8) ----
 
     /// <summary>Copies a variant: 0 on success, E_POINTER for a missing source.</summary>
-    internal static unsafe int CopyVariant(ath* target, ath* source)
+    internal static unsafe int CopyVariant(VariantValue* target, VariantValue* source)
     {
         if (source == null)
         {
@@ -66,7 +66,7 @@ internal partial class Module1
     // ---- strings held in lists ----
 
     /// <summary>Appends a copy of the text to the list of string blocks at offset 4.</summary>
-    internal static unsafe void AppendString(agg* list, ManagedBuffer* text)
+    internal static unsafe void AppendString(StringList* list, ManagedBuffer* text)
     {
         ManagedBuffer* copy = (ManagedBuffer*)NativeRuntime.Alloc(28);
         CopyManagedBuffer(copy, text);
@@ -74,7 +74,7 @@ internal partial class Module1
     }
 
     /// <summary>Empties the list at offset 4; with release set its string blocks are freed too.</summary>
-    internal static unsafe void ClearStrings(agg* list, bool release)
+    internal static unsafe void ClearStrings(StringList* list, bool release)
     {
         byte* vector = (byte*)list + 4;
         if (release)
@@ -89,7 +89,7 @@ internal partial class Module1
     }
 
     /// <summary>The value of the list: how many strings it holds.</summary>
-    internal static unsafe dpt CountStrings(agg* list)
+    internal static unsafe dpt CountStrings(StringList* list)
     {
         return (dpt)(VectorBytes((byte*)list + 4) / 4);
     }
@@ -156,7 +156,7 @@ internal partial class Module1
     }
 
     /// <summary>Copies the list of slots: the target gets its own copy of every slot.</summary>
-    internal static unsafe void CopySlotList(dnx* target, dnx* source)
+    internal static unsafe void CopySlotList(SlotList* target, SlotList* source)
     {
         for (byte* current = (byte*)*(int*)((nint)source + 4); current != (byte*)*(int*)((nint)source + 8); current += 64)
         {
@@ -165,7 +165,7 @@ internal partial class Module1
     }
 
     /// <summary>Appends a copy of the item, a list of 28-byte strings, to the list of lists.</summary>
-    internal static unsafe void AppendItemCopy(ary* lists, Collection.Item* item)
+    internal static unsafe void AppendItemCopy(ItemLists* lists, Collection.Item* item)
     {
         byte* copy = VectorAppendSlot(lists, 16);
         NativeRuntime.Set(copy, 0, 16);
@@ -341,7 +341,7 @@ internal partial class Module1
     }
 
     /// <summary>Inserts the 8-byte pairs [first, last) at the end of the queue.</summary>
-    internal static unsafe void InsertPairRange(CqfQueue* queue, Flags position, MzCursor first, MzCursor last, Buffer tag)
+    internal static unsafe void InsertPairRange(PairVector* queue, Flags position, PairCursor first, PairCursor last, Buffer tag)
     {
         for (long* current = (long*)*(int*)&first; current != (long*)*(int*)&last; current++)
         {
@@ -430,7 +430,7 @@ internal partial class Module1
     // ---- 48-byte states (four ints, byte vectors at 16 and 32) ----
 
     /// <summary>Appends a copy of the state to the table.</summary>
-    internal static unsafe void AppendState(Av1Table* table, C9qState* state)
+    internal static unsafe void AppendState(StateTable* table, C9qState* state)
     {
         byte* copy = VectorAppendSlot(table, 48);
         NativeRuntime.Copy(copy, state, 16);
@@ -439,7 +439,7 @@ internal partial class Module1
     }
 
     /// <summary>Destroys every state and frees the table's storage.</summary>
-    internal static unsafe void ReleaseElements48(Av1Table* table)
+    internal static unsafe void ReleaseElements48(StateTable* table)
     {
         for (byte* current = (byte*)*(int*)((nint)table + 4); current != (byte*)*(int*)((nint)table + 8); current += 48)
         {
@@ -502,7 +502,7 @@ internal partial class Module1
     /// The item queue: a map of item blocks at 4, the map size at 8, the first index at 12 and the
     /// count at 16; each block holds one item.
     /// </summary>
-    internal static unsafe void PushItem(Bt0Node* queue, BttItem* item)
+    internal static unsafe void PushItem(ItemQueue* queue, BttItem* item)
     {
         uint map = *(uint*)((nint)queue + 4);
         uint mapSize = *(uint*)((nint)queue + 8);
@@ -530,7 +530,7 @@ internal partial class Module1
     }
 
     /// <summary>Destroys and frees every item; the map is kept.</summary>
-    internal static unsafe void ClearItemQueue(Bt0Node* queue)
+    internal static unsafe void ClearItemQueue(ItemQueue* queue)
     {
         int* map = (int*)*(int*)((nint)queue + 4);
         uint first = *(uint*)((nint)queue + 12);
@@ -545,7 +545,7 @@ internal partial class Module1
     }
 
     /// <summary>Destroys every item and frees the map.</summary>
-    internal static unsafe void FreeItemQueue(Bt0Node* queue)
+    internal static unsafe void FreeItemQueue(ItemQueue* queue)
     {
         ClearItemQueue(queue);
         NativeRuntime.Free((void*)*(int*)((nint)queue + 4));
@@ -829,7 +829,7 @@ internal partial class Module1
         AppendPatternError(errors, value, *(byte*)((nint)record + 1), *(byte*)record);
     }
 
-    internal static unsafe void ReportRangeError(bun* record, ulong value, ManagedBuffer* errors)
+    internal static unsafe void ReportRangeError(LongRangeRecord* record, ulong value, ManagedBuffer* errors)
     {
         AppendRangeError(errors, value, *(ulong*)record, *(ulong*)((nint)record + 8));
     }

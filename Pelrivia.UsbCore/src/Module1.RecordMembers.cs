@@ -226,29 +226,29 @@ internal static partial class Module1
 
 	internal static unsafe ushort ReadCb0Handle(cb0* _this)
 	{
-		return Module1.ReadHandleWord((ch7*)_this);
+		return Module1.ReadHandleWord((HandleRecord*)_this);
 	}
 
 	internal static unsafe ushort ReadB2iHandle(b2i* _this)
 	{
-		return Module1.ReadHandleWord((ch7*)_this);
+		return Module1.ReadHandleWord((HandleRecord*)_this);
 	}
 
 	[return: MarshalAs(UnmanagedType.I1)]
 	internal static unsafe bool IsB2iEightThousandOneNinetyThree(b2i* _this)
 	{
 		// True only when the handle equals 8193 exactly.
-		return Module1.ReadHandleWord((ch7*)_this) == 8193;
+		return Module1.ReadHandleWord((HandleRecord*)_this) == 8193;
 	}
 
 	internal static unsafe ushort ReadAzkHandle(azk* _this)
 	{
-		return Module1.ReadHandleWord((ch7*)_this);
+		return Module1.ReadHandleWord((HandleRecord*)_this);
 	}
 
 	internal static unsafe ushort ReadBifHandle(bif* _this)
 	{
-		return Module1.ReadHandleWord((ch7*)_this);
+		return Module1.ReadHandleWord((HandleRecord*)_this);
 	}
 
 	/// <summary>
@@ -474,7 +474,7 @@ internal static partial class Module1
 	/// that still yields null raises through Module1.ThrowForHResult with that fixed code.
 	/// </summary>
 	[System.Runtime.CompilerServices.SpecialName]
-	internal static unsafe w2* CopyW2(w2* _this, w2* source)
+	internal static unsafe WideString* CopyWideString(WideString* _this, WideString* source)
 	{
 		uint length = (uint)(*((Int32*)source));
 		char* chars = length != 0 ? Module1.AllocateStringBytes(*(char**)source, Module1.SubtractTwo(length)) : null;
@@ -489,9 +489,9 @@ internal static partial class Module1
 	}
 
 	/// <summary>
-	/// Same lookup as CopyW2 but with no error check: an empty record gives null.
+	/// Same lookup as CopyWideString but with no error check: an empty record gives null.
 	/// </summary>
-	internal static unsafe char* GetW2Chars(w2* _this)
+	internal static unsafe char* GetWideStringChars(WideString* _this)
 	{
 		uint length = (uint)(*((Int32*)_this));
 		if (length == 0)
@@ -502,16 +502,16 @@ internal static partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.I1)]
-	internal static unsafe bool IsW2Empty(w2* _this)
+	internal static unsafe bool IsWideStringEmpty(WideString* _this)
 	{
 		return *((Int32*)_this) == 0;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	internal static unsafe ahf* CopyAhf(ahf* _this, ahf* source)
+	internal static unsafe VariantHolder* CopyVariantHolder(VariantHolder* _this, VariantHolder* source)
 	{
 		*((Int16*)_this) = 0;
-		int result = Module1.CopyVariant((ath*)_this, (ath*)source);
+		int result = Module1.CopyVariant((VariantValue*)_this, (VariantValue*)source);
 		if (result < 0)
 		{
 			*((Int16*)_this) = 10;
@@ -521,18 +521,18 @@ internal static partial class Module1
 		return _this;
 	}
 
-	internal static unsafe int CompareAhfToAth(ahf* _this, ath* source)
+	internal static unsafe int TryAssignVariant(VariantHolder* _this, VariantValue* source)
 	{
-		return Module1.CopyVariant((ath*)_this, source);
+		return Module1.CopyVariant((VariantValue*)_this, source);
 	}
 
 	/// <summary>
-	/// Unlike CopyAhf, the tag is not cleared beforehand, so a successful assignment keeps the
-	/// previous tag.
+	/// Unlike CopyVariantHolder, the tag is not cleared beforehand, so a successful assignment
+	/// keeps the previous tag.
 	/// </summary>
-	internal static unsafe void AssignAhfFromAth(ahf* _this, ath* source)
+	internal static unsafe void AssignVariant(VariantHolder* _this, VariantValue* source)
 	{
-		int result = Module1.CopyVariant((ath*)_this, source);
+		int result = Module1.CopyVariant((VariantValue*)_this, source);
 		if (result < 0)
 		{
 			*((Int16*)_this) = 10;
@@ -830,17 +830,17 @@ internal static partial class Module1
 		return (bcv)3;
 	}
 
-	internal static unsafe void SetAggRange(agg* _this, ManagedBuffer* range)
+	internal static unsafe void AddToStringList(StringList* _this, ManagedBuffer* range)
 	{
 		Module1.AppendString(_this, range);
 	}
 
-	internal static unsafe dpt GetAggValue(agg* _this)
+	internal static unsafe dpt GetStringListValue(StringList* _this)
 	{
 		return Module1.CountStrings(_this);
 	}
 
-	internal static unsafe bcv GetAggKindFour(agg* _this)
+	internal static unsafe bcv GetStringListKindFour(StringList* _this)
 	{
 		return (bcv)4;
 	}
@@ -950,11 +950,11 @@ internal static partial class Module1
 		Module1.oql = value;
 	}
 
-	internal static unsafe void InitDboState(Collection* _this, ManagedBuffer* first, ManagedBuffer* second, dnx* items, TransformState* state)
+	internal static unsafe void InitDboState(Collection* _this, ManagedBuffer* first, ManagedBuffer* second, SlotList* items, TransformState* state)
 	{
 		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 4), first);
 		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 32), second);
-		Module1.CopySlotList((dnx*)((byte*)_this + 152), items);
+		Module1.CopySlotList((SlotList*)((byte*)_this + 152), items);
 		TransformState* target = (TransformState*)((byte*)_this + 60);
 		*(int*)((byte*)target + 4) = *(int*)((byte*)state + 4);
 		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
@@ -976,7 +976,7 @@ internal static partial class Module1
 		// the slot count. Any other pair of counts leaves the list untouched.
 		if (itemCount == slotCount)
 		{
-			Module1.AppendItemCopy((ary*)((byte*)_this + 168), item);
+			Module1.AppendItemCopy((ItemLists*)((byte*)_this + 168), item);
 		}
 	}
 
@@ -996,7 +996,7 @@ internal static partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.I1)]
-	internal static unsafe bool IsAggEmpty(agg* _this)
+	internal static unsafe bool IsStringListEmpty(StringList* _this)
 	{
 		uint begin = (uint)(*(int*)((byte*)_this + 4 + 4));
 		// Elements are 4 bytes wide. The list is empty when it has no storage (begin is zero) or
@@ -1004,12 +1004,12 @@ internal static partial class Module1
 		return begin == 0u || ((*(int*)((byte*)_this + 4 + 8) - (int)begin) >> 2) == 0;
 	}
 
-	internal static unsafe Allocation* GetAggList(agg* _this)
+	internal static unsafe Allocation* GetStringListVector(StringList* _this)
 	{
 		return (Allocation*)((byte*)_this + 4);
 	}
 
-	internal static unsafe Allocation* GetAggListAlt(agg* _this)
+	internal static unsafe Allocation* GetStringListVectorAlt(StringList* _this)
 	{
 		return (Allocation*)((byte*)_this + 4);
 	}
@@ -1035,7 +1035,7 @@ internal static partial class Module1
 
 	internal static unsafe dpt GetDpdPriority(dpd* _this)
 	{
-		return Module1.CountStrings((agg*)_this);
+		return Module1.CountStrings((StringList*)_this);
 	}
 
 	[return: MarshalAs(UnmanagedType.I1)]
@@ -1054,7 +1054,7 @@ internal static partial class Module1
 	/// </summary>
 	internal static unsafe void SetDpdFlag(dpd* _this, [MarshalAs(UnmanagedType.I1)] bool value)
 	{
-		Module1.ClearStrings((agg*)_this, value);
+		Module1.ClearStrings((StringList*)_this, value);
 		Module1.ClearString((ManagedBuffer*)((byte*)_this + 20));
 		*(int*)((byte*)_this + 52) = -1;
 	}

@@ -5,16 +5,16 @@ using System.Runtime.InteropServices;
 internal partial class Module1
 {
 	/// <summary>
-	/// Writes the layout that ValidateRange(bun*) and GetMask(bun*) read. Minimum and maximum are
+	/// Writes the layout that ValidateRange(LongRangeRecord*) and GetMask(LongRangeRecord*) read. Minimum and maximum are
 	/// stored as raw 64-bit words and read back unsigned, so values above long.MaxValue are kept
 	/// exactly.
 	/// </summary>
-	internal unsafe static bun* InitLongRangeRecord(bun* record, ulong minimum, ulong maximum, uint bitCount)
+	internal unsafe static LongRangeRecord* InitLongRangeRecord(LongRangeRecord* record, ulong minimum, ulong maximum, uint bitCount)
 	{
 		*(long*)record = (long)minimum;
 		*(long*)((IntPtr)record + 8) = (long)maximum;
 		*(int*)((IntPtr)record + 16) = (int)bitCount;
-		return (bun*)record;
+		return (LongRangeRecord*)record;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -194,7 +194,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool ValidateRange(bun* record, ulong value, ManagedBuffer* errors)
+	internal unsafe static bool ValidateRange(LongRangeRecord* record, ulong value, ManagedBuffer* errors)
 	{
 		ulong mask = 0uL;
 		uint bit = 0u;
@@ -296,7 +296,7 @@ internal partial class Module1
 		return mask;
 	}
 
-	internal unsafe static ulong GetMask(bun* record)
+	internal unsafe static ulong GetMask(LongRangeRecord* record)
 	{
 		ulong mask = 0uL;
 		uint bit = 0u;

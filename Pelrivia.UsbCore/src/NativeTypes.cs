@@ -14,8 +14,6 @@ internal struct AlvRange { }
 internal struct Anchor { }
 internal struct AsfCursor { }
 internal struct AtqCursor { }
-internal struct Av1Table { }
-internal struct Ax0Record { }
 internal struct AxpCursor { }
 internal struct B1tBlock { }
 internal struct Band { }
@@ -35,7 +33,6 @@ internal struct BlockPrefix { }
 internal struct BomTable { }
 internal struct Bounds { }
 internal struct Box { }
-internal struct Bt0Node { }
 internal struct BttItem { }
 internal struct Bucket { }
 internal struct Bucket2
@@ -70,6 +67,7 @@ internal struct C9qState { }
 internal struct Cell { }
 internal struct CgyKey { }
 internal struct Chunk { }
+internal struct ChunkVector { }
 internal struct ClearableBase { }
 internal struct ClearableState { }
 internal struct CmrRef { }
@@ -87,7 +85,6 @@ internal struct Context3 { }
 internal struct CountedHandle { }
 internal struct Counter { }
 internal struct Counter2 { }
-internal struct CqfQueue { }
 internal struct CrjNode { }
 internal struct CursorCopier { }
 internal struct Cx4Cursor { }
@@ -119,6 +116,7 @@ internal struct Flags { }
 internal struct Group { }
 internal struct GuidCopier { }
 internal struct Handle2 { }
+internal struct HandleRecord { }
 internal struct HashTable
 {
     internal struct HashTableIterator { }
@@ -130,6 +128,8 @@ internal struct Header2 { }
 internal struct Holder { }
 internal struct Host { }
 internal struct Identity { }
+internal struct ItemLists { }
+internal struct ItemQueue { }
 internal struct KeyCopier { }
 internal enum Kind { }
 internal struct Limits { }
@@ -143,6 +143,7 @@ internal struct ListBuffer2
 
 internal struct ListCopier { }
 internal struct Locator { }
+internal struct LongRangeRecord { }
 internal struct LongRecord { }
 internal struct LongRecord2 { }
 internal struct ManagedBuffer
@@ -152,7 +153,6 @@ internal struct ManagedBuffer
 
 internal struct MapCopier { }
 internal struct Metadata { }
-internal struct MzCursor { }
 internal struct NameHolder { }
 internal struct NameSource { }
 internal struct NestedHolder { }
@@ -187,6 +187,8 @@ internal struct NullMarkerM { }
 internal struct Options { }
 internal struct P1Ref { }
 internal struct PairCopier { }
+internal struct PairCursor { }
+internal struct PairVector { }
 internal struct Palette { }
 internal struct Passthrough { }
 internal struct Payload { }
@@ -227,6 +229,7 @@ internal struct ShortRecord2 { }
 internal struct ShortRecord3 { }
 internal struct SizedValue { }
 internal struct SlotCell { }
+internal struct SlotList { }
 internal struct SlotRef { }
 internal struct SlotTable { }
 internal struct SmallBuffer { }
@@ -240,15 +243,20 @@ internal struct SpTree
 internal struct SpanCopier { }
 internal struct StackCopier { }
 internal struct State { }
+internal struct StateTable { }
 internal struct Store { }
 internal struct StringCopier { }
+internal struct StringList { }
 internal enum Style { }
 internal struct TokenCell { }
 internal struct TokenCopier { }
 internal struct TransformState { }
 internal struct TripleRecord { }
 internal struct ValueCopier { }
+internal struct VariantHolder { }
+internal struct VariantValue { }
 internal struct VectorRef { }
+internal struct WideString { }
 internal struct Wrapper { }
 internal struct YieldCell { }
 internal struct a09 { }
@@ -276,8 +284,6 @@ internal struct aeq { }
 internal struct aes { }
 internal struct afq { }
 internal struct ag { }
-internal struct agg { }
-internal struct ahf { }
 internal struct ak9 { }
 internal struct akw { }
 internal struct al { }
@@ -287,9 +293,7 @@ internal struct ane { }
 internal enum anw { }
 internal struct ao5 { }
 internal struct ao6 { }
-internal struct ary { }
 internal struct ast { }
-internal struct ath { }
 internal struct au0 { }
 internal struct ax2 { }
 internal struct ax3 { }
@@ -352,7 +356,6 @@ internal struct bra { }
 internal struct bs1 { }
 internal struct bsg { }
 internal struct bu7 { }
-internal struct bun { }
 internal struct bus { }
 internal struct bw { }
 internal struct bwb { }
@@ -387,7 +390,6 @@ internal struct ccx { }
 internal struct cej { }
 internal struct cg4 { }
 internal struct cgl { }
-internal struct ch7 { }
 internal struct chu { }
 internal struct chw { }
 internal struct cir { }
@@ -433,7 +435,6 @@ internal struct dll { }
 internal struct dmb { }
 internal struct dnk { }
 internal struct dnm { }
-internal struct dnx { }
 internal struct doa { }
 internal struct dpd { }
 internal struct dpk { }
@@ -464,7 +465,6 @@ internal struct si { }
 internal struct su { }
 internal struct u1 { }
 internal struct uc { }
-internal struct w2 { }
 internal struct xc { }
 internal struct xr { }
 internal struct xz { }
