@@ -841,7 +841,7 @@ internal partial class Module1
     {
         NativeRuntime.Set(target, 0, 92);
         *(int*)target = *(int*)source;
-        CopyBi9(target, source);
+        CopyTransformState(target, source);
     }
 
     internal static unsafe void CopyConstruct(Collection.Item* target, Collection.Item* source)

@@ -256,7 +256,7 @@ internal static partial class Module1
 	/// Module1.IsUsableRange.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.I1)]
-	internal static unsafe bool IsBkRangeValid(Buffer2* _this)
+	internal static unsafe bool IsBufferRangeValid(Buffer2* _this)
 	{
 		uint length = (uint)(*(int*)_this);
 		return Module1.IsUsableRange(*(int*)((byte*)_this + 4), length);
@@ -275,33 +275,33 @@ internal static partial class Module1
 	/// <summary>
 	/// Both 32-bit words are cleared, and the same pointer is returned so calls can be chained.
 	/// </summary>
-	internal static unsafe SlotRef* ZeroDbm(SlotRef* _this)
+	internal static unsafe SlotRef* ZeroSlotRef(SlotRef* _this)
 	{
 		*(int*)_this = 0;
 		*(int*)((byte*)_this + 4) = 0;
 		return _this;
 	}
 
-	internal static unsafe void ResetDpv(RangeSource2* _this)
+	internal static unsafe void ResetRangeSource(RangeSource2* _this)
 	{
 		Module1.Clear(_this);
 	}
 
-	internal static unsafe ObjectHandle* ZeroAvn(ObjectHandle* _this)
+	internal static unsafe ObjectHandle* ZeroObjectHandle(ObjectHandle* _this)
 	{
 		*(int*)_this = 0;
 		*(int*)((byte*)_this + 4) = 0;
 		return _this;
 	}
 
-	internal static unsafe ResourceHandle* ZeroDgq(ResourceHandle* _this)
+	internal static unsafe ResourceHandle* ZeroResourceHandle(ResourceHandle* _this)
 	{
 		*(int*)_this = 0;
 		*(int*)((byte*)_this + 4) = 0;
 		return _this;
 	}
 
-	internal static unsafe cb0* ReadDgqHandle(ResourceHandle* _this)
+	internal static unsafe cb0* ReadResourceHandle(ResourceHandle* _this)
 	{
 		return *(cb0**)_this;
 	}
@@ -330,31 +330,31 @@ internal static partial class Module1
 		return *(azk**)_this;
 	}
 
-	internal static unsafe CountedHandle* ZeroBh3(CountedHandle* _this)
+	internal static unsafe CountedHandle* ZeroCountedHandle(CountedHandle* _this)
 	{
 		*(int*)_this = 0;
 		*(int*)((byte*)_this + 4) = 0;
 		return _this;
 	}
 
-	internal static unsafe bif* ReadBh3Handle(CountedHandle* _this)
+	internal static unsafe bif* ReadCountedHandle(CountedHandle* _this)
 	{
 		return *(bif**)_this;
 	}
 
-	internal static unsafe byo* ReadB8xHandle(RangeCell* _this)
+	internal static unsafe byo* ReadRangeCellHandle(RangeCell* _this)
 	{
 		return *(byo**)_this;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	internal static unsafe ListCopier* CopyCra(ListCopier* _this, ListCopier* source)
+	internal static unsafe ListCopier* CopyListCopier(ListCopier* _this, ListCopier* source)
 	{
 		return _this;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	internal static unsafe KeyCopier* CopyH2(KeyCopier* _this, KeyCopier* source)
+	internal static unsafe KeyCopier* CopyKeyCopier(KeyCopier* _this, KeyCopier* source)
 	{
 		return _this;
 	}
@@ -448,7 +448,7 @@ internal static partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.I1)]
-	internal static unsafe bool IsBkZero(Buffer2* _this)
+	internal static unsafe bool IsBufferZero(Buffer2* _this)
 	{
 		return *((Int32*)_this) == 0;
 	}
@@ -770,24 +770,24 @@ internal static partial class Module1
 		return (anw)0;
 	}
 
-	internal static unsafe di8* ReadAvnHandle(ObjectHandle* _this)
+	internal static unsafe di8* ReadObjectHandle(ObjectHandle* _this)
 	{
 		return *(di8**)_this;
 	}
 
-	internal static unsafe cko* ReadDpvSecond(RangeSource2* _this, cko* result)
+	internal static unsafe cko* ReadRangeSourceSecond(RangeSource2* _this, cko* result)
 	{
 		*(Int32*)result = *(int*)((byte*)_this + 4);
 		return result;
 	}
 
-	internal static unsafe cko* ReadDpvThird(RangeSource2* _this, cko* result)
+	internal static unsafe cko* ReadRangeSourceThird(RangeSource2* _this, cko* result)
 	{
 		*(Int32*)result = *(int*)((byte*)_this + 8);
 		return result;
 	}
 
-	internal static unsafe cko* AssignCkoFromB8x(cko* _this, RangeCell* value)
+	internal static unsafe cko* AssignCkoFromRangeCell(cko* _this, RangeCell* value)
 	{
 		*(RangeCell**)_this = value;
 		return _this;
@@ -805,22 +805,22 @@ internal static partial class Module1
 		}
 	}
 
-	internal static unsafe bcv GetBi9KindZero(TransformState* _this)
+	internal static unsafe bcv GetTransformStateKindZero(TransformState* _this)
 	{
 		return (bcv)0;
 	}
 
-	internal static unsafe RecordKind2 ReadBi9Kind(TransformState* _this)
+	internal static unsafe RecordKind2 ReadTransformStateKind(TransformState* _this)
 	{
 		return (RecordKind2)(*(int*)((byte*)_this + 4));
 	}
 
-	internal static unsafe bcv GetDcvKindOne(Bucket2* _this)
+	internal static unsafe bcv GetBucketKindOne(Bucket2* _this)
 	{
 		return (bcv)1;
 	}
 
-	internal static unsafe bcv GetDboKindTwo(Collection* _this)
+	internal static unsafe bcv GetCollectionKindTwo(Collection* _this)
 	{
 		return (bcv)2;
 	}
@@ -849,7 +849,7 @@ internal static partial class Module1
 	/// The kind is copied first, then the three buffers at +8, +36 and +64 in order. The word at
 	/// offset 0 is left unchanged.
 	/// </summary>
-	internal static unsafe TransformState* CopyBi9(TransformState* _this, TransformState* source)
+	internal static unsafe TransformState* CopyTransformState(TransformState* _this, TransformState* source)
 	{
 		*(int*)((byte*)_this + 4) = *(int*)((byte*)source + 4);
 		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 8), (ManagedBuffer*)((byte*)source + 8));
@@ -858,7 +858,7 @@ internal static partial class Module1
 		return _this;
 	}
 
-	internal static unsafe void InitBi9(TransformState* _this, RecordKind2 kind, ManagedBuffer* first, ManagedBuffer* second, ManagedBuffer* third)
+	internal static unsafe void InitTransformState(TransformState* _this, RecordKind2 kind, ManagedBuffer* first, ManagedBuffer* second, ManagedBuffer* third)
 	{
 		*(int*)((byte*)_this + 4) = (int)kind;
 		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 8), first);
@@ -870,7 +870,7 @@ internal static partial class Module1
 	/// Kinds 0, 1, 6 and 7 rank 1; kinds 2, 3 and 8 rank 2; kinds 4, 5 and 9 rank 3. Any other
 	/// kind, including the -1 stored by SetDpdFlag, ranks 0.
 	/// </summary>
-	internal static unsafe dpt GetBi9Priority(TransformState* _this)
+	internal static unsafe dpt GetTransformStatePriority(TransformState* _this)
 	{
 		int kind = *((Int32*)_this + 4 / 4);
 		dpt priority;
@@ -920,7 +920,7 @@ internal static partial class Module1
 		return priority;
 	}
 
-	internal static unsafe void InitDcvWithFlags(Bucket2* _this, ManagedBuffer* name, [MarshalAs(UnmanagedType.I1)] bool optionA, [MarshalAs(UnmanagedType.I1)] bool optionB, TransformState* state, [MarshalAs(UnmanagedType.I1)] bool optionC)
+	internal static unsafe void InitBucketWithFlags(Bucket2* _this, ManagedBuffer* name, [MarshalAs(UnmanagedType.I1)] bool optionA, [MarshalAs(UnmanagedType.I1)] bool optionB, TransformState* state, [MarshalAs(UnmanagedType.I1)] bool optionC)
 	{
 		*((byte*)_this + 4) = Module1.nextBucketId;
 		Module1.nextBucketId = (byte)(Module1.nextBucketId + 1u);
@@ -929,7 +929,7 @@ internal static partial class Module1
 		*(bool*)((byte*)_this + 37) = optionB;
 		*(bool*)((byte*)_this + 38) = optionC;
 		*(sbyte*)((byte*)_this + 39) = 1;
-		// The embedded state at offset 40 is filled in the same layout CopyBi9 uses: the kind at
+		// The embedded state at offset 40 is filled in the same layout CopyTransformState uses: the kind at
 		// +4 and three buffers at +8, +36 and +64.
 		TransformState* target = (TransformState*)((byte*)_this + 40);
 		*(int*)((byte*)target + 4) = *(int*)((byte*)state + 4);
@@ -950,7 +950,7 @@ internal static partial class Module1
 		Module1.oql = value;
 	}
 
-	internal static unsafe void InitDboState(Collection* _this, ManagedBuffer* first, ManagedBuffer* second, SlotList* items, TransformState* state)
+	internal static unsafe void InitCollectionState(Collection* _this, ManagedBuffer* first, ManagedBuffer* second, SlotList* items, TransformState* state)
 	{
 		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 4), first);
 		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 32), second);
@@ -962,7 +962,7 @@ internal static partial class Module1
 		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
 	}
 
-	internal static unsafe void CheckDboCapacity(Collection* _this, Collection.Item* item)
+	internal static unsafe void CheckCollectionCapacity(Collection* _this, Collection.Item* item)
 	{
 		uint itemsBegin = (uint)(*(int*)((byte*)item + 4));
 		// Items are 28 bytes apart, so a begin of 1000 and an end of 1084 give 3 items. A zero
@@ -980,7 +980,7 @@ internal static partial class Module1
 		}
 	}
 
-	internal static unsafe dpt GetDboPriority(Collection* _this)
+	internal static unsafe dpt GetCollectionPriority(Collection* _this)
 	{
 		return (dpt)0;
 	}
@@ -1050,7 +1050,7 @@ internal static partial class Module1
 
 	/// <summary>
 	/// Offset 52 is the kind word of the embedded state at 48. Setting it to -1 makes that state
-	/// rank 0 in GetBi9Priority.
+	/// rank 0 in GetTransformStatePriority.
 	/// </summary>
 	internal static unsafe void SetDpdFlag(dpd* _this, [MarshalAs(UnmanagedType.I1)] bool value)
 	{
@@ -1062,7 +1062,7 @@ internal static partial class Module1
 	/// <summary>
 	/// Only the three words from offset 4 are cleared; the word at offset 0 is kept.
 	/// </summary>
-	internal static unsafe Context* ZeroDpp(Context* _this)
+	internal static unsafe Context* ZeroContext(Context* _this)
 	{
 		*(int*)((byte*)_this + 4) = 0;
 		*(int*)((byte*)_this + 8) = 0;
@@ -1070,25 +1070,25 @@ internal static partial class Module1
 		return _this;
 	}
 
-	internal static unsafe void ClearDpp(Context* _this)
+	internal static unsafe void ClearContext(Context* _this)
 	{
 		Module1.DestroyBucketEntries(_this);
 	}
 
-	internal static unsafe cwg* ReadDppFirst(Context* _this, cwg* begin)
+	internal static unsafe cwg* ReadContextFirst(Context* _this, cwg* begin)
 	{
 		*(Int32*)begin = *(int*)((byte*)_this + 4);
 		return begin;
 	}
 
-	internal static unsafe cwg* ReadDppSecond(Context* _this, cwg* end)
+	internal static unsafe cwg* ReadContextSecond(Context* _this, cwg* end)
 	{
 		*(Int32*)end = *(int*)((byte*)_this + 8);
 		return end;
 	}
 
 	[return: MarshalAs(UnmanagedType.I1)]
-	internal static unsafe bool IsDppEmpty(Context* _this)
+	internal static unsafe bool IsContextEmpty(Context* _this)
 	{
 		uint begin = (uint)(*(int*)((byte*)_this + 4));
 		// Elements are 244 bytes wide. Because of integer division, a span shorter than 244 bytes
@@ -1099,7 +1099,7 @@ internal static partial class Module1
 	/// <summary>
 	/// Only the three words from offset 4 are cleared; the word at offset 0 is kept.
 	/// </summary>
-	internal static unsafe Cell* ZeroCe5(Cell* _this)
+	internal static unsafe Cell* ZeroCell(Cell* _this)
 	{
 		*(int*)((byte*)_this + 4) = 0;
 		*(int*)((byte*)_this + 8) = 0;
@@ -1107,7 +1107,7 @@ internal static partial class Module1
 		return _this;
 	}
 
-	internal static unsafe void ClearCe5(Cell* _this)
+	internal static unsafe void ClearCell(Cell* _this)
 	{
 		Module1.FreeCell(_this);
 	}
