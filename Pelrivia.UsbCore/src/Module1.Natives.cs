@@ -89,9 +89,9 @@ internal partial class Module1
     }
 
     /// <summary>The value of the list: how many strings it holds.</summary>
-    internal static unsafe dpt CountStrings(StringList* list)
+    internal static unsafe Priority CountStrings(StringList* list)
     {
-        return (dpt)(VectorBytes((byte*)list + 4) / 4);
+        return (Priority)(VectorBytes((byte*)list + 4) / 4);
     }
 
     // ---- bucket entries (244 bytes) ----

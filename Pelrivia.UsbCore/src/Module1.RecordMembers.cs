@@ -797,7 +797,7 @@ internal static partial class Module1
 	/// A signed comparison is used. The stored value only ever rises, and equal or lower values are
 	/// ignored.
 	/// </summary>
-	internal static unsafe void MaxDpt(dpt* _this, dpt value)
+	internal static unsafe void MaxPriority(Priority* _this, Priority value)
 	{
 		if ((int)value > *((Int32*)_this))
 		{
@@ -835,7 +835,7 @@ internal static partial class Module1
 		Module1.AppendString(_this, range);
 	}
 
-	internal static unsafe dpt GetStringListValue(StringList* _this)
+	internal static unsafe Priority GetStringListValue(StringList* _this)
 	{
 		return Module1.CountStrings(_this);
 	}
@@ -870,44 +870,44 @@ internal static partial class Module1
 	/// Kinds 0, 1, 6 and 7 rank 1; kinds 2, 3 and 8 rank 2; kinds 4, 5 and 9 rank 3. Any other
 	/// kind, including the -1 stored by SetDpdFlag, ranks 0.
 	/// </summary>
-	internal static unsafe dpt GetTransformStatePriority(TransformState* _this)
+	internal static unsafe Priority GetTransformStatePriority(TransformState* _this)
 	{
 		int kind = *((Int32*)_this + 4 / 4);
-		dpt priority;
+		Priority priority;
 		switch (kind)
 		{
 			case 0:
 			case 1:
 			{
-				priority = (dpt)1;
+				priority = (Priority)1;
 				return priority;
 			}
 			case 2:
 			case 3:
 			{
-				priority = (dpt)2;
+				priority = (Priority)2;
 				return priority;
 			}
 			case 4:
 			case 5:
 			{
-				priority = (dpt)3;
+				priority = (Priority)3;
 				return priority;
 			}
 			case 6:
 			case 7:
 			{
-				priority = (dpt)1;
+				priority = (Priority)1;
 				return priority;
 			}
 			case 8:
 			{
-				priority = (dpt)2;
+				priority = (Priority)2;
 				return priority;
 			}
 			case 9:
 			{
-				priority = (dpt)3;
+				priority = (Priority)3;
 				return priority;
 			}
 			default:
@@ -916,7 +916,7 @@ internal static partial class Module1
 			}
 		}
 
-		priority = (dpt)0;
+		priority = (Priority)0;
 		return priority;
 	}
 
@@ -980,9 +980,9 @@ internal static partial class Module1
 		}
 	}
 
-	internal static unsafe dpt GetCollectionPriority(Collection* _this)
+	internal static unsafe Priority GetCollectionPriority(Collection* _this)
 	{
-		return (dpt)0;
+		return (Priority)0;
 	}
 
 	internal static unsafe void InitZhState(zh* _this, ManagedBuffer* name, TransformState* state)
@@ -1033,7 +1033,7 @@ internal static partial class Module1
 	{
 	}
 
-	internal static unsafe dpt GetDpdPriority(dpd* _this)
+	internal static unsafe Priority GetDpdPriority(dpd* _this)
 	{
 		return Module1.CountStrings((StringList*)_this);
 	}

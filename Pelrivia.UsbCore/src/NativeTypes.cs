@@ -196,6 +196,7 @@ internal enum Phase { }
 internal struct PointerField { }
 internal struct Policy { }
 internal struct Position { }
+internal enum Priority { }
 internal struct Proxy { }
 internal struct QueueCopier { }
 internal struct Range { }
@@ -438,7 +439,6 @@ internal struct dnm { }
 internal struct doa { }
 internal struct dpd { }
 internal struct dpk { }
-internal enum dpt { }
 internal struct dqc { }
 internal struct dqd { }
 internal struct dt { }
