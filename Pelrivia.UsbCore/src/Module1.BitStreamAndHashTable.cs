@@ -663,7 +663,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsNotSame(HashTable.HashTableSlot* left, HashTable.HashTableSlot* right)
     {
-        return (byte)(*(int*)left == *(int*)right ? 1 : 0) != 0;
+        return *(int*)left == *(int*)right;
     }
 
     internal static unsafe BucketTable.Bucket* GetSlotBucket(HashTable.HashTableSlot* slot)
@@ -832,13 +832,13 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsNotEqualSlot(HashTable.HashTableSlot* left, HashTable.HashTableSlot* right)
     {
-        return (byte)((byte)(*(int*)left == *(int*)right ? 1 : 0) == 0 ? 1 : 0) != 0;
+        return *(int*)left != *(int*)right;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsNotEqualRef(VectorRef* left, VectorRef* right)
     {
-        return (byte)((byte)(*(int*)left == *(int*)right ? 1 : 0) == 0 ? 1 : 0) != 0;
+        return *(int*)left != *(int*)right;
     }
 
     /// <summary>
@@ -897,7 +897,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsEqualRef(VectorRef* left, VectorRef* right)
     {
-        return (byte)(*(int*)left == *(int*)right ? 1 : 0) != 0;
+        return *(int*)left == *(int*)right;
     }
 
     internal static unsafe Settings* InitSettings(Settings* settings, z2.InitOptions options)

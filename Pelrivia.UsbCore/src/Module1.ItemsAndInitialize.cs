@@ -943,12 +943,12 @@ internal partial class Module1
 
     internal static bool IsPrimaryOne()
     {
-    	return (byte)(primaryState == 1 ? 1 : 0) != 0;
+    	return primaryState == 1;
     }
 
     internal static bool IsPrimaryZero()
     {
-    	return (byte)(primaryState == 0 ? 1 : 0) != 0;
+    	return primaryState == 0;
     }
 
     internal static bool IsSecondarySet()
@@ -998,7 +998,7 @@ internal partial class Module1
             return true;
         }
         int result3;
-        if ((byte)(primaryState == 1 ? 1 : 0) == 0 && (byte)(primaryState == 0 ? 1 : 0) == 0)
+        if (primaryState != 1 && primaryState != 0)
         {
             result3 = 1;
         }
@@ -1011,9 +1011,8 @@ internal partial class Module1
 
     internal static unsafe int KeepAliveStub(void* hReq)
     {
-    	System.GC.KeepAlive((object)int.MaxValue);
-    	int result = 0;
-    	return result;
+    	System.GC.KeepAlive(int.MaxValue);
+    	return 0;
     }
 
     /// <summary>
@@ -1023,7 +1022,7 @@ internal partial class Module1
     internal static bool ShouldInitialize()
     {
         int result;
-        if (IsDefaultDomain() && !defaultDomainInitialized || IsOtherDomain() && !otherDomainInitialized && (int)startupPhase == 0)
+        if (IsDefaultDomain() && !defaultDomainInitialized || IsOtherDomain() && !otherDomainInitialized && startupPhase == 0)
         {
             result = 1;
         }
@@ -1107,8 +1106,7 @@ internal partial class Module1
     		nativeStarted = false;
     	}
     	otherDomainInitialized = false;
-    	int result = 0;
-    	return result;
+    	return 0;
     }
 
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
@@ -1126,7 +1124,7 @@ internal partial class Module1
     		// final step cannot be changed by anything the cleanup does to the counter.
     		bool flag = System.Threading.Interlocked.Decrement(ref domainCount) == 0;
     		RunDomainExits();
-    		if ((byte)(flag ? 1 : 0) != 0)
+    		if (flag)
     		{
     			UninitializeLastDomain();
     		}
@@ -1141,7 +1139,7 @@ internal partial class Module1
     	{
     		// Same order as the unload handler: decide whether this was the last user before
     		// running the cleanup, then run the process-wide step only for the last one.
-    		bool flag = (byte)(System.Threading.Interlocked.Decrement(ref domainCount) == 0 ? 1 : 0) != 0;
+    		bool flag = System.Threading.Interlocked.Decrement(ref domainCount) == 0;
     		RunDomainCleanup();
     		if (flag)
     		{
@@ -1261,9 +1259,8 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe int InitFirstExitTable()
     {
-    	bool result = true;
     	int result2 = 0;
-    	if (EnsureInitialized() == result)
+    	if (EnsureInitialized())
     	{
     		// The 128-byte block holds 32 function pointers of 4 bytes each, which matches the
     		// capacity of 32 stored next to it. Start and current both begin at the base of the
@@ -1280,8 +1277,7 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe int InitSecondExitTable()
     {
-    	bool result = true;
-    	if (EnsureInitialized() == result)
+    	if (EnsureInitialized())
     	{
     		System.IntPtr value = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
     		processExitStart = (delegate*<void>*)EncodePointer(value.ToPointer());
@@ -1358,15 +1354,15 @@ internal partial class Module1
     /// </summary>
     internal static unsafe byte GetActiveChannel(Palette* thisArg)
     {
-    	if ((byte)(*(int*)((nint)thisArg + 18) == 0 ? 1 : 0) == 0)
+    	if (*(int*)((nint)thisArg + 18) != 0)
     	{
     		return *(byte*)((nint)thisArg + 16);
     	}
-    	if ((byte)(*(int*)((nint)thisArg + 36) == 0 ? 1 : 0) == 0)
+    	if (*(int*)((nint)thisArg + 36) != 0)
     	{
     		return *(byte*)((nint)thisArg + 34);
     	}
-    	if ((byte)(*(int*)((nint)thisArg + 54) == 0 ? 1 : 0) == 0)
+    	if (*(int*)((nint)thisArg + 54) != 0)
     	{
     		return *(byte*)((nint)thisArg + 52);
     	}
@@ -1415,7 +1411,7 @@ internal partial class Module1
 
     internal static unsafe bool IsByteRecordEmpty(ByteRecord2* thisArg)
     {
-    	return (byte)(*(int*)((nint)thisArg + 10) == 0 ? 1 : 0) != 0;
+    	return *(int*)((nint)thisArg + 10) == 0;
     }
 
     internal static unsafe bool IsByteRecordFlagSet(ByteRecord2* thisArg)
