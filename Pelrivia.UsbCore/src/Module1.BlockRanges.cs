@@ -950,7 +950,7 @@ internal partial class Module1
 		*(int*)((nint)@for + 48) = *(int*)((nint)@get + 48);
 		CopyManagedBuffer((ManagedBuffer*)((nint)@for + 52), (ManagedBuffer*)((nint)@get + 52));
 		CopyManagedBuffer((ManagedBuffer*)((nint)@for + 80), (ManagedBuffer*)((nint)@get + 80));
-		CopyList((AivTable*)((nint)@for + 108), (AivTable*)((nint)@get + 108));
+		CopyList((TableVector*)((nint)@for + 108), (TableVector*)((nint)@get + 108));
 		return @for;
 	}
 
@@ -960,7 +960,7 @@ internal partial class Module1
 		return @for;
 	}
 
-	internal static unsafe AivTable* CopyList(AivTable* @for, AivTable* @get)
+	internal static unsafe TableVector* CopyList(TableVector* @for, TableVector* @get)
 	{
 		// Assigning a table to itself returns at once, so the entries are never destroyed and then
 		// read back.

@@ -457,7 +457,7 @@ internal partial class Module1
 		ReleaseElements48(A);
 	}
 
-	internal unsafe static AivTable* InitAivTable(AivTable* A)
+	internal unsafe static TableVector* InitTableVector(TableVector* A)
 	{
 		*(int*)((long)A + 4L) = 0;
 		*(int*)((long)A + 8L) = 0;
@@ -469,7 +469,7 @@ internal partial class Module1
 	/// Elements are destroyed through the MapCopier path before the block is freed. The three
 	/// pointers are reset even when nothing was allocated, which leaves the table reusable.
 	/// </summary>
-	internal unsafe static void ClearAivTable(AivTable* A)
+	internal unsafe static void ClearTableVector(TableVector* A)
 	{
 		uint num = (uint)(*(int*)((long)A + 4L));
 		if (num != 0u)
@@ -673,7 +673,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static uint GetAivCapacity(AivTable* A)
+	internal unsafe static uint GetTableVectorCapacity(TableVector* A)
 	{
 		uint num = (uint)(*(int*)((long)A + 4L));
 		int result;
@@ -689,13 +689,13 @@ internal partial class Module1
 		return (uint)result;
 	}
 
-	internal unsafe static AsfCursor* GetAivEndAsf(AivTable* A, AsfCursor* A_1)
+	internal unsafe static AsfCursor* GetTableVectorEndAsf(TableVector* A, AsfCursor* A_1)
 	{
 		*(int*)A_1 = *(int*)((long)A + 8L);
 		return A_1;
 	}
 
-	internal unsafe static uint GetAivCount(AivTable* A)
+	internal unsafe static uint GetTableVectorCount(TableVector* A)
 	{
 		uint num = (uint)(*(int*)((long)A + 4L));
 		int result;
@@ -715,7 +715,7 @@ internal partial class Module1
 	/// false.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool AllocateAivTable(AivTable* A, uint A_1)
+	internal unsafe static bool AllocateTableVector(TableVector* A, uint A_1)
 	{
 		*(int*)((long)A + 4L) = 0;
 		*(int*)((long)A + 8L) = 0;
@@ -737,7 +737,7 @@ internal partial class Module1
 		return true;
 	}
 
-	internal unsafe static void DestroyAivTable(AivTable* A)
+	internal unsafe static void DestroyTableVector(TableVector* A)
 	{
 		uint num = (uint)(*(int*)((long)A + 4L));
 		if (num != 0u)
@@ -967,30 +967,30 @@ internal partial class Module1
 		return A_1;
 	}
 
-	internal unsafe static AsfCursor* GetAivBeginAsf(AivTable* A, AsfCursor* A_1)
+	internal unsafe static AsfCursor* GetTableVectorBeginAsf(TableVector* A, AsfCursor* A_1)
 	{
 		*(int*)A_1 = *(int*)((long)A + 4L);
 		return A_1;
 	}
 
-	internal unsafe static A96Cursor* GetAivBeginA96(AivTable* A, A96Cursor* A_1)
+	internal unsafe static A96Cursor* GetTableVectorBeginA96(TableVector* A, A96Cursor* A_1)
 	{
 		*(int*)A_1 = *(int*)((long)A + 4L);
 		return A_1;
 	}
 
-	internal unsafe static A96Cursor* GetAivEndA96(AivTable* A, A96Cursor* A_1)
+	internal unsafe static A96Cursor* GetTableVectorEndA96(TableVector* A, A96Cursor* A_1)
 	{
 		*(int*)A_1 = *(int*)((long)A + 8L);
 		return A_1;
 	}
 
-	internal unsafe static uint GetAivMaxCount(AivTable* A)
+	internal unsafe static uint GetTableVectorMaxCount(TableVector* A)
 	{
 		return 71582788u;
 	}
 
-	internal unsafe static void DestroyAivRange(AivTable* A, B1tBlock* A_1, B1tBlock* A_2)
+	internal unsafe static void DestroyTableVectorRange(TableVector* A, B1tBlock* A_1, B1tBlock* A_2)
 	{
 		DefaultValue2 param = new DefaultValue2();
 		DestroyTableRange(A_1, A_2, (MapCopier*)A, param);

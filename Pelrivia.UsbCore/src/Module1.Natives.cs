@@ -239,7 +239,7 @@ internal partial class Module1
     }
 
     /// <summary>Copy-constructs [first, last) into raw storage at destination and returns its end.</summary>
-    internal static unsafe B1tBlock* ConstructTableRange(AivTable* table, B1tBlock* first, B1tBlock* last, B1tBlock* destination)
+    internal static unsafe B1tBlock* ConstructTableRange(TableVector* table, B1tBlock* first, B1tBlock* last, B1tBlock* destination)
     {
         for (; first != last; first = (B1tBlock*)((nint)first + 60))
         {
@@ -257,19 +257,19 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe uint GetTableCount(AivTable* table)
+    internal static unsafe uint GetTableCount(TableVector* table)
     {
-        return GetAivCount(table);
+        return GetTableVectorCount(table);
     }
 
-    internal static unsafe bool AllocateTables(AivTable* table, uint count)
+    internal static unsafe bool AllocateTables(TableVector* table, uint count)
     {
-        return AllocateAivTable(table, count);
+        return AllocateTableVector(table, count);
     }
 
-    internal static unsafe void ClearTable(AivTable* table)
+    internal static unsafe void ClearTable(TableVector* table)
     {
-        ClearAivTable(table);
+        ClearTableVector(table);
     }
 
     // ---- 88-byte records ----
@@ -747,7 +747,7 @@ internal partial class Module1
     // ---- the list: head node at 4, count at 8; nodes link next at 0, previous at 4 ----
 
     /// <summary>A new head node linked to itself.</summary>
-    internal static unsafe lt.a* NewListHead(b7f* list)
+    internal static unsafe lt.a* NewListHead(NodeList* list)
     {
         lt.a* head = (lt.a*)NativeRuntime.Alloc(16);
         *(int*)head = (int)head;
@@ -756,7 +756,7 @@ internal partial class Module1
     }
 
     /// <summary>Destroys and frees every node but the head, leaving the list empty.</summary>
-    internal static unsafe void ClearList(b7f* list)
+    internal static unsafe void ClearList(NodeList* list)
     {
         lt.a* head = (lt.a*)*(int*)((nint)list + 4);
         lt.a* node = (lt.a*)*(int*)head;

@@ -848,7 +848,7 @@ internal partial class Module1
 	/// The head from NewListHead goes at offset 4 and the count at offset 8 starts at 0. GetHeadIterator
 	/// and DestroyList rely on these offsets.
 	/// </summary>
-	internal unsafe static b7f* InitList(b7f* list)
+	internal unsafe static NodeList* InitList(NodeList* list)
 	{
 		*(int*)((IntPtr)list + 4) = (int)NewListHead(list);
 		*(int*)((IntPtr)list + 8) = 0;
@@ -859,7 +859,7 @@ internal partial class Module1
 	/// ClearList must run before the head storage is freed. Zeroing offset 4 afterwards stops a second
 	/// destroy from freeing the same block again.
 	/// </summary>
-	internal unsafe static void DestroyList(b7f* list)
+	internal unsafe static void DestroyList(NodeList* list)
 	{
 		ClearList(list);
 		FreeMemory((void*)(*(int*)((IntPtr)list + 4)));
@@ -870,7 +870,7 @@ internal partial class Module1
 	/// Copies the head pointer at offset 4 into the iterator, so the iterator becomes stale once
 	/// the list is destroyed.
 	/// </summary>
-	internal unsafe static b7f.a* GetHeadIterator(b7f* list, b7f.a* iterator)
+	internal unsafe static NodeList.a* GetHeadIterator(NodeList* list, NodeList.a* iterator)
 	{
 		*(int*)iterator = *(int*)((IntPtr)list + 4);
 		return iterator;
@@ -879,7 +879,7 @@ internal partial class Module1
 	/// <summary>
 	/// Does the same as DestroyList, and the two must stay identical.
 	/// </summary>
-	internal unsafe static void DisposeList(b7f* list)
+	internal unsafe static void DisposeList(NodeList* list)
 	{
 		ClearList(list);
 		FreeMemory((void*)(*(int*)((IntPtr)list + 4)));
@@ -944,13 +944,13 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static b7f.a* SetIteratorNode(b7f.a* iterator, lt.a* node)
+	internal unsafe static NodeList.a* SetIteratorNode(NodeList.a* iterator, lt.a* node)
 	{
 		*(int*)iterator = (int)node;
 		return iterator;
 	}
 
-	internal unsafe static lt.a* GetIteratorNode(b7f.b* iterator)
+	internal unsafe static lt.a* GetIteratorNode(NodeList.b* iterator)
 	{
 		return (lt.a*)(*(int*)iterator);
 	}
@@ -963,7 +963,7 @@ internal partial class Module1
 	/// <summary>
 	/// Returns 2^29 - 1 whatever the list, so callers can use it as a fixed bound.
 	/// </summary>
-	internal unsafe static uint MaxListSize(b7f* list)
+	internal unsafe static uint MaxListSize(NodeList* list)
 	{
 		return 536870911u;
 	}
@@ -978,7 +978,7 @@ internal partial class Module1
 		ReleaseNode((NodeCell*)((IntPtr)node + 8));
 	}
 
-	internal unsafe static b7f.b* SetIteratorNode(b7f.b* iterator, lt.a* node)
+	internal unsafe static NodeList.b* SetIteratorNode(NodeList.b* iterator, lt.a* node)
 	{
 		*(int*)iterator = (int)node;
 		return iterator;

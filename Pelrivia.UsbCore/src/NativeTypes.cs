@@ -7,7 +7,6 @@ internal struct A57Cursor { }
 internal struct A96Cursor { }
 internal struct AccCursor { }
 internal struct AhsBlockList { }
-internal struct AivTable { }
 internal struct Ak0Cursor { }
 internal struct Allocation { }
 internal struct AlvRange { }
@@ -169,6 +168,12 @@ internal struct NodeCell
 }
 
 internal struct NodeCopier { }
+internal struct NodeList
+{
+    internal struct a { }
+    internal struct b { }
+}
+
 internal struct NodeSource { }
 internal struct NullFlag { }
 internal struct NullMarkerA { }
@@ -249,6 +254,7 @@ internal struct Store { }
 internal struct StringCopier { }
 internal struct StringList { }
 internal enum Style { }
+internal struct TableVector { }
 internal struct TokenCell { }
 internal struct TokenCopier { }
 internal struct TransformState { }
@@ -314,12 +320,6 @@ internal struct b5d { }
 internal struct b5j { }
 internal struct b5u { }
 internal struct b78 { }
-internal struct b7f
-{
-    internal struct a { }
-    internal struct b { }
-}
-
 internal struct b7q { }
 internal struct b92 { }
 internal struct b93 { }
