@@ -2,10 +2,11 @@ using System;
 using System.Runtime.InteropServices;
 
 /// <summary>
-/// The C/C++ runtime natives that 006's Module1 calls: operator new and delete, the checked memory
-/// copies, the string (ManagedBuffer, 28 bytes) and vector steps. They call the runtime stand-in
-/// (NativeRuntime, in 004), whose low heap keeps every address within an int and which holds the
-/// string and vector layouts: a vector keeps begin, end and capacity-end at offsets 4, 8 and 12.
+/// The C/C++ runtime natives that this assembly's Module1 calls: operator new and delete, the
+/// checked memory copies, the string (ManagedBuffer, 28 bytes) and vector steps. They call the
+/// runtime stand-in (NativeRuntime, built into Pelrivia.Usb.Classes), whose low heap keeps every
+/// address within an int and which holds the string and vector layouts: a vector keeps begin, end
+/// and capacity-end at offsets 4, 8 and 12.
 /// </summary>
 internal partial class Module1
 {
