@@ -3,101 +3,102 @@ using System.Runtime.InteropServices;
 
 /// <summary>
 /// The fields and functions of the C++ module start-up that Module1 calls. Nothing starts them:
-/// Initialize (Pelrivia.UsbCore.Legacy.cs) is the entry a host would call. Two exit tables hold
-/// function pointers: the first (start rru, next free rrv, capacity rrs) runs when this domain
-/// goes, the second (rrr, rrt, rro) when the last domain goes.
+/// Initialize (Module1.ItemsAndInitialize.cs) is the entry a host would call. Two exit tables hold
+/// function pointers: the first (domainExitStart, domainExitNext, domainExitCapacity) runs when
+/// this domain goes, the second (processExitStart, processExitNext, processExitCapacity) when the
+/// last domain goes.
 /// </summary>
 internal partial class Module1
 {
-    internal static uint ssj = uint.MaxValue;
-    internal static uint ssd = uint.MaxValue;
-    internal static bool rqz;
-    internal static bool rrb;
-    internal static bool rrk;
-    internal static bool rqm;
-    internal static bool rra;
-    internal static int rqr;
-    internal static int rqh;
-    internal static int rrc;
-    internal static Registry.RegistryMode rqu;
-    internal static Registry.RegistryMode rqp;
-    internal static Registry.RegistryMode rqx;
-    internal static Registry.RegistryMode rqk;
-    internal static Phase ssg;
-    internal static unsafe void* rru;
-    internal static unsafe void* rrv;
-    internal static uint rrs;
-    internal static unsafe void* rrr;
-    internal static unsafe void* rrt;
-    internal static uint rro;
-    internal static byte oqq;
+    internal static uint primaryState = uint.MaxValue;
+    internal static uint secondaryState = uint.MaxValue;
+    internal static bool defaultDomainInitialized;
+    internal static bool otherDomainInitialized;
+    internal static bool nativeStarted;
+    internal static bool mixedFlag;
+    internal static bool initializersRan;
+    internal static int moduleLoaded;
+    internal static int exitStarted;
+    internal static int domainCount;
+    internal static Registry.RegistryMode firstMode;
+    internal static Registry.RegistryMode secondMode;
+    internal static Registry.RegistryMode thirdMode;
+    internal static Registry.RegistryMode fourthMode;
+    internal static Phase startupPhase;
+    internal static unsafe void* domainExitStart;
+    internal static unsafe void* domainExitNext;
+    internal static uint domainExitCapacity;
+    internal static unsafe void* processExitStart;
+    internal static unsafe void* processExitNext;
+    internal static uint processExitCapacity;
+    internal static byte nextBucketId;
     internal static int oqp;
     internal static int oqr;
     internal static bool oqm;
     internal static bool oql;
 
     /// <summary>The first check: this is the process's default domain.</summary>
-    internal static bool h()
+    internal static bool IsDefaultDomain()
     {
         return AppDomain.CurrentDomain.IsDefaultAppDomain();
     }
 
     /// <summary>The second check: this is another domain.</summary>
-    internal static bool g()
+    internal static bool IsOtherDomain()
     {
         return !AppDomain.CurrentDomain.IsDefaultAppDomain();
     }
 
     /// <summary>Loads the module in this domain: initializes it when due, then registers for unload.</summary>
-    internal static unsafe void c(Host* host)
+    internal static unsafe void LoadModule(Host* host)
     {
         if (ShouldInitialize())
         {
-            if (h())
+            if (IsDefaultDomain())
             {
                 InitializeDefaultDomain(host);
             }
             else
             {
-                aj();
-                rrb = true;
+                RunInitializersOnce();
+                otherDomainInitialized = true;
             }
         }
         RegisterUnloadEvents(host);
-        rqr = 1;
+        moduleLoaded = 1;
     }
 
     /// <summary>Initializes the default domain.</summary>
-    internal static void o()
+    internal static void InitializeDefaultDomainCore()
     {
-        aj();
-        rqz = true;
+        RunInitializersOnce();
+        defaultDomainInitialized = true;
     }
 
     /// <summary>Runs the module's initializers once; GetInitFlag tells whether they ran.</summary>
-    internal static void aj()
+    internal static void RunInitializersOnce()
     {
-        if (!rra)
+        if (!initializersRan)
         {
             RunInitializers();
-            rra = true;
+            initializersRan = true;
         }
     }
 
-    internal static void a(EventHandler handler)
+    internal static void RegisterUnloadHandler(EventHandler handler)
     {
         AppDomain.CurrentDomain.DomainUnload += handler;
         AppDomain.CurrentDomain.ProcessExit += handler;
     }
 
     /// <summary>The cleanup after a failed load failed too: both causes are raised together.</summary>
-    internal static void a(Exception failure, Exception cleanupFailure)
+    internal static void ThrowCleanupFailure(Exception failure, Exception cleanupFailure)
     {
         throw new AggregateException(failure, cleanupFailure);
     }
 
     /// <summary>The module failed to load: the message of the failed stage with its cause.</summary>
-    internal static void a(string message, Exception cause)
+    internal static void ThrowLoadFailure(string message, Exception cause)
     {
         throw new InvalidOperationException(message, cause);
     }
@@ -128,7 +129,7 @@ internal partial class Module1
             uint grown = *capacity == 0 ? 32u : *capacity * 2;
             IntPtr size = (IntPtr)(grown * sizeof(void*));
             IntPtr block = *start == null ? Marshal.AllocHGlobal(size) : Marshal.ReAllocHGlobal((IntPtr)(*start), size);
-            *start = uca(block.ToPointer());
+            *start = EncodePointer(block.ToPointer());
             *next = (void**)*start + used;
             *capacity = grown;
         }
@@ -137,82 +138,82 @@ internal partial class Module1
     }
 
     /// <summary>Registers a function to run when this domain goes.</summary>
-    internal static unsafe void a(void* function)
+    internal static unsafe void RegisterDomainExit(void* function)
     {
-        if (rru == null)
+        if (domainExitStart == null)
         {
             InitFirstExitTable();
         }
-        void* start = rru, next = rrv;
-        uint capacity = rrs;
+        void* start = domainExitStart, next = domainExitNext;
+        uint capacity = domainExitCapacity;
         AddExit(&start, &next, &capacity, function);
-        rru = start;
-        rrv = next;
-        rrs = capacity;
+        domainExitStart = start;
+        domainExitNext = next;
+        domainExitCapacity = capacity;
     }
 
     /// <summary>Registers a function to run when the last domain goes.</summary>
-    internal static unsafe void b(void* function)
+    internal static unsafe void RegisterProcessExit(void* function)
     {
-        if (rrr == null)
+        if (processExitStart == null)
         {
             InitSecondExitTable();
         }
-        void* start = rrr, next = rrt;
-        uint capacity = rro;
+        void* start = processExitStart, next = processExitNext;
+        uint capacity = processExitCapacity;
         AddExit(&start, &next, &capacity, function);
-        rrr = start;
-        rrt = next;
-        rro = capacity;
+        processExitStart = start;
+        processExitNext = next;
+        processExitCapacity = capacity;
     }
 
     /// <summary>The domain cleanup: the first table, last registered first.</summary>
-    internal static unsafe void da()
+    internal static unsafe void RunDomainExits()
     {
-        void* next = rrv;
-        RunExitTable(rru, &next);
-        rrv = next;
+        void* next = domainExitNext;
+        RunExitTable(domainExitStart, &next);
+        domainExitNext = next;
     }
 
     /// <summary>The default domain's cleanup: the second table, last registered first.</summary>
-    internal static unsafe void db()
+    internal static unsafe void RunProcessExits()
     {
-        void* next = rrt;
-        RunExitTable(rrr, &next);
-        rrt = next;
+        void* next = processExitNext;
+        RunExitTable(processExitStart, &next);
+        processExitNext = next;
     }
 
     /// <summary>The exit handler: runs what waits for the last domain.</summary>
-    internal static void dc()
+    internal static void ExitHandler()
     {
-        db();
+        RunProcessExits();
     }
 
     /// <summary>The process-wide step of the last domain to go.</summary>
-    internal static unsafe void ubp()
+    internal static unsafe void UninitializeLastDomain()
     {
         UninitializeDefaultDomain(null);
     }
 
     /// <summary>Whether the native part is started.</summary>
-    internal static bool d()
+    internal static bool IsNativeStarted()
     {
-        return rrk;
+        return nativeStarted;
     }
 
     /// <summary>Starts the native part.</summary>
-    internal static void ubr()
+    internal static void StartNative()
     {
-        rrk = true;
+        nativeStarted = true;
     }
 
     /// <summary>Stops the native part: both exit tables are freed.</summary>
-    internal static unsafe void ucz()
+    internal static unsafe void StopNative()
     {
-        Marshal.FreeHGlobal((IntPtr)rru);
-        Marshal.FreeHGlobal((IntPtr)rrr);
-        rru = rrv = rrr = rrt = null;
-        rrs = rro = 0;
+        Marshal.FreeHGlobal((IntPtr)domainExitStart);
+        Marshal.FreeHGlobal((IntPtr)processExitStart);
+        domainExitStart = domainExitNext = processExitStart = processExitNext = null;
+        domainExitCapacity = processExitCapacity = 0;
     }
 
     // ---- the module's global holders, built by the initializers, released by the cleanups ----
@@ -231,7 +232,7 @@ internal partial class Module1
         return NativeRuntime.Alloc(12);
     }
 
-    internal static unsafe void uci()
+    internal static unsafe void InitGlobalHolders1()
     {
         globalR5 = (r5*)NewHolder();
         RegisterCleanup1();
@@ -239,7 +240,7 @@ internal partial class Module1
         RegisterCleanup2();
     }
 
-    internal static unsafe void p()
+    internal static unsafe void InitGlobalHolders2()
     {
         globalBpz = (bpz*)NewHolder();
         RegisterCleanup3();
@@ -247,7 +248,7 @@ internal partial class Module1
         RegisterCleanup4();
     }
 
-    internal static unsafe void u()
+    internal static unsafe void InitGlobalHolders3()
     {
         globalDjb = (djb*)NewHolder();
         RegisterCleanup5();
@@ -255,55 +256,55 @@ internal partial class Module1
         RegisterCleanup6();
     }
 
-    internal static unsafe void v()
+    internal static unsafe void InitGlobalHolders4()
     {
         globalCzi = (czi*)NewHolder();
         RegisterCleanup7();
     }
 
-    internal static unsafe void bb7()
+    internal static unsafe void Cleanup1()
     {
         ReleaseHolder(globalR5);
         NativeRuntime.Free(globalR5);
         globalR5 = null;
     }
 
-    internal static unsafe void a29()
+    internal static unsafe void Cleanup2()
     {
         ReleaseHolder(globalDoa);
         NativeRuntime.Free(globalDoa);
         globalDoa = null;
     }
 
-    internal static unsafe void auk()
+    internal static unsafe void Cleanup3()
     {
         ReleaseHolder(globalBpz);
         NativeRuntime.Free(globalBpz);
         globalBpz = null;
     }
 
-    internal static unsafe void alw()
+    internal static unsafe void Cleanup4()
     {
         ReleaseHolder(globalBae);
         NativeRuntime.Free(globalBae);
         globalBae = null;
     }
 
-    internal static unsafe void ac8()
+    internal static unsafe void Cleanup5()
     {
         ReleaseHolder(globalDjb);
         NativeRuntime.Free(globalDjb);
         globalDjb = null;
     }
 
-    internal static unsafe void uk()
+    internal static unsafe void Cleanup6()
     {
         ReleaseHolder(globalBg7);
         NativeRuntime.Free(globalBg7);
         globalBg7 = null;
     }
 
-    internal static unsafe void lw()
+    internal static unsafe void Cleanup7()
     {
         ReleaseHolder(globalCzi);
         NativeRuntime.Free(globalCzi);
@@ -311,7 +312,7 @@ internal partial class Module1
     }
 
     /// <summary>Keeps a handle to the object in the box's word.</summary>
-    internal static unsafe void a(Box* box, object value)
+    internal static unsafe void SetBoxHandle(Box* box, object value)
     {
         *(int*)box = (int)GCHandle.ToIntPtr(GCHandle.Alloc(value));
     }

@@ -221,87 +221,87 @@ internal static partial class Module1
 
 	internal static unsafe void ResetDgv(dgv* _this)
 	{
-		Module1.tns((ManagedBuffer*)_this);
+		Module1.DestroyManagedBuffer((ManagedBuffer*)_this);
 	}
 
 	internal static unsafe ushort ReadCb0Handle(cb0* _this)
 	{
-		return Module1.tlw((ch7*)_this);
+		return Module1.ReadHandleWord((HandleRecord*)_this);
 	}
 
 	internal static unsafe ushort ReadB2iHandle(b2i* _this)
 	{
-		return Module1.tlw((ch7*)_this);
+		return Module1.ReadHandleWord((HandleRecord*)_this);
 	}
 
 	[return: MarshalAs(UnmanagedType.I1)]
 	internal static unsafe bool IsB2iEightThousandOneNinetyThree(b2i* _this)
 	{
 		// True only when the handle equals 8193 exactly.
-		return Module1.tlw((ch7*)_this) == 8193;
+		return Module1.ReadHandleWord((HandleRecord*)_this) == 8193;
 	}
 
 	internal static unsafe ushort ReadAzkHandle(azk* _this)
 	{
-		return Module1.tlw((ch7*)_this);
+		return Module1.ReadHandleWord((HandleRecord*)_this);
 	}
 
 	internal static unsafe ushort ReadBifHandle(bif* _this)
 	{
-		return Module1.tlw((ch7*)_this);
+		return Module1.ReadHandleWord((HandleRecord*)_this);
 	}
 
 	/// <summary>
 	/// The length comes from the first word and is passed together with the second word to
-	/// Module1.a.
+	/// Module1.IsUsableRange.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.I1)]
-	internal static unsafe bool IsBkRangeValid(Buffer2* _this)
+	internal static unsafe bool IsBufferRangeValid(Buffer2* _this)
 	{
 		uint length = (uint)(*(int*)_this);
-		return Module1.a(*(int*)((byte*)_this + 4), length);
+		return Module1.IsUsableRange(*(int*)((byte*)_this + 4), length);
 	}
 
 	internal static void InvokeAj()
 	{
-		Module1.aj();
+		Module1.RunInitializersOnce();
 	}
 
 	internal static void InvokeAjAlt()
 	{
-		Module1.aj();
+		Module1.RunInitializersOnce();
 	}
 
 	/// <summary>
 	/// Both 32-bit words are cleared, and the same pointer is returned so calls can be chained.
 	/// </summary>
-	internal static unsafe SlotRef* ZeroDbm(SlotRef* _this)
+	internal static unsafe SlotRef* ZeroSlotRef(SlotRef* _this)
 	{
 		*(int*)_this = 0;
 		*(int*)((byte*)_this + 4) = 0;
 		return _this;
 	}
 
-	internal static unsafe void ResetDpv(RangeSource2* _this)
+	internal static unsafe void ResetRangeSource(RangeSource2* _this)
 	{
 		Module1.Clear(_this);
 	}
 
-	internal static unsafe ObjectHandle* ZeroAvn(ObjectHandle* _this)
+	internal static unsafe ObjectHandle* ZeroObjectHandle(ObjectHandle* _this)
 	{
 		*(int*)_this = 0;
 		*(int*)((byte*)_this + 4) = 0;
 		return _this;
 	}
 
-	internal static unsafe ResourceHandle* ZeroDgq(ResourceHandle* _this)
+	internal static unsafe ResourceHandle* ZeroResourceHandle(ResourceHandle* _this)
 	{
 		*(int*)_this = 0;
 		*(int*)((byte*)_this + 4) = 0;
 		return _this;
 	}
 
-	internal static unsafe cb0* ReadDgqHandle(ResourceHandle* _this)
+	internal static unsafe cb0* ReadResourceHandle(ResourceHandle* _this)
 	{
 		return *(cb0**)_this;
 	}
@@ -330,31 +330,31 @@ internal static partial class Module1
 		return *(azk**)_this;
 	}
 
-	internal static unsafe CountedHandle* ZeroBh3(CountedHandle* _this)
+	internal static unsafe CountedHandle* ZeroCountedHandle(CountedHandle* _this)
 	{
 		*(int*)_this = 0;
 		*(int*)((byte*)_this + 4) = 0;
 		return _this;
 	}
 
-	internal static unsafe bif* ReadBh3Handle(CountedHandle* _this)
+	internal static unsafe bif* ReadCountedHandle(CountedHandle* _this)
 	{
 		return *(bif**)_this;
 	}
 
-	internal static unsafe byo* ReadB8xHandle(RangeCell* _this)
+	internal static unsafe byo* ReadRangeCellHandle(RangeCell* _this)
 	{
 		return *(byo**)_this;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	internal static unsafe ListCopier* CopyCra(ListCopier* _this, ListCopier* source)
+	internal static unsafe ListCopier* CopyListCopier(ListCopier* _this, ListCopier* source)
 	{
 		return _this;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	internal static unsafe KeyCopier* CopyH2(KeyCopier* _this, KeyCopier* source)
+	internal static unsafe KeyCopier* CopyKeyCopier(KeyCopier* _this, KeyCopier* source)
 	{
 		return _this;
 	}
@@ -448,7 +448,7 @@ internal static partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.I1)]
-	internal static unsafe bool IsBkZero(Buffer2* _this)
+	internal static unsafe bool IsBufferZero(Buffer2* _this)
 	{
 		return *((Int32*)_this) == 0;
 	}
@@ -471,73 +471,73 @@ internal static partial class Module1
 	/// <summary>
 	/// The first 32-bit word holds the length, and the pointer passed on is shortened by two
 	/// through SubtractTwo. A zero length stores a null pointer without error. A nonzero length
-	/// that still yields null raises through Module1.b with that fixed code.
+	/// that still yields null raises through Module1.ThrowForHResult with that fixed code.
 	/// </summary>
 	[System.Runtime.CompilerServices.SpecialName]
-	internal static unsafe w2* CopyW2(w2* _this, w2* source)
+	internal static unsafe WideString* CopyWideString(WideString* _this, WideString* source)
 	{
 		uint length = (uint)(*((Int32*)source));
-		char* chars = length != 0 ? Module1.ufa(*(char**)source, Module1.SubtractTwo(length)) : null;
+		char* chars = length != 0 ? Module1.AllocateStringBytes(*(char**)source, Module1.SubtractTwo(length)) : null;
 		*(char**)_this = chars;
 		// The error path is taken only when the source is nonempty and no characters came back.
 		if (*((Int32*)source) == 0 || chars != null)
 		{
 			return _this;
 		}
-		Module1.b(-2147024882);
+		Module1.ThrowForHResult(-2147024882);
 		return _this;
 	}
 
 	/// <summary>
-	/// Same lookup as CopyW2 but with no error check: an empty record gives null.
+	/// Same lookup as CopyWideString but with no error check: an empty record gives null.
 	/// </summary>
-	internal static unsafe char* GetW2Chars(w2* _this)
+	internal static unsafe char* GetWideStringChars(WideString* _this)
 	{
 		uint length = (uint)(*((Int32*)_this));
 		if (length == 0)
 		{
 			return null;
 		}
-		return Module1.ufa(*(char**)_this, Module1.SubtractTwo(length));
+		return Module1.AllocateStringBytes(*(char**)_this, Module1.SubtractTwo(length));
 	}
 
 	[return: MarshalAs(UnmanagedType.I1)]
-	internal static unsafe bool IsW2Empty(w2* _this)
+	internal static unsafe bool IsWideStringEmpty(WideString* _this)
 	{
 		return *((Int32*)_this) == 0;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	internal static unsafe ahf* CopyAhf(ahf* _this, ahf* source)
+	internal static unsafe VariantHolder* CopyVariantHolder(VariantHolder* _this, VariantHolder* source)
 	{
 		*((Int16*)_this) = 0;
-		int result = Module1.a((ath*)_this, (ath*)source);
+		int result = Module1.CopyVariant((VariantValue*)_this, (VariantValue*)source);
 		if (result < 0)
 		{
 			*((Int16*)_this) = 10;
 			*((Int32*)_this + 8 / 4) = result;
-			Module1.b(result);
+			Module1.ThrowForHResult(result);
 		}
 		return _this;
 	}
 
-	internal static unsafe int CompareAhfToAth(ahf* _this, ath* source)
+	internal static unsafe int TryAssignVariant(VariantHolder* _this, VariantValue* source)
 	{
-		return Module1.a((ath*)_this, source);
+		return Module1.CopyVariant((VariantValue*)_this, source);
 	}
 
 	/// <summary>
-	/// Unlike CopyAhf, the tag is not cleared beforehand, so a successful assignment keeps the
-	/// previous tag.
+	/// Unlike CopyVariantHolder, the tag is not cleared beforehand, so a successful assignment
+	/// keeps the previous tag.
 	/// </summary>
-	internal static unsafe void AssignAhfFromAth(ahf* _this, ath* source)
+	internal static unsafe void AssignVariant(VariantHolder* _this, VariantValue* source)
 	{
-		int result = Module1.a((ath*)_this, source);
+		int result = Module1.CopyVariant((VariantValue*)_this, source);
 		if (result < 0)
 		{
 			*((Int16*)_this) = 10;
 			*((Int32*)_this + 8 / 4) = result;
-			Module1.b(result);
+			Module1.ThrowForHResult(result);
 		}
 	}
 
@@ -556,7 +556,7 @@ internal static partial class Module1
 	[System.Runtime.CompilerServices.SpecialName]
 	internal static unsafe a37* CopyA37(a37* _this, a37* source)
 	{
-		Module1.a((ckl*)((byte*)_this + 20));
+		Module1.ClearMember((ckl*)((byte*)_this + 20));
 		return _this;
 	}
 
@@ -770,24 +770,24 @@ internal static partial class Module1
 		return (anw)0;
 	}
 
-	internal static unsafe di8* ReadAvnHandle(ObjectHandle* _this)
+	internal static unsafe di8* ReadObjectHandle(ObjectHandle* _this)
 	{
 		return *(di8**)_this;
 	}
 
-	internal static unsafe cko* ReadDpvSecond(RangeSource2* _this, cko* result)
+	internal static unsafe cko* ReadRangeSourceSecond(RangeSource2* _this, cko* result)
 	{
 		*(Int32*)result = *(int*)((byte*)_this + 4);
 		return result;
 	}
 
-	internal static unsafe cko* ReadDpvThird(RangeSource2* _this, cko* result)
+	internal static unsafe cko* ReadRangeSourceThird(RangeSource2* _this, cko* result)
 	{
 		*(Int32*)result = *(int*)((byte*)_this + 8);
 		return result;
 	}
 
-	internal static unsafe cko* AssignCkoFromB8x(cko* _this, RangeCell* value)
+	internal static unsafe cko* AssignCkoFromRangeCell(cko* _this, RangeCell* value)
 	{
 		*(RangeCell**)_this = value;
 		return _this;
@@ -797,7 +797,7 @@ internal static partial class Module1
 	/// A signed comparison is used. The stored value only ever rises, and equal or lower values are
 	/// ignored.
 	/// </summary>
-	internal static unsafe void MaxDpt(dpt* _this, dpt value)
+	internal static unsafe void MaxPriority(Priority* _this, Priority value)
 	{
 		if ((int)value > *((Int32*)_this))
 		{
@@ -805,22 +805,22 @@ internal static partial class Module1
 		}
 	}
 
-	internal static unsafe bcv GetBi9KindZero(TransformState* _this)
+	internal static unsafe bcv GetTransformStateKindZero(TransformState* _this)
 	{
 		return (bcv)0;
 	}
 
-	internal static unsafe RecordKind2 ReadBi9Kind(TransformState* _this)
+	internal static unsafe RecordKind2 ReadTransformStateKind(TransformState* _this)
 	{
 		return (RecordKind2)(*(int*)((byte*)_this + 4));
 	}
 
-	internal static unsafe bcv GetDcvKindOne(Bucket2* _this)
+	internal static unsafe bcv GetBucketKindOne(Bucket2* _this)
 	{
 		return (bcv)1;
 	}
 
-	internal static unsafe bcv GetDboKindTwo(Collection* _this)
+	internal static unsafe bcv GetCollectionKindTwo(Collection* _this)
 	{
 		return (bcv)2;
 	}
@@ -830,17 +830,17 @@ internal static partial class Module1
 		return (bcv)3;
 	}
 
-	internal static unsafe void SetAggRange(agg* _this, ManagedBuffer* range)
+	internal static unsafe void AddToStringList(StringList* _this, ManagedBuffer* range)
 	{
-		Module1.a(_this, range);
+		Module1.AppendString(_this, range);
 	}
 
-	internal static unsafe dpt GetAggValue(agg* _this)
+	internal static unsafe Priority GetStringListValue(StringList* _this)
 	{
-		return Module1.tqb(_this);
+		return Module1.CountStrings(_this);
 	}
 
-	internal static unsafe bcv GetAggKindFour(agg* _this)
+	internal static unsafe bcv GetStringListKindFour(StringList* _this)
 	{
 		return (bcv)4;
 	}
@@ -849,65 +849,65 @@ internal static partial class Module1
 	/// The kind is copied first, then the three buffers at +8, +36 and +64 in order. The word at
 	/// offset 0 is left unchanged.
 	/// </summary>
-	internal static unsafe TransformState* CopyBi9(TransformState* _this, TransformState* source)
+	internal static unsafe TransformState* CopyTransformState(TransformState* _this, TransformState* source)
 	{
 		*(int*)((byte*)_this + 4) = *(int*)((byte*)source + 4);
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 8), (ManagedBuffer*)((byte*)source + 8));
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 36), (ManagedBuffer*)((byte*)source + 36));
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 64), (ManagedBuffer*)((byte*)source + 64));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 8), (ManagedBuffer*)((byte*)source + 8));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 36), (ManagedBuffer*)((byte*)source + 36));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 64), (ManagedBuffer*)((byte*)source + 64));
 		return _this;
 	}
 
-	internal static unsafe void InitBi9(TransformState* _this, RecordKind2 kind, ManagedBuffer* first, ManagedBuffer* second, ManagedBuffer* third)
+	internal static unsafe void InitTransformState(TransformState* _this, RecordKind2 kind, ManagedBuffer* first, ManagedBuffer* second, ManagedBuffer* third)
 	{
 		*(int*)((byte*)_this + 4) = (int)kind;
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 8), first);
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 36), second);
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 64), third);
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 8), first);
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 36), second);
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 64), third);
 	}
 
 	/// <summary>
 	/// Kinds 0, 1, 6 and 7 rank 1; kinds 2, 3 and 8 rank 2; kinds 4, 5 and 9 rank 3. Any other
 	/// kind, including the -1 stored by SetDpdFlag, ranks 0.
 	/// </summary>
-	internal static unsafe dpt GetBi9Priority(TransformState* _this)
+	internal static unsafe Priority GetTransformStatePriority(TransformState* _this)
 	{
 		int kind = *((Int32*)_this + 4 / 4);
-		dpt priority;
+		Priority priority;
 		switch (kind)
 		{
 			case 0:
 			case 1:
 			{
-				priority = (dpt)1;
+				priority = (Priority)1;
 				return priority;
 			}
 			case 2:
 			case 3:
 			{
-				priority = (dpt)2;
+				priority = (Priority)2;
 				return priority;
 			}
 			case 4:
 			case 5:
 			{
-				priority = (dpt)3;
+				priority = (Priority)3;
 				return priority;
 			}
 			case 6:
 			case 7:
 			{
-				priority = (dpt)1;
+				priority = (Priority)1;
 				return priority;
 			}
 			case 8:
 			{
-				priority = (dpt)2;
+				priority = (Priority)2;
 				return priority;
 			}
 			case 9:
 			{
-				priority = (dpt)3;
+				priority = (Priority)3;
 				return priority;
 			}
 			default:
@@ -916,28 +916,28 @@ internal static partial class Module1
 			}
 		}
 
-		priority = (dpt)0;
+		priority = (Priority)0;
 		return priority;
 	}
 
-	internal static unsafe void InitDcvWithFlags(Bucket2* _this, ManagedBuffer* name, [MarshalAs(UnmanagedType.I1)] bool optionA, [MarshalAs(UnmanagedType.I1)] bool optionB, TransformState* state, [MarshalAs(UnmanagedType.I1)] bool optionC)
+	internal static unsafe void InitBucketWithFlags(Bucket2* _this, ManagedBuffer* name, [MarshalAs(UnmanagedType.I1)] bool optionA, [MarshalAs(UnmanagedType.I1)] bool optionB, TransformState* state, [MarshalAs(UnmanagedType.I1)] bool optionC)
 	{
-		*((byte*)_this + 4) = Module1.oqq;
-		Module1.oqq = (byte)(Module1.oqq + 1u);
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 8), name);
+		*((byte*)_this + 4) = Module1.nextBucketId;
+		Module1.nextBucketId = (byte)(Module1.nextBucketId + 1u);
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 8), name);
 		*(bool*)((byte*)_this + 36) = optionA;
 		*(bool*)((byte*)_this + 37) = optionB;
 		*(bool*)((byte*)_this + 38) = optionC;
 		*(sbyte*)((byte*)_this + 39) = 1;
-		// The embedded state at offset 40 is filled in the same layout CopyBi9 uses: the kind at
+		// The embedded state at offset 40 is filled in the same layout CopyTransformState uses: the kind at
 		// +4 and three buffers at +8, +36 and +64.
 		TransformState* target = (TransformState*)((byte*)_this + 40);
 		*(int*)((byte*)target + 4) = *(int*)((byte*)state + 4);
-		Module1.tqw((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
-		Module1.tqw((ManagedBuffer*)((byte*)target + 36), (ManagedBuffer*)((byte*)state + 36));
-		Module1.tqw((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 36), (ManagedBuffer*)((byte*)state + 36));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
 		// The context at offset 132 is set up with 8 after the state copy.
-		Module1.a((Context*)((byte*)_this + 132), 8u);
+		Module1.ReserveBucketEntries((Context*)((byte*)_this + 132), 8u);
 	}
 
 	internal static void SetOqmFlag([MarshalAs(UnmanagedType.I1)] bool value)
@@ -950,19 +950,19 @@ internal static partial class Module1
 		Module1.oql = value;
 	}
 
-	internal static unsafe void InitDboState(Collection* _this, ManagedBuffer* first, ManagedBuffer* second, dnx* items, TransformState* state)
+	internal static unsafe void InitCollectionState(Collection* _this, ManagedBuffer* first, ManagedBuffer* second, SlotList* items, TransformState* state)
 	{
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 4), first);
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 32), second);
-		Module1.a((dnx*)((byte*)_this + 152), items);
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 4), first);
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 32), second);
+		Module1.CopySlotList((SlotList*)((byte*)_this + 152), items);
 		TransformState* target = (TransformState*)((byte*)_this + 60);
 		*(int*)((byte*)target + 4) = *(int*)((byte*)state + 4);
-		Module1.tqw((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
-		Module1.tqw((ManagedBuffer*)((byte*)target + 36), (ManagedBuffer*)((byte*)state + 36));
-		Module1.tqw((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 36), (ManagedBuffer*)((byte*)state + 36));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
 	}
 
-	internal static unsafe void CheckDboCapacity(Collection* _this, Collection.Item* item)
+	internal static unsafe void CheckCollectionCapacity(Collection* _this, Collection.Item* item)
 	{
 		uint itemsBegin = (uint)(*(int*)((byte*)item + 4));
 		// Items are 28 bytes apart, so a begin of 1000 and an end of 1084 give 3 items. A zero
@@ -976,27 +976,27 @@ internal static partial class Module1
 		// the slot count. Any other pair of counts leaves the list untouched.
 		if (itemCount == slotCount)
 		{
-			Module1.a((ary*)((byte*)_this + 168), item);
+			Module1.AppendItemCopy((ItemLists*)((byte*)_this + 168), item);
 		}
 	}
 
-	internal static unsafe dpt GetDboPriority(Collection* _this)
+	internal static unsafe Priority GetCollectionPriority(Collection* _this)
 	{
-		return (dpt)0;
+		return (Priority)0;
 	}
 
 	internal static unsafe void InitZhState(zh* _this, ManagedBuffer* name, TransformState* state)
 	{
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 4), name);
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 4), name);
 		TransformState* target = (TransformState*)((byte*)_this + 32);
 		*(int*)((byte*)target + 4) = *(int*)((byte*)state + 4);
-		Module1.tqw((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
-		Module1.tqw((ManagedBuffer*)((byte*)target + 36), (ManagedBuffer*)((byte*)state + 36));
-		Module1.tqw((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 36), (ManagedBuffer*)((byte*)state + 36));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
 	}
 
 	[return: MarshalAs(UnmanagedType.I1)]
-	internal static unsafe bool IsAggEmpty(agg* _this)
+	internal static unsafe bool IsStringListEmpty(StringList* _this)
 	{
 		uint begin = (uint)(*(int*)((byte*)_this + 4 + 4));
 		// Elements are 4 bytes wide. The list is empty when it has no storage (begin is zero) or
@@ -1004,12 +1004,12 @@ internal static partial class Module1
 		return begin == 0u || ((*(int*)((byte*)_this + 4 + 8) - (int)begin) >> 2) == 0;
 	}
 
-	internal static unsafe Allocation* GetAggList(agg* _this)
+	internal static unsafe Allocation* GetStringListVector(StringList* _this)
 	{
 		return (Allocation*)((byte*)_this + 4);
 	}
 
-	internal static unsafe Allocation* GetAggListAlt(agg* _this)
+	internal static unsafe Allocation* GetStringListVectorAlt(StringList* _this)
 	{
 		return (Allocation*)((byte*)_this + 4);
 	}
@@ -1019,50 +1019,50 @@ internal static partial class Module1
 		// The shared counters are reset before the name and state are stored, so bucket ids
 		// restart at 0 after this call.
 		Module1.oqr = 0;
-		Module1.oqq = 0;
+		Module1.nextBucketId = 0;
 		Module1.oqp = 0;
-		Module1.tqw((ManagedBuffer*)((byte*)_this + 20), name);
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)_this + 20), name);
 		TransformState* target = (TransformState*)((byte*)_this + 48);
 		*(int*)((byte*)target + 4) = *(int*)((byte*)state + 4);
-		Module1.tqw((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
-		Module1.tqw((ManagedBuffer*)((byte*)target + 36), (ManagedBuffer*)((byte*)state + 36));
-		Module1.tqw((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 8), (ManagedBuffer*)((byte*)state + 8));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 36), (ManagedBuffer*)((byte*)state + 36));
+		Module1.AssignManagedBuffer((ManagedBuffer*)((byte*)target + 64), (ManagedBuffer*)((byte*)state + 64));
 	}
 
 	internal static unsafe void ResetDpd(dpd* _this)
 	{
 	}
 
-	internal static unsafe dpt GetDpdPriority(dpd* _this)
+	internal static unsafe Priority GetDpdPriority(dpd* _this)
 	{
-		return Module1.tqb((agg*)_this);
+		return Module1.CountStrings((StringList*)_this);
 	}
 
 	[return: MarshalAs(UnmanagedType.I1)]
 	internal static unsafe bool IsDpdEmpty(dpd* _this)
 	{
 		// The record counts as empty only when the 4-byte list is empty and the buffer at offset
-		// 20 is also reported empty by tnw.
+		// 20 is also reported empty by IsStringEmpty.
 		uint begin = (uint)(*(int*)((byte*)_this + 4 + 4));
 		bool listEmpty = begin == 0u || ((*(int*)((byte*)_this + 4 + 8) - (int)begin) >> 2) == 0;
-		return listEmpty && Module1.tnw((ManagedBuffer*)((byte*)_this + 20));
+		return listEmpty && Module1.IsStringEmpty((ManagedBuffer*)((byte*)_this + 20));
 	}
 
 	/// <summary>
 	/// Offset 52 is the kind word of the embedded state at 48. Setting it to -1 makes that state
-	/// rank 0 in GetBi9Priority.
+	/// rank 0 in GetTransformStatePriority.
 	/// </summary>
 	internal static unsafe void SetDpdFlag(dpd* _this, [MarshalAs(UnmanagedType.I1)] bool value)
 	{
-		Module1.a((agg*)_this, value);
-		Module1.tny((ManagedBuffer*)((byte*)_this + 20));
+		Module1.ClearStrings((StringList*)_this, value);
+		Module1.ClearString((ManagedBuffer*)((byte*)_this + 20));
 		*(int*)((byte*)_this + 52) = -1;
 	}
 
 	/// <summary>
 	/// Only the three words from offset 4 are cleared; the word at offset 0 is kept.
 	/// </summary>
-	internal static unsafe Context* ZeroDpp(Context* _this)
+	internal static unsafe Context* ZeroContext(Context* _this)
 	{
 		*(int*)((byte*)_this + 4) = 0;
 		*(int*)((byte*)_this + 8) = 0;
@@ -1070,25 +1070,25 @@ internal static partial class Module1
 		return _this;
 	}
 
-	internal static unsafe void ClearDpp(Context* _this)
+	internal static unsafe void ClearContext(Context* _this)
 	{
-		Module1.tra(_this);
+		Module1.DestroyBucketEntries(_this);
 	}
 
-	internal static unsafe cwg* ReadDppFirst(Context* _this, cwg* begin)
+	internal static unsafe cwg* ReadContextFirst(Context* _this, cwg* begin)
 	{
 		*(Int32*)begin = *(int*)((byte*)_this + 4);
 		return begin;
 	}
 
-	internal static unsafe cwg* ReadDppSecond(Context* _this, cwg* end)
+	internal static unsafe cwg* ReadContextSecond(Context* _this, cwg* end)
 	{
 		*(Int32*)end = *(int*)((byte*)_this + 8);
 		return end;
 	}
 
 	[return: MarshalAs(UnmanagedType.I1)]
-	internal static unsafe bool IsDppEmpty(Context* _this)
+	internal static unsafe bool IsContextEmpty(Context* _this)
 	{
 		uint begin = (uint)(*(int*)((byte*)_this + 4));
 		// Elements are 244 bytes wide. Because of integer division, a span shorter than 244 bytes
@@ -1099,7 +1099,7 @@ internal static partial class Module1
 	/// <summary>
 	/// Only the three words from offset 4 are cleared; the word at offset 0 is kept.
 	/// </summary>
-	internal static unsafe Cell* ZeroCe5(Cell* _this)
+	internal static unsafe Cell* ZeroCell(Cell* _this)
 	{
 		*(int*)((byte*)_this + 4) = 0;
 		*(int*)((byte*)_this + 8) = 0;
@@ -1107,8 +1107,8 @@ internal static partial class Module1
 		return _this;
 	}
 
-	internal static unsafe void ClearCe5(Cell* _this)
+	internal static unsafe void ClearCell(Cell* _this)
 	{
-		Module1.b(_this);
+		Module1.FreeCell(_this);
 	}
 }

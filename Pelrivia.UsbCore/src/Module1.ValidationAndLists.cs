@@ -5,16 +5,16 @@ using System.Runtime.InteropServices;
 internal partial class Module1
 {
 	/// <summary>
-	/// Writes the layout that ValidateRange(bun*) and GetMask(bun*) read. Minimum and maximum are
+	/// Writes the layout that ValidateRange(LongRangeRecord*) and GetMask(LongRangeRecord*) read. Minimum and maximum are
 	/// stored as raw 64-bit words and read back unsigned, so values above long.MaxValue are kept
 	/// exactly.
 	/// </summary>
-	internal unsafe static bun* InitLongRangeRecord(bun* record, ulong minimum, ulong maximum, uint bitCount)
+	internal unsafe static LongRangeRecord* InitLongRangeRecord(LongRangeRecord* record, ulong minimum, ulong maximum, uint bitCount)
 	{
 		*(long*)record = (long)minimum;
 		*(long*)((IntPtr)record + 8) = (long)maximum;
 		*(int*)((IntPtr)record + 16) = (int)bitCount;
-		return (bun*)record;
+		return (LongRangeRecord*)record;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -40,7 +40,7 @@ internal partial class Module1
 		{
 			return true;
 		}
-		tai(record, value, errors);
+		ReportRangeError(record, value, errors);
 		return false;
 	}
 
@@ -67,7 +67,7 @@ internal partial class Module1
 		{
 			return true;
 		}
-		taj(record, value, errors);
+		ReportRangeError(record, value, errors);
 		return false;
 	}
 
@@ -94,7 +94,7 @@ internal partial class Module1
 		{
 			return true;
 		}
-		tak(record, value, errors);
+		ReportRangeError(record, value, errors);
 		return false;
 	}
 
@@ -113,7 +113,7 @@ internal partial class Module1
 				ushort shift = (ushort)bit;
 				if (((dontCareBits >> shift) & 1) == 0 && (((ushort)(*(ushort*)((IntPtr)record + 2) ^ value) >> shift) & 1) != 0)
 				{
-					tal(record, value, errors);
+					ReportPatternError(record, value, errors);
 					return false;
 				}
 				bit++;
@@ -135,7 +135,7 @@ internal partial class Module1
 			{
 				if (((dontCareBits >> (int)bit) & 1) == 0 && ((((ulong)(*(long*)((IntPtr)record + 8)) ^ value) >> (int)bit) & 1) != 0)
 				{
-					tam(record, value, errors);
+					ReportPatternError(record, value, errors);
 					return false;
 				}
 				bit++;
@@ -166,7 +166,7 @@ internal partial class Module1
 		{
 			return true;
 		}
-		tan(record, value, errors);
+		ReportRangeError(record, value, errors);
 		return false;
 	}
 
@@ -183,7 +183,7 @@ internal partial class Module1
 				byte shift = (byte)bit;
 				if (((dontCareBits >> shift) & 1) == 0 && (((byte)(*(byte*)((IntPtr)record + 1) ^ value) >> shift) & 1) != 0)
 				{
-					tao(record, value, errors);
+					ReportPatternError(record, value, errors);
 					return false;
 				}
 				bit++;
@@ -194,7 +194,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool ValidateRange(bun* record, ulong value, ManagedBuffer* errors)
+	internal unsafe static bool ValidateRange(LongRangeRecord* record, ulong value, ManagedBuffer* errors)
 	{
 		ulong mask = 0uL;
 		uint bit = 0u;
@@ -216,7 +216,7 @@ internal partial class Module1
 		{
 			return true;
 		}
-		tap(record, value, errors);
+		ReportRangeError(record, value, errors);
 		return false;
 	}
 
@@ -296,7 +296,7 @@ internal partial class Module1
 		return mask;
 	}
 
-	internal unsafe static ulong GetMask(bun* record)
+	internal unsafe static ulong GetMask(LongRangeRecord* record)
 	{
 		ulong mask = 0uL;
 		uint bit = 0u;
@@ -450,11 +450,11 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Passes the address of bb7 to b, and the function is called through that pointer.
+	/// Passes the address of Cleanup1 to RegisterProcessExit, and the function is called through that pointer.
 	/// </summary>
 	internal unsafe static void RegisterCleanup1()
 	{
-		b((delegate*<void>)(&bb7));
+		RegisterProcessExit((delegate*<void>)(&Cleanup1));
 	}
 
 	/// <summary>
@@ -510,7 +510,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterCleanup2()
 	{
-		b((delegate*<void>)(&a29));
+		RegisterProcessExit((delegate*<void>)(&Cleanup2));
 	}
 
 	internal unsafe static void ReleaseHolder(doa* holder)
@@ -560,7 +560,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterCleanup3()
 	{
-		b((delegate*<void>)(&auk));
+		RegisterProcessExit((delegate*<void>)(&Cleanup3));
 	}
 
 	internal unsafe static void ReleaseHolder(bpz* holder)
@@ -610,7 +610,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterCleanup4()
 	{
-		b((delegate*<void>)(&alw));
+		RegisterProcessExit((delegate*<void>)(&Cleanup4));
 	}
 
 	internal unsafe static void ReleaseHolder(bae* holder)
@@ -660,7 +660,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterCleanup5()
 	{
-		b((delegate*<void>)(&ac8));
+		RegisterProcessExit((delegate*<void>)(&Cleanup5));
 	}
 
 	internal unsafe static void ReleaseHolder(djb* holder)
@@ -710,7 +710,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterCleanup6()
 	{
-		b((delegate*<void>)(&uk));
+		RegisterProcessExit((delegate*<void>)(&Cleanup6));
 	}
 
 	internal unsafe static void ReleaseHolder(bg7* holder)
@@ -760,7 +760,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterCleanup7()
 	{
-		b((delegate*<void>)(&lw));
+		RegisterProcessExit((delegate*<void>)(&Cleanup7));
 	}
 
 	internal unsafe static void ReleaseHolder(czi* holder)
@@ -845,24 +845,24 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The head from tlh goes at offset 4 and the count at offset 8 starts at 0. GetHeadIterator
+	/// The head from NewListHead goes at offset 4 and the count at offset 8 starts at 0. GetHeadIterator
 	/// and DestroyList rely on these offsets.
 	/// </summary>
-	internal unsafe static b7f* InitList(b7f* list)
+	internal unsafe static NodeList* InitList(NodeList* list)
 	{
-		*(int*)((IntPtr)list + 4) = (int)tlh(list);
+		*(int*)((IntPtr)list + 4) = (int)NewListHead(list);
 		*(int*)((IntPtr)list + 8) = 0;
 		return list;
 	}
 
 	/// <summary>
-	/// tli must run before the head storage is freed. Zeroing offset 4 afterwards stops a second
+	/// ClearList must run before the head storage is freed. Zeroing offset 4 afterwards stops a second
 	/// destroy from freeing the same block again.
 	/// </summary>
-	internal unsafe static void DestroyList(b7f* list)
+	internal unsafe static void DestroyList(NodeList* list)
 	{
-		tli(list);
-		ucm((void*)(*(int*)((IntPtr)list + 4)));
+		ClearList(list);
+		FreeMemory((void*)(*(int*)((IntPtr)list + 4)));
 		*(int*)((IntPtr)list + 4) = 0;
 	}
 
@@ -870,7 +870,7 @@ internal partial class Module1
 	/// Copies the head pointer at offset 4 into the iterator, so the iterator becomes stale once
 	/// the list is destroyed.
 	/// </summary>
-	internal unsafe static b7f.a* GetHeadIterator(b7f* list, b7f.a* iterator)
+	internal unsafe static NodeList.a* GetHeadIterator(NodeList* list, NodeList.a* iterator)
 	{
 		*(int*)iterator = *(int*)((IntPtr)list + 4);
 		return iterator;
@@ -879,10 +879,10 @@ internal partial class Module1
 	/// <summary>
 	/// Does the same as DestroyList, and the two must stay identical.
 	/// </summary>
-	internal unsafe static void DisposeList(b7f* list)
+	internal unsafe static void DisposeList(NodeList* list)
 	{
-		tli(list);
-		ucm((void*)(*(int*)((IntPtr)list + 4)));
+		ClearList(list);
+		FreeMemory((void*)(*(int*)((IntPtr)list + 4)));
 		*(int*)((IntPtr)list + 4) = 0;
 	}
 
@@ -926,7 +926,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void DeallocateNode(rb* allocator, lt.a* node, uint count)
 	{
-		ucm((void*)node);
+		FreeMemory((void*)node);
 	}
 
 	/// <summary>
@@ -944,13 +944,13 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static b7f.a* SetIteratorNode(b7f.a* iterator, lt.a* node)
+	internal unsafe static NodeList.a* SetIteratorNode(NodeList.a* iterator, lt.a* node)
 	{
 		*(int*)iterator = (int)node;
 		return iterator;
 	}
 
-	internal unsafe static lt.a* GetIteratorNode(b7f.b* iterator)
+	internal unsafe static lt.a* GetIteratorNode(NodeList.b* iterator)
 	{
 		return (lt.a*)(*(int*)iterator);
 	}
@@ -963,7 +963,7 @@ internal partial class Module1
 	/// <summary>
 	/// Returns 2^29 - 1 whatever the list, so callers can use it as a fixed bound.
 	/// </summary>
-	internal unsafe static uint MaxListSize(b7f* list)
+	internal unsafe static uint MaxListSize(NodeList* list)
 	{
 		return 536870911u;
 	}
@@ -978,7 +978,7 @@ internal partial class Module1
 		ReleaseNode((NodeCell*)((IntPtr)node + 8));
 	}
 
-	internal unsafe static b7f.b* SetIteratorNode(b7f.b* iterator, lt.a* node)
+	internal unsafe static NodeList.b* SetIteratorNode(NodeList.b* iterator, lt.a* node)
 	{
 		*(int*)iterator = (int)node;
 		return iterator;
@@ -1097,7 +1097,7 @@ internal partial class Module1
 		ReleaseNode((NodeCell*)((IntPtr)node + 8));
 		if ((flags & 1) != 0)
 		{
-			ucm((void*)node);
+			FreeMemory((void*)node);
 		}
 		return (void*)node;
 	}

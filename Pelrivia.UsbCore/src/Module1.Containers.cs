@@ -188,16 +188,16 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseBomTable(BomTable* A)
 	{
-		tyw((Bt0Node*)A);
+		FreeItemQueue((ItemQueue*)A);
 	}
 
 	/// <summary>
-	/// The first 16 bytes are assigned as a Buffer3 through txr, so the copy may reallocate the
-	/// destination; only the trailing int is copied directly.
+	/// The first 16 bytes are assigned as a Buffer3 through AssignRecordList, so the copy may
+	/// reallocate the destination; only the trailing int is copied directly.
 	/// </summary>
-	internal unsafe static Ax0Record* CopyAx0Record(Ax0Record* A, Ax0Record* A_1)
+	internal unsafe static ChunkVector* CopyChunkVector(ChunkVector* A, ChunkVector* A_1)
 	{
-		txr((Buffer3*)A, (Buffer3*)A_1);
+		AssignRecordList((Buffer3*)A, (Buffer3*)A_1);
 		*(int*)((long)A + 16L) = *(int*)((long)A_1 + 16L);
 		return A;
 	}
@@ -230,12 +230,12 @@ internal partial class Module1
 
 	internal unsafe static void AddC6zItem(C6zRecord* A, C9qState* A_1)
 	{
-		a((Av1Table*)A, A_1);
+		AppendState((StateTable*)A, A_1);
 	}
 
 	internal unsafe static void ReleaseC6zRecord(C6zRecord* A)
 	{
-		ReleaseElements48((Av1Table*)A);
+		ReleaseElements48((StateTable*)A);
 	}
 
 	internal unsafe static AccCursor* GetFirstAccCursor(BlockPrefix* A)
@@ -264,13 +264,13 @@ internal partial class Module1
 	/// </summary>
 	internal static void RunInitializers()
 	{
-		uci();
-		p();
-		u();
-		v();
+		InitGlobalHolders1();
+		InitGlobalHolders2();
+		InitGlobalHolders3();
+		InitGlobalHolders4();
 	}
 
-	internal unsafe static CqfQueue* InitCqfQueue(CqfQueue* A)
+	internal unsafe static PairVector* InitPairVector(PairVector* A)
 	{
 		*(int*)((long)A + 4L) = 0;
 		*(int*)((long)A + 8L) = 0;
@@ -283,7 +283,7 @@ internal partial class Module1
 	/// as empty.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool IsCqfQueueEmpty(CqfQueue* A)
+	internal unsafe static bool IsPairVectorEmpty(PairVector* A)
 	{
 		uint num = (uint)(*(int*)((long)A + 4L));
 		return num == 0u || ((*(int*)((long)A + 8L) - (int)num) >> 3 == 0);
@@ -293,7 +293,7 @@ internal partial class Module1
 	/// Popping removes the last 8-byte element by moving end back. On an empty or unallocated queue
 	/// it does nothing, and no element destructor runs.
 	/// </summary>
-	internal unsafe static void PopCqfQueue(CqfQueue* A)
+	internal unsafe static void PopPairVector(PairVector* A)
 	{
 		uint num = (uint)(*(int*)((long)A + 4L));
 		if (num != 0u)
@@ -352,11 +352,11 @@ internal partial class Module1
 		{
 			uint num = (uint)(*(int*)((long)A_1 + 4L));
 			int result = 0;
-			// An unallocated or zero-length source clears the destination through txe instead of
+			// An unallocated or zero-length source clears the destination through ClearBytes instead of
 			// copying.
 			if (num == 0u || ((*(int*)((long)A_1 + 8L)) - (int)num == 0))
 			{
-				txe(A);
+				ClearBytes(A);
 			}
 			else
 			{
@@ -416,7 +416,7 @@ internal partial class Module1
 						uint num8 = (uint)(*(int*)((long)A + 4L));
 						if (num8 != 0u)
 						{
-							ucm((void*)((ulong)num8));
+							FreeMemory((void*)((ulong)num8));
 						}
 						if (AllocateBuffer(A, (uint)CountBytes(A_1)))
 						{
@@ -444,7 +444,7 @@ internal partial class Module1
 		return (byte*)(*(int*)((long)A + 4L) + (int)A_1);
 	}
 
-	internal unsafe static Av1Table* InitAv1Table(Av1Table* A)
+	internal unsafe static StateTable* InitStateTable(StateTable* A)
 	{
 		*(int*)((long)A + 4L) = 0;
 		*(int*)((long)A + 8L) = 0;
@@ -452,12 +452,12 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static void ReleaseAv1Table(Av1Table* A)
+	internal unsafe static void ReleaseStateTable(StateTable* A)
 	{
 		ReleaseElements48(A);
 	}
 
-	internal unsafe static AivTable* InitAivTable(AivTable* A)
+	internal unsafe static TableVector* InitTableVector(TableVector* A)
 	{
 		*(int*)((long)A + 4L) = 0;
 		*(int*)((long)A + 8L) = 0;
@@ -469,14 +469,14 @@ internal partial class Module1
 	/// Elements are destroyed through the MapCopier path before the block is freed. The three
 	/// pointers are reset even when nothing was allocated, which leaves the table reusable.
 	/// </summary>
-	internal unsafe static void ClearAivTable(AivTable* A)
+	internal unsafe static void ClearTableVector(TableVector* A)
 	{
 		uint num = (uint)(*(int*)((long)A + 4L));
 		if (num != 0u)
 		{
 			DefaultValue2 param = new DefaultValue2();
-			a((B1tBlock*)num, (B1tBlock*)(*(int*)((long)A + 8L)), (MapCopier*)A, param);
-			ucm((void*)((ulong)(*(int*)((long)A + 4L))));
+			DestroyTableRange((B1tBlock*)num, (B1tBlock*)(*(int*)((long)A + 8L)), (MapCopier*)A, param);
+			FreeMemory((void*)((ulong)(*(int*)((long)A + 4L))));
 		}
 		*(int*)((long)A + 4L) = 0;
 		*(int*)((long)A + 8L) = 0;
@@ -502,22 +502,22 @@ internal partial class Module1
 
 	internal unsafe static void AddBomItem(BomTable* A, BttItem* A_1)
 	{
-		a((Bt0Node*)A, A_1);
+		PushItem((ItemQueue*)A, A_1);
 	}
 
 	internal unsafe static void ResetBomTable(BomTable* A)
 	{
-		tyz((Bt0Node*)A);
+		ClearItemQueue((ItemQueue*)A);
 	}
 
-	internal unsafe static void DisposeBt0Node(Bt0Node* A)
+	internal unsafe static void DisposeItemQueue(ItemQueue* A)
 	{
-		tyw(A);
+		FreeItemQueue(A);
 	}
 
-	internal unsafe static void ReleaseBt0Node(Bt0Node* A)
+	internal unsafe static void ReleaseItemQueue(ItemQueue* A)
 	{
-		tyw(A);
+		FreeItemQueue(A);
 	}
 
 	internal unsafe static SpTree.SpANode* GetEndA(SpTree* A, SpTree.SpANode* A_1)
@@ -559,7 +559,7 @@ internal partial class Module1
 
 	internal unsafe static void DestroyHeader2(Header2* A)
 	{
-		ClearVector((Ax0Record*)((long)A + 4L));
+		ClearVector((ChunkVector*)((long)A + 4L));
 	}
 
 	internal unsafe static Ak0Cursor* RetreatAk0Cursor(Ak0Cursor* A, int A_1)
@@ -646,7 +646,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static uint GetAv1Capacity(Av1Table* A)
+	internal unsafe static uint GetStateTableCapacity(StateTable* A)
 	{
 		uint num = (uint)(*(int*)((long)A + 4L));
 		int result;
@@ -662,7 +662,7 @@ internal partial class Module1
 		return (uint)result;
 	}
 
-	internal unsafe static A57Cursor* GetAv1End(Av1Table* A, A57Cursor* A_1)
+	internal unsafe static A57Cursor* GetStateTableEnd(StateTable* A, A57Cursor* A_1)
 	{
 		*(int*)A_1 = *(int*)((long)A + 8L);
 		return A_1;
@@ -673,7 +673,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static uint GetAivCapacity(AivTable* A)
+	internal unsafe static uint GetTableVectorCapacity(TableVector* A)
 	{
 		uint num = (uint)(*(int*)((long)A + 4L));
 		int result;
@@ -689,13 +689,13 @@ internal partial class Module1
 		return (uint)result;
 	}
 
-	internal unsafe static AsfCursor* GetAivEndAsf(AivTable* A, AsfCursor* A_1)
+	internal unsafe static AsfCursor* GetTableVectorEndAsf(TableVector* A, AsfCursor* A_1)
 	{
 		*(int*)A_1 = *(int*)((long)A + 8L);
 		return A_1;
 	}
 
-	internal unsafe static uint GetAivCount(AivTable* A)
+	internal unsafe static uint GetTableVectorCount(TableVector* A)
 	{
 		uint num = (uint)(*(int*)((long)A + 4L));
 		int result;
@@ -715,7 +715,7 @@ internal partial class Module1
 	/// false.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool AllocateAivTable(AivTable* A, uint A_1)
+	internal unsafe static bool AllocateTableVector(TableVector* A, uint A_1)
 	{
 		*(int*)((long)A + 4L) = 0;
 		*(int*)((long)A + 8L) = 0;
@@ -725,26 +725,26 @@ internal partial class Module1
 			return false;
 		}
 		// 71582788 is 4294967295 / 60 rounded down, the largest count of 60-byte elements whose
-		// byte size fits in 32 bits; larger requests go to r().
+		// byte size fits in 32 bits; larger requests go to ThrowLengthError().
 		if (A_1 > 71582788u)
 		{
-			r();
+			ThrowLengthError();
 		}
-		B1tBlock* ptr = a((MapCopier*)A, A_1);
+		B1tBlock* ptr = AllocateTables((MapCopier*)A, A_1);
 		*(int*)((long)A + 4L) = (int)ptr;
 		*(int*)((long)A + 8L) = (int)ptr;
 		*(int*)((long)A + 12L) = (int)(A_1 * 60u) + (int)ptr;
 		return true;
 	}
 
-	internal unsafe static void DestroyAivTable(AivTable* A)
+	internal unsafe static void DestroyTableVector(TableVector* A)
 	{
 		uint num = (uint)(*(int*)((long)A + 4L));
 		if (num != 0u)
 		{
 			DefaultValue2 param = new DefaultValue2();
-			a((B1tBlock*)num, (B1tBlock*)(*(int*)((long)A + 8L)), (MapCopier*)A, param);
-			ucm((void*)((ulong)(*(int*)((long)A + 4L))));
+			DestroyTableRange((B1tBlock*)num, (B1tBlock*)(*(int*)((long)A + 8L)), (MapCopier*)A, param);
+			FreeMemory((void*)((ulong)(*(int*)((long)A + 4L))));
 		}
 		*(int*)((long)A + 4L) = 0;
 		*(int*)((long)A + 8L) = 0;
@@ -761,7 +761,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static Bt0Node* InitBt0Node(Bt0Node* A)
+	internal unsafe static ItemQueue* InitItemQueue(ItemQueue* A)
 	{
 		*(int*)((long)A + 4L) = 0;
 		*(int*)((long)A + 8L) = 0;
@@ -770,7 +770,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static uint GetBt0Count(Bt0Node* A)
+	internal unsafe static uint GetItemQueueCount(ItemQueue* A)
 	{
 		return (uint)(*(int*)((long)A + 16L));
 	}
@@ -782,13 +782,13 @@ internal partial class Module1
 
 	internal unsafe static SpTree.SpANode* FindA(SpTree* A, SpTree.SpANode* A_1, byte* A_2)
 	{
-		*(int*)A_1 = (int)a(A, A_2);
+		*(int*)A_1 = (int)FindNode(A, A_2);
 		return A_1;
 	}
 
 	internal unsafe static SpTree.SpBNode* FindB(SpTree* A, SpTree.SpBNode* A_1, byte* A_2)
 	{
-		*(int*)A_1 = (int)a(A, A_2);
+		*(int*)A_1 = (int)FindNode(A, A_2);
 		return A_1;
 	}
 
@@ -807,8 +807,8 @@ internal partial class Module1
 				EraseSubtree(A, (DcxNode.NodeRef*)(*(int*)((long)ptr + 8L)));
 				ptr = (DcxNode.NodeRef*)(*(int*)ptr);
 				Header2* address = (Header2*)((long)A_1 + 12L);
-				ClearVector((Ax0Record*)((long)address + 4L));
-				ucm(A_1);
+				ClearVector((ChunkVector*)((long)address + 4L));
+				FreeMemory(A_1);
 				A_1 = ptr;
 			}
 			while (*(sbyte*)((long)ptr + 37L) == 0);
@@ -932,7 +932,7 @@ internal partial class Module1
 		{
 			do
 			{
-				tww(ptr);
+				ClearScratchBlock(ptr);
 				ptr = (ScratchBlock*)((long)ptr + 124L);
 			}
 			while (ptr != A_2);
@@ -941,7 +941,7 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateScratch(StackCopier* A, ScratchBlock* A_1, uint A_2)
 	{
-		ucm(A_1);
+		FreeMemory(A_1);
 	}
 
 	internal unsafe static ScratchBlock* GetCofValue(CofCursor* A)
@@ -961,58 +961,58 @@ internal partial class Module1
 		return A_1;
 	}
 
-	internal unsafe static A57Cursor* GetAv1Begin(Av1Table* A, A57Cursor* A_1)
+	internal unsafe static A57Cursor* GetStateTableBegin(StateTable* A, A57Cursor* A_1)
 	{
 		*(int*)A_1 = *(int*)((long)A + 4L);
 		return A_1;
 	}
 
-	internal unsafe static AsfCursor* GetAivBeginAsf(AivTable* A, AsfCursor* A_1)
+	internal unsafe static AsfCursor* GetTableVectorBeginAsf(TableVector* A, AsfCursor* A_1)
 	{
 		*(int*)A_1 = *(int*)((long)A + 4L);
 		return A_1;
 	}
 
-	internal unsafe static A96Cursor* GetAivBeginA96(AivTable* A, A96Cursor* A_1)
+	internal unsafe static A96Cursor* GetTableVectorBeginA96(TableVector* A, A96Cursor* A_1)
 	{
 		*(int*)A_1 = *(int*)((long)A + 4L);
 		return A_1;
 	}
 
-	internal unsafe static A96Cursor* GetAivEndA96(AivTable* A, A96Cursor* A_1)
+	internal unsafe static A96Cursor* GetTableVectorEndA96(TableVector* A, A96Cursor* A_1)
 	{
 		*(int*)A_1 = *(int*)((long)A + 8L);
 		return A_1;
 	}
 
-	internal unsafe static uint GetAivMaxCount(AivTable* A)
+	internal unsafe static uint GetTableVectorMaxCount(TableVector* A)
 	{
 		return 71582788u;
 	}
 
-	internal unsafe static void DestroyAivRange(AivTable* A, B1tBlock* A_1, B1tBlock* A_2)
+	internal unsafe static void DestroyTableVectorRange(TableVector* A, B1tBlock* A_1, B1tBlock* A_2)
 	{
 		DefaultValue2 param = new DefaultValue2();
-		a(A_1, A_2, (MapCopier*)A, param);
+		DestroyTableRange(A_1, A_2, (MapCopier*)A, param);
 	}
 
 	internal unsafe static void DeallocateTables(MapCopier* A, B1tBlock* A_1, uint A_2)
 	{
-		ucm(A_1);
+		FreeMemory(A_1);
 	}
 
 	/// <summary>
 	/// The range pairs the node itself with the position count + offset-12 value, which marks one
 	/// past the last stored element.
 	/// </summary>
-	internal unsafe static AlvRange* GetBt0EndAlv(Bt0Node* A, AlvRange* A_1)
+	internal unsafe static AlvRange* GetItemQueueEndAlv(ItemQueue* A, AlvRange* A_1)
 	{
 		*(int*)A_1 = (int)A;
 		*(int*)((long)A_1 + 4L) = *(int*)((long)A + 16L) + *(int*)((long)A + 12L);
 		return A_1;
 	}
 
-	internal unsafe static DdxRange* GetBt0EndDdx(Bt0Node* A, DdxRange* A_1)
+	internal unsafe static DdxRange* GetItemQueueEndDdx(ItemQueue* A, DdxRange* A_1)
 	{
 		*(int*)A_1 = (int)A;
 		*(int*)((long)A_1 + 4L) = *(int*)((long)A + 16L) + *(int*)((long)A + 12L);
@@ -1020,7 +1020,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool IsBt0Empty(Bt0Node* A)
+	internal unsafe static bool IsItemQueueEmpty(ItemQueue* A)
 	{
 		return *(int*)((long)A + 16L) == 0;
 	}
@@ -1043,12 +1043,12 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateBttItem(CursorCopier* A, BttItem* A_1, uint A_2)
 	{
-		ucm(A_1);
+		FreeMemory(A_1);
 	}
 
 	/// <summary>
 	/// ptr is set to null only after construction returns, so the finally block reaches NoOp only
-	/// if a() throws. A null destination constructs nothing.
+	/// if ConstructItem() throws. A null destination constructs nothing.
 	/// </summary>
 	internal unsafe static void ConstructBttItem(CursorCopier* A, BttItem* A_1, BttItem* A_2)
 	{
@@ -1058,7 +1058,7 @@ internal partial class Module1
 		{
 			if (A_1 != null)
 			{
-				a(A_1, A_2);
+				ConstructItem(A_1, A_2);
 				ptr = null;
 			}
 		}
@@ -1073,12 +1073,12 @@ internal partial class Module1
 
 	internal unsafe static void DestroyBttItem(CursorCopier* A, BttItem* A_1)
 	{
-		b(A_1);
+		DestroyItem(A_1);
 	}
 
 	internal unsafe static void DeallocateHandles(AhsBlockList* A, BttItem** A_1, uint A_2)
 	{
-		ucm(A_1);
+		FreeMemory(A_1);
 	}
 
 	internal unsafe static void NoOpHandleDestroy(AhsBlockList* A, BttItem** A_1)
@@ -1134,13 +1134,13 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateNode(CrjNode* A, DcxNode.NodeRef* A_1, uint A_2)
 	{
-		ucm(A_1);
+		FreeMemory(A_1);
 	}
 
 	internal unsafe static void DestroyNode(CrjNode* A, DcxNode.NodeRef* A_1)
 	{
 		Header2* address = (Header2*)((long)A_1 + 12L);
-		ClearVector((Ax0Record*)((long)address + 4L));
+		ClearVector((ChunkVector*)((long)address + 4L));
 	}
 
 	internal unsafe static void NoOpNodeRefDestroy(C12Ref* A, DcxNode.NodeRef** A_1)
@@ -1155,13 +1155,13 @@ internal partial class Module1
 
 	internal unsafe static SpTree.SpANode* AdvanceSpANode(SpTree.SpANode* A)
 	{
-		tyg((SpTree.SpBNode*)A);
+		NextNode((SpTree.SpBNode*)A);
 		return A;
 	}
 
 	internal unsafe static SpTree.SpANode* RetreatSpANode(SpTree.SpANode* A)
 	{
-		tzz((SpTree.SpBNode*)A);
+		PreviousNode((SpTree.SpBNode*)A);
 		return A;
 	}
 
@@ -1173,7 +1173,7 @@ internal partial class Module1
 	/// <summary>
 	/// The result is a count of 8-byte elements; the byte difference is shifted right by 3.
 	/// </summary>
-	internal unsafe static int DistancePairRange(Flags* A, MzCursor* A_1)
+	internal unsafe static int DistancePairRange(Flags* A, PairCursor* A_1)
 	{
 		return (*(int*)A - *(int*)A_1) >> 3;
 	}
@@ -1272,7 +1272,7 @@ internal partial class Module1
 		return 71582788u;
 	}
 
-	internal unsafe static uint GetBt0MaxCount(Bt0Node* A)
+	internal unsafe static uint GetItemQueueMaxCount(ItemQueue* A)
 	{
 		return 29826161u;
 	}
@@ -1309,13 +1309,13 @@ internal partial class Module1
 
 	internal unsafe static SpTree.SpBNode* AdvanceSpBNode(SpTree.SpBNode* A)
 	{
-		tyg(A);
+		NextNode(A);
 		return A;
 	}
 
 	internal unsafe static SpTree.SpBNode* RetreatSpBNode(SpTree.SpBNode* A)
 	{
-		tzz(A);
+		PreviousNode(A);
 		return A;
 	}
 
@@ -1330,7 +1330,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static int DistanceMzCursor(MzCursor* A, MzCursor* A_1)
+	internal unsafe static int DistancePairCursor(PairCursor* A, PairCursor* A_1)
 	{
 		return (*(int*)A - *(int*)A_1) >> 3;
 	}

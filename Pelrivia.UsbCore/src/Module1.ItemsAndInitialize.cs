@@ -18,8 +18,8 @@ internal partial class Module1
     		do
     		{
     			*(int*)result = *(int*)current;
-    			tqw((ManagedBuffer*)((nint)result + 4), (ManagedBuffer*)((nint)result + offset + 4));
-    			tqw((ManagedBuffer*)((nint)result + 32), (ManagedBuffer*)((nint)current + 32));
+    			AssignManagedBuffer((ManagedBuffer*)((nint)result + 4), (ManagedBuffer*)((nint)result + offset + 4));
+    			AssignManagedBuffer((ManagedBuffer*)((nint)result + 32), (ManagedBuffer*)((nint)current + 32));
     			result = (B1tBlock*)((nint)result + 60);
     			current = (B1tBlock*)((nint)current + 60);
     		}
@@ -43,7 +43,7 @@ internal partial class Module1
     	{
     		if (pNew != null)
     		{
-    			a(pNew, source);
+    			CopyScratchBlock(pNew, source);
     		}
     		success = true;
     	}
@@ -58,7 +58,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyScratchBlock(ScratchBlock* thisArg)
     {
-    	tww(thisArg);
+    	ClearScratchBlock(thisArg);
     }
 
     /// <summary>
@@ -67,10 +67,10 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void* DeleteScratchBlock(ScratchBlock* thisArg, uint uFlags)
     {
-    	tww(thisArg);
+    	ClearScratchBlock(thisArg);
     	if ((uFlags & 1) != 0)
     	{
-    		ucm(thisArg);
+    		FreeMemory(thisArg);
     	}
     	return thisArg;
     }
@@ -171,8 +171,8 @@ internal partial class Module1
             do
             {
                 *(int*)destination = *(int*)current;
-                tqw((ManagedBuffer*)((nint)destination + 4), (ManagedBuffer*)((nint)current + 4));
-                tqw((ManagedBuffer*)((nint)destination + 32), (ManagedBuffer*)((nint)current + 32));
+                AssignManagedBuffer((ManagedBuffer*)((nint)destination + 4), (ManagedBuffer*)((nint)current + 4));
+                AssignManagedBuffer((ManagedBuffer*)((nint)destination + 32), (ManagedBuffer*)((nint)current + 32));
                 destination = (B1tBlock*)((nint)destination + 60);
                 current = (B1tBlock*)((nint)current + 60);
             }
@@ -200,7 +200,7 @@ internal partial class Module1
     	nint res = (int)size + (nint)destination;
     	if (size > 0)
     	{
-    		b((void*)destination, size, (void*)thisArg, size);
+    		MoveMemoryChecked((void*)destination, size, (void*)thisArg, size);
     	}
     	return (byte*)res;
     }
@@ -221,7 +221,7 @@ internal partial class Module1
     	nint num = size + (nint)destination;
     	if (size > 0)
     	{
-    		b((void*)destination, (uint)size, (void*)thisArg, (uint)size);
+    		MoveMemoryChecked((void*)destination, (uint)size, (void*)thisArg, (uint)size);
     	}
     	return (byte*)num;
     }
@@ -300,7 +300,7 @@ internal partial class Module1
     	nint res = (int)size + (nint)destination;
     	if (size > 0)
     	{
-    		b((void*)destination, size, (void*)thisArg, size);
+    		MoveMemoryChecked((void*)destination, size, (void*)thisArg, size);
     	}
     	return (byte*)res;
     }
@@ -327,7 +327,7 @@ internal partial class Module1
     	nint res = size + (nint)destination;
     	if (size > 0)
     	{
-    		b((void*)destination, (uint)size, (void*)thisArg, (uint)size);
+    		MoveMemoryChecked((void*)destination, (uint)size, (void*)thisArg, (uint)size);
     	}
     	return (byte*)res;
     }
@@ -339,7 +339,7 @@ internal partial class Module1
     	nint num = (int)size + (nint)destination;
     	if (size > 0)
     	{
-    		b((void*)destination, size, (void*)thisArg, size);
+    		MoveMemoryChecked((void*)destination, size, (void*)thisArg, size);
     	}
     	return (byte*)num;
     }
@@ -450,7 +450,7 @@ internal partial class Module1
 
     internal static unsafe void SetItemBuffer(BttItem* thisArg, ManagedBuffer* sb)
     {
-    	tqw((ManagedBuffer*)((nint)thisArg + 108), sb);
+    	AssignManagedBuffer((ManagedBuffer*)((nint)thisArg + 108), sb);
     	TouchState((State*)((nint)thisArg + 136));
     }
 
@@ -461,7 +461,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void CopyItem(BttItem* thisArg, ScratchBlock* p)
     {
-        a(thisArg, p);
+        TakeItemValues(thisArg, p);
         SettleState((State*)((nint)thisArg + 4));
         SettleState((State*)((nint)thisArg + 16));
         SettleState((State*)((nint)thisArg + 28));
@@ -514,8 +514,8 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void InitHeader(Header* thisArg, ScratchBlock* p)
     {
-    	a(thisArg, p);
-    	a((Anchor*)thisArg, 0u, 0u);
+    	InitHeaderAnchor(thisArg, p);
+    	ResizeWords((Anchor*)thisArg, 0u, 0u);
     	ClearState((State*)((nint)thisArg + 16));
     	*(int*)((nint)thisArg + 24) = 0;
     	ClearState((State*)((nint)thisArg + 28));
@@ -525,12 +525,12 @@ internal partial class Module1
 
     internal static unsafe void ResizeAnchor(Anchor* thisArg, uint uCount)
     {
-    	a(thisArg, uCount, 0u);
+    	ResizeWords(thisArg, uCount, 0u);
     }
 
     internal static unsafe uint* CopyAnchorRange(Anchor* thisArg, DfcCursor first, DfcCursor last, uint* bucket)
     {
-    	return b(first, last, bucket, (SetCopier*)thisArg);
+    	return CopyWordsInto(first, last, bucket, (SetCopier*)thisArg);
     }
 
     internal static unsafe DefaultValue2 GetDfcTag(DfcCursor* thisArg, uint** ____unnamed00)
@@ -570,9 +570,9 @@ internal partial class Module1
     	return (uint)(*(int*)((nint)thisArg + 16));
     }
 
-    internal static unsafe CqfQueue* AsQueue(Record88* thisArg)
+    internal static unsafe PairVector* AsQueue(Record88* thisArg)
     {
-    	return (CqfQueue*)thisArg;
+    	return (PairVector*)thisArg;
     }
 
     internal static unsafe void SetRecordAnchor(Record88* thisArg, Anchor* outputFormatSet)
@@ -649,7 +649,7 @@ internal partial class Module1
 
     internal static unsafe void SetRecordBuffer(Record88* thisArg, ManagedBuffer* _csym)
     {
-    	tqw((ManagedBuffer*)((nint)thisArg + 60), _csym);
+    	AssignManagedBuffer((ManagedBuffer*)((nint)thisArg + 60), _csym);
     }
 
     /// <summary>
@@ -672,7 +672,7 @@ internal partial class Module1
     /// <summary>
     /// Moves back by i elements of 8 bytes; for example, i = 3 moves the cursor back 24 bytes.
     /// </summary>
-    internal static unsafe MzCursor* RetreatPairCursor(MzCursor* thisArg, int i)
+    internal static unsafe PairCursor* RetreatPairCursor(PairCursor* thisArg, int i)
     {
     	*(int*)thisArg += i * -8;
     	return thisArg;
@@ -684,28 +684,28 @@ internal partial class Module1
     	return thisArg;
     }
 
-    internal static unsafe void InsertPairs(CqfQueue* thisArg, Flags f, MzCursor first, MzCursor last)
+    internal static unsafe void InsertPairs(PairVector* thisArg, Flags f, PairCursor first, PairCursor last)
     {
     	Buffer __formal = default(Buffer);
-    	a(thisArg, f, first, last, __formal);
+    	InsertPairRange(thisArg, f, first, last, __formal);
     }
 
-    internal static unsafe Policy* PassPolicyPairCursor(Policy* result, MzCursor* iter)
+    internal static unsafe Policy* PassPolicyPairCursor(Policy* result, PairCursor* iter)
     {
     	return result;
     }
 
-    internal static unsafe void AdvancePairCursor(MzCursor* thisArg, int n)
+    internal static unsafe void AdvancePairCursor(PairCursor* thisArg, int n)
     {
     	*(int*)thisArg = *(int*)thisArg + (n << 3);
     }
 
-    internal static unsafe void AdvancePairCursorWithPolicy(MzCursor* thisArg, int n, Policy __formal)
+    internal static unsafe void AdvancePairCursorWithPolicy(PairCursor* thisArg, int n, Policy __formal)
     {
     	*(int*)thisArg = *(int*)thisArg + (n << 3);
     }
 
-    internal static unsafe Policy* PassPolicyPairs(Policy* result, MzCursor* iter, Binding** _inst)
+    internal static unsafe Policy* PassPolicyPairs(Policy* result, PairCursor* iter, Binding** _inst)
     {
     	return result;
     }
@@ -930,7 +930,7 @@ internal partial class Module1
     internal static bool IsPrimarySet()
     {
     	int result;
-    	if (ssj == uint.MaxValue)
+    	if (primaryState == uint.MaxValue)
     	{
     		result = 0;
     	}
@@ -943,18 +943,18 @@ internal partial class Module1
 
     internal static bool IsPrimaryOne()
     {
-    	return (byte)(ssj == 1 ? 1 : 0) != 0;
+    	return primaryState == 1;
     }
 
     internal static bool IsPrimaryZero()
     {
-    	return (byte)(ssj == 0 ? 1 : 0) != 0;
+    	return primaryState == 0;
     }
 
     internal static bool IsSecondarySet()
     {
     	int result;
-    	if (ssd == uint.MaxValue)
+    	if (secondaryState == uint.MaxValue)
     	{
     		result = 0;
     	}
@@ -972,7 +972,7 @@ internal partial class Module1
     internal static bool NeedsSetup()
     {
         int result;
-        if (ssj == uint.MaxValue)
+        if (primaryState == uint.MaxValue)
         {
             result = 0;
         }
@@ -985,7 +985,7 @@ internal partial class Module1
             return true;
         }
         int result2;
-        if (ssd == uint.MaxValue)
+        if (secondaryState == uint.MaxValue)
         {
             result2 = 0;
         }
@@ -998,7 +998,7 @@ internal partial class Module1
             return true;
         }
         int result3;
-        if ((byte)(ssj == 1 ? 1 : 0) == 0 && (byte)(ssj == 0 ? 1 : 0) == 0)
+        if (primaryState != 1 && primaryState != 0)
         {
             result3 = 1;
         }
@@ -1011,9 +1011,8 @@ internal partial class Module1
 
     internal static unsafe int KeepAliveStub(void* hReq)
     {
-    	System.GC.KeepAlive((object)int.MaxValue);
-    	int result = 0;
-    	return result;
+    	System.GC.KeepAlive(int.MaxValue);
+    	return 0;
     }
 
     /// <summary>
@@ -1023,7 +1022,7 @@ internal partial class Module1
     internal static bool ShouldInitialize()
     {
         int result;
-        if (h() && !rqz || g() && !rrb && (int)ssg == 0)
+        if (IsDefaultDomain() && !defaultDomainInitialized || IsOtherDomain() && !otherDomainInitialized && startupPhase == 0)
         {
             result = 1;
         }
@@ -1036,60 +1035,60 @@ internal partial class Module1
 
     internal static bool GetInitFlag()
     {
-    	return rra;
+    	return initializersRan;
     }
 
     internal static void ResetLoadedFlag()
     {
-    	rqr = 0;
+    	moduleLoaded = 0;
     }
 
     internal static void ResetExitFlag()
     {
-    	rqh = 0;
+    	exitStarted = 0;
     }
 
     internal static void ResetMixedFlag()
     {
-    	rqm = false;
+    	mixedFlag = false;
     }
 
     internal static void ResetFirstMode()
     {
-    	rqu = (Registry.RegistryMode)0;
+    	firstMode = (Registry.RegistryMode)0;
     }
 
     internal static void ResetSecondMode()
     {
-    	rqp = (Registry.RegistryMode)0;
+    	secondMode = (Registry.RegistryMode)0;
     }
 
     internal static void ResetThirdMode()
     {
-    	rqx = (Registry.RegistryMode)0;
+    	thirdMode = (Registry.RegistryMode)0;
     }
 
     internal static void ResetFourthMode()
     {
-    	rqk = (Registry.RegistryMode)0;
+    	fourthMode = (Registry.RegistryMode)0;
     }
 
     internal static unsafe void InitializeDefaultDomain(Host* __gcbackptr)
     {
     	SetHolderText((Holder*)__gcbackptr, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-    	o();
+    	InitializeDefaultDomainCore();
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void RegisterUnloadEvents(Host* __gcbackptr)
     {
     	SetHolderText((Holder*)__gcbackptr, "The C++ module failed to load during registration for the unload events.\n");
-    	a(new System.EventHandler(OnDomainUnload));
+    	RegisterUnloadHandler(new System.EventHandler(OnDomainUnload));
     }
 
     internal static void RunDomainCleanup()
     {
-    	da();
+    	RunDomainExits();
     }
 
     /// <summary>
@@ -1098,17 +1097,16 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int UninitializeDefaultDomain(void* i_fUnloadEventAlreadySignalled)
     {
-    	db();
-    	rqz = false;
-    	if (rrk)
+    	RunProcessExits();
+    	defaultDomainInitialized = false;
+    	if (nativeStarted)
     	{
-    		ucz();
-    		ssg = (Phase)0;
-    		rrk = false;
+    		StopNative();
+    		startupPhase = (Phase)0;
+    		nativeStarted = false;
     	}
-    	rrb = false;
-    	int result = 0;
-    	return result;
+    	otherDomainInitialized = false;
+    	return 0;
     }
 
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
@@ -1120,15 +1118,15 @@ internal partial class Module1
     	// unload event and the exit path race. The counter is decremented before the domain
     	// cleanup so the last domain to leave is known, and only that one goes on to the
     	// process-wide step.
-    	if (rqr != 0 && System.Threading.Interlocked.Exchange(ref rqh, 1) == 0)
+    	if (moduleLoaded != 0 && System.Threading.Interlocked.Exchange(ref exitStarted, 1) == 0)
     	{
     		// The decrement result is captured before the cleanup runs, so the decision to do the
     		// final step cannot be changed by anything the cleanup does to the counter.
-    		bool flag = System.Threading.Interlocked.Decrement(ref rrc) == 0;
-    		da();
-    		if ((byte)(flag ? 1 : 0) != 0)
+    		bool flag = System.Threading.Interlocked.Decrement(ref domainCount) == 0;
+    		RunDomainExits();
+    		if (flag)
     		{
-    			ubp();
+    			UninitializeLastDomain();
     		}
     	}
     }
@@ -1141,17 +1139,17 @@ internal partial class Module1
     	{
     		// Same order as the unload handler: decide whether this was the last user before
     		// running the cleanup, then run the process-wide step only for the last one.
-    		bool flag = (byte)(System.Threading.Interlocked.Decrement(ref rrc) == 0 ? 1 : 0) != 0;
+    		bool flag = System.Threading.Interlocked.Decrement(ref domainCount) == 0;
     		RunDomainCleanup();
     		if (flag)
     		{
-    			ubp();
+    			UninitializeLastDomain();
     		}
     		return;
     	}
     	catch (System.Exception ex2)
     	{
-    		a(ex, ex2);
+    		ThrowCleanupFailure(ex, ex2);
     		return;
     	}
     }
@@ -1174,10 +1172,10 @@ internal partial class Module1
     		}
     		finally
     		{
-    			System.Threading.Interlocked.Increment(ref rrc);
+    			System.Threading.Interlocked.Increment(ref domainCount);
     			flag = true;
     		}
-    		c(__gcbackptr);
+    		LoadModule(__gcbackptr);
     		return;
     	}
     	catch (System.Exception ex)
@@ -1190,7 +1188,7 @@ internal partial class Module1
     		}
     		// The holder text at this point is the message for the step that failed, since each
     		// stage overwrites it before it starts.
-    		a(GetHolderText((Holder*)__gcbackptr), ex);
+    		ThrowLoadFailure(GetHolderText((Holder*)__gcbackptr), ex);
     		return;
     	}
     }
@@ -1245,33 +1243,32 @@ internal partial class Module1
 
     internal static unsafe void RegisterExitHandler()
     {
-    	a((delegate*<void>)(&dc));
+    	RegisterDomainExit((delegate*<void>)(&ExitHandler));
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static bool EnsureInitialized()
     {
-    	if (!d())
+    	if (!IsNativeStarted())
     	{
-    		ubr();
+    		StartNative();
     	}
-    	return d();
+    	return IsNativeStarted();
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe int InitFirstExitTable()
     {
-    	bool result = true;
     	int result2 = 0;
-    	if (EnsureInitialized() == result)
+    	if (EnsureInitialized())
     	{
     		// The 128-byte block holds 32 function pointers of 4 bytes each, which matches the
     		// capacity of 32 stored next to it. Start and current both begin at the base of the
     		// block.
     		System.IntPtr value = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-    		rru = (delegate*<void>*)uca(value.ToPointer());
-    		rrv = rru;
-    		rrs = 32u;
+    		domainExitStart = (delegate*<void>*)EncodePointer(value.ToPointer());
+    		domainExitNext = domainExitStart;
+    		domainExitCapacity = 32u;
     		result2 = 1;
     	}
     	return result2;
@@ -1280,13 +1277,12 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe int InitSecondExitTable()
     {
-    	bool result = true;
-    	if (EnsureInitialized() == result)
+    	if (EnsureInitialized())
     	{
     		System.IntPtr value = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-    		rrr = (delegate*<void>*)uca(value.ToPointer());
-    		rrt = rrr;
-    		rro = 32u;
+    		processExitStart = (delegate*<void>*)EncodePointer(value.ToPointer());
+    		processExitNext = processExitStart;
+    		processExitCapacity = 32u;
     		return 1;
     	}
     	// Returns 1 whether or not initialization succeeded, unlike the first table, which returns
@@ -1298,7 +1294,7 @@ internal partial class Module1
     internal static unsafe void InitBox(Box* thisArg, object asGCHandle)
     {
     	*(int*)thisArg = 0;
-    	a(thisArg, asGCHandle);
+    	SetBoxHandle(thisArg, asGCHandle);
     }
 
     [System.Diagnostics.DebuggerStepThrough]
@@ -1358,15 +1354,15 @@ internal partial class Module1
     /// </summary>
     internal static unsafe byte GetActiveChannel(Palette* thisArg)
     {
-    	if ((byte)(*(int*)((nint)thisArg + 18) == 0 ? 1 : 0) == 0)
+    	if (*(int*)((nint)thisArg + 18) != 0)
     	{
     		return *(byte*)((nint)thisArg + 16);
     	}
-    	if ((byte)(*(int*)((nint)thisArg + 36) == 0 ? 1 : 0) == 0)
+    	if (*(int*)((nint)thisArg + 36) != 0)
     	{
     		return *(byte*)((nint)thisArg + 34);
     	}
-    	if ((byte)(*(int*)((nint)thisArg + 54) == 0 ? 1 : 0) == 0)
+    	if (*(int*)((nint)thisArg + 54) != 0)
     	{
     		return *(byte*)((nint)thisArg + 52);
     	}
@@ -1415,7 +1411,7 @@ internal partial class Module1
 
     internal static unsafe bool IsByteRecordEmpty(ByteRecord2* thisArg)
     {
-    	return (byte)(*(int*)((nint)thisArg + 10) == 0 ? 1 : 0) != 0;
+    	return *(int*)((nint)thisArg + 10) == 0;
     }
 
     internal static unsafe bool IsByteRecordFlagSet(ByteRecord2* thisArg)

@@ -77,7 +77,7 @@ internal partial class Module1
 	/// <summary>
 	/// Each step is 8 bytes (count &lt;&lt; 3).
 	/// </summary>
-	internal static unsafe MzCursor* AdvanceBy8(MzCursor* @for, int @get)
+	internal static unsafe PairCursor* AdvanceBy8(PairCursor* @for, int @get)
 	{
 		*(int*)@for = *(int*)@for + (@get << 3);
 		return @for;
@@ -430,7 +430,7 @@ internal partial class Module1
 	internal static unsafe void ReleaseNode(DcxNode.NodeRef* @for)
 	{
 		byte* ptr = (byte*)@for + 12;
-		ClearVector((Ax0Record*)(ptr + 4));
+		ClearVector((ChunkVector*)(ptr + 4));
 	}
 
 	internal static unsafe void EmptyItemHolder(DcxNode.NodeRef** @for)
@@ -528,7 +528,7 @@ internal partial class Module1
 	internal static unsafe void* FreeSlot(DcxNode.NodeRef* @for, uint @get)
 	{
 		byte* ptr = (byte*)@for + 12;
-		ClearVector((Ax0Record*)(ptr + 4));
+		ClearVector((ChunkVector*)(ptr + 4));
 		if ((@get & 1) != 0)
 		{
 			FreeMemory(@for);
@@ -539,7 +539,7 @@ internal partial class Module1
 	internal static unsafe void ReleaseNodeTail(DcxNode.NodeRef* @for)
 	{
 		byte* ptr = (byte*)@for + 12;
-		ClearVector((Ax0Record*)(ptr + 4));
+		ClearVector((ChunkVector*)(ptr + 4));
 	}
 
 	internal static unsafe Policy* PassCep(Policy* @for, byte** @get)
@@ -950,7 +950,7 @@ internal partial class Module1
 		*(int*)((nint)@for + 48) = *(int*)((nint)@get + 48);
 		CopyManagedBuffer((ManagedBuffer*)((nint)@for + 52), (ManagedBuffer*)((nint)@get + 52));
 		CopyManagedBuffer((ManagedBuffer*)((nint)@for + 80), (ManagedBuffer*)((nint)@get + 80));
-		CopyList((AivTable*)((nint)@for + 108), (AivTable*)((nint)@get + 108));
+		CopyList((TableVector*)((nint)@for + 108), (TableVector*)((nint)@get + 108));
 		return @for;
 	}
 
@@ -960,7 +960,7 @@ internal partial class Module1
 		return @for;
 	}
 
-	internal static unsafe AivTable* CopyList(AivTable* @for, AivTable* @get)
+	internal static unsafe TableVector* CopyList(TableVector* @for, TableVector* @get)
 	{
 		// Assigning a table to itself returns at once, so the entries are never destroyed and then
 		// read back.
