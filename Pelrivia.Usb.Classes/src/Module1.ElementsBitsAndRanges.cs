@@ -254,19 +254,19 @@ internal partial class Module1
 	/// Lookup that always returns null whatever the key. Its overloads for the other context types
 	/// behave the same way.
 	/// </summary>
-	internal unsafe static void* NullLookup ( PrimaryContext* context , k7* key )
+	internal unsafe static void* NullLookup ( PrimaryContext* context , LookupKey* key )
 	{
 		void* result ;
 		result = null ;
 		return result ;
 	}
-	internal unsafe static void* NullLookup ( SecondaryContext* context , k7* key )
+	internal unsafe static void* NullLookup ( SecondaryContext* context , LookupKey* key )
 	{
 		void* result ;
 		result = null ;
 		return result ;
 	}
-	internal unsafe static void* NullLookup ( TertiaryContext* context , k7* key )
+	internal unsafe static void* NullLookup ( TertiaryContext* context , LookupKey* key )
 	{
 		void* result ;
 		result = null ;
@@ -279,49 +279,49 @@ internal partial class Module1
 	{
 		ReleaseIfNotNull ( * ( Handle** ) ( ( byte* ) record + 12 ) ) ;
 	}
-	internal unsafe static void* NullLookup ( NestedRecord* context , k7* key )
+	internal unsafe static void* NullLookup ( NestedRecord* context , LookupKey* key )
 	{
 		void* result ;
 		result = null ;
 		return result ;
 	}
-	internal unsafe static void* NullLookup ( FallbackContext* context , k7* key )
+	internal unsafe static void* NullLookup ( FallbackContext* context , LookupKey* key )
 	{
 		void* result ;
 		result = null ;
 		return result ;
 	}
-	internal unsafe static void* NullLookup ( CacheContext* context , k7* key )
+	internal unsafe static void* NullLookup ( CacheContext* context , LookupKey* key )
 	{
 		void* result ;
 		result = null ;
 		return result ;
 	}
-	internal unsafe static void* NullLookup ( ScopeContext* context , k7* key )
+	internal unsafe static void* NullLookup ( ScopeContext* context , LookupKey* key )
 	{
 		void* result ;
 		result = null ;
 		return result ;
 	}
-	internal unsafe static void* NullLookup ( SessionContext* context , k7* key )
+	internal unsafe static void* NullLookup ( SessionContext* context , LookupKey* key )
 	{
 		void* result ;
 		result = null ;
 		return result ;
 	}
-	internal unsafe static void* NullLookup ( LocalContext* context , k7* key )
+	internal unsafe static void* NullLookup ( LocalContext* context , LookupKey* key )
 	{
 		void* result ;
 		result = null ;
 		return result ;
 	}
-	internal unsafe static void* NullLookup ( RemoteContext* context , k7* key )
+	internal unsafe static void* NullLookup ( RemoteContext* context , LookupKey* key )
 	{
 		void* result ;
 		result = null ;
 		return result ;
 	}
-	internal unsafe static void* NullLookup ( SharedContext* context , k7* key )
+	internal unsafe static void* NullLookup ( SharedContext* context , LookupKey* key )
 	{
 		void* result ;
 		result = null ;
@@ -910,31 +910,31 @@ internal partial class Module1
 		tail = * ( TailNode** ) handle ;
 		return tail ;
 	}
-	internal unsafe static void* NullLookup ( ReaderContext* context , k7* key )
+	internal unsafe static void* NullLookup ( ReaderContext* context , LookupKey* key )
 	{
 		void* result ;
 		result = null ;
 		return result ;
 	}
-	internal unsafe static void* NullLookup ( WriterContext* context , k7* key )
+	internal unsafe static void* NullLookup ( WriterContext* context , LookupKey* key )
 	{
 		void* result ;
 		result = null ;
 		return result ;
 	}
-	internal unsafe static void* NullLookup ( BufferContext* context , k7* key )
+	internal unsafe static void* NullLookup ( BufferContext* context , LookupKey* key )
 	{
 		void* result ;
 		result = null ;
 		return result ;
 	}
-	internal unsafe static void* NullLookup ( StreamContext* context , k7* key )
+	internal unsafe static void* NullLookup ( StreamContext* context , LookupKey* key )
 	{
 		void* result ;
 		result = null ;
 		return result ;
 	}
-	internal unsafe static void* NullLookup ( PipeContext* context , k7* key )
+	internal unsafe static void* NullLookup ( PipeContext* context , LookupKey* key )
 	{
 		void* result ;
 		result = null ;

@@ -199,7 +199,7 @@ internal partial class Module1
 	}
 
 	/// <summary>A map of shared-pointer values keyed by 16 bytes, its nodes SharedMapNode.</summary>
-	internal unsafe static SharedMapNode* Find(SharedMap* map, a5s* key) => (SharedMapNode*)NativeRuntime.MapFind(map, key, 16);
+	internal unsafe static SharedMapNode* Find(SharedMap* map, SharedMapKey* key) => (SharedMapNode*)NativeRuntime.MapFind(map, key, 16);
 
 	internal unsafe static void Destroy(SharedMap* map) => NativeRuntime.MapClear(map, (delegate*<void*, void>)(delegate*<HandlePart*, void>)&ReleaseHandlePart);
 

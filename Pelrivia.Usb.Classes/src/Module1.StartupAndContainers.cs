@@ -1230,9 +1230,9 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static a5s* GetSharedMapKey(SharedMapNode* holder)
+	internal unsafe static SharedMapKey* GetSharedMapKey(SharedMapNode* holder)
 	{
-		a5s* result = (a5s*)((nint)holder + 12);
+		SharedMapKey* result = (SharedMapKey*)((nint)holder + 12);
 		return result;
 	}
 
@@ -1242,7 +1242,7 @@ internal partial class Module1
 		return cursor;
 	}
 
-	internal unsafe static SharedMap.Iterator* FindInSharedMap(SharedMap* owner, SharedMap.Iterator* cursor, a5s* key)
+	internal unsafe static SharedMap.Iterator* FindInSharedMap(SharedMap* owner, SharedMap.Iterator* cursor, SharedMapKey* key)
 	{
 		*(int*)cursor = (int)Find(owner, key);
 		return cursor;

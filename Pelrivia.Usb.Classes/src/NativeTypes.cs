@@ -77,7 +77,7 @@ internal struct UShortRange3 { }
 internal struct WriterContext { }
 internal struct a1f { }
 internal struct TableMapHandle { }
-internal struct a5s { }
+internal struct SharedMapKey { }
 internal struct a7k { }
 internal struct a81 { }
 internal struct aa5 { }
@@ -102,7 +102,7 @@ internal struct er { }
 internal struct iu { }
 internal struct jg { }
 internal struct TableMapNode { }
-internal struct k7 { }
+internal struct LookupKey { }
 internal struct t0 { }
 internal struct uk { }
 internal struct IndexCursor { }
