@@ -167,9 +167,9 @@ internal partial class Module1
 		NativeRuntime.VectorFree(block);
 	}
 
-	internal unsafe static void Destroy(bed* list)
+	internal unsafe static void Destroy(Item60Vector* list)
 	{
-		for (uint i = 0; i < GetBedCount(list); i++) Destroy(GetBedItem(list, i));
+		for (uint i = 0; i < GetItem60Count(list); i++) Destroy(GetItem60(list, i));
 		NativeRuntime.VectorFree(list);
 	}
 

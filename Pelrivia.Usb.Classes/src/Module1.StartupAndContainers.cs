@@ -662,14 +662,14 @@ internal partial class Module1
 		return set;
 	}
 
-	internal unsafe static aa5* ResetSetWithEntry(aa5* set, arz* entry)
+	internal unsafe static aa5* ResetSetWithEntry(aa5* set, RangeEntry* entry)
 	{
 		ClearSet(set);
 		*(int*)((nint)set + 72) = (int)entry;
 		return set;
 	}
 
-	internal unsafe static arz* InitEntryDefault(arz* entry)
+	internal unsafe static RangeEntry* InitEntryDefault(RangeEntry* entry)
 	{
 		*(long*)entry = -1L;
 		*(long*)((nint)entry + 8) = -1L;
@@ -679,7 +679,7 @@ internal partial class Module1
 		return entry;
 	}
 
-	internal unsafe static arz* FindEntryByKey(ulong key, arz* entries)
+	internal unsafe static RangeEntry* FindEntryByKey(ulong key, RangeEntry* entries)
 	{
 		// Entries are 104-byte records scanned until one whose int at offset 24 is zero; the table
 		// must end with such a record, or the scan runs past it.
@@ -701,7 +701,7 @@ internal partial class Module1
 			{
 				// Returns the first match in table order, so the earlier of two overlapping ranges
 				// wins.
-				return (arz*)((nint)entries + i * 104);
+				return (RangeEntry*)((nint)entries + i * 104);
 			}
 		}
 		return null;
@@ -743,7 +743,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static t0* FindTableEntry(byte key, t0* table)
+	internal unsafe static ByteKeyEntry* FindTableEntry(byte key, ByteKeyEntry* table)
 	{
 		// Records are 12 bytes with a one-byte key at offset 0; a zero int at offset 4 ends the
 		// table, and that closing record is never compared.
@@ -751,7 +751,7 @@ internal partial class Module1
 		{
 			if (*(byte*)((nint)table + i * 12) == key)
 			{
-				return (t0*)((nint)table + i * 12);
+				return (ByteKeyEntry*)((nint)table + i * 12);
 			}
 		}
 		return null;
@@ -785,19 +785,19 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static a7k* AppendErrors(a7k* target, ErrorSink* source)
+	internal unsafe static ErrorList* AppendErrors(ErrorList* target, ErrorSink* source)
 	{
 		AppendCodes((ErrorSink*)target, source);
 		return target;
 	}
 
-	internal unsafe static void ClearErrors(a7k* target)
+	internal unsafe static void ClearErrors(ErrorList* target)
 	{
 		Destroy((ErrorSink*)target);
 	}
 
 	[SpecialName]
-	internal unsafe static a7k* AppendErrors(a7k* target, a7k* source)
+	internal unsafe static ErrorList* AppendErrors(ErrorList* target, ErrorList* source)
 	{
 		AppendCodes((ErrorSink*)target, (ErrorSink*)source);
 		return target;
@@ -1084,12 +1084,12 @@ internal partial class Module1
 		Destroy(buffer);
 	}
 
-	internal unsafe static void ReleaseBedBuffer(bed* list)
+	internal unsafe static void ReleaseItem60Vector(Item60Vector* list)
 	{
 		Destroy(list);
 	}
 
-	internal unsafe static uint GetBedCount(bed* list)
+	internal unsafe static uint GetItem60Count(Item60Vector* list)
 	{
 		int count;
 		if (*(int*)((nint)list + 4) == 0)
@@ -1105,9 +1105,9 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static Item60* GetBedItem(bed* list, uint index)
+	internal unsafe static Item60* GetItem60(Item60Vector* list, uint index)
 	{
-		// Index is not bounds-checked; callers must keep it below GetBedCount.
+		// Index is not bounds-checked; callers must keep it below GetItem60Count.
 		Item60* result = (Item60*)(*(int*)((nint)list + 4) + (int)(index * 60u));
 		return result;
 	}

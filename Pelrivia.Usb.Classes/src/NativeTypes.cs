@@ -78,15 +78,15 @@ internal struct WriterContext { }
 internal struct a1f { }
 internal struct TableMapHandle { }
 internal struct SharedMapKey { }
-internal struct a7k { }
+internal struct ErrorList { }
 internal struct a81 { }
 internal struct aa5 { }
 internal struct ajw { }
-internal struct arz { }
+internal struct RangeEntry { }
 internal struct SharedMapNode { }
 internal struct atc { }
 internal struct TableMap { internal struct Iterator { } }
-internal struct bed { }
+internal struct Item60Vector { }
 internal struct bfr { }
 internal struct bpe { }
 internal struct bq8 { }
@@ -103,7 +103,7 @@ internal struct iu { }
 internal struct jg { }
 internal struct TableMapNode { }
 internal struct LookupKey { }
-internal struct t0 { }
+internal struct ByteKeyEntry { }
 internal struct uk { }
 internal struct IndexCursor { }
 // Public: NativeHandleOwner's public constructor takes it.
