@@ -567,7 +567,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static ListHandle* GetCm7Target(cm7* source)
+	internal unsafe static ListHandle* GetListHandle(ListHolder* source)
 	{
 		ListHandle* result = (ListHandle*)(*(int*)((nint)source + 40));
 		return result;
@@ -882,9 +882,9 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static cdu* GetMapPointer(MapHandle* source)
+	internal unsafe static MapTarget* GetMapPointer(MapHandle* source)
 	{
-		cdu* result = (cdu*)(*(int*)source);
+		MapTarget* result = (MapTarget*)(*(int*)source);
 		return result;
 	}
 
@@ -895,9 +895,9 @@ internal partial class Module1
 		return handle;
 	}
 
-	internal unsafe static e7* GetStreamPointer(StreamHandle* source)
+	internal unsafe static StreamTarget* GetStreamPointer(StreamHandle* source)
 	{
-		e7* result = (e7*)(*(int*)source);
+		StreamTarget* result = (StreamTarget*)(*(int*)source);
 		return result;
 	}
 
@@ -976,9 +976,9 @@ internal partial class Module1
 		return handle;
 	}
 
-	internal unsafe static cmx* GetPoolPointer(PoolHandle* source)
+	internal unsafe static PoolTarget* GetPoolPointer(PoolHandle* source)
 	{
-		cmx* result = (cmx*)(*(int*)source);
+		PoolTarget* result = (PoolTarget*)(*(int*)source);
 		return result;
 	}
 
@@ -1135,9 +1135,9 @@ internal partial class Module1
 		return handle;
 	}
 
-	internal unsafe static er* GetTokenPointer(TokenHandle* source)
+	internal unsafe static TokenTarget* GetTokenPointer(TokenHandle* source)
 	{
-		er* result = (er*)(*(int*)source);
+		TokenTarget* result = (TokenTarget*)(*(int*)source);
 		return result;
 	}
 
