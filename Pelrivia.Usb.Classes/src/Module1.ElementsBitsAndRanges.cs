@@ -670,14 +670,14 @@ internal partial class Module1
 	}
 	/// <summary>
 	/// Sets the start value, zeroes the 64-bit field at offset 8 and stores the mode at offset 16.
-	/// The readers pick their chunk order from the mode at this same offset.
+	/// InitRangeStart does the same with mode 0.
 	/// </summary>
-	internal unsafe static BitWriter* InitializeBitWriter ( BitWriter* writer , ulong start , BitMode mode )
+	internal unsafe static ValueRange* InitRangeStartWithKind ( ValueRange* range , ulong start , RangeKind mode )
 	{
-		* ( ulong* ) writer = start ;
-		* ( ulong* ) ( ( byte* ) writer + 8 ) = 0 ;
-		* ( BitMode* ) ( ( byte* ) writer + 16 ) = mode ;
-		return writer ;
+		* ( ulong* ) range = start ;
+		* ( ulong* ) ( ( byte* ) range + 8 ) = 0 ;
+		* ( RangeKind* ) ( ( byte* ) range + 16 ) = mode ;
+		return range ;
 	}
 	/// <summary>
 	/// Keeps the low nibble. 0xFF passes through unchanged, so it stays apart from a real nibble

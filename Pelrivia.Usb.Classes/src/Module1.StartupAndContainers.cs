@@ -600,7 +600,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static BitWriter* InitRangeDefault(BitWriter* range)
+	internal unsafe static ValueRange* InitRangeDefault(ValueRange* range)
 	{
 		*(long*)range = -1L;
 		*(long*)((nint)range + 8) = -1L;
@@ -608,7 +608,7 @@ internal partial class Module1
 		return range;
 	}
 
-	internal unsafe static BitWriter* InitRangeStart(BitWriter* range, ulong start)
+	internal unsafe static ValueRange* InitRangeStart(ValueRange* range, ulong start)
 	{
 		*(long*)range = (long)start;
 		*(long*)((nint)range + 8) = 0L;
@@ -616,7 +616,7 @@ internal partial class Module1
 		return range;
 	}
 
-	internal unsafe static BitWriter* InitRangeBounds(BitWriter* range, ulong start, ulong end)
+	internal unsafe static ValueRange* InitRangeBounds(ValueRange* range, ulong start, ulong end)
 	{
 		*(long*)range = (long)start;
 		*(long*)((nint)range + 8) = (long)end;
@@ -624,7 +624,7 @@ internal partial class Module1
 		return range;
 	}
 
-	internal unsafe static BitWriter* InitRangeWithKind(BitWriter* range, ulong start, ulong end, BitMode mode)
+	internal unsafe static ValueRange* InitRangeWithKind(ValueRange* range, ulong start, ulong end, RangeKind mode)
 	{
 		*(long*)range = (long)start;
 		*(long*)((nint)range + 8) = (long)end;
@@ -633,7 +633,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool RangeContains(BitWriter* range, ulong value)
+	internal unsafe static bool RangeContains(ValueRange* range, ulong value)
 	{
 		bool result;
 		// A start not below the end marks a single-value range, matched by equality only; the
@@ -650,9 +650,9 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static BitMode GetRangeKind(BitWriter* range)
+	internal unsafe static RangeKind GetRangeKind(ValueRange* range)
 	{
-		BitMode result = (BitMode)(*(int*)((nint)range + 16));
+		RangeKind result = (RangeKind)(*(int*)((nint)range + 16));
 		return result;
 	}
 
@@ -685,7 +685,7 @@ internal partial class Module1
 		// must end with such a record, or the scan runs past it.
 		for (int i = 0; *(int*)((nint)entries + i * 104 + 24) != 0; i++)
 		{
-			BitWriter* range = (BitWriter*)((nint)entries + i * 104);
+			ValueRange* range = (ValueRange*)((nint)entries + i * 104);
 			bool matches;
 			// Repeats the RangeContains test inline, so single-value and inclusive-bound matching
 			// stay the same here.

@@ -4,10 +4,10 @@ internal struct AutHandle { }
 internal struct AutBase { }
 internal struct SharedMap { internal struct Iterator { } }
 internal struct SharedMapHandle { }
-internal enum BitMode { }
+internal enum RangeKind { }
 internal struct BitReader { internal enum BitmapWidthKind { } internal enum BitmapOrderKind { } internal enum BitmapFlagKind { } }
 internal struct BitSpan { }
-internal struct BitWriter { }
+internal struct ValueRange { }
 internal struct Block { }
 internal struct BufferContext { }
 internal unsafe struct BytePosition { internal byte* Pointer; }
