@@ -327,27 +327,27 @@ internal partial class Module1
 		CopyRecords48Forward(@for, @get, @int);
 	}
 
-	internal static unsafe void CopyTable60(B1tBlock* @for, B1tBlock* @get, MapCopier* @int)
+	internal static unsafe void CopyTable60(TableBlock* @for, TableBlock* @get, MapCopier* @int)
 	{
 		DefaultValue2 @default = default(DefaultValue2);
 		DefaultValue2 default2 = @default;
 		DestroyTableRange(@for, @get, @int, default2);
 	}
 
-	internal static unsafe void CopyTableBackward(B1tBlock* @for, B1tBlock* @get, B1tBlock* @int)
+	internal static unsafe void CopyTableBackward(TableBlock* @for, TableBlock* @get, TableBlock* @int)
 	{
-		B1tBlock* ptr = @for;
+		TableBlock* ptr = @for;
 		if (ptr != @get)
 		{
-			B1tBlock* ptr2 = (B1tBlock*)((nint)@int + 4);
-			B1tBlock* ptr3 = (B1tBlock*)((nint)@int + 32);
+			TableBlock* ptr2 = (TableBlock*)((nint)@int + 4);
+			TableBlock* ptr3 = (TableBlock*)((nint)@int + 32);
 			do
 			{
 				*(int*)ptr = *(int*)@int;
-				B1tBlock* ptr4 = (B1tBlock*)((nint)ptr + 32);
+				TableBlock* ptr4 = (TableBlock*)((nint)ptr + 32);
 				CopyManagedBuffer((ManagedBuffer*)((nint)ptr4 - 28), (ManagedBuffer*)ptr2);
 				CopyManagedBuffer((ManagedBuffer*)ptr4, (ManagedBuffer*)ptr3);
-				ptr = (B1tBlock*)((nint)ptr + 60);
+				ptr = (TableBlock*)((nint)ptr + 60);
 			}
 			while (ptr != @get);
 		}
@@ -621,7 +621,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe DefaultValue2 MakeTableHandle(B1tBlock** @for, B1tBlock** @get)
+	internal static unsafe DefaultValue2 MakeTableHandle(TableBlock** @for, TableBlock** @get)
 	{
 		DefaultValue2 result = default(DefaultValue2);
 		return result;
@@ -779,45 +779,45 @@ internal partial class Module1
 	/// Fills every 60-byte slot with the int at offset 0 and the two managed buffers at offsets 4
 	/// and 32 of the one source entry.
 	/// </summary>
-	internal static unsafe void CopyTableForward(B1tBlock* @for, B1tBlock* @get, B1tBlock* @int)
+	internal static unsafe void CopyTableForward(TableBlock* @for, TableBlock* @get, TableBlock* @int)
 	{
 		if (@for != @get)
 		{
-			B1tBlock* ptr = (B1tBlock*)((nint)@int + 4);
-			B1tBlock* ptr2 = (B1tBlock*)((nint)@int + 32);
+			TableBlock* ptr = (TableBlock*)((nint)@int + 4);
+			TableBlock* ptr2 = (TableBlock*)((nint)@int + 32);
 			do
 			{
 				*(int*)@for = *(int*)@int;
 				CopyManagedBuffer((ManagedBuffer*)((nint)@for + 4), (ManagedBuffer*)ptr);
 				CopyManagedBuffer((ManagedBuffer*)((nint)@for + 32), (ManagedBuffer*)ptr2);
-				@for = (B1tBlock*)((nint)@for + 60);
+				@for = (TableBlock*)((nint)@for + 60);
 			}
 			while (@for != @get);
 		}
 	}
 
-	internal static unsafe Policy* PassCepTables(Policy* @for, B1tBlock** @get, B1tBlock** @int)
+	internal static unsafe Policy* PassCepTables(Policy* @for, TableBlock** @get, TableBlock** @int)
 	{
 		return @for;
 	}
 
-	internal static unsafe DefaultValue MakeDefaultTable(B1tBlock** @for)
+	internal static unsafe DefaultValue MakeDefaultTable(TableBlock** @for)
 	{
 		DefaultValue result = default(DefaultValue);
 		return result;
 	}
 
-	internal static unsafe B1tBlock* MoveTablesBackwardExt(B1tBlock* @for, B1tBlock* @get, B1tBlock* @int, Policy @default, DefaultValue @new, Flag @not)
+	internal static unsafe TableBlock* MoveTablesBackwardExt(TableBlock* @for, TableBlock* @get, TableBlock* @int, Policy @default, DefaultValue @new, Flag @not)
 	{
-		B1tBlock* result = @int;
-		B1tBlock* ptr = @get;
+		TableBlock* result = @int;
+		TableBlock* ptr = @get;
 		if (@for != @get)
 		{
 			int num = (int)((nint)@get - (nint)@int);
 			do
 			{
-				ptr = (B1tBlock*)((nint)ptr - 60);
-				result = (B1tBlock*)((nint)result - 60);
+				ptr = (TableBlock*)((nint)ptr - 60);
+				result = (TableBlock*)((nint)result - 60);
 				*(int*)result = *(int*)ptr;
 				CopyManagedBuffer((ManagedBuffer*)((nint)result + 4), (ManagedBuffer*)((nint)result + num + 4));
 				CopyManagedBuffer((ManagedBuffer*)((nint)result + 32), (ManagedBuffer*)((nint)ptr + 32));
@@ -925,7 +925,7 @@ internal partial class Module1
 	/// <summary>
 	/// Copies one 60-byte entry: the int at offset 0 and the managed buffers at offsets 4 and 32.
 	/// </summary>
-	internal static unsafe B1tBlock* CopyTableEntry(B1tBlock* @for, B1tBlock* @get)
+	internal static unsafe TableBlock* CopyTableEntry(TableBlock* @for, TableBlock* @get)
 	{
 		*(int*)@for = *(int*)@get;
 		CopyManagedBuffer((ManagedBuffer*)((nint)@for + 4), (ManagedBuffer*)((nint)@get + 4));
@@ -982,7 +982,7 @@ internal partial class Module1
 				if (num4 <= num6)
 				{
 					DefaultValue2 @default = default(DefaultValue2);
-					DestroyTableRange(CopyTablesInto((B1tBlock*)num2, (B1tBlock*)(*(int*)((nint)@get + 8)), (B1tBlock*)(*num5)), (B1tBlock*)(*(int*)((nint)@for + 8)), (MapCopier*)@for, @default);
+					DestroyTableRange(CopyTablesInto((TableBlock*)num2, (TableBlock*)(*(int*)((nint)@get + 8)), (TableBlock*)(*num5)), (TableBlock*)(*(int*)((nint)@for + 8)), (MapCopier*)@for, @default);
 					uint* num7 = (uint*)((nint)@get + 4);
 					int num8 = ((!(*num7 == 0)) ? ((*(int*)((nint)@get + 8) - (int)*num7) / 60) : 0);
 					*(int*)((nint)@for + 8) = num8 * 60 + *(int*)((nint)@for + 4);
@@ -1001,8 +1001,8 @@ internal partial class Module1
 						// already has. For example, 2 existing entries and source begin 1000 give
 						// 1000 + 2 * 60 = 1120.
 						uint num12 = GetTableCount(@for) * 60 + num2;
-						CopyTablesInto((B1tBlock*)num2, (B1tBlock*)num12, (B1tBlock*)(*num10));
-						*(int*)((nint)@for + 8) = (int)ConstructTableRange(@for, (B1tBlock*)num12, (B1tBlock*)(*(int*)((nint)@get + 8)), (B1tBlock*)(*(int*)((nint)@for + 8)));
+						CopyTablesInto((TableBlock*)num2, (TableBlock*)num12, (TableBlock*)(*num10));
+						*(int*)((nint)@for + 8) = (int)ConstructTableRange(@for, (TableBlock*)num12, (TableBlock*)(*(int*)((nint)@get + 8)), (TableBlock*)(*(int*)((nint)@for + 8)));
 					}
 					else
 					{
@@ -1012,14 +1012,14 @@ internal partial class Module1
 						if (*num10 != 0)
 						{
 							DefaultValue2 @default = default(DefaultValue2);
-							DestroyTableRange((B1tBlock*)(*num10), (B1tBlock*)(*(int*)((nint)@for + 8)), (MapCopier*)@for, @default);
+							DestroyTableRange((TableBlock*)(*num10), (TableBlock*)(*(int*)((nint)@for + 8)), (MapCopier*)@for, @default);
 							FreeMemory((void*)(nint)(*(int*)((nint)@for + 4)));
 						}
 						// Construction runs only if the allocation succeeds. On failure the table
 						// keeps whatever state AllocateTables left.
 						if (AllocateTables(@for, GetTableCount(@get)))
 						{
-							*(int*)((nint)@for + 8) = (int)ConstructTableRange(@for, (B1tBlock*)(*(int*)((nint)@get + 4)), (B1tBlock*)(*(int*)((nint)@get + 8)), (B1tBlock*)(*(int*)((nint)@for + 4)));
+							*(int*)((nint)@for + 8) = (int)ConstructTableRange(@for, (TableBlock*)(*(int*)((nint)@get + 4)), (TableBlock*)(*(int*)((nint)@get + 8)), (TableBlock*)(*(int*)((nint)@for + 4)));
 						}
 					}
 				}
@@ -1033,7 +1033,7 @@ internal partial class Module1
 		return @for;
 	}
 
-	internal static unsafe void CopyTableRange(MapCopier* @for, B1tBlock* @get, B1tBlock* @int)
+	internal static unsafe void CopyTableRange(MapCopier* @for, TableBlock* @get, TableBlock* @int)
 	{
 		ApplyTableRange(@get, @int);
 	}
@@ -1131,7 +1131,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe DefaultValue2 MakeTableFromA96(A96Cursor* @for, B1tBlock** @get)
+	internal static unsafe DefaultValue2 MakeTableFromA96(A96Cursor* @for, TableBlock** @get)
 	{
 		DefaultValue2 result = default(DefaultValue2);
 		return result;
@@ -1217,14 +1217,14 @@ internal partial class Module1
 	/// <summary>
 	/// Moves 60-byte entries from the end backwards and returns the first slot written.
 	/// </summary>
-	internal static unsafe B1tBlock* MoveTablesBackwardCep(B1tBlock* @for, B1tBlock* @get, B1tBlock* @int, Policy @default, DefaultValue2 @new, Flag @not)
+	internal static unsafe TableBlock* MoveTablesBackwardCep(TableBlock* @for, TableBlock* @get, TableBlock* @int, Policy @default, DefaultValue2 @new, Flag @not)
 	{
 		if (@for != @get)
 		{
 			do
 			{
-				@get = (B1tBlock*)((nint)@get - 60);
-				@int = (B1tBlock*)((nint)@int - 60);
+				@get = (TableBlock*)((nint)@get - 60);
+				@int = (TableBlock*)((nint)@int - 60);
 				*(int*)@int = *(int*)@get;
 				CopyManagedBuffer((ManagedBuffer*)((nint)@int + 4), (ManagedBuffer*)((nint)@get + 4));
 				CopyManagedBuffer((ManagedBuffer*)((nint)@int + 32), (ManagedBuffer*)((nint)@get + 32));

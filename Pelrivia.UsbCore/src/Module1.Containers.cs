@@ -475,7 +475,7 @@ internal partial class Module1
 		if (num != 0u)
 		{
 			DefaultValue2 param = new DefaultValue2();
-			DestroyTableRange((B1tBlock*)num, (B1tBlock*)(*(int*)((long)A + 8L)), (MapCopier*)A, param);
+			DestroyTableRange((TableBlock*)num, (TableBlock*)(*(int*)((long)A + 8L)), (MapCopier*)A, param);
 			FreeMemory((void*)((ulong)(*(int*)((long)A + 4L))));
 		}
 		*(int*)((long)A + 4L) = 0;
@@ -730,7 +730,7 @@ internal partial class Module1
 		{
 			ThrowLengthError();
 		}
-		B1tBlock* ptr = AllocateTables((MapCopier*)A, A_1);
+		TableBlock* ptr = AllocateTables((MapCopier*)A, A_1);
 		*(int*)((long)A + 4L) = (int)ptr;
 		*(int*)((long)A + 8L) = (int)ptr;
 		*(int*)((long)A + 12L) = (int)(A_1 * 60u) + (int)ptr;
@@ -743,7 +743,7 @@ internal partial class Module1
 		if (num != 0u)
 		{
 			DefaultValue2 param = new DefaultValue2();
-			DestroyTableRange((B1tBlock*)num, (B1tBlock*)(*(int*)((long)A + 8L)), (MapCopier*)A, param);
+			DestroyTableRange((TableBlock*)num, (TableBlock*)(*(int*)((long)A + 8L)), (MapCopier*)A, param);
 			FreeMemory((void*)((ulong)(*(int*)((long)A + 4L))));
 		}
 		*(int*)((long)A + 4L) = 0;
@@ -990,13 +990,13 @@ internal partial class Module1
 		return 71582788u;
 	}
 
-	internal unsafe static void DestroyTableVectorRange(TableVector* A, B1tBlock* A_1, B1tBlock* A_2)
+	internal unsafe static void DestroyTableVectorRange(TableVector* A, TableBlock* A_1, TableBlock* A_2)
 	{
 		DefaultValue2 param = new DefaultValue2();
 		DestroyTableRange(A_1, A_2, (MapCopier*)A, param);
 	}
 
-	internal unsafe static void DeallocateTables(MapCopier* A, B1tBlock* A_1, uint A_2)
+	internal unsafe static void DeallocateTables(MapCopier* A, TableBlock* A_1, uint A_2)
 	{
 		FreeMemory(A_1);
 	}
@@ -1205,7 +1205,7 @@ internal partial class Module1
 		return (*(int*)A - *(int*)A_1) / 48;
 	}
 
-	internal unsafe static AsfCursor* SetAsfCursor(AsfCursor* A, B1tBlock* A_1)
+	internal unsafe static AsfCursor* SetAsfCursor(AsfCursor* A, TableBlock* A_1)
 	{
 		*(int*)A = (int)A_1;
 		return A;
@@ -1369,7 +1369,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static A96Cursor* SetA96Cursor(A96Cursor* A, B1tBlock* A_1)
+	internal unsafe static A96Cursor* SetA96Cursor(A96Cursor* A, TableBlock* A_1)
 	{
 		*(int*)A = (int)A_1;
 		return A;

@@ -5,10 +5,10 @@ internal partial class Module1
     /// end of the written range. Each entry is a leading int followed by buffers at offsets 4 and
     /// 32.
     /// </summary>
-    internal static unsafe B1tBlock* CopyTables60(B1tBlock* thisArg, B1tBlock* last, B1tBlock* destination)
+    internal static unsafe TableBlock* CopyTables60(TableBlock* thisArg, TableBlock* last, TableBlock* destination)
     {
-    	B1tBlock* result = destination;
-    	B1tBlock* current = thisArg;
+    	TableBlock* result = destination;
+    	TableBlock* current = thisArg;
     	if (current != last)
     	{
     		// The first buffer is read through destination plus the distance back to the source.
@@ -20,8 +20,8 @@ internal partial class Module1
     			*(int*)result = *(int*)current;
     			AssignManagedBuffer((ManagedBuffer*)((nint)result + 4), (ManagedBuffer*)((nint)result + offset + 4));
     			AssignManagedBuffer((ManagedBuffer*)((nint)result + 32), (ManagedBuffer*)((nint)current + 32));
-    			result = (B1tBlock*)((nint)result + 60);
-    			current = (B1tBlock*)((nint)current + 60);
+    			result = (TableBlock*)((nint)result + 60);
+    			current = (TableBlock*)((nint)current + 60);
     		}
     		while (current != last);
     	}
@@ -75,9 +75,9 @@ internal partial class Module1
     	return thisArg;
     }
 
-    internal static unsafe B1tBlock* GetTablePointer(A96Cursor* thisArg)
+    internal static unsafe TableBlock* GetTablePointer(A96Cursor* thisArg)
     {
-    	return (B1tBlock*)*(int*)thisArg;
+    	return (TableBlock*)*(int*)thisArg;
     }
 
     internal static unsafe A96Cursor* AdvanceTableCursor(A96Cursor* thisArg)
@@ -163,18 +163,18 @@ internal partial class Module1
     	}
     }
 
-    internal static unsafe B1tBlock* CopyTablesWithPolicy(B1tBlock* thisArg, B1tBlock* last, B1tBlock* destination, Policy __formal, DefaultValue2 _impossible__typenameCtor, Flag _impossible__typenameCtor_2)
+    internal static unsafe TableBlock* CopyTablesWithPolicy(TableBlock* thisArg, TableBlock* last, TableBlock* destination, Policy __formal, DefaultValue2 _impossible__typenameCtor, Flag _impossible__typenameCtor_2)
     {
         if (thisArg != last)
         {
-            B1tBlock* current = thisArg;
+            TableBlock* current = thisArg;
             do
             {
                 *(int*)destination = *(int*)current;
                 AssignManagedBuffer((ManagedBuffer*)((nint)destination + 4), (ManagedBuffer*)((nint)current + 4));
                 AssignManagedBuffer((ManagedBuffer*)((nint)destination + 32), (ManagedBuffer*)((nint)current + 32));
-                destination = (B1tBlock*)((nint)destination + 60);
-                current = (B1tBlock*)((nint)current + 60);
+                destination = (TableBlock*)((nint)destination + 60);
+                current = (TableBlock*)((nint)current + 60);
             }
             while (current != last);
         }

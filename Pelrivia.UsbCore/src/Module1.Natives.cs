@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 /// <summary>
 /// The element constructors, destructors and container steps that Module1 calls and no file
-/// defined. Element sizes and field offsets follow the given code: B1tBlock 60 bytes (int, strings at
+/// defined. Element sizes and field offsets follow the given code: TableBlock 60 bytes (int, strings at
 /// 4 and 32), Record88 88 bytes (pair vector at 0, groups at 16 and 20, uint vector at 24, ranges at
 /// 40 to 52, flags at 56, string at 60), bucket entries 244 bytes, C9qState 48 bytes, BttItem 140
 /// bytes (string at 108), scratch blocks 124 bytes, collection items 44 and slots 64 bytes.
@@ -202,7 +202,7 @@ internal partial class Module1
 
     // ---- 60-byte table blocks ----
 
-    private static unsafe void ConstructTable(B1tBlock* target, B1tBlock* source)
+    private static unsafe void ConstructTable(TableBlock* target, TableBlock* source)
     {
         NativeRuntime.Set(target, 0, 60);
         *(int*)target = *(int*)source;
@@ -211,45 +211,45 @@ internal partial class Module1
     }
 
     /// <summary>Destroys the blocks in [first, last).</summary>
-    internal static unsafe void DestroyTableRange(B1tBlock* first, B1tBlock* last, MapCopier* copier, DefaultValue2 tag)
+    internal static unsafe void DestroyTableRange(TableBlock* first, TableBlock* last, MapCopier* copier, DefaultValue2 tag)
     {
-        for (; first != last; first = (B1tBlock*)((nint)first + 60))
+        for (; first != last; first = (TableBlock*)((nint)first + 60))
         {
             DestroyManagedBuffer((ManagedBuffer*)((nint)first + 4));
             DestroyManagedBuffer((ManagedBuffer*)((nint)first + 32));
         }
     }
 
-    internal static unsafe B1tBlock* AllocateTables(MapCopier* copier, uint count)
+    internal static unsafe TableBlock* AllocateTables(MapCopier* copier, uint count)
     {
-        return (B1tBlock*)AllocateArray(count, 60);
+        return (TableBlock*)AllocateArray(count, 60);
     }
 
     /// <summary>Assigns [first, last) over the blocks at destination and returns the end written.</summary>
-    internal static unsafe B1tBlock* CopyTablesInto(B1tBlock* first, B1tBlock* last, B1tBlock* destination)
+    internal static unsafe TableBlock* CopyTablesInto(TableBlock* first, TableBlock* last, TableBlock* destination)
     {
-        for (; first != last; first = (B1tBlock*)((nint)first + 60))
+        for (; first != last; first = (TableBlock*)((nint)first + 60))
         {
             *(int*)destination = *(int*)first;
             AssignManagedBuffer((ManagedBuffer*)((nint)destination + 4), (ManagedBuffer*)((nint)first + 4));
             AssignManagedBuffer((ManagedBuffer*)((nint)destination + 32), (ManagedBuffer*)((nint)first + 32));
-            destination = (B1tBlock*)((nint)destination + 60);
+            destination = (TableBlock*)((nint)destination + 60);
         }
         return destination;
     }
 
     /// <summary>Copy-constructs [first, last) into raw storage at destination and returns its end.</summary>
-    internal static unsafe B1tBlock* ConstructTableRange(TableVector* table, B1tBlock* first, B1tBlock* last, B1tBlock* destination)
+    internal static unsafe TableBlock* ConstructTableRange(TableVector* table, TableBlock* first, TableBlock* last, TableBlock* destination)
     {
-        for (; first != last; first = (B1tBlock*)((nint)first + 60))
+        for (; first != last; first = (TableBlock*)((nint)first + 60))
         {
             ConstructTable(destination, first);
-            destination = (B1tBlock*)((nint)destination + 60);
+            destination = (TableBlock*)((nint)destination + 60);
         }
         return destination;
     }
 
-    internal static unsafe void ApplyTableRange(B1tBlock* target, B1tBlock* source)
+    internal static unsafe void ApplyTableRange(TableBlock* target, TableBlock* source)
     {
         if (target != null)
         {

@@ -14,7 +14,6 @@ internal struct Anchor { }
 internal struct AsfCursor { }
 internal struct AtqCursor { }
 internal struct AxpCursor { }
-internal struct B1tBlock { }
 internal struct Band { }
 internal struct BasRef { }
 internal struct Binding { }
@@ -254,6 +253,7 @@ internal struct Store { }
 internal struct StringCopier { }
 internal struct StringList { }
 internal enum Style { }
+internal struct TableBlock { }
 internal struct TableVector { }
 internal struct TokenCell { }
 internal struct TokenCopier { }
