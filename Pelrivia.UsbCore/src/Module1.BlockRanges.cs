@@ -357,7 +357,7 @@ internal partial class Module1
 	/// Handle slots are 4 bytes each, so the count is the distance shifted right by 2. It returns
 	/// the destination end.
 	/// </summary>
-	internal static unsafe BttItem** MoveHandlesBackward(BttItem** @for, BttItem** @get, BttItem** @int, AhsBlockList* @default)
+	internal static unsafe TrackedItem** MoveHandlesBackward(TrackedItem** @for, TrackedItem** @get, TrackedItem** @int, AhsBlockList* @default)
 	{
 		int num = (int)((nint)@get - (nint)@for >> 2);
 		int num2 = num * 4;
@@ -366,12 +366,12 @@ internal partial class Module1
 		{
 			CopyMemory(@int, (uint)num2, @for, (uint)num2);
 		}
-		return (BttItem**)result;
+		return (TrackedItem**)result;
 	}
 
-	internal static unsafe void FillHandles(BttItem** @for, uint @get, BttItem** @int, AhsBlockList* @default)
+	internal static unsafe void FillHandles(TrackedItem** @for, uint @get, TrackedItem** @int, AhsBlockList* @default)
 	{
-		BttItem** ptr = @for;
+		TrackedItem** ptr = @for;
 		uint num = @get;
 		if (0 < @get)
 		{
@@ -385,13 +385,13 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void NoOpHandles(BttItem** @for, BttItem** @get, AhsBlockList* @int)
+	internal static unsafe void NoOpHandles(TrackedItem** @for, TrackedItem** @get, AhsBlockList* @int)
 	{
 	}
 
-	internal static unsafe void SafeInit(BttItem* @for, BttItem* @get)
+	internal static unsafe void SafeInit(TrackedItem* @for, TrackedItem* @get)
 	{
-		BttItem* ptr;
+		TrackedItem* ptr;
 		void* ptr2 = (ptr = @for);
 		bool flag = false;
 		try
@@ -415,12 +415,12 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void ReleaseHandle(BttItem* @for)
+	internal static unsafe void ReleaseHandle(TrackedItem* @for)
 	{
 		DestroyItem(@for);
 	}
 
-	internal static unsafe void NoOpReleaseHandles(BttItem** @for)
+	internal static unsafe void NoOpReleaseHandles(TrackedItem** @for)
 	{
 	}
 
@@ -515,7 +515,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void* ReleaseIfFlagged(BttItem* @for, uint @get)
+	internal static unsafe void* ReleaseIfFlagged(TrackedItem* @for, uint @get)
 	{
 		DestroyItem(@for);
 		if ((@get & 1) != 0)
@@ -827,13 +827,13 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe ByteTag MakeHandleSlot(BttItem*** @for, BttItem*** @get)
+	internal static unsafe ByteTag MakeHandleSlot(TrackedItem*** @for, TrackedItem*** @get)
 	{
 		ByteTag result = default(ByteTag);
 		return result;
 	}
 
-	internal static unsafe BttItem** MoveHandlesBackwardExt(BttItem** @for, BttItem** @get, BttItem** @int, AhsBlockList* @default, ByteTag @new, Flag @not)
+	internal static unsafe TrackedItem** MoveHandlesBackwardExt(TrackedItem** @for, TrackedItem** @get, TrackedItem** @int, AhsBlockList* @default, ByteTag @new, Flag @not)
 	{
 		int num = (int)((nint)@get - (nint)@for >> 2);
 		int num2 = num * 4;
@@ -842,12 +842,12 @@ internal partial class Module1
 		{
 			CopyMemory(@int, (uint)num2, @for, (uint)num2);
 		}
-		return (BttItem**)result;
+		return (TrackedItem**)result;
 	}
 
-	internal static unsafe void FillHandlesExt(BttItem** @for, uint @get, BttItem** @int, AhsBlockList* @default, ByteTag @new, Flag @not)
+	internal static unsafe void FillHandlesExt(TrackedItem** @for, uint @get, TrackedItem** @int, AhsBlockList* @default, ByteTag @new, Flag @not)
 	{
-		BttItem** ptr = @for;
+		TrackedItem** ptr = @for;
 		uint num = @get;
 		if (0 < @get)
 		{
@@ -861,7 +861,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void NoOpHandlesExt(BttItem** @for, BttItem** @get, AhsBlockList* @int, ByteTag @default)
+	internal static unsafe void NoOpHandlesExt(TrackedItem** @for, TrackedItem** @get, AhsBlockList* @int, ByteTag @default)
 	{
 	}
 
@@ -1234,9 +1234,9 @@ internal partial class Module1
 		return @int;
 	}
 
-	internal static unsafe void FillHandlesPlain(BttItem** @for, uint @get, BttItem** @int)
+	internal static unsafe void FillHandlesPlain(TrackedItem** @for, uint @get, TrackedItem** @int)
 	{
-		BttItem** ptr = @for;
+		TrackedItem** ptr = @for;
 		uint num = @get;
 		if (0 < @get)
 		{

@@ -500,7 +500,7 @@ internal partial class Module1
 		return (uint)(*(int*)((long)A + 16L));
 	}
 
-	internal unsafe static void AddBomItem(BomTable* A, BttItem* A_1)
+	internal unsafe static void AddBomItem(BomTable* A, TrackedItem* A_1)
 	{
 		PushItem((ItemQueue*)A, A_1);
 	}
@@ -1041,7 +1041,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static void DeallocateBttItem(CursorCopier* A, BttItem* A_1, uint A_2)
+	internal unsafe static void DeallocateTrackedItem(CursorCopier* A, TrackedItem* A_1, uint A_2)
 	{
 		FreeMemory(A_1);
 	}
@@ -1050,9 +1050,9 @@ internal partial class Module1
 	/// ptr is set to null only after construction returns, so the finally block reaches NoOp only
 	/// if ConstructItem() throws. A null destination constructs nothing.
 	/// </summary>
-	internal unsafe static void ConstructBttItem(CursorCopier* A, BttItem* A_1, BttItem* A_2)
+	internal unsafe static void ConstructTrackedItem(CursorCopier* A, TrackedItem* A_1, TrackedItem* A_2)
 	{
-		BttItem* ptr = A_1;
+		TrackedItem* ptr = A_1;
 		void* ptr2 = A_1;
 		try
 		{
@@ -1071,17 +1071,17 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void DestroyBttItem(CursorCopier* A, BttItem* A_1)
+	internal unsafe static void DestroyTrackedItem(CursorCopier* A, TrackedItem* A_1)
 	{
 		DestroyItem(A_1);
 	}
 
-	internal unsafe static void DeallocateHandles(AhsBlockList* A, BttItem** A_1, uint A_2)
+	internal unsafe static void DeallocateHandles(AhsBlockList* A, TrackedItem** A_1, uint A_2)
 	{
 		FreeMemory(A_1);
 	}
 
-	internal unsafe static void NoOpHandleDestroy(AhsBlockList* A, BttItem** A_1)
+	internal unsafe static void NoOpHandleDestroy(AhsBlockList* A, TrackedItem** A_1)
 	{
 	}
 

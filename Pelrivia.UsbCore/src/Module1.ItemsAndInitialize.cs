@@ -138,7 +138,7 @@ internal partial class Module1
     	}
     }
 
-    internal static unsafe Policy* PassPolicyHandles(Policy* result, BttItem*** dst)
+    internal static unsafe Policy* PassPolicyHandles(Policy* result, TrackedItem*** dst)
     {
     	return result;
     }
@@ -146,9 +146,9 @@ internal partial class Module1
     /// <summary>
     /// Handle fill that copies 4 bytes per slot, so it assumes pointers are 32 bits wide.
     /// </summary>
-    internal static unsafe void FillHandlesWithPolicy(BttItem** pDest, uint cnt, BttItem** pSrc, Policy __unexpected_args, Flag _impossible__typenameCtor_2)
+    internal static unsafe void FillHandlesWithPolicy(TrackedItem** pDest, uint cnt, TrackedItem** pSrc, Policy __unexpected_args, Flag _impossible__typenameCtor_2)
     {
-    	BttItem** pByte;
+    	TrackedItem** pByte;
     	uint cnt2 = cnt;
     	pByte = pDest;
     	if (0u < cnt)
@@ -157,7 +157,7 @@ internal partial class Module1
     		{
     			*(int*)pByte = *(int*)pSrc;
     			cnt2--;
-    			pByte = (BttItem**)((nint)pByte + 4);
+    			pByte = (TrackedItem**)((nint)pByte + 4);
     		}
     		while (cnt2 > 0u);
     	}
@@ -260,7 +260,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void FillHandlesFlagged(BttItem** pDest, uint cnt, BttItem** pSrc, Flag _impossible__typenameCtor)
+    internal static unsafe void FillHandlesFlagged(TrackedItem** pDest, uint cnt, TrackedItem** pSrc, Flag _impossible__typenameCtor)
     {
         if (0u < cnt)
         {
@@ -268,7 +268,7 @@ internal partial class Module1
             {
                 *(int*)pDest = *(int*)pSrc;
                 cnt--;
-                pDest = (BttItem**)((nint)pDest + 4);
+                pDest = (TrackedItem**)((nint)pDest + 4);
             }
             while (cnt > 0u);
         }
@@ -349,106 +349,106 @@ internal partial class Module1
     /// getter/setter pairs below are laid out as value then state. Writes that bypass these setters
     /// leave the field marked unchanged.
     /// </summary>
-    internal static unsafe void SetShortField(BttItem* thisArg, ushort value)
+    internal static unsafe void SetShortField(TrackedItem* thisArg, ushort value)
     {
     	*(ushort*)thisArg = value;
     	TouchState((State*)((nint)thisArg + 4));
     }
 
-    internal static unsafe ushort GetShortField(BttItem* thisArg)
+    internal static unsafe ushort GetShortField(TrackedItem* thisArg)
     {
     	return *(ushort*)thisArg;
     }
 
-    internal static unsafe void SetSecondUint(BttItem* thisArg, uint value)
+    internal static unsafe void SetSecondUint(TrackedItem* thisArg, uint value)
     {
     	*(int*)((nint)thisArg + 24) = (int)value;
     	TouchState((State*)((nint)thisArg + 28));
     }
 
-    internal static unsafe uint GetSecondUint(BttItem* thisArg)
+    internal static unsafe uint GetSecondUint(TrackedItem* thisArg)
     {
     	return (uint)(*(int*)((nint)thisArg + 24));
     }
 
-    internal static unsafe void SetFirstUint(BttItem* thisArg, uint value)
+    internal static unsafe void SetFirstUint(TrackedItem* thisArg, uint value)
     {
     	*(int*)((nint)thisArg + 12) = (int)value;
     	TouchState((State*)((nint)thisArg + 16));
     }
 
-    internal static unsafe uint GetFirstUint(BttItem* thisArg)
+    internal static unsafe uint GetFirstUint(TrackedItem* thisArg)
     {
     	return (uint)(*(int*)((nint)thisArg + 12));
     }
 
-    internal static unsafe void SetFifthInt(BttItem* thisArg, int value)
+    internal static unsafe void SetFifthInt(TrackedItem* thisArg, int value)
     {
     	*(int*)((nint)thisArg + 96) = value;
     	TouchState((State*)((nint)thisArg + 100));
     }
 
-    internal static unsafe int GetFifthInt(BttItem* thisArg)
+    internal static unsafe int GetFifthInt(TrackedItem* thisArg)
     {
     	return *(int*)((nint)thisArg + 96);
     }
 
-    internal static unsafe void SetByteField(BttItem* thisArg, byte value)
+    internal static unsafe void SetByteField(TrackedItem* thisArg, byte value)
     {
     	*(byte*)((nint)thisArg + 36) = value;
     	TouchState((State*)((nint)thisArg + 40));
     }
 
-    internal static unsafe byte GetByteField(BttItem* thisArg)
+    internal static unsafe byte GetByteField(TrackedItem* thisArg)
     {
     	return *(byte*)((nint)thisArg + 36);
     }
 
-    internal static unsafe void SetFirstInt(BttItem* thisArg, int value)
+    internal static unsafe void SetFirstInt(TrackedItem* thisArg, int value)
     {
     	*(int*)((nint)thisArg + 48) = value;
     	TouchState((State*)((nint)thisArg + 52));
     }
 
-    internal static unsafe int GetFirstInt(BttItem* thisArg)
+    internal static unsafe int GetFirstInt(TrackedItem* thisArg)
     {
     	return *(int*)((nint)thisArg + 48);
     }
 
-    internal static unsafe void SetSecondInt(BttItem* thisArg, int value)
+    internal static unsafe void SetSecondInt(TrackedItem* thisArg, int value)
     {
     	*(int*)((nint)thisArg + 60) = value;
     	TouchState((State*)((nint)thisArg + 64));
     }
 
-    internal static unsafe int GetSecondInt(BttItem* thisArg)
+    internal static unsafe int GetSecondInt(TrackedItem* thisArg)
     {
     	return *(int*)((nint)thisArg + 60);
     }
 
-    internal static unsafe void SetThirdInt(BttItem* thisArg, int value)
+    internal static unsafe void SetThirdInt(TrackedItem* thisArg, int value)
     {
     	*(int*)((nint)thisArg + 72) = value;
     	TouchState((State*)((nint)thisArg + 76));
     }
 
-    internal static unsafe int GetThirdInt(BttItem* thisArg)
+    internal static unsafe int GetThirdInt(TrackedItem* thisArg)
     {
     	return *(int*)((nint)thisArg + 72);
     }
 
-    internal static unsafe void SetFourthInt(BttItem* thisArg, int value)
+    internal static unsafe void SetFourthInt(TrackedItem* thisArg, int value)
     {
     	*(int*)((nint)thisArg + 84) = value;
     	TouchState((State*)((nint)thisArg + 88));
     }
 
-    internal static unsafe int GetFourthInt(BttItem* thisArg)
+    internal static unsafe int GetFourthInt(TrackedItem* thisArg)
     {
     	return *(int*)((nint)thisArg + 84);
     }
 
-    internal static unsafe void SetItemBuffer(BttItem* thisArg, ManagedBuffer* sb)
+    internal static unsafe void SetItemBuffer(TrackedItem* thisArg, ManagedBuffer* sb)
     {
     	AssignManagedBuffer((ManagedBuffer*)((nint)thisArg + 108), sb);
     	TouchState((State*)((nint)thisArg + 136));
@@ -459,7 +459,7 @@ internal partial class Module1
     /// the copy does not report the copied values as fresh changes. The list of offsets has to
     /// match the setters above: 4, 16, 28, 40, 52, 64, 76, 88, 100 and 136.
     /// </summary>
-    internal static unsafe void CopyItem(BttItem* thisArg, ScratchBlock* p)
+    internal static unsafe void CopyItem(TrackedItem* thisArg, ScratchBlock* p)
     {
         TakeItemValues(thisArg, p);
         SettleState((State*)((nint)thisArg + 4));
@@ -477,7 +477,7 @@ internal partial class Module1
     /// <summary>
     /// Same offset list as CopyItem. A new tracked field needs its state offset added to both.
     /// </summary>
-    internal static unsafe void SettleItemStates(BttItem* thisArg)
+    internal static unsafe void SettleItemStates(TrackedItem* thisArg)
     {
         SettleState((State*)((nint)thisArg + 4));
         SettleState((State*)((nint)thisArg + 16));

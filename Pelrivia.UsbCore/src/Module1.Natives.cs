@@ -5,12 +5,12 @@ using System.Runtime.InteropServices;
 /// The element constructors, destructors and container steps that Module1 calls and no file
 /// defined. Element sizes and field offsets follow the given code: TableBlock 60 bytes (int, strings at
 /// 4 and 32), Record88 88 bytes (pair vector at 0, groups at 16 and 20, uint vector at 24, ranges at
-/// 40 to 52, flags at 56, string at 60), bucket entries 244 bytes, C9qState 48 bytes, BttItem 140
+/// 40 to 52, flags at 56, string at 60), bucket entries 244 bytes, C9qState 48 bytes, TrackedItem 140
 /// bytes (string at 108), scratch blocks 124 bytes, collection items 44 and slots 64 bytes.
 /// </summary>
 internal partial class Module1
 {
-    private const uint BttItemSize = 140;
+    private const uint TrackedItemSize = 140;
     private const uint ScratchBlockSize = 124;
 
     // ---- bit streams ----
@@ -452,20 +452,20 @@ internal partial class Module1
     // ---- items (140 bytes) and scratch blocks (124 bytes) ----
 
     /// <summary>Copy-constructs an item.</summary>
-    internal static unsafe void ConstructItem(BttItem* target, BttItem* source)
+    internal static unsafe void ConstructItem(TrackedItem* target, TrackedItem* source)
     {
-        NativeRuntime.Copy(target, source, BttItemSize);
+        NativeRuntime.Copy(target, source, TrackedItemSize);
         NativeRuntime.Set((byte*)target + 108, 0, 28);
         CopyManagedBuffer((ManagedBuffer*)((nint)target + 108), (ManagedBuffer*)((nint)source + 108));
     }
 
-    internal static unsafe void DestroyItem(BttItem* item)
+    internal static unsafe void DestroyItem(TrackedItem* item)
     {
         DestroyManagedBuffer((ManagedBuffer*)((nint)item + 108));
     }
 
     /// <summary>Takes the item's values and states, the 108 bytes before its string, from the block.</summary>
-    internal static unsafe void TakeItemValues(BttItem* item, ScratchBlock* block)
+    internal static unsafe void TakeItemValues(TrackedItem* item, ScratchBlock* block)
     {
         NativeRuntime.Copy(item, block, 108);
     }
@@ -502,7 +502,7 @@ internal partial class Module1
     /// The item queue: a map of item blocks at 4, the map size at 8, the first index at 12 and the
     /// count at 16; each block holds one item.
     /// </summary>
-    internal static unsafe void PushItem(ItemQueue* queue, BttItem* item)
+    internal static unsafe void PushItem(ItemQueue* queue, TrackedItem* item)
     {
         uint map = *(uint*)((nint)queue + 4);
         uint mapSize = *(uint*)((nint)queue + 8);
@@ -523,7 +523,7 @@ internal partial class Module1
             map = (uint)newMap;
             first = 0;
         }
-        BttItem* block = (BttItem*)NativeRuntime.Alloc(BttItemSize);
+        TrackedItem* block = (TrackedItem*)NativeRuntime.Alloc(TrackedItemSize);
         ConstructItem(block, item);
         ((int*)map)[first + count] = (int)block;
         *(int*)((nint)queue + 16) = (int)(count + 1);
@@ -537,7 +537,7 @@ internal partial class Module1
         uint count = *(uint*)((nint)queue + 16);
         for (uint i = 0; i < count; i++)
         {
-            DestroyItem((BttItem*)map[first + i]);
+            DestroyItem((TrackedItem*)map[first + i]);
             NativeRuntime.Free((void*)map[first + i]);
         }
         *(int*)((nint)queue + 12) = 0;

@@ -31,7 +31,6 @@ internal struct BlockPrefix { }
 internal struct BomTable { }
 internal struct Bounds { }
 internal struct Box { }
-internal struct BttItem { }
 internal struct Bucket { }
 internal struct Bucket2
 {
@@ -257,6 +256,7 @@ internal struct TableBlock { }
 internal struct TableVector { }
 internal struct TokenCell { }
 internal struct TokenCopier { }
+internal struct TrackedItem { }
 internal struct TransformState { }
 internal struct TripleRecord { }
 internal struct ValueCopier { }
