@@ -322,7 +322,7 @@ internal partial class Module1
 		return ptr;
 	}
 
-	internal static unsafe void CopyRecords48(C9qState* @for, C9qState* @get, C9qState* @int)
+	internal static unsafe void CopyRecords48(StateRecord* @for, StateRecord* @get, StateRecord* @int)
 	{
 		CopyRecords48Forward(@for, @get, @int);
 	}
@@ -738,7 +738,7 @@ internal partial class Module1
 		return ptr;
 	}
 
-	internal static unsafe void CopyRecords48Forward(C9qState* @for, C9qState* @get, C9qState* @int)
+	internal static unsafe void CopyRecords48Forward(StateRecord* @for, StateRecord* @get, StateRecord* @int)
 	{
 		if (@for == @get)
 		{
@@ -746,11 +746,11 @@ internal partial class Module1
 		}
 		// The source field addresses are computed once. Every record written gets a copy of this
 		// same single source record.
-		C9qState* ptr = (C9qState*)((nint)@int + 4);
-		C9qState* ptr2 = (C9qState*)((nint)@int + 8);
-		C9qState* ptr3 = (C9qState*)((nint)@int + 12);
-		C9qState* ptr4 = (C9qState*)((nint)@int + 16);
-		C9qState* ptr5 = (C9qState*)((nint)@int + 32);
+		StateRecord* ptr = (StateRecord*)((nint)@int + 4);
+		StateRecord* ptr2 = (StateRecord*)((nint)@int + 8);
+		StateRecord* ptr3 = (StateRecord*)((nint)@int + 12);
+		StateRecord* ptr4 = (StateRecord*)((nint)@int + 16);
+		StateRecord* ptr5 = (StateRecord*)((nint)@int + 32);
 		do
 		{
 			*(int*)@for = *(int*)@int;
@@ -759,17 +759,17 @@ internal partial class Module1
 			*(int*)((nint)@for + 12) = *(int*)ptr3;
 			CopyByteBuffer((ByteBuffer*)((nint)@for + 16), (ByteBuffer*)ptr4);
 			CopyByteBuffer((ByteBuffer*)((nint)@for + 32), (ByteBuffer*)ptr5);
-			@for = (C9qState*)((nint)@for + 48);
+			@for = (StateRecord*)((nint)@for + 48);
 		}
 		while (@for != @get);
 	}
 
-	internal static unsafe Policy* PassCepRecords(Policy* @for, C9qState** @get, C9qState** @int)
+	internal static unsafe Policy* PassCepRecords(Policy* @for, StateRecord** @get, StateRecord** @int)
 	{
 		return @for;
 	}
 
-	internal static unsafe DefaultValue MakeDefaultRecord(C9qState** @for)
+	internal static unsafe DefaultValue MakeDefaultRecord(StateRecord** @for)
 	{
 		DefaultValue result = default(DefaultValue);
 		return result;
@@ -1194,14 +1194,14 @@ internal partial class Module1
 	/// lies above the source is therefore read before it is overwritten. It returns the lowest
 	/// record written.
 	/// </summary>
-	internal static unsafe C9qState* MoveRecords48Backward(C9qState* @for, C9qState* @get, C9qState* @int, Policy @default, DefaultValue2 @new, Flag @not)
+	internal static unsafe StateRecord* MoveRecords48Backward(StateRecord* @for, StateRecord* @get, StateRecord* @int, Policy @default, DefaultValue2 @new, Flag @not)
 	{
 		if (@for != @get)
 		{
 			do
 			{
-				@get = (C9qState*)((nint)@get - 48);
-				@int = (C9qState*)((nint)@int - 48);
+				@get = (StateRecord*)((nint)@get - 48);
+				@int = (StateRecord*)((nint)@int - 48);
 				*(int*)@int = *(int*)@get;
 				*(int*)((nint)@int + 4) = *(int*)((nint)@get + 4);
 				*(int*)((nint)@int + 8) = *(int*)((nint)@get + 8);

@@ -206,7 +206,7 @@ internal partial class Module1
 	/// The four leading ints are copied by value, while the two embedded byte buffers at 16 and 32
 	/// go through AssignByteBuffer, so each copy gets its own storage.
 	/// </summary>
-	internal unsafe static C9qState* CopyC9qState(C9qState* A, C9qState* A_1)
+	internal unsafe static StateRecord* CopyStateRecord(StateRecord* A, StateRecord* A_1)
 	{
 		*(int*)A = *(int*)A_1;
 		*(int*)((long)A + 4L) = *(int*)((long)A_1 + 4L);
@@ -228,7 +228,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static void AddC6zItem(C6zRecord* A, C9qState* A_1)
+	internal unsafe static void AddC6zItem(C6zRecord* A, StateRecord* A_1)
 	{
 		AppendState((StateTable*)A, A_1);
 	}
@@ -1194,7 +1194,7 @@ internal partial class Module1
 		return *(int*)A - *(int*)A_1;
 	}
 
-	internal unsafe static A57Cursor* SetA57Cursor(A57Cursor* A, C9qState* A_1)
+	internal unsafe static A57Cursor* SetA57Cursor(A57Cursor* A, StateRecord* A_1)
 	{
 		*(int*)A = (int)A_1;
 		return A;

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 /// The element constructors, destructors and container steps that Module1 calls and no file
 /// defined. Element sizes and field offsets follow the given code: TableBlock 60 bytes (int, strings at
 /// 4 and 32), Record88 88 bytes (pair vector at 0, groups at 16 and 20, uint vector at 24, ranges at
-/// 40 to 52, flags at 56, string at 60), bucket entries 244 bytes, C9qState 48 bytes, TrackedItem 140
+/// 40 to 52, flags at 56, string at 60), bucket entries 244 bytes, StateRecord 48 bytes, TrackedItem 140
 /// bytes (string at 108), scratch blocks 124 bytes, collection items 44 and slots 64 bytes.
 /// </summary>
 internal partial class Module1
@@ -430,7 +430,7 @@ internal partial class Module1
     // ---- 48-byte states (four ints, byte vectors at 16 and 32) ----
 
     /// <summary>Appends a copy of the state to the table.</summary>
-    internal static unsafe void AppendState(StateTable* table, C9qState* state)
+    internal static unsafe void AppendState(StateTable* table, StateRecord* state)
     {
         byte* copy = VectorAppendSlot(table, 48);
         NativeRuntime.Copy(copy, state, 16);
