@@ -747,9 +747,9 @@ internal partial class Module1
     // ---- the list: head node at 4, count at 8; nodes link next at 0, previous at 4 ----
 
     /// <summary>A new head node linked to itself.</summary>
-    internal static unsafe lt.a* NewListHead(NodeList* list)
+    internal static unsafe ListNodes.Node* NewListHead(NodeList* list)
     {
-        lt.a* head = (lt.a*)NativeRuntime.Alloc(16);
+        ListNodes.Node* head = (ListNodes.Node*)NativeRuntime.Alloc(16);
         *(int*)head = (int)head;
         *(int*)((nint)head + 4) = (int)head;
         return head;
@@ -758,11 +758,11 @@ internal partial class Module1
     /// <summary>Destroys and frees every node but the head, leaving the list empty.</summary>
     internal static unsafe void ClearList(NodeList* list)
     {
-        lt.a* head = (lt.a*)*(int*)((nint)list + 4);
-        lt.a* node = (lt.a*)*(int*)head;
+        ListNodes.Node* head = (ListNodes.Node*)*(int*)((nint)list + 4);
+        ListNodes.Node* node = (ListNodes.Node*)*(int*)head;
         while (node != head)
         {
-            lt.a* next = (lt.a*)*(int*)node;
+            ListNodes.Node* next = (ListNodes.Node*)*(int*)node;
             DeleteListNode(node, 1);
             node = next;
         }

@@ -906,14 +906,14 @@ internal partial class Module1
 	/// The next link sits at offset 0 of a node, the previous link at offset 4, and the stored
 	/// value at offset 8. The helpers below all use these offsets.
 	/// </summary>
-	internal unsafe static lt.a** GetNextRef(lt.a* node)
+	internal unsafe static ListNodes.Node** GetNextRef(ListNodes.Node* node)
 	{
-		return (lt.a**)node;
+		return (ListNodes.Node**)node;
 	}
 
-	internal unsafe static lt.a** GetPrevRef(lt.a* node)
+	internal unsafe static ListNodes.Node** GetPrevRef(ListNodes.Node* node)
 	{
-		return (lt.a**)((IntPtr)node + 4);
+		return (ListNodes.Node**)((IntPtr)node + 4);
 	}
 
 	internal unsafe static bnl* BindCopier(bnl* target, SpanCopier* source)
@@ -924,7 +924,7 @@ internal partial class Module1
 	/// <summary>
 	/// count is ignored, and the whole node block is freed with one call.
 	/// </summary>
-	internal unsafe static void DeallocateNode(rb* allocator, lt.a* node, uint count)
+	internal unsafe static void DeallocateNode(rb* allocator, ListNodes.Node* node, uint count)
 	{
 		FreeMemory((void*)node);
 	}
@@ -932,7 +932,7 @@ internal partial class Module1
 	/// <summary>
 	/// A null slot is skipped, but source is read without any check.
 	/// </summary>
-	internal unsafe static void ConstructLink(dpk* allocator, lt.a** slot, lt.a** source)
+	internal unsafe static void ConstructLink(dpk* allocator, ListNodes.Node** slot, ListNodes.Node** source)
 	{
 		if (slot != null)
 		{
@@ -940,22 +940,22 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void DestroyLink(dpk* allocator, lt.a** slot)
+	internal unsafe static void DestroyLink(dpk* allocator, ListNodes.Node** slot)
 	{
 	}
 
-	internal unsafe static NodeList.a* SetIteratorNode(NodeList.a* iterator, lt.a* node)
+	internal unsafe static NodeList.a* SetIteratorNode(NodeList.a* iterator, ListNodes.Node* node)
 	{
 		*(int*)iterator = (int)node;
 		return iterator;
 	}
 
-	internal unsafe static lt.a* GetIteratorNode(NodeList.b* iterator)
+	internal unsafe static ListNodes.Node* GetIteratorNode(NodeList.b* iterator)
 	{
-		return (lt.a*)(*(int*)iterator);
+		return (ListNodes.Node*)(*(int*)iterator);
 	}
 
-	internal unsafe static NodeCell* GetNodeValue(lt.a* node)
+	internal unsafe static NodeCell* GetNodeValue(ListNodes.Node* node)
 	{
 		return (NodeCell*)((IntPtr)node + 8);
 	}
@@ -968,17 +968,17 @@ internal partial class Module1
 		return 536870911u;
 	}
 
-	internal unsafe static lt* BindCopier(lt* target, SpanCopier* source)
+	internal unsafe static ListNodes* BindCopier(ListNodes* target, SpanCopier* source)
 	{
 		return target;
 	}
 
-	internal unsafe static void DestroyNodeValue(rb* allocator, lt.a* node)
+	internal unsafe static void DestroyNodeValue(rb* allocator, ListNodes.Node* node)
 	{
 		ReleaseNode((NodeCell*)((IntPtr)node + 8));
 	}
 
-	internal unsafe static NodeList.b* SetIteratorNode(NodeList.b* iterator, lt.a* node)
+	internal unsafe static NodeList.b* SetIteratorNode(NodeList.b* iterator, ListNodes.Node* node)
 	{
 		*(int*)iterator = (int)node;
 		return iterator;
@@ -1065,7 +1065,7 @@ internal partial class Module1
 	/// <summary>
 	/// A null slot is skipped, but source is read without any check.
 	/// </summary>
-	internal unsafe static void ConstructLink(lt.a** slot, lt.a** source)
+	internal unsafe static void ConstructLink(ListNodes.Node** slot, ListNodes.Node** source)
 	{
 		if (slot != null)
 		{
@@ -1073,7 +1073,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void DestroyLink(lt.a** slot)
+	internal unsafe static void DestroyLink(ListNodes.Node** slot)
 	{
 	}
 
@@ -1082,7 +1082,7 @@ internal partial class Module1
 		return target;
 	}
 
-	internal unsafe static void DestroyNodeValue(lt.a* node)
+	internal unsafe static void DestroyNodeValue(ListNodes.Node* node)
 	{
 		ReleaseNode((NodeCell*)((IntPtr)node + 8));
 	}
@@ -1092,7 +1092,7 @@ internal partial class Module1
 	/// flags is set, and the same pointer is returned either way. After a free the caller must not
 	/// use that pointer.
 	/// </summary>
-	internal unsafe static void* DeleteListNode(lt.a* node, uint flags)
+	internal unsafe static void* DeleteListNode(ListNodes.Node* node, uint flags)
 	{
 		ReleaseNode((NodeCell*)((IntPtr)node + 8));
 		if ((flags & 1) != 0)
@@ -1102,7 +1102,7 @@ internal partial class Module1
 		return (void*)node;
 	}
 
-	internal unsafe static void DestroyListNode(lt.a* node)
+	internal unsafe static void DestroyListNode(ListNodes.Node* node)
 	{
 		ReleaseNode((NodeCell*)((IntPtr)node + 8));
 	}

@@ -138,6 +138,11 @@ internal struct ListBuffer2
 }
 
 internal struct ListCopier { }
+internal struct ListNodes
+{
+    internal struct Node { }
+}
+
 internal struct Locator { }
 internal struct LongRangeRecord { }
 internal struct LongRecord { }
@@ -446,11 +451,6 @@ internal struct et { }
 internal struct f6 { }
 internal struct g8 { }
 internal struct gk { }
-internal struct lt
-{
-    internal struct a { }
-}
-
 internal struct o2 { }
 internal struct oq { }
 internal struct p0 { }
