@@ -42,7 +42,7 @@ internal partial class Module1
 		return 29826161u;
 	}
 
-	internal static unsafe DcxNode* ReadValueInto(DcxNode* @for, CgyKey* @get, PairCopier* @int)
+	internal static unsafe TreeNodes* ReadValueInto(TreeNodes* @for, CgyKey* @get, PairCopier* @int)
 	{
 		CgyKey key = *@get;
 		return @for;
@@ -56,7 +56,7 @@ internal partial class Module1
 	/// <summary>
 	/// The copy happens only when the destination slot pointer is non-null.
 	/// </summary>
-	internal static unsafe void AssignIfNotNull(C12Ref* @for, DcxNode.NodeRef** @get, DcxNode.NodeRef** @int)
+	internal static unsafe void AssignIfNotNull(C12Ref* @for, TreeNodes.Node** @get, TreeNodes.Node** @int)
 	{
 		if (@get != null)
 		{
@@ -427,13 +427,13 @@ internal partial class Module1
 	/// <summary>
 	/// The vector to clear sits at offset 12 + 4 = 16 within the node.
 	/// </summary>
-	internal static unsafe void ReleaseNode(DcxNode.NodeRef* @for)
+	internal static unsafe void ReleaseNode(TreeNodes.Node* @for)
 	{
 		byte* ptr = (byte*)@for + 12;
 		ClearVector((ChunkVector*)(ptr + 4));
 	}
 
-	internal static unsafe void EmptyItemHolder(DcxNode.NodeRef** @for)
+	internal static unsafe void EmptyItemHolder(TreeNodes.Node** @for)
 	{
 	}
 
@@ -507,7 +507,7 @@ internal partial class Module1
 	/// <summary>
 	/// A null destination leaves everything unchanged.
 	/// </summary>
-	internal static unsafe void CopyIfNotNull(DcxNode.NodeRef** @for, DcxNode.NodeRef** @get)
+	internal static unsafe void CopyIfNotNull(TreeNodes.Node** @for, TreeNodes.Node** @get)
 	{
 		if (@for != null)
 		{
@@ -525,7 +525,7 @@ internal partial class Module1
 		return @for;
 	}
 
-	internal static unsafe void* FreeSlot(DcxNode.NodeRef* @for, uint @get)
+	internal static unsafe void* FreeSlot(TreeNodes.Node* @for, uint @get)
 	{
 		byte* ptr = (byte*)@for + 12;
 		ClearVector((ChunkVector*)(ptr + 4));
@@ -536,7 +536,7 @@ internal partial class Module1
 		return @for;
 	}
 
-	internal static unsafe void ReleaseNodeTail(DcxNode.NodeRef* @for)
+	internal static unsafe void ReleaseNodeTail(TreeNodes.Node* @for)
 	{
 		byte* ptr = (byte*)@for + 12;
 		ClearVector((ChunkVector*)(ptr + 4));

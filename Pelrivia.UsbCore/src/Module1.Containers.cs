@@ -775,7 +775,7 @@ internal partial class Module1
 		return (uint)(*(int*)((long)A + 16L));
 	}
 
-	internal unsafe static byte* GetNodeValue(DcxNode.NodeRef* A)
+	internal unsafe static byte* GetNodeValue(TreeNodes.Node* A)
 	{
 		return (byte*)A + 12L;
 	}
@@ -797,15 +797,15 @@ internal partial class Module1
 	/// recursion depth follows right links only. The byte at offset 37 marks the nil sentinel, and
 	/// the header vector at 12+4 is cleared before each node is freed.
 	/// </summary>
-	internal unsafe static void EraseSubtree(SpTree* A, DcxNode.NodeRef* A_1)
+	internal unsafe static void EraseSubtree(SpTree* A, TreeNodes.Node* A_1)
 	{
-		DcxNode.NodeRef* ptr = A_1;
+		TreeNodes.Node* ptr = A_1;
 		if (*(sbyte*)((long)A_1 + 37L) == 0)
 		{
 			do
 			{
-				EraseSubtree(A, (DcxNode.NodeRef*)(*(int*)((long)ptr + 8L)));
-				ptr = (DcxNode.NodeRef*)(*(int*)ptr);
+				EraseSubtree(A, (TreeNodes.Node*)(*(int*)((long)ptr + 8L)));
+				ptr = (TreeNodes.Node*)(*(int*)ptr);
 				Header2* address = (Header2*)((long)A_1 + 12L);
 				ClearVector((ChunkVector*)((long)address + 4L));
 				FreeMemory(A_1);
@@ -818,19 +818,19 @@ internal partial class Module1
 	/// <summary>
 	/// The head node stores the leftmost link at offset 0, the root at 4 and the rightmost at 8.
 	/// </summary>
-	internal unsafe static DcxNode.NodeRef** GetLeftmostRef(SpTree* A)
+	internal unsafe static TreeNodes.Node** GetLeftmostRef(SpTree* A)
 	{
-		return (DcxNode.NodeRef**)(*(int*)((long)A + 4L));
+		return (TreeNodes.Node**)(*(int*)((long)A + 4L));
 	}
 
-	internal unsafe static DcxNode.NodeRef** GetRightmostRef(SpTree* A)
+	internal unsafe static TreeNodes.Node** GetRightmostRef(SpTree* A)
 	{
-		return (DcxNode.NodeRef**)((long)(*(int*)((long)A + 4L)) + 8L);
+		return (TreeNodes.Node**)((long)(*(int*)((long)A + 4L)) + 8L);
 	}
 
-	internal unsafe static DcxNode.NodeRef** GetRootRef(SpTree* A)
+	internal unsafe static TreeNodes.Node** GetRootRef(SpTree* A)
 	{
-		return (DcxNode.NodeRef**)((long)(*(int*)((long)A + 4L)) + 4L);
+		return (TreeNodes.Node**)((long)(*(int*)((long)A + 4L)) + 4L);
 	}
 
 	internal unsafe static PairCopier* IdentityPairCopier(PairCopier* A)
@@ -845,7 +845,7 @@ internal partial class Module1
 		return *A_1 < (uint)(*A_2);
 	}
 
-	internal unsafe static SpTree.SpBNode* SetSpBNode(SpTree.SpBNode* A, DcxNode.NodeRef* A_1)
+	internal unsafe static SpTree.SpBNode* SetSpBNode(SpTree.SpBNode* A, TreeNodes.Node* A_1)
 	{
 		*(int*)A = (int)A_1;
 		return A;
@@ -856,12 +856,12 @@ internal partial class Module1
 		return (Header2*)((long)(*(int*)A + 12));
 	}
 
-	internal unsafe static DcxNode.NodeRef* GetSpBNode(SpTree.SpBNode* A)
+	internal unsafe static TreeNodes.Node* GetSpBNode(SpTree.SpBNode* A)
 	{
-		return (DcxNode.NodeRef*)(*(int*)A);
+		return (TreeNodes.Node*)(*(int*)A);
 	}
 
-	internal unsafe static SpTree.SpANode* SetSpANode(SpTree.SpANode* A, DcxNode.NodeRef* A_1)
+	internal unsafe static SpTree.SpANode* SetSpANode(SpTree.SpANode* A, TreeNodes.Node* A_1)
 	{
 		*(int*)A = (int)A_1;
 		return A;
@@ -1085,27 +1085,27 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static sbyte* GetIsNilRef(DcxNode.NodeRef* A)
+	internal unsafe static sbyte* GetIsNilRef(TreeNodes.Node* A)
 	{
 		return (sbyte*)A + 37L;
 	}
 
-	internal unsafe static DcxNode.NodeRef** GetLeftRef(DcxNode.NodeRef* A)
+	internal unsafe static TreeNodes.Node** GetLeftRef(TreeNodes.Node* A)
 	{
-		return (DcxNode.NodeRef**)A;
+		return (TreeNodes.Node**)A;
 	}
 
-	internal unsafe static DcxNode.NodeRef** GetParentRef(DcxNode.NodeRef* A)
+	internal unsafe static TreeNodes.Node** GetParentRef(TreeNodes.Node* A)
 	{
-		return (DcxNode.NodeRef**)((long)A + 4L);
+		return (TreeNodes.Node**)((long)A + 4L);
 	}
 
-	internal unsafe static DcxNode.NodeRef** GetRightRef(DcxNode.NodeRef* A)
+	internal unsafe static TreeNodes.Node** GetRightRef(TreeNodes.Node* A)
 	{
-		return (DcxNode.NodeRef**)((long)A + 8L);
+		return (TreeNodes.Node**)((long)A + 8L);
 	}
 
-	internal unsafe static Header2* GetNodeHeader(DcxNode.NodeRef* A)
+	internal unsafe static Header2* GetNodeHeader(TreeNodes.Node* A)
 	{
 		return (Header2*)((long)A + 12L);
 	}
@@ -1132,18 +1132,18 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static void DeallocateNode(CrjNode* A, DcxNode.NodeRef* A_1, uint A_2)
+	internal unsafe static void DeallocateNode(CrjNode* A, TreeNodes.Node* A_1, uint A_2)
 	{
 		FreeMemory(A_1);
 	}
 
-	internal unsafe static void DestroyNode(CrjNode* A, DcxNode.NodeRef* A_1)
+	internal unsafe static void DestroyNode(CrjNode* A, TreeNodes.Node* A_1)
 	{
 		Header2* address = (Header2*)((long)A_1 + 12L);
 		ClearVector((ChunkVector*)((long)address + 4L));
 	}
 
-	internal unsafe static void NoOpNodeRefDestroy(C12Ref* A, DcxNode.NodeRef** A_1)
+	internal unsafe static void NoOpNodeRefDestroy(C12Ref* A, TreeNodes.Node** A_1)
 	{
 	}
 
@@ -1282,7 +1282,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static sbyte* GetColorRef(DcxNode.NodeRef* A)
+	internal unsafe static sbyte* GetColorRef(TreeNodes.Node* A)
 	{
 		return (sbyte*)A + 36L;
 	}

@@ -643,7 +643,7 @@ internal partial class Module1
     }
 
     /// <summary>Finds the node whose key byte equals *key, or the head when there is none.</summary>
-    internal static unsafe DcxNode.NodeRef* FindNode(SpTree* tree, byte* key)
+    internal static unsafe TreeNodes.Node* FindNode(SpTree* tree, byte* key)
     {
         int head = *(int*)((nint)tree + 4);
         int node = *(int*)(head + 4);
@@ -662,9 +662,9 @@ internal partial class Module1
         }
         if (found == head || CompareKeys(null, key, (byte*)(found + 12)))
         {
-            return (DcxNode.NodeRef*)head;
+            return (TreeNodes.Node*)head;
         }
-        return (DcxNode.NodeRef*)found;
+        return (TreeNodes.Node*)found;
     }
 
     /// <summary>A new 40-byte tree node, its links at the head.</summary>

@@ -86,11 +86,6 @@ internal struct CursorCopier { }
 internal struct Cx4Cursor { }
 internal struct Cx5Cursor { }
 internal struct CytRef { }
-internal struct DcxNode
-{
-    internal struct NodeRef { }
-}
-
 internal struct DdxRange { }
 internal struct DefaultValue { }
 internal struct DefaultValue2 { }
@@ -263,6 +258,11 @@ internal struct TokenCell { }
 internal struct TokenCopier { }
 internal struct TrackedItem { }
 internal struct TransformState { }
+internal struct TreeNodes
+{
+    internal struct Node { }
+}
+
 internal struct TripleRecord { }
 internal struct ValueCopier { }
 internal struct VariantHolder { }
