@@ -218,13 +218,13 @@ internal partial class Module1
 
     // ---- the module's global holders, built by the initializers, released by the cleanups ----
 
-    private static unsafe r5* globalR5;
-    private static unsafe doa* globalDoa;
-    private static unsafe bpz* globalBpz;
-    private static unsafe bae* globalBae;
-    private static unsafe djb* globalDjb;
-    private static unsafe bg7* globalBg7;
-    private static unsafe czi* globalCzi;
+    private static unsafe GlobalHolder1* globalHolder1;
+    private static unsafe GlobalHolder2* globalHolder2;
+    private static unsafe GlobalHolder3* globalHolder3;
+    private static unsafe GlobalHolder4* globalHolder4;
+    private static unsafe GlobalHolder5* globalHolder5;
+    private static unsafe GlobalHolder6* globalHolder6;
+    private static unsafe GlobalHolder7* globalHolder7;
 
     /// <summary>A holder is a word and an empty slot at 4.</summary>
     private static unsafe void* NewHolder()
@@ -234,81 +234,81 @@ internal partial class Module1
 
     internal static unsafe void InitGlobalHolders1()
     {
-        globalR5 = (r5*)NewHolder();
+        globalHolder1 = (GlobalHolder1*)NewHolder();
         RegisterCleanup1();
-        globalDoa = (doa*)NewHolder();
+        globalHolder2 = (GlobalHolder2*)NewHolder();
         RegisterCleanup2();
     }
 
     internal static unsafe void InitGlobalHolders2()
     {
-        globalBpz = (bpz*)NewHolder();
+        globalHolder3 = (GlobalHolder3*)NewHolder();
         RegisterCleanup3();
-        globalBae = (bae*)NewHolder();
+        globalHolder4 = (GlobalHolder4*)NewHolder();
         RegisterCleanup4();
     }
 
     internal static unsafe void InitGlobalHolders3()
     {
-        globalDjb = (djb*)NewHolder();
+        globalHolder5 = (GlobalHolder5*)NewHolder();
         RegisterCleanup5();
-        globalBg7 = (bg7*)NewHolder();
+        globalHolder6 = (GlobalHolder6*)NewHolder();
         RegisterCleanup6();
     }
 
     internal static unsafe void InitGlobalHolders4()
     {
-        globalCzi = (czi*)NewHolder();
+        globalHolder7 = (GlobalHolder7*)NewHolder();
         RegisterCleanup7();
     }
 
     internal static unsafe void Cleanup1()
     {
-        ReleaseHolder(globalR5);
-        NativeRuntime.Free(globalR5);
-        globalR5 = null;
+        ReleaseHolder(globalHolder1);
+        NativeRuntime.Free(globalHolder1);
+        globalHolder1 = null;
     }
 
     internal static unsafe void Cleanup2()
     {
-        ReleaseHolder(globalDoa);
-        NativeRuntime.Free(globalDoa);
-        globalDoa = null;
+        ReleaseHolder(globalHolder2);
+        NativeRuntime.Free(globalHolder2);
+        globalHolder2 = null;
     }
 
     internal static unsafe void Cleanup3()
     {
-        ReleaseHolder(globalBpz);
-        NativeRuntime.Free(globalBpz);
-        globalBpz = null;
+        ReleaseHolder(globalHolder3);
+        NativeRuntime.Free(globalHolder3);
+        globalHolder3 = null;
     }
 
     internal static unsafe void Cleanup4()
     {
-        ReleaseHolder(globalBae);
-        NativeRuntime.Free(globalBae);
-        globalBae = null;
+        ReleaseHolder(globalHolder4);
+        NativeRuntime.Free(globalHolder4);
+        globalHolder4 = null;
     }
 
     internal static unsafe void Cleanup5()
     {
-        ReleaseHolder(globalDjb);
-        NativeRuntime.Free(globalDjb);
-        globalDjb = null;
+        ReleaseHolder(globalHolder5);
+        NativeRuntime.Free(globalHolder5);
+        globalHolder5 = null;
     }
 
     internal static unsafe void Cleanup6()
     {
-        ReleaseHolder(globalBg7);
-        NativeRuntime.Free(globalBg7);
-        globalBg7 = null;
+        ReleaseHolder(globalHolder6);
+        NativeRuntime.Free(globalHolder6);
+        globalHolder6 = null;
     }
 
     internal static unsafe void Cleanup7()
     {
-        ReleaseHolder(globalCzi);
-        NativeRuntime.Free(globalCzi);
-        globalCzi = null;
+        ReleaseHolder(globalHolder7);
+        NativeRuntime.Free(globalHolder7);
+        globalHolder7 = null;
     }
 
     /// <summary>Keeps a handle to the object in the box's word.</summary>

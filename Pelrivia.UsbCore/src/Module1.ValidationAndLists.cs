@@ -460,7 +460,7 @@ internal partial class Module1
 	/// <summary>
 	/// The slot sits at offset 4 within the holder, and only that slot is released.
 	/// </summary>
-	internal unsafe static void ReleaseHolder(r5* holder)
+	internal unsafe static void ReleaseHolder(GlobalHolder1* holder)
 	{
 		ReleaseSlot8((SlotCell*)((IntPtr)holder + 4));
 	}
@@ -513,7 +513,7 @@ internal partial class Module1
 		RegisterProcessExit((delegate*<void>)(&Cleanup2));
 	}
 
-	internal unsafe static void ReleaseHolder(doa* holder)
+	internal unsafe static void ReleaseHolder(GlobalHolder2* holder)
 	{
 		ReleaseSlot8((SlotCell*)((IntPtr)holder + 4));
 	}
@@ -563,7 +563,7 @@ internal partial class Module1
 		RegisterProcessExit((delegate*<void>)(&Cleanup3));
 	}
 
-	internal unsafe static void ReleaseHolder(bpz* holder)
+	internal unsafe static void ReleaseHolder(GlobalHolder3* holder)
 	{
 		ReleaseSlot8((SlotCell*)((IntPtr)holder + 4));
 	}
@@ -613,7 +613,7 @@ internal partial class Module1
 		RegisterProcessExit((delegate*<void>)(&Cleanup4));
 	}
 
-	internal unsafe static void ReleaseHolder(bae* holder)
+	internal unsafe static void ReleaseHolder(GlobalHolder4* holder)
 	{
 		ReleaseSlot8((SlotCell*)((IntPtr)holder + 4));
 	}
@@ -663,7 +663,7 @@ internal partial class Module1
 		RegisterProcessExit((delegate*<void>)(&Cleanup5));
 	}
 
-	internal unsafe static void ReleaseHolder(djb* holder)
+	internal unsafe static void ReleaseHolder(GlobalHolder5* holder)
 	{
 		ReleaseSlot8((SlotCell*)((IntPtr)holder + 4));
 	}
@@ -713,7 +713,7 @@ internal partial class Module1
 		RegisterProcessExit((delegate*<void>)(&Cleanup6));
 	}
 
-	internal unsafe static void ReleaseHolder(bg7* holder)
+	internal unsafe static void ReleaseHolder(GlobalHolder6* holder)
 	{
 		ReleaseSlot8((SlotCell*)((IntPtr)holder + 4));
 	}
@@ -763,7 +763,7 @@ internal partial class Module1
 		RegisterProcessExit((delegate*<void>)(&Cleanup7));
 	}
 
-	internal unsafe static void ReleaseHolder(czi* holder)
+	internal unsafe static void ReleaseHolder(GlobalHolder7* holder)
 	{
 		ReleaseSlot8((SlotCell*)((IntPtr)holder + 4));
 	}

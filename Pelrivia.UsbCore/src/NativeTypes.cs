@@ -104,6 +104,13 @@ internal struct FlagCell { }
 internal struct FlagCopier { }
 internal enum FlagEnum { }
 internal struct Flags { }
+internal struct GlobalHolder1 { }
+internal struct GlobalHolder2 { }
+internal struct GlobalHolder3 { }
+internal struct GlobalHolder4 { }
+internal struct GlobalHolder5 { }
+internal struct GlobalHolder6 { }
+internal struct GlobalHolder7 { }
 internal struct Group { }
 internal struct GuidCopier { }
 internal struct Handle2 { }
@@ -328,7 +335,6 @@ internal struct b78 { }
 internal struct b7q { }
 internal struct b92 { }
 internal struct b93 { }
-internal struct bae { }
 internal struct bbz { }
 internal struct bce { }
 internal struct bcu { }
@@ -338,7 +344,6 @@ internal struct bdy { }
 internal struct bdz { }
 internal struct be2 { }
 internal struct bf2 { }
-internal struct bg7 { }
 internal struct bgg { }
 internal struct bhc { }
 internal struct bi1 { }
@@ -354,7 +359,6 @@ internal struct bne { }
 internal struct bnl { }
 internal struct bo6 { }
 internal struct boj { }
-internal struct bpz { }
 internal struct bqd { }
 internal struct bqy { }
 internal struct br2 { }
@@ -425,7 +429,6 @@ internal struct cwv { }
 internal struct cyx { }
 internal struct cyz { }
 internal struct cz7 { }
-internal struct czi { }
 internal struct dau { }
 internal struct dav { }
 internal struct ddl { }
@@ -434,14 +437,12 @@ internal struct de6 { }
 internal struct dgl { }
 internal struct dgv { }
 internal struct di8 { }
-internal struct djb { }
 internal struct dk4 { }
 internal struct dlb { }
 internal struct dll { }
 internal struct dmb { }
 internal struct dnk { }
 internal struct dnm { }
-internal struct doa { }
 internal struct dpd { }
 internal struct dpk { }
 internal struct dqc { }
@@ -456,7 +457,6 @@ internal struct oq { }
 internal struct p0 { }
 internal struct p9 { }
 internal struct qh { }
-internal struct r5 { }
 internal struct rb { }
 internal struct rd { }
 internal struct rh { }
