@@ -805,9 +805,9 @@ internal static partial class Module1
 		}
 	}
 
-	internal static unsafe bcv GetTransformStateKindZero(TransformState* _this)
+	internal static unsafe TypeKind GetTransformStateKindZero(TransformState* _this)
 	{
-		return (bcv)0;
+		return (TypeKind)0;
 	}
 
 	internal static unsafe RecordKind2 ReadTransformStateKind(TransformState* _this)
@@ -815,19 +815,19 @@ internal static partial class Module1
 		return (RecordKind2)(*(int*)((byte*)_this + 4));
 	}
 
-	internal static unsafe bcv GetBucketKindOne(Bucket2* _this)
+	internal static unsafe TypeKind GetBucketKindOne(Bucket2* _this)
 	{
-		return (bcv)1;
+		return (TypeKind)1;
 	}
 
-	internal static unsafe bcv GetCollectionKindTwo(Collection* _this)
+	internal static unsafe TypeKind GetCollectionKindTwo(Collection* _this)
 	{
-		return (bcv)2;
+		return (TypeKind)2;
 	}
 
-	internal static unsafe bcv GetZhKindThree(zh* _this)
+	internal static unsafe TypeKind GetZhKindThree(zh* _this)
 	{
-		return (bcv)3;
+		return (TypeKind)3;
 	}
 
 	internal static unsafe void AddToStringList(StringList* _this, ManagedBuffer* range)
@@ -840,9 +840,9 @@ internal static partial class Module1
 		return Module1.CountStrings(_this);
 	}
 
-	internal static unsafe bcv GetStringListKindFour(StringList* _this)
+	internal static unsafe TypeKind GetStringListKindFour(StringList* _this)
 	{
-		return (bcv)4;
+		return (TypeKind)4;
 	}
 
 	/// <summary>

@@ -271,6 +271,7 @@ internal struct TreeNodes
 }
 
 internal struct TripleRecord { }
+internal enum TypeKind { }
 internal struct ValueCopier { }
 internal struct VariantHolder { }
 internal struct VariantValue { }
@@ -338,7 +339,6 @@ internal struct b93 { }
 internal struct bbz { }
 internal struct bce { }
 internal struct bcu { }
-internal enum bcv { }
 internal struct bdm { }
 internal struct bdy { }
 internal struct bdz { }
