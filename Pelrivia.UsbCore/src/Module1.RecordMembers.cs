@@ -775,19 +775,19 @@ internal static partial class Module1
 		return *(di8**)_this;
 	}
 
-	internal static unsafe cko* ReadRangeSourceSecond(RangeSource2* _this, cko* result)
+	internal static unsafe RangeCellCursor* ReadRangeSourceSecond(RangeSource2* _this, RangeCellCursor* result)
 	{
 		*(Int32*)result = *(int*)((byte*)_this + 4);
 		return result;
 	}
 
-	internal static unsafe cko* ReadRangeSourceThird(RangeSource2* _this, cko* result)
+	internal static unsafe RangeCellCursor* ReadRangeSourceThird(RangeSource2* _this, RangeCellCursor* result)
 	{
 		*(Int32*)result = *(int*)((byte*)_this + 8);
 		return result;
 	}
 
-	internal static unsafe cko* AssignCkoFromRangeCell(cko* _this, RangeCell* value)
+	internal static unsafe RangeCellCursor* SetRangeCellCursor(RangeCellCursor* _this, RangeCell* value)
 	{
 		*(RangeCell**)_this = value;
 		return _this;
@@ -1075,13 +1075,13 @@ internal static partial class Module1
 		Module1.DestroyBucketEntries(_this);
 	}
 
-	internal static unsafe cwg* ReadContextFirst(Context* _this, cwg* begin)
+	internal static unsafe BucketEntryCursor* ReadContextFirst(Context* _this, BucketEntryCursor* begin)
 	{
 		*(Int32*)begin = *(int*)((byte*)_this + 4);
 		return begin;
 	}
 
-	internal static unsafe cwg* ReadContextSecond(Context* _this, cwg* end)
+	internal static unsafe BucketEntryCursor* ReadContextSecond(Context* _this, BucketEntryCursor* end)
 	{
 		*(Int32*)end = *(int*)((byte*)_this + 8);
 		return end;

@@ -37,6 +37,7 @@ internal struct Bucket2
     internal struct BucketEntry { }
 }
 
+internal struct BucketEntryCursor { }
 internal struct BucketTable
 {
     internal struct Bucket { }
@@ -210,6 +211,7 @@ internal struct Proxy { }
 internal struct QueueCopier { }
 internal struct Range { }
 internal struct RangeCell { }
+internal struct RangeCellCursor { }
 internal struct RangeSource { }
 internal struct RangeSource2 { }
 internal struct RangeTableEntry { }
@@ -406,7 +408,6 @@ internal struct cir { }
 internal struct cji { }
 internal struct ckf { }
 internal struct ckl { }
-internal struct cko { }
 internal struct cku { }
 internal struct clw { }
 internal struct cnn { }
@@ -424,7 +425,6 @@ internal struct ctf { }
 internal struct cv9 { }
 internal struct cvp { }
 internal struct cvy { }
-internal struct cwg { }
 internal struct cwv { }
 internal struct cyx { }
 internal struct cyz { }
