@@ -220,7 +220,7 @@ internal partial class Module1
 	/// <summary>
 	/// Only begin, end and capacity are cleared; the word at offset 0 is left as it is.
 	/// </summary>
-	internal unsafe static C6zRecord* InitC6zRecord(C6zRecord* A)
+	internal unsafe static StateList* InitStateList(StateList* A)
 	{
 		*(int*)((long)A + 4L) = 0;
 		*(int*)((long)A + 8L) = 0;
@@ -228,12 +228,12 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static void AddC6zItem(C6zRecord* A, StateRecord* A_1)
+	internal unsafe static void AddStateRecord(StateList* A, StateRecord* A_1)
 	{
 		AppendState((StateTable*)A, A_1);
 	}
 
-	internal unsafe static void ReleaseC6zRecord(C6zRecord* A)
+	internal unsafe static void ReleaseStateList(StateList* A)
 	{
 		ReleaseElements48((StateTable*)A);
 	}

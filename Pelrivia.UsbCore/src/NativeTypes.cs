@@ -60,7 +60,6 @@ internal struct ByteRecord6 { }
 internal struct ByteRecord7 { }
 internal struct ByteTag { }
 internal struct C12Ref { }
-internal struct C6zRecord { }
 internal struct Cell { }
 internal struct CgyKey { }
 internal struct Chunk { }
@@ -255,6 +254,7 @@ internal struct SpTree
 internal struct SpanCopier { }
 internal struct StackCopier { }
 internal struct State { }
+internal struct StateList { }
 internal struct StateRecord { }
 internal struct StateTable { }
 internal struct Store { }
