@@ -42,7 +42,7 @@ internal partial class Module1
 		return 29826161u;
 	}
 
-	internal static unsafe DcxNode* ReadValueInto(DcxNode* @for, CgyKey* @get, PairCopier* @int)
+	internal static unsafe TreeNodes* ReadValueInto(TreeNodes* @for, CgyKey* @get, PairCopier* @int)
 	{
 		CgyKey key = *@get;
 		return @for;
@@ -56,7 +56,7 @@ internal partial class Module1
 	/// <summary>
 	/// The copy happens only when the destination slot pointer is non-null.
 	/// </summary>
-	internal static unsafe void AssignIfNotNull(C12Ref* @for, DcxNode.NodeRef** @get, DcxNode.NodeRef** @int)
+	internal static unsafe void AssignIfNotNull(C12Ref* @for, TreeNodes.Node** @get, TreeNodes.Node** @int)
 	{
 		if (@get != null)
 		{
@@ -322,32 +322,32 @@ internal partial class Module1
 		return ptr;
 	}
 
-	internal static unsafe void CopyRecords48(C9qState* @for, C9qState* @get, C9qState* @int)
+	internal static unsafe void CopyRecords48(StateRecord* @for, StateRecord* @get, StateRecord* @int)
 	{
 		CopyRecords48Forward(@for, @get, @int);
 	}
 
-	internal static unsafe void CopyTable60(B1tBlock* @for, B1tBlock* @get, MapCopier* @int)
+	internal static unsafe void CopyTable60(TableBlock* @for, TableBlock* @get, MapCopier* @int)
 	{
 		DefaultValue2 @default = default(DefaultValue2);
 		DefaultValue2 default2 = @default;
 		DestroyTableRange(@for, @get, @int, default2);
 	}
 
-	internal static unsafe void CopyTableBackward(B1tBlock* @for, B1tBlock* @get, B1tBlock* @int)
+	internal static unsafe void CopyTableBackward(TableBlock* @for, TableBlock* @get, TableBlock* @int)
 	{
-		B1tBlock* ptr = @for;
+		TableBlock* ptr = @for;
 		if (ptr != @get)
 		{
-			B1tBlock* ptr2 = (B1tBlock*)((nint)@int + 4);
-			B1tBlock* ptr3 = (B1tBlock*)((nint)@int + 32);
+			TableBlock* ptr2 = (TableBlock*)((nint)@int + 4);
+			TableBlock* ptr3 = (TableBlock*)((nint)@int + 32);
 			do
 			{
 				*(int*)ptr = *(int*)@int;
-				B1tBlock* ptr4 = (B1tBlock*)((nint)ptr + 32);
+				TableBlock* ptr4 = (TableBlock*)((nint)ptr + 32);
 				CopyManagedBuffer((ManagedBuffer*)((nint)ptr4 - 28), (ManagedBuffer*)ptr2);
 				CopyManagedBuffer((ManagedBuffer*)ptr4, (ManagedBuffer*)ptr3);
-				ptr = (B1tBlock*)((nint)ptr + 60);
+				ptr = (TableBlock*)((nint)ptr + 60);
 			}
 			while (ptr != @get);
 		}
@@ -357,7 +357,7 @@ internal partial class Module1
 	/// Handle slots are 4 bytes each, so the count is the distance shifted right by 2. It returns
 	/// the destination end.
 	/// </summary>
-	internal static unsafe BttItem** MoveHandlesBackward(BttItem** @for, BttItem** @get, BttItem** @int, AhsBlockList* @default)
+	internal static unsafe TrackedItem** MoveHandlesBackward(TrackedItem** @for, TrackedItem** @get, TrackedItem** @int, AhsBlockList* @default)
 	{
 		int num = (int)((nint)@get - (nint)@for >> 2);
 		int num2 = num * 4;
@@ -366,12 +366,12 @@ internal partial class Module1
 		{
 			CopyMemory(@int, (uint)num2, @for, (uint)num2);
 		}
-		return (BttItem**)result;
+		return (TrackedItem**)result;
 	}
 
-	internal static unsafe void FillHandles(BttItem** @for, uint @get, BttItem** @int, AhsBlockList* @default)
+	internal static unsafe void FillHandles(TrackedItem** @for, uint @get, TrackedItem** @int, AhsBlockList* @default)
 	{
-		BttItem** ptr = @for;
+		TrackedItem** ptr = @for;
 		uint num = @get;
 		if (0 < @get)
 		{
@@ -385,13 +385,13 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void NoOpHandles(BttItem** @for, BttItem** @get, AhsBlockList* @int)
+	internal static unsafe void NoOpHandles(TrackedItem** @for, TrackedItem** @get, AhsBlockList* @int)
 	{
 	}
 
-	internal static unsafe void SafeInit(BttItem* @for, BttItem* @get)
+	internal static unsafe void SafeInit(TrackedItem* @for, TrackedItem* @get)
 	{
-		BttItem* ptr;
+		TrackedItem* ptr;
 		void* ptr2 = (ptr = @for);
 		bool flag = false;
 		try
@@ -415,25 +415,25 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void ReleaseHandle(BttItem* @for)
+	internal static unsafe void ReleaseHandle(TrackedItem* @for)
 	{
 		DestroyItem(@for);
 	}
 
-	internal static unsafe void NoOpReleaseHandles(BttItem** @for)
+	internal static unsafe void NoOpReleaseHandles(TrackedItem** @for)
 	{
 	}
 
 	/// <summary>
 	/// The vector to clear sits at offset 12 + 4 = 16 within the node.
 	/// </summary>
-	internal static unsafe void ReleaseNode(DcxNode.NodeRef* @for)
+	internal static unsafe void ReleaseNode(TreeNodes.Node* @for)
 	{
 		byte* ptr = (byte*)@for + 12;
 		ClearVector((ChunkVector*)(ptr + 4));
 	}
 
-	internal static unsafe void EmptyItemHolder(DcxNode.NodeRef** @for)
+	internal static unsafe void EmptyItemHolder(TreeNodes.Node** @for)
 	{
 	}
 
@@ -507,7 +507,7 @@ internal partial class Module1
 	/// <summary>
 	/// A null destination leaves everything unchanged.
 	/// </summary>
-	internal static unsafe void CopyIfNotNull(DcxNode.NodeRef** @for, DcxNode.NodeRef** @get)
+	internal static unsafe void CopyIfNotNull(TreeNodes.Node** @for, TreeNodes.Node** @get)
 	{
 		if (@for != null)
 		{
@@ -515,7 +515,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void* ReleaseIfFlagged(BttItem* @for, uint @get)
+	internal static unsafe void* ReleaseIfFlagged(TrackedItem* @for, uint @get)
 	{
 		DestroyItem(@for);
 		if ((@get & 1) != 0)
@@ -525,7 +525,7 @@ internal partial class Module1
 		return @for;
 	}
 
-	internal static unsafe void* FreeSlot(DcxNode.NodeRef* @for, uint @get)
+	internal static unsafe void* FreeSlot(TreeNodes.Node* @for, uint @get)
 	{
 		byte* ptr = (byte*)@for + 12;
 		ClearVector((ChunkVector*)(ptr + 4));
@@ -536,7 +536,7 @@ internal partial class Module1
 		return @for;
 	}
 
-	internal static unsafe void ReleaseNodeTail(DcxNode.NodeRef* @for)
+	internal static unsafe void ReleaseNodeTail(TreeNodes.Node* @for)
 	{
 		byte* ptr = (byte*)@for + 12;
 		ClearVector((ChunkVector*)(ptr + 4));
@@ -621,7 +621,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe DefaultValue2 MakeTableHandle(B1tBlock** @for, B1tBlock** @get)
+	internal static unsafe DefaultValue2 MakeTableHandle(TableBlock** @for, TableBlock** @get)
 	{
 		DefaultValue2 result = default(DefaultValue2);
 		return result;
@@ -738,7 +738,7 @@ internal partial class Module1
 		return ptr;
 	}
 
-	internal static unsafe void CopyRecords48Forward(C9qState* @for, C9qState* @get, C9qState* @int)
+	internal static unsafe void CopyRecords48Forward(StateRecord* @for, StateRecord* @get, StateRecord* @int)
 	{
 		if (@for == @get)
 		{
@@ -746,11 +746,11 @@ internal partial class Module1
 		}
 		// The source field addresses are computed once. Every record written gets a copy of this
 		// same single source record.
-		C9qState* ptr = (C9qState*)((nint)@int + 4);
-		C9qState* ptr2 = (C9qState*)((nint)@int + 8);
-		C9qState* ptr3 = (C9qState*)((nint)@int + 12);
-		C9qState* ptr4 = (C9qState*)((nint)@int + 16);
-		C9qState* ptr5 = (C9qState*)((nint)@int + 32);
+		StateRecord* ptr = (StateRecord*)((nint)@int + 4);
+		StateRecord* ptr2 = (StateRecord*)((nint)@int + 8);
+		StateRecord* ptr3 = (StateRecord*)((nint)@int + 12);
+		StateRecord* ptr4 = (StateRecord*)((nint)@int + 16);
+		StateRecord* ptr5 = (StateRecord*)((nint)@int + 32);
 		do
 		{
 			*(int*)@for = *(int*)@int;
@@ -759,17 +759,17 @@ internal partial class Module1
 			*(int*)((nint)@for + 12) = *(int*)ptr3;
 			CopyByteBuffer((ByteBuffer*)((nint)@for + 16), (ByteBuffer*)ptr4);
 			CopyByteBuffer((ByteBuffer*)((nint)@for + 32), (ByteBuffer*)ptr5);
-			@for = (C9qState*)((nint)@for + 48);
+			@for = (StateRecord*)((nint)@for + 48);
 		}
 		while (@for != @get);
 	}
 
-	internal static unsafe Policy* PassCepRecords(Policy* @for, C9qState** @get, C9qState** @int)
+	internal static unsafe Policy* PassCepRecords(Policy* @for, StateRecord** @get, StateRecord** @int)
 	{
 		return @for;
 	}
 
-	internal static unsafe DefaultValue MakeDefaultRecord(C9qState** @for)
+	internal static unsafe DefaultValue MakeDefaultRecord(StateRecord** @for)
 	{
 		DefaultValue result = default(DefaultValue);
 		return result;
@@ -779,45 +779,45 @@ internal partial class Module1
 	/// Fills every 60-byte slot with the int at offset 0 and the two managed buffers at offsets 4
 	/// and 32 of the one source entry.
 	/// </summary>
-	internal static unsafe void CopyTableForward(B1tBlock* @for, B1tBlock* @get, B1tBlock* @int)
+	internal static unsafe void CopyTableForward(TableBlock* @for, TableBlock* @get, TableBlock* @int)
 	{
 		if (@for != @get)
 		{
-			B1tBlock* ptr = (B1tBlock*)((nint)@int + 4);
-			B1tBlock* ptr2 = (B1tBlock*)((nint)@int + 32);
+			TableBlock* ptr = (TableBlock*)((nint)@int + 4);
+			TableBlock* ptr2 = (TableBlock*)((nint)@int + 32);
 			do
 			{
 				*(int*)@for = *(int*)@int;
 				CopyManagedBuffer((ManagedBuffer*)((nint)@for + 4), (ManagedBuffer*)ptr);
 				CopyManagedBuffer((ManagedBuffer*)((nint)@for + 32), (ManagedBuffer*)ptr2);
-				@for = (B1tBlock*)((nint)@for + 60);
+				@for = (TableBlock*)((nint)@for + 60);
 			}
 			while (@for != @get);
 		}
 	}
 
-	internal static unsafe Policy* PassCepTables(Policy* @for, B1tBlock** @get, B1tBlock** @int)
+	internal static unsafe Policy* PassCepTables(Policy* @for, TableBlock** @get, TableBlock** @int)
 	{
 		return @for;
 	}
 
-	internal static unsafe DefaultValue MakeDefaultTable(B1tBlock** @for)
+	internal static unsafe DefaultValue MakeDefaultTable(TableBlock** @for)
 	{
 		DefaultValue result = default(DefaultValue);
 		return result;
 	}
 
-	internal static unsafe B1tBlock* MoveTablesBackwardExt(B1tBlock* @for, B1tBlock* @get, B1tBlock* @int, Policy @default, DefaultValue @new, Flag @not)
+	internal static unsafe TableBlock* MoveTablesBackwardExt(TableBlock* @for, TableBlock* @get, TableBlock* @int, Policy @default, DefaultValue @new, Flag @not)
 	{
-		B1tBlock* result = @int;
-		B1tBlock* ptr = @get;
+		TableBlock* result = @int;
+		TableBlock* ptr = @get;
 		if (@for != @get)
 		{
 			int num = (int)((nint)@get - (nint)@int);
 			do
 			{
-				ptr = (B1tBlock*)((nint)ptr - 60);
-				result = (B1tBlock*)((nint)result - 60);
+				ptr = (TableBlock*)((nint)ptr - 60);
+				result = (TableBlock*)((nint)result - 60);
 				*(int*)result = *(int*)ptr;
 				CopyManagedBuffer((ManagedBuffer*)((nint)result + 4), (ManagedBuffer*)((nint)result + num + 4));
 				CopyManagedBuffer((ManagedBuffer*)((nint)result + 32), (ManagedBuffer*)((nint)ptr + 32));
@@ -827,13 +827,13 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe ByteTag MakeHandleSlot(BttItem*** @for, BttItem*** @get)
+	internal static unsafe ByteTag MakeHandleSlot(TrackedItem*** @for, TrackedItem*** @get)
 	{
 		ByteTag result = default(ByteTag);
 		return result;
 	}
 
-	internal static unsafe BttItem** MoveHandlesBackwardExt(BttItem** @for, BttItem** @get, BttItem** @int, AhsBlockList* @default, ByteTag @new, Flag @not)
+	internal static unsafe TrackedItem** MoveHandlesBackwardExt(TrackedItem** @for, TrackedItem** @get, TrackedItem** @int, AhsBlockList* @default, ByteTag @new, Flag @not)
 	{
 		int num = (int)((nint)@get - (nint)@for >> 2);
 		int num2 = num * 4;
@@ -842,12 +842,12 @@ internal partial class Module1
 		{
 			CopyMemory(@int, (uint)num2, @for, (uint)num2);
 		}
-		return (BttItem**)result;
+		return (TrackedItem**)result;
 	}
 
-	internal static unsafe void FillHandlesExt(BttItem** @for, uint @get, BttItem** @int, AhsBlockList* @default, ByteTag @new, Flag @not)
+	internal static unsafe void FillHandlesExt(TrackedItem** @for, uint @get, TrackedItem** @int, AhsBlockList* @default, ByteTag @new, Flag @not)
 	{
-		BttItem** ptr = @for;
+		TrackedItem** ptr = @for;
 		uint num = @get;
 		if (0 < @get)
 		{
@@ -861,7 +861,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void NoOpHandlesExt(BttItem** @for, BttItem** @get, AhsBlockList* @int, ByteTag @default)
+	internal static unsafe void NoOpHandlesExt(TrackedItem** @for, TrackedItem** @get, AhsBlockList* @int, ByteTag @default)
 	{
 	}
 
@@ -925,7 +925,7 @@ internal partial class Module1
 	/// <summary>
 	/// Copies one 60-byte entry: the int at offset 0 and the managed buffers at offsets 4 and 32.
 	/// </summary>
-	internal static unsafe B1tBlock* CopyTableEntry(B1tBlock* @for, B1tBlock* @get)
+	internal static unsafe TableBlock* CopyTableEntry(TableBlock* @for, TableBlock* @get)
 	{
 		*(int*)@for = *(int*)@get;
 		CopyManagedBuffer((ManagedBuffer*)((nint)@for + 4), (ManagedBuffer*)((nint)@get + 4));
@@ -982,7 +982,7 @@ internal partial class Module1
 				if (num4 <= num6)
 				{
 					DefaultValue2 @default = default(DefaultValue2);
-					DestroyTableRange(CopyTablesInto((B1tBlock*)num2, (B1tBlock*)(*(int*)((nint)@get + 8)), (B1tBlock*)(*num5)), (B1tBlock*)(*(int*)((nint)@for + 8)), (MapCopier*)@for, @default);
+					DestroyTableRange(CopyTablesInto((TableBlock*)num2, (TableBlock*)(*(int*)((nint)@get + 8)), (TableBlock*)(*num5)), (TableBlock*)(*(int*)((nint)@for + 8)), (MapCopier*)@for, @default);
 					uint* num7 = (uint*)((nint)@get + 4);
 					int num8 = ((!(*num7 == 0)) ? ((*(int*)((nint)@get + 8) - (int)*num7) / 60) : 0);
 					*(int*)((nint)@for + 8) = num8 * 60 + *(int*)((nint)@for + 4);
@@ -1001,8 +1001,8 @@ internal partial class Module1
 						// already has. For example, 2 existing entries and source begin 1000 give
 						// 1000 + 2 * 60 = 1120.
 						uint num12 = GetTableCount(@for) * 60 + num2;
-						CopyTablesInto((B1tBlock*)num2, (B1tBlock*)num12, (B1tBlock*)(*num10));
-						*(int*)((nint)@for + 8) = (int)ConstructTableRange(@for, (B1tBlock*)num12, (B1tBlock*)(*(int*)((nint)@get + 8)), (B1tBlock*)(*(int*)((nint)@for + 8)));
+						CopyTablesInto((TableBlock*)num2, (TableBlock*)num12, (TableBlock*)(*num10));
+						*(int*)((nint)@for + 8) = (int)ConstructTableRange(@for, (TableBlock*)num12, (TableBlock*)(*(int*)((nint)@get + 8)), (TableBlock*)(*(int*)((nint)@for + 8)));
 					}
 					else
 					{
@@ -1012,14 +1012,14 @@ internal partial class Module1
 						if (*num10 != 0)
 						{
 							DefaultValue2 @default = default(DefaultValue2);
-							DestroyTableRange((B1tBlock*)(*num10), (B1tBlock*)(*(int*)((nint)@for + 8)), (MapCopier*)@for, @default);
+							DestroyTableRange((TableBlock*)(*num10), (TableBlock*)(*(int*)((nint)@for + 8)), (MapCopier*)@for, @default);
 							FreeMemory((void*)(nint)(*(int*)((nint)@for + 4)));
 						}
 						// Construction runs only if the allocation succeeds. On failure the table
 						// keeps whatever state AllocateTables left.
 						if (AllocateTables(@for, GetTableCount(@get)))
 						{
-							*(int*)((nint)@for + 8) = (int)ConstructTableRange(@for, (B1tBlock*)(*(int*)((nint)@get + 4)), (B1tBlock*)(*(int*)((nint)@get + 8)), (B1tBlock*)(*(int*)((nint)@for + 4)));
+							*(int*)((nint)@for + 8) = (int)ConstructTableRange(@for, (TableBlock*)(*(int*)((nint)@get + 4)), (TableBlock*)(*(int*)((nint)@get + 8)), (TableBlock*)(*(int*)((nint)@for + 4)));
 						}
 					}
 				}
@@ -1033,7 +1033,7 @@ internal partial class Module1
 		return @for;
 	}
 
-	internal static unsafe void CopyTableRange(MapCopier* @for, B1tBlock* @get, B1tBlock* @int)
+	internal static unsafe void CopyTableRange(MapCopier* @for, TableBlock* @get, TableBlock* @int)
 	{
 		ApplyTableRange(@get, @int);
 	}
@@ -1131,7 +1131,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe DefaultValue2 MakeTableFromA96(A96Cursor* @for, B1tBlock** @get)
+	internal static unsafe DefaultValue2 MakeTableFromA96(A96Cursor* @for, TableBlock** @get)
 	{
 		DefaultValue2 result = default(DefaultValue2);
 		return result;
@@ -1194,14 +1194,14 @@ internal partial class Module1
 	/// lies above the source is therefore read before it is overwritten. It returns the lowest
 	/// record written.
 	/// </summary>
-	internal static unsafe C9qState* MoveRecords48Backward(C9qState* @for, C9qState* @get, C9qState* @int, Policy @default, DefaultValue2 @new, Flag @not)
+	internal static unsafe StateRecord* MoveRecords48Backward(StateRecord* @for, StateRecord* @get, StateRecord* @int, Policy @default, DefaultValue2 @new, Flag @not)
 	{
 		if (@for != @get)
 		{
 			do
 			{
-				@get = (C9qState*)((nint)@get - 48);
-				@int = (C9qState*)((nint)@int - 48);
+				@get = (StateRecord*)((nint)@get - 48);
+				@int = (StateRecord*)((nint)@int - 48);
 				*(int*)@int = *(int*)@get;
 				*(int*)((nint)@int + 4) = *(int*)((nint)@get + 4);
 				*(int*)((nint)@int + 8) = *(int*)((nint)@get + 8);
@@ -1217,14 +1217,14 @@ internal partial class Module1
 	/// <summary>
 	/// Moves 60-byte entries from the end backwards and returns the first slot written.
 	/// </summary>
-	internal static unsafe B1tBlock* MoveTablesBackwardCep(B1tBlock* @for, B1tBlock* @get, B1tBlock* @int, Policy @default, DefaultValue2 @new, Flag @not)
+	internal static unsafe TableBlock* MoveTablesBackwardCep(TableBlock* @for, TableBlock* @get, TableBlock* @int, Policy @default, DefaultValue2 @new, Flag @not)
 	{
 		if (@for != @get)
 		{
 			do
 			{
-				@get = (B1tBlock*)((nint)@get - 60);
-				@int = (B1tBlock*)((nint)@int - 60);
+				@get = (TableBlock*)((nint)@get - 60);
+				@int = (TableBlock*)((nint)@int - 60);
 				*(int*)@int = *(int*)@get;
 				CopyManagedBuffer((ManagedBuffer*)((nint)@int + 4), (ManagedBuffer*)((nint)@get + 4));
 				CopyManagedBuffer((ManagedBuffer*)((nint)@int + 32), (ManagedBuffer*)((nint)@get + 32));
@@ -1234,9 +1234,9 @@ internal partial class Module1
 		return @int;
 	}
 
-	internal static unsafe void FillHandlesPlain(BttItem** @for, uint @get, BttItem** @int)
+	internal static unsafe void FillHandlesPlain(TrackedItem** @for, uint @get, TrackedItem** @int)
 	{
-		BttItem** ptr = @for;
+		TrackedItem** ptr = @for;
 		uint num = @get;
 		if (0 < @get)
 		{

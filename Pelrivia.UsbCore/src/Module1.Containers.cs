@@ -206,7 +206,7 @@ internal partial class Module1
 	/// The four leading ints are copied by value, while the two embedded byte buffers at 16 and 32
 	/// go through AssignByteBuffer, so each copy gets its own storage.
 	/// </summary>
-	internal unsafe static C9qState* CopyC9qState(C9qState* A, C9qState* A_1)
+	internal unsafe static StateRecord* CopyStateRecord(StateRecord* A, StateRecord* A_1)
 	{
 		*(int*)A = *(int*)A_1;
 		*(int*)((long)A + 4L) = *(int*)((long)A_1 + 4L);
@@ -220,7 +220,7 @@ internal partial class Module1
 	/// <summary>
 	/// Only begin, end and capacity are cleared; the word at offset 0 is left as it is.
 	/// </summary>
-	internal unsafe static C6zRecord* InitC6zRecord(C6zRecord* A)
+	internal unsafe static StateList* InitStateList(StateList* A)
 	{
 		*(int*)((long)A + 4L) = 0;
 		*(int*)((long)A + 8L) = 0;
@@ -228,12 +228,12 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static void AddC6zItem(C6zRecord* A, C9qState* A_1)
+	internal unsafe static void AddStateRecord(StateList* A, StateRecord* A_1)
 	{
 		AppendState((StateTable*)A, A_1);
 	}
 
-	internal unsafe static void ReleaseC6zRecord(C6zRecord* A)
+	internal unsafe static void ReleaseStateList(StateList* A)
 	{
 		ReleaseElements48((StateTable*)A);
 	}
@@ -475,7 +475,7 @@ internal partial class Module1
 		if (num != 0u)
 		{
 			DefaultValue2 param = new DefaultValue2();
-			DestroyTableRange((B1tBlock*)num, (B1tBlock*)(*(int*)((long)A + 8L)), (MapCopier*)A, param);
+			DestroyTableRange((TableBlock*)num, (TableBlock*)(*(int*)((long)A + 8L)), (MapCopier*)A, param);
 			FreeMemory((void*)((ulong)(*(int*)((long)A + 4L))));
 		}
 		*(int*)((long)A + 4L) = 0;
@@ -500,7 +500,7 @@ internal partial class Module1
 		return (uint)(*(int*)((long)A + 16L));
 	}
 
-	internal unsafe static void AddBomItem(BomTable* A, BttItem* A_1)
+	internal unsafe static void AddBomItem(BomTable* A, TrackedItem* A_1)
 	{
 		PushItem((ItemQueue*)A, A_1);
 	}
@@ -730,7 +730,7 @@ internal partial class Module1
 		{
 			ThrowLengthError();
 		}
-		B1tBlock* ptr = AllocateTables((MapCopier*)A, A_1);
+		TableBlock* ptr = AllocateTables((MapCopier*)A, A_1);
 		*(int*)((long)A + 4L) = (int)ptr;
 		*(int*)((long)A + 8L) = (int)ptr;
 		*(int*)((long)A + 12L) = (int)(A_1 * 60u) + (int)ptr;
@@ -743,7 +743,7 @@ internal partial class Module1
 		if (num != 0u)
 		{
 			DefaultValue2 param = new DefaultValue2();
-			DestroyTableRange((B1tBlock*)num, (B1tBlock*)(*(int*)((long)A + 8L)), (MapCopier*)A, param);
+			DestroyTableRange((TableBlock*)num, (TableBlock*)(*(int*)((long)A + 8L)), (MapCopier*)A, param);
 			FreeMemory((void*)((ulong)(*(int*)((long)A + 4L))));
 		}
 		*(int*)((long)A + 4L) = 0;
@@ -775,7 +775,7 @@ internal partial class Module1
 		return (uint)(*(int*)((long)A + 16L));
 	}
 
-	internal unsafe static byte* GetNodeValue(DcxNode.NodeRef* A)
+	internal unsafe static byte* GetNodeValue(TreeNodes.Node* A)
 	{
 		return (byte*)A + 12L;
 	}
@@ -797,15 +797,15 @@ internal partial class Module1
 	/// recursion depth follows right links only. The byte at offset 37 marks the nil sentinel, and
 	/// the header vector at 12+4 is cleared before each node is freed.
 	/// </summary>
-	internal unsafe static void EraseSubtree(SpTree* A, DcxNode.NodeRef* A_1)
+	internal unsafe static void EraseSubtree(SpTree* A, TreeNodes.Node* A_1)
 	{
-		DcxNode.NodeRef* ptr = A_1;
+		TreeNodes.Node* ptr = A_1;
 		if (*(sbyte*)((long)A_1 + 37L) == 0)
 		{
 			do
 			{
-				EraseSubtree(A, (DcxNode.NodeRef*)(*(int*)((long)ptr + 8L)));
-				ptr = (DcxNode.NodeRef*)(*(int*)ptr);
+				EraseSubtree(A, (TreeNodes.Node*)(*(int*)((long)ptr + 8L)));
+				ptr = (TreeNodes.Node*)(*(int*)ptr);
 				Header2* address = (Header2*)((long)A_1 + 12L);
 				ClearVector((ChunkVector*)((long)address + 4L));
 				FreeMemory(A_1);
@@ -818,19 +818,19 @@ internal partial class Module1
 	/// <summary>
 	/// The head node stores the leftmost link at offset 0, the root at 4 and the rightmost at 8.
 	/// </summary>
-	internal unsafe static DcxNode.NodeRef** GetLeftmostRef(SpTree* A)
+	internal unsafe static TreeNodes.Node** GetLeftmostRef(SpTree* A)
 	{
-		return (DcxNode.NodeRef**)(*(int*)((long)A + 4L));
+		return (TreeNodes.Node**)(*(int*)((long)A + 4L));
 	}
 
-	internal unsafe static DcxNode.NodeRef** GetRightmostRef(SpTree* A)
+	internal unsafe static TreeNodes.Node** GetRightmostRef(SpTree* A)
 	{
-		return (DcxNode.NodeRef**)((long)(*(int*)((long)A + 4L)) + 8L);
+		return (TreeNodes.Node**)((long)(*(int*)((long)A + 4L)) + 8L);
 	}
 
-	internal unsafe static DcxNode.NodeRef** GetRootRef(SpTree* A)
+	internal unsafe static TreeNodes.Node** GetRootRef(SpTree* A)
 	{
-		return (DcxNode.NodeRef**)((long)(*(int*)((long)A + 4L)) + 4L);
+		return (TreeNodes.Node**)((long)(*(int*)((long)A + 4L)) + 4L);
 	}
 
 	internal unsafe static PairCopier* IdentityPairCopier(PairCopier* A)
@@ -845,7 +845,7 @@ internal partial class Module1
 		return *A_1 < (uint)(*A_2);
 	}
 
-	internal unsafe static SpTree.SpBNode* SetSpBNode(SpTree.SpBNode* A, DcxNode.NodeRef* A_1)
+	internal unsafe static SpTree.SpBNode* SetSpBNode(SpTree.SpBNode* A, TreeNodes.Node* A_1)
 	{
 		*(int*)A = (int)A_1;
 		return A;
@@ -856,12 +856,12 @@ internal partial class Module1
 		return (Header2*)((long)(*(int*)A + 12));
 	}
 
-	internal unsafe static DcxNode.NodeRef* GetSpBNode(SpTree.SpBNode* A)
+	internal unsafe static TreeNodes.Node* GetSpBNode(SpTree.SpBNode* A)
 	{
-		return (DcxNode.NodeRef*)(*(int*)A);
+		return (TreeNodes.Node*)(*(int*)A);
 	}
 
-	internal unsafe static SpTree.SpANode* SetSpANode(SpTree.SpANode* A, DcxNode.NodeRef* A_1)
+	internal unsafe static SpTree.SpANode* SetSpANode(SpTree.SpANode* A, TreeNodes.Node* A_1)
 	{
 		*(int*)A = (int)A_1;
 		return A;
@@ -990,13 +990,13 @@ internal partial class Module1
 		return 71582788u;
 	}
 
-	internal unsafe static void DestroyTableVectorRange(TableVector* A, B1tBlock* A_1, B1tBlock* A_2)
+	internal unsafe static void DestroyTableVectorRange(TableVector* A, TableBlock* A_1, TableBlock* A_2)
 	{
 		DefaultValue2 param = new DefaultValue2();
 		DestroyTableRange(A_1, A_2, (MapCopier*)A, param);
 	}
 
-	internal unsafe static void DeallocateTables(MapCopier* A, B1tBlock* A_1, uint A_2)
+	internal unsafe static void DeallocateTables(MapCopier* A, TableBlock* A_1, uint A_2)
 	{
 		FreeMemory(A_1);
 	}
@@ -1041,7 +1041,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static void DeallocateBttItem(CursorCopier* A, BttItem* A_1, uint A_2)
+	internal unsafe static void DeallocateTrackedItem(CursorCopier* A, TrackedItem* A_1, uint A_2)
 	{
 		FreeMemory(A_1);
 	}
@@ -1050,9 +1050,9 @@ internal partial class Module1
 	/// ptr is set to null only after construction returns, so the finally block reaches NoOp only
 	/// if ConstructItem() throws. A null destination constructs nothing.
 	/// </summary>
-	internal unsafe static void ConstructBttItem(CursorCopier* A, BttItem* A_1, BttItem* A_2)
+	internal unsafe static void ConstructTrackedItem(CursorCopier* A, TrackedItem* A_1, TrackedItem* A_2)
 	{
-		BttItem* ptr = A_1;
+		TrackedItem* ptr = A_1;
 		void* ptr2 = A_1;
 		try
 		{
@@ -1071,41 +1071,41 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void DestroyBttItem(CursorCopier* A, BttItem* A_1)
+	internal unsafe static void DestroyTrackedItem(CursorCopier* A, TrackedItem* A_1)
 	{
 		DestroyItem(A_1);
 	}
 
-	internal unsafe static void DeallocateHandles(AhsBlockList* A, BttItem** A_1, uint A_2)
+	internal unsafe static void DeallocateHandles(AhsBlockList* A, TrackedItem** A_1, uint A_2)
 	{
 		FreeMemory(A_1);
 	}
 
-	internal unsafe static void NoOpHandleDestroy(AhsBlockList* A, BttItem** A_1)
+	internal unsafe static void NoOpHandleDestroy(AhsBlockList* A, TrackedItem** A_1)
 	{
 	}
 
-	internal unsafe static sbyte* GetIsNilRef(DcxNode.NodeRef* A)
+	internal unsafe static sbyte* GetIsNilRef(TreeNodes.Node* A)
 	{
 		return (sbyte*)A + 37L;
 	}
 
-	internal unsafe static DcxNode.NodeRef** GetLeftRef(DcxNode.NodeRef* A)
+	internal unsafe static TreeNodes.Node** GetLeftRef(TreeNodes.Node* A)
 	{
-		return (DcxNode.NodeRef**)A;
+		return (TreeNodes.Node**)A;
 	}
 
-	internal unsafe static DcxNode.NodeRef** GetParentRef(DcxNode.NodeRef* A)
+	internal unsafe static TreeNodes.Node** GetParentRef(TreeNodes.Node* A)
 	{
-		return (DcxNode.NodeRef**)((long)A + 4L);
+		return (TreeNodes.Node**)((long)A + 4L);
 	}
 
-	internal unsafe static DcxNode.NodeRef** GetRightRef(DcxNode.NodeRef* A)
+	internal unsafe static TreeNodes.Node** GetRightRef(TreeNodes.Node* A)
 	{
-		return (DcxNode.NodeRef**)((long)A + 8L);
+		return (TreeNodes.Node**)((long)A + 8L);
 	}
 
-	internal unsafe static Header2* GetNodeHeader(DcxNode.NodeRef* A)
+	internal unsafe static Header2* GetNodeHeader(TreeNodes.Node* A)
 	{
 		return (Header2*)((long)A + 12L);
 	}
@@ -1132,18 +1132,18 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static void DeallocateNode(CrjNode* A, DcxNode.NodeRef* A_1, uint A_2)
+	internal unsafe static void DeallocateNode(CrjNode* A, TreeNodes.Node* A_1, uint A_2)
 	{
 		FreeMemory(A_1);
 	}
 
-	internal unsafe static void DestroyNode(CrjNode* A, DcxNode.NodeRef* A_1)
+	internal unsafe static void DestroyNode(CrjNode* A, TreeNodes.Node* A_1)
 	{
 		Header2* address = (Header2*)((long)A_1 + 12L);
 		ClearVector((ChunkVector*)((long)address + 4L));
 	}
 
-	internal unsafe static void NoOpNodeRefDestroy(C12Ref* A, DcxNode.NodeRef** A_1)
+	internal unsafe static void NoOpNodeRefDestroy(C12Ref* A, TreeNodes.Node** A_1)
 	{
 	}
 
@@ -1194,7 +1194,7 @@ internal partial class Module1
 		return *(int*)A - *(int*)A_1;
 	}
 
-	internal unsafe static A57Cursor* SetA57Cursor(A57Cursor* A, C9qState* A_1)
+	internal unsafe static A57Cursor* SetA57Cursor(A57Cursor* A, StateRecord* A_1)
 	{
 		*(int*)A = (int)A_1;
 		return A;
@@ -1205,7 +1205,7 @@ internal partial class Module1
 		return (*(int*)A - *(int*)A_1) / 48;
 	}
 
-	internal unsafe static AsfCursor* SetAsfCursor(AsfCursor* A, B1tBlock* A_1)
+	internal unsafe static AsfCursor* SetAsfCursor(AsfCursor* A, TableBlock* A_1)
 	{
 		*(int*)A = (int)A_1;
 		return A;
@@ -1282,7 +1282,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static sbyte* GetColorRef(DcxNode.NodeRef* A)
+	internal unsafe static sbyte* GetColorRef(TreeNodes.Node* A)
 	{
 		return (sbyte*)A + 36L;
 	}
@@ -1369,7 +1369,7 @@ internal partial class Module1
 		return A;
 	}
 
-	internal unsafe static A96Cursor* SetA96Cursor(A96Cursor* A, B1tBlock* A_1)
+	internal unsafe static A96Cursor* SetA96Cursor(A96Cursor* A, TableBlock* A_1)
 	{
 		*(int*)A = (int)A_1;
 		return A;

@@ -3,14 +3,14 @@ using System.Runtime.InteropServices;
 
 /// <summary>
 /// The element constructors, destructors and container steps that Module1 calls and no file
-/// defined. Element sizes and field offsets follow the given code: B1tBlock 60 bytes (int, strings at
+/// defined. Element sizes and field offsets follow the given code: TableBlock 60 bytes (int, strings at
 /// 4 and 32), Record88 88 bytes (pair vector at 0, groups at 16 and 20, uint vector at 24, ranges at
-/// 40 to 52, flags at 56, string at 60), bucket entries 244 bytes, C9qState 48 bytes, BttItem 140
+/// 40 to 52, flags at 56, string at 60), bucket entries 244 bytes, StateRecord 48 bytes, TrackedItem 140
 /// bytes (string at 108), scratch blocks 124 bytes, collection items 44 and slots 64 bytes.
 /// </summary>
 internal partial class Module1
 {
-    private const uint BttItemSize = 140;
+    private const uint TrackedItemSize = 140;
     private const uint ScratchBlockSize = 124;
 
     // ---- bit streams ----
@@ -202,7 +202,7 @@ internal partial class Module1
 
     // ---- 60-byte table blocks ----
 
-    private static unsafe void ConstructTable(B1tBlock* target, B1tBlock* source)
+    private static unsafe void ConstructTable(TableBlock* target, TableBlock* source)
     {
         NativeRuntime.Set(target, 0, 60);
         *(int*)target = *(int*)source;
@@ -211,45 +211,45 @@ internal partial class Module1
     }
 
     /// <summary>Destroys the blocks in [first, last).</summary>
-    internal static unsafe void DestroyTableRange(B1tBlock* first, B1tBlock* last, MapCopier* copier, DefaultValue2 tag)
+    internal static unsafe void DestroyTableRange(TableBlock* first, TableBlock* last, MapCopier* copier, DefaultValue2 tag)
     {
-        for (; first != last; first = (B1tBlock*)((nint)first + 60))
+        for (; first != last; first = (TableBlock*)((nint)first + 60))
         {
             DestroyManagedBuffer((ManagedBuffer*)((nint)first + 4));
             DestroyManagedBuffer((ManagedBuffer*)((nint)first + 32));
         }
     }
 
-    internal static unsafe B1tBlock* AllocateTables(MapCopier* copier, uint count)
+    internal static unsafe TableBlock* AllocateTables(MapCopier* copier, uint count)
     {
-        return (B1tBlock*)AllocateArray(count, 60);
+        return (TableBlock*)AllocateArray(count, 60);
     }
 
     /// <summary>Assigns [first, last) over the blocks at destination and returns the end written.</summary>
-    internal static unsafe B1tBlock* CopyTablesInto(B1tBlock* first, B1tBlock* last, B1tBlock* destination)
+    internal static unsafe TableBlock* CopyTablesInto(TableBlock* first, TableBlock* last, TableBlock* destination)
     {
-        for (; first != last; first = (B1tBlock*)((nint)first + 60))
+        for (; first != last; first = (TableBlock*)((nint)first + 60))
         {
             *(int*)destination = *(int*)first;
             AssignManagedBuffer((ManagedBuffer*)((nint)destination + 4), (ManagedBuffer*)((nint)first + 4));
             AssignManagedBuffer((ManagedBuffer*)((nint)destination + 32), (ManagedBuffer*)((nint)first + 32));
-            destination = (B1tBlock*)((nint)destination + 60);
+            destination = (TableBlock*)((nint)destination + 60);
         }
         return destination;
     }
 
     /// <summary>Copy-constructs [first, last) into raw storage at destination and returns its end.</summary>
-    internal static unsafe B1tBlock* ConstructTableRange(TableVector* table, B1tBlock* first, B1tBlock* last, B1tBlock* destination)
+    internal static unsafe TableBlock* ConstructTableRange(TableVector* table, TableBlock* first, TableBlock* last, TableBlock* destination)
     {
-        for (; first != last; first = (B1tBlock*)((nint)first + 60))
+        for (; first != last; first = (TableBlock*)((nint)first + 60))
         {
             ConstructTable(destination, first);
-            destination = (B1tBlock*)((nint)destination + 60);
+            destination = (TableBlock*)((nint)destination + 60);
         }
         return destination;
     }
 
-    internal static unsafe void ApplyTableRange(B1tBlock* target, B1tBlock* source)
+    internal static unsafe void ApplyTableRange(TableBlock* target, TableBlock* source)
     {
         if (target != null)
         {
@@ -430,7 +430,7 @@ internal partial class Module1
     // ---- 48-byte states (four ints, byte vectors at 16 and 32) ----
 
     /// <summary>Appends a copy of the state to the table.</summary>
-    internal static unsafe void AppendState(StateTable* table, C9qState* state)
+    internal static unsafe void AppendState(StateTable* table, StateRecord* state)
     {
         byte* copy = VectorAppendSlot(table, 48);
         NativeRuntime.Copy(copy, state, 16);
@@ -452,20 +452,20 @@ internal partial class Module1
     // ---- items (140 bytes) and scratch blocks (124 bytes) ----
 
     /// <summary>Copy-constructs an item.</summary>
-    internal static unsafe void ConstructItem(BttItem* target, BttItem* source)
+    internal static unsafe void ConstructItem(TrackedItem* target, TrackedItem* source)
     {
-        NativeRuntime.Copy(target, source, BttItemSize);
+        NativeRuntime.Copy(target, source, TrackedItemSize);
         NativeRuntime.Set((byte*)target + 108, 0, 28);
         CopyManagedBuffer((ManagedBuffer*)((nint)target + 108), (ManagedBuffer*)((nint)source + 108));
     }
 
-    internal static unsafe void DestroyItem(BttItem* item)
+    internal static unsafe void DestroyItem(TrackedItem* item)
     {
         DestroyManagedBuffer((ManagedBuffer*)((nint)item + 108));
     }
 
     /// <summary>Takes the item's values and states, the 108 bytes before its string, from the block.</summary>
-    internal static unsafe void TakeItemValues(BttItem* item, ScratchBlock* block)
+    internal static unsafe void TakeItemValues(TrackedItem* item, ScratchBlock* block)
     {
         NativeRuntime.Copy(item, block, 108);
     }
@@ -502,7 +502,7 @@ internal partial class Module1
     /// The item queue: a map of item blocks at 4, the map size at 8, the first index at 12 and the
     /// count at 16; each block holds one item.
     /// </summary>
-    internal static unsafe void PushItem(ItemQueue* queue, BttItem* item)
+    internal static unsafe void PushItem(ItemQueue* queue, TrackedItem* item)
     {
         uint map = *(uint*)((nint)queue + 4);
         uint mapSize = *(uint*)((nint)queue + 8);
@@ -523,7 +523,7 @@ internal partial class Module1
             map = (uint)newMap;
             first = 0;
         }
-        BttItem* block = (BttItem*)NativeRuntime.Alloc(BttItemSize);
+        TrackedItem* block = (TrackedItem*)NativeRuntime.Alloc(TrackedItemSize);
         ConstructItem(block, item);
         ((int*)map)[first + count] = (int)block;
         *(int*)((nint)queue + 16) = (int)(count + 1);
@@ -537,7 +537,7 @@ internal partial class Module1
         uint count = *(uint*)((nint)queue + 16);
         for (uint i = 0; i < count; i++)
         {
-            DestroyItem((BttItem*)map[first + i]);
+            DestroyItem((TrackedItem*)map[first + i]);
             NativeRuntime.Free((void*)map[first + i]);
         }
         *(int*)((nint)queue + 12) = 0;
@@ -643,7 +643,7 @@ internal partial class Module1
     }
 
     /// <summary>Finds the node whose key byte equals *key, or the head when there is none.</summary>
-    internal static unsafe DcxNode.NodeRef* FindNode(SpTree* tree, byte* key)
+    internal static unsafe TreeNodes.Node* FindNode(SpTree* tree, byte* key)
     {
         int head = *(int*)((nint)tree + 4);
         int node = *(int*)(head + 4);
@@ -662,9 +662,9 @@ internal partial class Module1
         }
         if (found == head || CompareKeys(null, key, (byte*)(found + 12)))
         {
-            return (DcxNode.NodeRef*)head;
+            return (TreeNodes.Node*)head;
         }
-        return (DcxNode.NodeRef*)found;
+        return (TreeNodes.Node*)found;
     }
 
     /// <summary>A new 40-byte tree node, its links at the head.</summary>
@@ -747,9 +747,9 @@ internal partial class Module1
     // ---- the list: head node at 4, count at 8; nodes link next at 0, previous at 4 ----
 
     /// <summary>A new head node linked to itself.</summary>
-    internal static unsafe lt.a* NewListHead(NodeList* list)
+    internal static unsafe ListNodes.Node* NewListHead(NodeList* list)
     {
-        lt.a* head = (lt.a*)NativeRuntime.Alloc(16);
+        ListNodes.Node* head = (ListNodes.Node*)NativeRuntime.Alloc(16);
         *(int*)head = (int)head;
         *(int*)((nint)head + 4) = (int)head;
         return head;
@@ -758,11 +758,11 @@ internal partial class Module1
     /// <summary>Destroys and frees every node but the head, leaving the list empty.</summary>
     internal static unsafe void ClearList(NodeList* list)
     {
-        lt.a* head = (lt.a*)*(int*)((nint)list + 4);
-        lt.a* node = (lt.a*)*(int*)head;
+        ListNodes.Node* head = (ListNodes.Node*)*(int*)((nint)list + 4);
+        ListNodes.Node* node = (ListNodes.Node*)*(int*)head;
         while (node != head)
         {
-            lt.a* next = (lt.a*)*(int*)node;
+            ListNodes.Node* next = (ListNodes.Node*)*(int*)node;
             DeleteListNode(node, 1);
             node = next;
         }

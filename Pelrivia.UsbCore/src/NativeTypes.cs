@@ -14,7 +14,6 @@ internal struct Anchor { }
 internal struct AsfCursor { }
 internal struct AtqCursor { }
 internal struct AxpCursor { }
-internal struct B1tBlock { }
 internal struct Band { }
 internal struct BasRef { }
 internal struct Binding { }
@@ -32,13 +31,13 @@ internal struct BlockPrefix { }
 internal struct BomTable { }
 internal struct Bounds { }
 internal struct Box { }
-internal struct BttItem { }
 internal struct Bucket { }
 internal struct Bucket2
 {
     internal struct BucketEntry { }
 }
 
+internal struct BucketEntryCursor { }
 internal struct BucketTable
 {
     internal struct Bucket { }
@@ -61,8 +60,6 @@ internal struct ByteRecord6 { }
 internal struct ByteRecord7 { }
 internal struct ByteTag { }
 internal struct C12Ref { }
-internal struct C6zRecord { }
-internal struct C9qState { }
 internal struct Cell { }
 internal struct CgyKey { }
 internal struct Chunk { }
@@ -89,11 +86,6 @@ internal struct CursorCopier { }
 internal struct Cx4Cursor { }
 internal struct Cx5Cursor { }
 internal struct CytRef { }
-internal struct DcxNode
-{
-    internal struct NodeRef { }
-}
-
 internal struct DdxRange { }
 internal struct DefaultValue { }
 internal struct DefaultValue2 { }
@@ -112,6 +104,13 @@ internal struct FlagCell { }
 internal struct FlagCopier { }
 internal enum FlagEnum { }
 internal struct Flags { }
+internal struct GlobalHolder1 { }
+internal struct GlobalHolder2 { }
+internal struct GlobalHolder3 { }
+internal struct GlobalHolder4 { }
+internal struct GlobalHolder5 { }
+internal struct GlobalHolder6 { }
+internal struct GlobalHolder7 { }
 internal struct Group { }
 internal struct GuidCopier { }
 internal struct Handle2 { }
@@ -141,6 +140,11 @@ internal struct ListBuffer2
 }
 
 internal struct ListCopier { }
+internal struct ListNodes
+{
+    internal struct Node { }
+}
+
 internal struct Locator { }
 internal struct LongRangeRecord { }
 internal struct LongRecord { }
@@ -206,6 +210,7 @@ internal struct Proxy { }
 internal struct QueueCopier { }
 internal struct Range { }
 internal struct RangeCell { }
+internal struct RangeCellCursor { }
 internal struct RangeSource { }
 internal struct RangeSource2 { }
 internal struct RangeTableEntry { }
@@ -249,16 +254,26 @@ internal struct SpTree
 internal struct SpanCopier { }
 internal struct StackCopier { }
 internal struct State { }
+internal struct StateList { }
+internal struct StateRecord { }
 internal struct StateTable { }
 internal struct Store { }
 internal struct StringCopier { }
 internal struct StringList { }
 internal enum Style { }
+internal struct TableBlock { }
 internal struct TableVector { }
 internal struct TokenCell { }
 internal struct TokenCopier { }
+internal struct TrackedItem { }
 internal struct TransformState { }
+internal struct TreeNodes
+{
+    internal struct Node { }
+}
+
 internal struct TripleRecord { }
+internal enum TypeKind { }
 internal struct ValueCopier { }
 internal struct VariantHolder { }
 internal struct VariantValue { }
@@ -323,17 +338,14 @@ internal struct b78 { }
 internal struct b7q { }
 internal struct b92 { }
 internal struct b93 { }
-internal struct bae { }
 internal struct bbz { }
 internal struct bce { }
 internal struct bcu { }
-internal enum bcv { }
 internal struct bdm { }
 internal struct bdy { }
 internal struct bdz { }
 internal struct be2 { }
 internal struct bf2 { }
-internal struct bg7 { }
 internal struct bgg { }
 internal struct bhc { }
 internal struct bi1 { }
@@ -349,7 +361,6 @@ internal struct bne { }
 internal struct bnl { }
 internal struct bo6 { }
 internal struct boj { }
-internal struct bpz { }
 internal struct bqd { }
 internal struct bqy { }
 internal struct br2 { }
@@ -397,7 +408,6 @@ internal struct cir { }
 internal struct cji { }
 internal struct ckf { }
 internal struct ckl { }
-internal struct cko { }
 internal struct cku { }
 internal struct clw { }
 internal struct cnn { }
@@ -415,12 +425,10 @@ internal struct ctf { }
 internal struct cv9 { }
 internal struct cvp { }
 internal struct cvy { }
-internal struct cwg { }
 internal struct cwv { }
 internal struct cyx { }
 internal struct cyz { }
 internal struct cz7 { }
-internal struct czi { }
 internal struct dau { }
 internal struct dav { }
 internal struct ddl { }
@@ -429,14 +437,12 @@ internal struct de6 { }
 internal struct dgl { }
 internal struct dgv { }
 internal struct di8 { }
-internal struct djb { }
 internal struct dk4 { }
 internal struct dlb { }
 internal struct dll { }
 internal struct dmb { }
 internal struct dnk { }
 internal struct dnm { }
-internal struct doa { }
 internal struct dpd { }
 internal struct dpk { }
 internal struct dqc { }
@@ -446,17 +452,11 @@ internal struct et { }
 internal struct f6 { }
 internal struct g8 { }
 internal struct gk { }
-internal struct lt
-{
-    internal struct a { }
-}
-
 internal struct o2 { }
 internal struct oq { }
 internal struct p0 { }
 internal struct p9 { }
 internal struct qh { }
-internal struct r5 { }
 internal struct rb { }
 internal struct rd { }
 internal struct rh { }
