@@ -6,9 +6,9 @@ using System.Runtime.InteropServices;
 // state here, and nothing starts it.
 internal partial class Module1
 {
-	// Module start-up state: the reasons are unset (uint.MaxValue) until the start-up records them.
-	internal static uint dllMainReason = uint.MaxValue;
-	internal static uint vcclritReason = uint.MaxValue;
+	// Module start-up state: both are unset (uint.MaxValue) until the start-up records them.
+	internal static uint primaryState = uint.MaxValue;
+	internal static uint secondaryState = uint.MaxValue;
 	internal static bool defaultDomainInitialized, amu, shuttingDown, initialized, anf;
 	internal static int moduleStarted, exitHandled, moduleReferences;
 	internal static AegStateHolder.AegStateValue amm, amg, amp, amb;

@@ -8,9 +8,9 @@ using System.Threading;
 internal partial class Module1
 {
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsInDllMain()
+	internal static bool IsPrimarySet()
 	{
-		if (dllMainReason != uint.MaxValue)
+		if (primaryState != uint.MaxValue)
 		{
 			return true;
 		}
@@ -18,9 +18,9 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsInProcessAttach()
+	internal static bool IsPrimaryOne()
 	{
-		if (dllMainReason == 1u)
+		if (primaryState == 1u)
 		{
 			return true;
 		}
@@ -28,9 +28,9 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsInProcessDetach()
+	internal static bool IsPrimaryZero()
 	{
-		if (dllMainReason == 0u)
+		if (primaryState == 0u)
 		{
 			return true;
 		}
@@ -38,9 +38,9 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsInVcclrit()
+	internal static bool IsSecondarySet()
 	{
-		if (vcclritReason != uint.MaxValue)
+		if (secondaryState != uint.MaxValue)
 		{
 			return true;
 		}
@@ -48,11 +48,10 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool IsSafeForManagedCode()
+	internal static bool NeedsSetup()
 	{
-		// True unless dllMainReason is exactly 0 or 1 (process detach or attach) and vcclritReason
-		// is still unset (uint.MaxValue).
-		if (dllMainReason == uint.MaxValue || vcclritReason != uint.MaxValue || (dllMainReason != 1u && dllMainReason != 0u))
+		// True unless primaryState is exactly 0 or 1 and secondaryState is still unset (uint.MaxValue).
+		if (primaryState == uint.MaxValue || secondaryState != uint.MaxValue || (primaryState != 1u && primaryState != 0u))
 		{
 			return true;
 		}
